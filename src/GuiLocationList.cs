@@ -1,0 +1,202 @@
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+
+public class GuiLocationList : Gui.Scroll.AScroller
+{
+    protected override void Update()
+    {
+        base.Update();
+        if (MessageBox.visible)
+        {
+            return;
+        }
+        if (VInput.Submit.WasPressed)
+        {
+            this.OnSubmitOrClick();
+        }
+    }
+
+    protected override void OnEnable()
+    {
+        base.OnEnable();
+        if (GuiMain.Instance && GuiMain.Instance.raids && GuiMain.Instance.raids.locationList)
+        {
+            GuiMain.Instance.raids.locationList.RefillLocations(GuiMain.Instance.raids.mapLocations);
+        }
+    }
+
+    public void RefillLocations(List<GuiRaidMenu.Location> locationsList)
+    {
+        if (GuiMain.Instance && GuiMain.Instance.raids)
+        {
+            List<Gui.Scroll.AScroller.ElementHolder> list = new List<Gui.Scroll.AScroller.ElementHolder>();
+            GuiRaidMenu.Location location = null;
+            // Adds the region headers to the caller's list, so the list it passed keeps them after
+            // the call.
+            locationsList.Add(this.CreateMainLocation(2502, GuiRaidMenu.MapIdentification.Thole));
+            locationsList.Add(this.CreateMainLocation(2511, GuiRaidMenu.MapIdentification.Outlands));
+            locationsList.Add(this.CreateMainLocation(2531, GuiRaidMenu.MapIdentification.Taymuria));
+            locationsList.Add(this.CreateMainLocation(2532, GuiRaidMenu.MapIdentification.Corwenth));
+            locationsList.Add(this.CreateMainLocation(2533, GuiRaidMenu.MapIdentification.SuraWasteland));
+            // Sorting puts each region's destinations under its header and drops regions that have
+            // none.
+            locationsList = this.SortLocations(locationsList);
+            int index = -1;
+            // All quest markers are hidden first; entries below switch on those that still apply.
+            if (GuiMain.Instance && GuiMain.Instance.raids && GuiMain.Instance.raids.questMarker.Length > 0)
+            {
+                int i = 0;
+                while (i < GuiMain.Instance.raids.questMarker.Length)
+                {
+                    GuiMain.Instance.raids.questMarker[i].gameObject.SetActive(false);
+                    i++;
+                }
+            }
+            for (int j = 0; j < locationsList.Count; j++)
+            {
+                if (locationsList[j].isSubLocation)
+                {
+                    list.Add(new Gui.Scroll.AScroller.ElementHolder(locationsList[j], false, Gui.Scroll.AScroller.HolderSpawnPriority.Default, null));
+                    GuiRaidItem guiSublocationElement = GuiMain.Instance.raids.GetGuiSublocationElement(locationsList[j].name);
+                    if (guiSublocationElement)
+                    {
+                        guiSublocationElement.gameObject.SetActive(true);
+                    }
+                }
+                else
+                {
+                    list.Add(new Gui.Scroll.AScroller.ElementHolder(locationsList[j], 60f, true, Gui.Scroll.AScroller.HolderSpawnPriority.Default, null));
+                }
+                // The grayed-out entry is the player's current place; the last such entry is
+                // selected after the list is built.
+                if (locationsList[j].isGrayedOut)
+                {
+                    index = j;
+                    GuiRaidItem guiSublocationElement2 = GuiMain.Instance.raids.GetGuiSublocationElement(locationsList[j].name);
+                    if (guiSublocationElement2)
+                    {
+                        guiSublocationElement2.SetCurrent();
+                    }
+                    if (GuiMain.Instance && GuiMain.Instance.raids)
+                    {
+                        GuiMain.Instance.raids.SetSublocationSpriteAndText(locationsList[j].name);
+                    }
+                    location = locationsList[j];
+                }
+                if (locationsList[j].isQuestMarker)
+                {
+                    GuiRaidItem guiSublocationElement3 = GuiMain.Instance.raids.GetGuiSublocationElement(locationsList[j].name);
+                    if (guiSublocationElement3)
+                    {
+                        // A marker on the current place is shown as inactive.
+                        guiSublocationElement3.SetQuestMarker(!locationsList[j].isGrayedOut);
+                    }
+                }
+            }
+            this.SetElementHolders(list);
+            if (index != -1)
+            {
+                this.SelectElement(index);
+                // Mouse users get the map updated at once; gamepad selection does this through
+                // OnSelect.
+                if (VInput.lastActiveDevice == VInput.InputDevice.KeyboardMouse && location != null)
+                {
+                    GuiMain.Instance.raids.SelectMapLocation(location);
+                }
+            }
+        }
+    }
+
+    public void Clear()
+    {
+        this.ClearHolders();
+    }
+
+    private GuiRaidMenu.Location CreateMainLocation(int nameId, GuiRaidMenu.MapIdentification identification)
+    {
+        return new GuiRaidMenu.Location
+        {
+            name = nameId,
+            mapIdentification = identification,
+            isSubLocation = false
+        };
+    }
+
+    private List<GuiRaidMenu.Location> SortLocations(List<GuiRaidMenu.Location> locations)
+    {
+        List<GuiRaidMenu.Location> list = new List<GuiRaidMenu.Location>();
+        for (int i = 0; i < locations.Count; i++)
+        {
+            // Destinations keep their input order under each region; those whose region has no
+            // header are dropped.
+            if (!locations[i].isSubLocation)
+            {
+                bool flag = true;
+                list.Add(locations[i]);
+                for (int j = 0; j < locations.Count; j++)
+                {
+                    if (locations[j].isSubLocation && locations[j].mapIdentification == locations[i].mapIdentification)
+                    {
+                        list.Add(locations[j]);
+                        flag = false;
+                    }
+                }
+                if (flag)
+                {
+                    list.Remove(locations[i]);
+                }
+            }
+        }
+        return list;
+    }
+
+    protected override void OnElementClicked(Gui.Scroll.ClickedElementInfo elementInfo)
+    {
+        if (elementInfo.ButtonPressed != PointerEventData.InputButton.Left)
+        {
+            return;
+        }
+        this.OnSubmitOrClick();
+    }
+
+    private void OnSubmitOrClick()
+    {
+        if (!(base.SelectedElementContent is GuiRaidMenu.Location))
+        {
+            return;
+        }
+        if (TutorialMessage.visible)
+        {
+            return;
+        }
+        GuiRaidMenu.Location location = base.SelectedElementContent as GuiRaidMenu.Location;
+        // Region headers cannot be chosen.
+        if (!location.isSubLocation)
+        {
+            return;
+        }
+        // When travel is not allowed, the second call is made with true, presumably to report why.
+        if (PlayerManager.CheckPlayerAvailability(location.mapPath, false, null))
+        {
+            // Choosing the current place just closes the menu.
+            if (location.isGrayedOut)
+            {
+                if (GuiMain.Instance && GuiMain.Instance.raids)
+                {
+                    GuiMain.Instance.raids.BackButton();
+                }
+            }
+            else
+            {
+                // Unpauses before the scene change so the game is not left paused in the new
+                // level.
+                Game.Instance.SetPaused(false, true);
+                Game.Instance.ChangeScene(location.mapPath, location.spawnPoint, true, true, location.sceneName, true, false);
+            }
+        }
+        else
+        {
+            PlayerManager.CheckPlayerAvailability(location.mapPath, true, null);
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class ch2_it3_startbox : Trigger
+{
+    /// <summary>
+    /// No player tag check here, so any collider entering fires it while eria is enabled.
+    /// </summary>
+    public void OnTriggerEnter()
+    {
+        if (ScriptShadows.is_enabled_player("eria"))
+        {
+            Script.CallWithDelay(3f, Bark01);
+        }
+    }
+
+    /// <summary>
+    /// Chained barks: popup three seconds after entry, next popup three seconds later.
+    /// </summary>
+    public static void Bark01()
+    {
+        ScriptShadows.add_player_popup("#10803", 3f);
+        Script.quest.setQuestState("main1_5B", 8);
+        Script.CallWithDelay(3f, Bark02);
+    }
+
+    public static void Bark02()
+    {
+        ScriptShadows.add_player_popup("#10804", 3f);
+    }
+}

@@ -1,0 +1,54 @@
+using UnityEngine;
+
+public class ch2_ka_lever_05A : ObjectScript
+{
+	/// <summary>
+	/// Shares this obstacle and cage with lever 03, so each lever disables the other while the cage
+	/// is up.
+	/// </summary>
+	private const string KOLIZIA = "ch2_ka_leverroom_kolizia02";
+	private const string CAGE = "th_cage_02";
+	
+    public override void OnInteract()
+    {
+		// State 1 means ready and 2 means the cage is raised; this blocks re-pulls during the
+		// timer.
+		if( Script.quest.getQuestHelperState("dd_lever05A_active") == 1 )
+		{
+			Script.playHelperAnimation("ch2_ka_lever_05A", "pull");
+			Script.playHelperAnimation(CAGE, "up");
+			Script.fx.spawnFX("sfx_metal_bridge_up", CAGE);
+			Script.quest.setQuestHelperState("dd_lever05A_active", 2);
+			ScriptShadows.disable_interaction("ch2_ka_lever_05A");
+			ScriptShadows.disable_interaction("ch2_ka_lever_03");
+			ScriptShadows.remove_obstacle(KOLIZIA);
+			// The cage stays up 10s, then closes; levers unlock one second later.
+			Script.CallWithDelay(10f, Lever_05A_Timer);
+		}
+    }
+
+    public static void Lever_05A_Timer()
+    {
+    	ScriptShadows.create_obstacle(KOLIZIA);
+        Script.playHelperAnimation("ch2_ka_lever_05A", "push");
+        Script.playHelperAnimation(CAGE, "down");
+        Script.fx.spawnFX("sfx_metal_bridge_down", CAGE);
+        // Re-enabling waits until the down animation has had a second to play.
+        Script.CallWithDelay(1f, Lever_05A_Timer02);
+    }
+
+    public static void Lever_05A_Timer02()
+    {
+        ScriptShadows.enable_interaction("ch2_ka_lever_05A");
+        ScriptShadows.enable_interaction("ch2_ka_lever_03");
+        Script.quest.setQuestHelperState("dd_lever05A_active", 1);
+    }
+
+    public override void OnHit(float damage)
+    {
+    }
+
+    public override void OnDeath()
+    {
+    }
+}

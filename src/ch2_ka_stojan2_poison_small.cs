@@ -1,0 +1,50 @@
+using UnityEngine;
+using System.Collections;
+
+public class ch2_ka_stojan2_poison_small : ObjectScript
+{
+	//==========================================
+	
+	public override void OnInteract()
+	{
+		// Without the poison sigil the interaction does nothing.
+		if (ScriptShadows.has_item("special_sigilpoison"))
+		{
+			ScriptShadows.remove_item("special_sigilpoison",1);
+			Script.quest.setQuestHelperState("ch2_ka_sigilpoison",3);
+			Script.showHelperObject("sigil_rune_poison_2");
+			Script.fx.spawnFX("fx_sigil_placement_poison","fx_sigil_placement_poison",false);
+			// Disabling this socket keeps a second sigil from being placed while the reveal plays.
+			ScriptShadows.disable_interaction("ch2_ka_stojan2_poison_small");
+			Game.DoCoroutine(RevealSwitch());
+		}
+	}
+	
+	public IEnumerator RevealSwitch()
+	{
+		// Timeline: camera at 1.5 s, wall opens at 2.5 s, switch rises at 4.5 s, switch usable at
+		// 5.5 s.
+		yield return new WaitForSeconds(1.5f);
+		Script.camera.cameraTransition("poison_sigil_cam_helper",
+									   1.0f,
+		                               3.5f,
+									   1.0f,
+									   0.1f,
+		                               true,
+		                               false,
+		                               true);
+		yield return new WaitForSeconds(1.0f);								   
+		Script.playHelperAnimation("poison_sigil_wall","open");
+		Script.fx.spawnFX("sfx_stone_slideout_wall_spawner","poison_sigil_cam_helper",false);
+		yield return new WaitForSeconds(2.0f);
+		Script.cutscene.playObjectAnimation("ch2_ka_stojan_poison_small","upInit",true);
+		Script.fx.spawnFX("sfx_stone_slideout_switch_spawner","poison_sigil_cam_helper",false);
+		yield return new WaitForSeconds(1.0f);
+		// The switch only becomes usable after its rise animation.
+		ScriptShadows.enable_interaction("ch2_ka_stojan_poison_small");
+	}
+	
+	
+	public override void OnHit(float damage) {}
+	public override void OnDeath() {}
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class ch2_ka_stojan_cold_big : ObjectScript
+{
+	
+	
+	/// <summary>
+	/// Picking up the pillar grants the cold sigil and hides the pillar, so it is taken once.
+	/// </summary>
+	public override void OnInteract()
+    {
+        ScriptShadows.add_item("special_sigilcold", "");
+		Script.quest.setQuestHelperState("ch2_ka_sigilcold",2);
+		ScriptShadows.hide_object("ch2_ka_stojan_cold_big");
+    }
+	
+	
+	public override void OnHit(float damage) {}
+	public override void OnDeath() {}
+}

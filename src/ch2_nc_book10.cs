@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Gives the book once by disabling its own actor, which must keep this name.
+/// </summary>
+public class ch2_nc_book10 : ObjectScript
+{
+    public override void OnInteract()
+    {
+        ScriptShadows.add_item("book_10","");
+        ScriptShadows.disable_actor("ch2_nc_book10");
+    }    
+    
+    public override void OnHit(float damage)
+    {
+    }
+    
+    public override void OnDeath()
+    {
+    }
+}

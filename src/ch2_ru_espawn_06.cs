@@ -1,0 +1,36 @@
+using UnityEngine;
+
+/// <summary>
+/// One-shot spider ambush outside the dreamworld: helper state 1 spawns five spiders and sets 2.
+/// </summary>
+public class ch2_ru_espawn_06 : Trigger
+{
+    public ch2_ru_espawn_06()
+    {
+    }
+    
+    public void OnTriggerEnter(Collider col)
+    {
+        if (!ScriptShadows.is_dreamworld())
+        {
+            // State 3 is consumed as 2 without spawning, so the ambush is skipped for good.
+            if (Script.quest.getQuestHelperState("ruins_enemyspawn_06") == 3)
+            {
+                Script.quest.setQuestHelperState("ruins_enemyspawn_06", 2);
+                return;   
+            }
+            
+            // Setting 2 before spawning stops re-entry from spawning again.
+            if (Script.quest.getQuestHelperState("ruins_enemyspawn_06") == 1)
+            {
+                Script.quest.setQuestHelperState("ruins_enemyspawn_06", 2);
+
+                ScriptShadows.spawn_actor_object("ch2_ru_espawn_06_box01", "spider_black", "spider_black 7");
+                ScriptShadows.spawn_actor_object("ch2_ru_espawn_06_box02", "spider_black", "spider_black 7");
+                ScriptShadows.spawn_actor_object("ch2_ru_espawn_06_box03", "spider_black", "spider_black 7");
+                ScriptShadows.spawn_actor_object("ch2_ru_espawn_06_box04", "spider_black", "spider_black 7");
+                ScriptShadows.spawn_actor_object("ch2_ru_espawn_06_box05", "spider_black", "spider_black 7");
+            }  
+        }
+    }
+}

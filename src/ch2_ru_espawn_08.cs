@@ -1,0 +1,34 @@
+using UnityEngine;
+
+/// <summary>
+/// One-shot ambush of three spiders when helper state is 1, skipped in the dreamworld.
+/// </summary>
+public class ch2_ru_espawn_08 : Trigger
+{
+    public ch2_ru_espawn_08()
+    {
+    }
+    
+    public void OnTriggerEnter(Collider col)
+    {
+        if (!ScriptShadows.is_dreamworld())
+        {
+            // State 3 becomes 2 with no spawn, cancelling the ambush.
+            if (Script.quest.getQuestHelperState("ruins_enemyspawn_08") == 3)
+            {
+                Script.quest.setQuestHelperState("ruins_enemyspawn_08", 2);
+                return;   
+            }
+            
+            // Any state other than 1 or 3 does nothing.
+            if (Script.quest.getQuestHelperState("ruins_enemyspawn_08") == 1)
+            {
+                Script.quest.setQuestHelperState("ruins_enemyspawn_08", 2);
+
+                ScriptShadows.spawn_actor_object("ch2_ru_espawn_08_box01", "spider_black", "spider_black 7");
+                ScriptShadows.spawn_actor_object("ch2_ru_espawn_08_box02", "spider_black", "spider_black 7");
+                ScriptShadows.spawn_actor_object("ch2_ru_espawn_08_box03", "spider_black", "spider_black 7");
+            }  
+        }
+    }
+}

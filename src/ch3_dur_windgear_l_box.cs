@@ -1,0 +1,47 @@
+using UnityEngine;
+
+public class ch3_dur_windgear_l_box : Trigger
+{
+	/// <summary>
+	/// Warning popup when the player comes near; the timer state keeps it from repeating for 8
+	/// seconds.
+	/// </summary>
+	public void OnTriggerEnter(Collider col)
+	{
+		if (IsPlayerTag(col))
+		{
+			if (Script.quest.getQuestHelperState("ch3_dur_windgear_l_timer") == 1)
+			{
+				if (Script.quest.getQuestHelperState("ch3windlass") == 2)
+				{
+					if (Script.quest.getQuestHelperState("ch3_dur_windgear_l_activate") == 1)
+					{
+						// 4233 window gear activation
+						ScriptShadows.add_player_popup("#11561",3.0f,VoiceoverManager.Priority.High,null,true);
+						Script.quest.setQuestHelperState("ch3_dur_windgear_l_timer",2);
+						ScriptShadows.wait(8,"ch3_dur_windgear_l_box","ResetFireBark");
+					}
+				}
+				else
+				{
+					// Without the windlass state the player gets a different hint, with the same
+					// 8-second lock.
+					ScriptShadows.add_player_popup("#11562",3.0f,VoiceoverManager.Priority.High,null,true);
+					Script.quest.setQuestHelperState("ch3_dur_windgear_l_timer",2);
+					ScriptShadows.wait(8,"ch3_dur_windgear_l_box","ResetFireBark");
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// Re-arms the popup only while the winch is still unused, so it stays silent once activated.
+	/// </summary>
+	public static void ResetFireBark()
+	{
+		if (Script.quest.getQuestHelperState("ch3_dur_windgear_l_activate") == 1)
+		{
+			Script.quest.setQuestHelperState("ch3_dur_windgear_l_timer",1);
+		}
+	}
+}

@@ -1,0 +1,15 @@
+/// <summary>
+/// Collectible note. Interacting gives the item, then hides the object and stops further
+/// interaction.
+/// </summary>
+public class ch3_tw2_dispatch_05 : ObjectScript
+{
+    public override void OnInteract()
+    {
+        ScriptShadows.add_item("note_dispatch05", string.Empty);
+        ScriptShadows.disable_actor("ch3_tw2_dispatch_05");
+        Script.obj.makeInteractable(m_object, false);
+    }
+    public override void OnHit(float damage){}
+    public override void OnDeath(){}
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// No behaviour on interact, hit or death.
+/// </summary>
+public class ch4_it4_paragon_moon01 : ObjectScript
+{
+	public override void OnHit(float damage) {
+	}
+	public override void OnDeath() {
+	}
+	public override void OnInteract() {
+	}
+}

@@ -1,0 +1,17 @@
+/// <summary>
+/// No behaviour on interact, hit or death.
+/// </summary>
+public class ch4_it4_paragon_sun01 : ObjectScript
+{
+	public override void OnDeath()
+	{
+	}
+
+	public override void OnInteract()
+	{
+	}
+
+	public override void OnHit(float damage)
+	{
+	}
+}

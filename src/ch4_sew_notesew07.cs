@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds the note to the inventory and disables its actor.
+/// </summary>
+public class ch4_sew_notesew07 : ObjectScript
+{
+	public override void OnInteract()
+	{
+		ScriptShadows.add_item("notesew_07", string.Empty, null, false);
+		ScriptShadows.disable_actor("ch4_sew_notesew07");
+	}
+	public override void OnHit(float damage) { }
+	public override void OnDeath() { }
+}

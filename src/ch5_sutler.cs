@@ -1,0 +1,21 @@
+using UnityEngine;
+using Cwc;
+using DarkTonic.MasterAudio;
+using FullInspector;
+
+public class ch5_sutler : ActorScript
+{
+	public override void OnInteract()
+	{
+		// Opens the sutler dialogue.
+		ScriptShadows.start_dialogue("dialogue_sutler", true);
+	}
+
+	public override void OnHit(float damage)
+	{
+	}
+
+	public override void OnDeath()
+	{
+	}
+}

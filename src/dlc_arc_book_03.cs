@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class dlc_arc_book_03 : ObjectScript
+{
+	public dlc_arc_book_03()
+	{
+	}
+	
+	public override void OnInteract()
+	{
+		ScriptShadows.add_item("book_dlc_arc_03", string.Empty);
+		ScriptShadows.disable_actor("dlc_arc_book_03");
+	}
+	
+	public override void OnHit(float damage)
+	{
+	}
+	
+	public override void OnDeath()
+	{
+	}
+}

@@ -1,0 +1,50 @@
+/// <summary>
+/// Poison elemental: dying inside the sacrifice box completes the poison pillar; dying elsewhere
+/// resets it so the pillar can be used again.
+/// </summary>
+public class elemental_poison_sacr : ActorScript
+{
+	public override void OnDeath()
+	{
+		if ( Script.actor.actorInsideCollider( "elemental_poison_sacr", "ch2_ka_sacrificebox" ) && Script.quest.getQuestHelperState( "ch2_ka_poisonelemental" ) != 3 )
+		{
+			Script.quest.setQuestHelperState( "ch2_ka_poisonelemental", 3 );
+			
+			// Quest steps 11, 12, 13 count sacrifices in any order; the fourth leaves it at 13 and
+			// the door cutscene sets 14.
+			if (Script.quest.getQuestState("kogog_side2_105") < 11)
+			{
+				Script.quest.setQuestState("kogog_side2_105", 11);
+			}
+			else if (Script.quest.getQuestState("kogog_side2_105") == 11)
+			{
+				Script.quest.setQuestState("kogog_side2_105", 12);
+			}
+			else if (Script.quest.getQuestState("kogog_side2_105") == 12)
+			{
+				Script.quest.setQuestState("kogog_side2_105", 13);
+			}
+			
+			Script.fx.spawnFX("fx_pillar_element_poison_spawner", "fx_pillar_element_poison_helper", false);
+			Script.fx.spawnFX("sfx_pillar_element_poison", "sfx_pillar_element_poison", false);
+			ScriptShadows.disable_interaction("ch2_ka_stojan_poison_small");
+			// Delayed by 1 s so the pillar effects start before the door check runs.
+			Script.CallWithDelay(1f, ch2_kogogaak_mapscript.CheckAllSacrificeOpenDoor);
+		}
+		else if ( Script.quest.getQuestHelperState( "ch2_ka_poisonelemental" ) != 3 )
+		{
+			Script.quest.setQuestHelperState( "ch2_ka_poisonelemental", 1 );
+			ScriptShadows.start_particle("6563 PN_evanger_spawn_01");
+			ScriptShadows.enable_interaction("ch2_ka_stojan_poison_small");
+			Script.cutscene.playObjectAnimation("ch2_ka_stojan_poison_small", "up", false);
+		}
+	}
+	
+	public override void OnInteract()
+	{
+	}
+	
+	public override void OnHit(float damage)
+	{
+	}
+}

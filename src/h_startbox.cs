@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class h_startbox : Trigger {
+
+	private bool m_triggered = false;
+	
+	public void OnTriggerEnter(Collider col) {
+		if (!IsPlayerTag(col))
+		return;
+		
+		// Fulfils quest "main1_3" only if it is being tracked, so repeat entries do nothing.
+		if(Script.quest.getQuestState("main1_3") == (int)QuestData.QuestState.TRACKING_ON)
+			Script.quest.setQuestState("main1_3", (int)QuestData.QuestState.FULFILLED);
+	}
+}

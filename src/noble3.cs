@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Fixed townsfolk remark on interaction.
+/// </summary>
+public class noble3 : ActorScript {
+	public override void OnInteract(){
+		add_actor_popup("noble3","#12781",4.0f);
+	}
+	public override void OnHit(float damage){}
+	public override void OnDeath(){}
+}

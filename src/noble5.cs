@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Fixed townsfolk remark on interaction.
+/// </summary>
+public class noble5 : ActorScript {
+	public override void OnInteract(){
+		add_actor_popup("noble5","#12783",4.0f);
+	}
+	public override void OnHit(float damage){}
+	public override void OnDeath(){}
+}

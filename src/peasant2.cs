@@ -1,0 +1,19 @@
+using System;
+using Random = UnityEngine.Random;
+
+/// <summary>
+/// Shows this peasant's popup line for four seconds when used.
+/// </summary>
+public class peasant2 : ActorScript
+{
+    override public void OnInteract()
+    {
+        ScriptShadows.add_actor_popup("peasant2", "#12765", 4.0f);
+    }
+    override public void OnHit(float damage)
+    {
+    }
+    override public void OnDeath()
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using ProtoBuf;
+using UnityEngine;
+
+/// <summary>
+/// Empty class with no members or base type.
+/// </summary>
+public class soulraven_nest2
+{
+}

@@ -1,0 +1,36 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class thole_guard_04 : ActorScript
+{
+	private bool m_canBark = true;
+	
+	public override void OnInteract()
+	{	
+		if (m_canBark)
+		{
+			ScriptShadows.add_actor_popup("thole_guard_04", "#4163", 3f);
+			// Locked for 4 s while the popup shows for 3 s. The line is shared with
+			// thole_guard_04b.
+			m_canBark = false;
+			Game.DoCoroutine(ResetBark());
+		}
+	}
+
+	private IEnumerator ResetBark()
+	{
+		yield return new WaitForSeconds(4f);
+		m_canBark = true;
+	}
+	
+	public override void OnHit(float damage)
+	{
+		
+	}
+	
+	public override void OnDeath()
+	{
+		
+	}
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class travelplane_A2 : ObjectScript
+{
+	public travelplane_A2()
+	{
+
+	}
+
+    /// <summary>
+    /// Same fade travel as A1, ending at point B2 on map #2515.
+    /// </summary>
+    public override void OnInteract()
+    {
+        ScriptShadows.disable_controls();
+        GuiFaderController.Instance.Fade(GuiFaderController.FadeType.GAME_BLACK_GAME, 1f, 1f, FadeIn, FadeOut);
+    }
+
+    public static void FadeIn()
+    {
+        ScriptShadows.teleport_player("travelpoint_B2_flag");
+        ScriptShadows.map_entering("#2515");
+    }
+
+    public static void FadeOut()
+    {
+        ScriptShadows.enable_controls();
+    }
+
+	public override void OnHit(float damage)
+	{
+
+	}
+
+	public override void OnDeath()
+	{
+
+	}
+}
