@@ -3633,7 +3633,7 @@ public class AIController : PawnController {
 	/// Toggles every collider on this object along with the immunity sentinel, and cancels any
 	/// cast.
 	/// </summary>
-	public void MakeAttackable(bool attackable) {
+	public void MakeAttackable(bool attackable = true) {
 		if (attackable) {
 			immunity = m_spawnImmunity;
 		} else {

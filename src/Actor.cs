@@ -1812,7 +1812,7 @@ public abstract class Actor : UniqueMonoBehaviour, brireto.IPickable, brireto.IS
 		Game.Instance.Renamed(uName, this);
 	}
 
-	public void SetOverlay(Texture2D tex, float intensity, bool forceApplyValues = false)
+	public void SetOverlay(Texture2D tex, float intensity = 0f, bool forceApplyValues = false)
 	{
 		if (!forceApplyValues && m_overlayTexture == tex && UnityUtils.FastApproximately(m_overlayIntensity, intensity, 0.01f))
 		{
@@ -1964,7 +1964,7 @@ public abstract class Actor : UniqueMonoBehaviour, brireto.IPickable, brireto.IS
 		m_skillStatuses.Add(skill, newStatus);
 	}
 
-	public void TriggerCooldown(RPGSkill skill, RPGSkill instance)
+	public void TriggerCooldown(RPGSkill skill, RPGSkill instance = null)
 	{
 		RPGSkillStatus newStatus = new RPGSkillStatus();
 		float cooldownMultiplier = 1f;
@@ -2100,7 +2100,7 @@ public abstract class Actor : UniqueMonoBehaviour, brireto.IPickable, brireto.IS
 	/// Plays a fade animation in N duration and opacity from 0 to 1
 	/// </summary>
 	/// <param name="duration">Fade animation time.</param>
-	public void FadeIn(float duration, string[] materialNames = null)
+	public void FadeIn(float duration = 1f, string[] materialNames = null)
 	{
 		if (m_fadeType == FadeType.FadeIn)
 		{
@@ -2150,7 +2150,7 @@ public abstract class Actor : UniqueMonoBehaviour, brireto.IPickable, brireto.IS
 	/// Plays a fade animation in N duration and opacity from 1 to 0
 	/// </summary>
 	/// <param name="duration">Fade animation time.</param>
-	public void FadeOut(float duration, string[] materialNames = null)
+	public void FadeOut(float duration = 1f, string[] materialNames = null)
 	{
 		if (m_fadeType == FadeType.FadeOut || m_fadeType == FadeType.FadedOut)
 		{

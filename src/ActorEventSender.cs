@@ -6,8 +6,8 @@ public class ActorEventSender : MonoBehaviour {
 	public ShadowNetwork.EventType deathEventType;
 
 	public void Awake () {
-		// With NONE no handler is attached and Death never fires on its own.
-		if (deathEventType != ShadowNetwork.EventType.NONE)
+		// With UNDEFINED no handler is attached and Death never fires on its own.
+		if (deathEventType != ShadowNetwork.EventType.UNDEFINED)
 			GetComponent<Actor> ().onDeathDelegate += Death; 
 	}
 	

@@ -240,7 +240,7 @@ public sealed class ActorSpawner : Helper
             {
                 if(spawnWorldType == WorldType.DREAMWORLD && !Game.isDreamworld)
                     _return = false;
-                if (spawnWorldType == WorldType.NORMAL && Game.isDreamworld)
+                if (spawnWorldType == WorldType.REALWORLD && Game.isDreamworld)
                     _return = false;
             }
 

@@ -27,7 +27,7 @@ public class AmbientSound : MonoBehaviour {
 				m_source.loop = false;
 			}
 			if (m_source.spatialBlend > 0.99f) {
-				m_maxDistanceSq = m_source.maxDistance.Squared();
+				m_maxDistanceSq = Utils.Squared(m_source.maxDistance);
 			} else if (disableOnMaxDistance) {
 				disableOnMaxDistance = false;
 			}

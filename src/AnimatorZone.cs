@@ -282,14 +282,14 @@ public class AnimatorZone : UniqueMonoBehaviour, brireto.ISerializable
 		}
 	}
 
-	public override bool Serialize(ref brireto.SaveList data) {
+	public override bool Serialize(ref SaveList data) {
 		var save = new SerializationStorage ();
 		save.set ("active", gameObject.activeSelf);
 		save.set ("forceInside", m_forceInside);
 		return Serialization.Serialize(save, ref data);;
 	}
 
-	public override bool Deserialize(ref brireto.SaveList data) {
+	public override bool Deserialize(ref SaveList data) {
 		var save = Serialization.Deserialize<SerializationStorage>(ref data);
 		if (save != null)
 		{

@@ -87,7 +87,7 @@ public static class AudioManager
         }
     }
 
-    public static void Restore ( float time)
+    public static void Restore ( float time = 0.5f)
     {
         LoadMixers();
 

@@ -12,7 +12,7 @@ public class BirdFlyZone : MonoBehaviour
 
 	private void OnDrawGizmos()
 	{
-		UnityUtils.DrawTransformedCubeGizmo(transform, color, false);
+		UnityUtils.DrawTransformedCubeGizmo(transform, color, false, Vector3.zero, Vector3.one);
 	}
 
 	public float GetMinimumYPoint()

@@ -45,7 +45,7 @@ public static class DLCManager
         }
 
         // Demo modes never report downloadable content as owned.
-        if (Game.demo_mode != MainMenuDemo.None)
+        if (Game.demo_mode != Game.GAME_MODE.DEFAULT)
         {
             return false;
         }

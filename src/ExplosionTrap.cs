@@ -1,5 +1,4 @@
 using UnityEngine;
-using ProBuilder2.Common;
 
 /// <summary>
 /// Explodes after a delay once set off, either by an actor entering or at spawn; with a wreck

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Lean;
-using Development;
 using Object = UnityEngine.Object;
 
 #region VikingVFX

@@ -22,6 +22,23 @@ public static class GFLanguageManager
         public string voiceOverFile;
     }
 
+    /// <summary>
+    /// Named text ids. The ids of these texts are not in the sources, so they are placeholders
+    /// that no text table entry has; GetText shows them as missing keys.
+    /// </summary>
+    public static class RID
+    {
+        public const int RESTRICTED_DIALOGUE_SKIP = -2;
+    }
+
+    /// <summary>
+    /// Named text ids; placeholders as in RID.
+    /// </summary>
+    public static class TextId
+    {
+        public const int Skipper_Skip = -3;
+    }
+
     private static string SuperSecret = "YOUR_API_SECRET";
 
     /// <summary>

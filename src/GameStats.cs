@@ -1153,7 +1153,7 @@ public class GameStats : MonoBehaviour {
 		
 		foreach (Gem.GemType r in Enum.GetValues(typeof(Gem.GemType)))
 		{
-			if (r == Gem.GemType.SumOfRunes)
+			if (r == Gem.GemType.None)
 			{
 				continue;
 			}

@@ -279,7 +279,7 @@ public class GamepadManualTargeting : MonoBehaviour
 			{
 				// Dead or fading actors are swapped for the nearest valid one so the lock never
 				// stays on something invisible.
-				if (m_gamepadTargetedActor.isDead || m_gamepadTargetedActor.visibilityFadeState != Actor.VisibilityFadeState.VISIBLE)
+				if (m_gamepadTargetedActor.isDead || m_gamepadTargetedActor.visibilityFadeState != Actor.FadeType.None)
 				{
 					m_gamepadTargetedActor.SetOutline(false);
 					InfobarController.Instance.HideHealtBar(m_gamepadTargetedActor);
@@ -512,14 +512,14 @@ public class GamepadManualTargeting : MonoBehaviour
 		}
 
 		AIController aic2 = currentTarget as AIController;
-		// Leaving a minion prefers the first non-minion among the directional candidates,
-		// overriding the nearest one, so the stick steps from minions up to bigger enemies.
-		if (aic2 && aic2.enemyType == AIController.EnemyType.MINION)
+		// Leaving a Normal enemy prefers the first non-Normal one among the directional candidates,
+		// overriding the nearest one, so the stick steps from Normal enemies up to bigger ones.
+		if (aic2 && aic2.enemyType == AIController.EnemyType.Normal)
 		{
 			for (int i = 0; i < actorsInDirection.Count; i++)
 			{
 				AIController controller = actorsInDirection[i]._actor as AIController;
-				if (controller && controller.enemyType != AIController.EnemyType.MINION)
+				if (controller && controller.enemyType != AIController.EnemyType.Normal)
 				{
 					actor = controller;
 					break;
@@ -812,9 +812,9 @@ public class GamepadManualTargeting : MonoBehaviour
 			return;
 		}
 
-		// Only on entering MATERIAL from another world is a DREAMWORLD lock replaced by the
-		// nearest MATERIAL actor within range; it may become null.
-		if (Game.Instance.PreviousWorld != _world && _world == WorldType.MATERIAL)
+		// Only on entering REALWORLD from another world is a DREAMWORLD lock replaced by the
+		// nearest REALWORLD actor within range; it may become null.
+		if (Game.Instance.PreviousWorld != _world && _world == WorldType.REALWORLD)
 		{
 			if (m_gamepadTargetedActor && m_gamepadTargetedActor.switcherType == WorldType.DREAMWORLD)
 			{

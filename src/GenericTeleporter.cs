@@ -141,7 +141,7 @@ public class GenericTeleporter : SkillScript
 		AIController ai = caster as AIController;
 
 		if (teleportFx)
-			FX.Spawn(teleportFx, caster.transform.position + fxOffset);
+			FX.Spawn(teleportFx, caster.transform.position + fxOffset, Quaternion.identity);
 
 		caster.FadeOut(duration);
 
@@ -160,7 +160,7 @@ public class GenericTeleporter : SkillScript
 		caster.TeleportTo(helper.transform.position);
 
 		if (teleportFx)
-			FX.Spawn(teleportFx, helper.transform.position + fxOffset);
+			FX.Spawn(teleportFx, helper.transform.position + fxOffset, Quaternion.identity);
 
 		if (ai && turnToPlayer)
 		{
@@ -183,7 +183,7 @@ public class GenericTeleporter : SkillScript
 		AIController ai = caster as AIController;
 
 		if (teleportFx)
-			FX.Spawn(teleportFx, caster.transform.position + fxOffset);
+			FX.Spawn(teleportFx, caster.transform.position + fxOffset, Quaternion.identity);
 
 		caster.FadeOut(duration);
 
@@ -201,7 +201,7 @@ public class GenericTeleporter : SkillScript
 		caster.TeleportTo(teleportPosition);
 
 		if (teleportFx)
-			FX.Spawn(teleportFx, teleportPosition + fxOffset);
+			FX.Spawn(teleportFx, teleportPosition + fxOffset, Quaternion.identity);
 
 		if (ai && turnToPlayer)
 		{

@@ -1,9 +1,6 @@
 using System;
 using Gui;
 using Gui.Scroll;
-using GuiDefines;
-using MEC;
-using Quests;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

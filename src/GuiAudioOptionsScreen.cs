@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using VikingSerialization.Current;
+using static VikingSerialization.Current;
 
 public class GuiAudioOptionsScreen : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Rewired;
 
 /// <summary>
 /// Shows the back button only while keyboard and mouse is the last active device.

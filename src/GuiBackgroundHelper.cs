@@ -1,6 +1,4 @@
 using UnityEngine;
-using Rewired;
-using GuiDefines;
 
 /// <summary>
 /// Sizes and places a helper image over a target, plus offsets, once each time it is enabled; later

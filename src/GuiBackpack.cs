@@ -81,13 +81,13 @@ using ElementHolder = Gui.Scroll.AScroller.ElementHolder;
             var showEquipped = GuiMain.Instance && (GuiMain.Instance.runesEnabled || GuiMain.Instance.inventoryEnabled);
             if(showEquipped) {
                 foreach(var slot in filterOptions.slots) {
-                    if(slot == Item.Slot.None)
+                    if(slot == Item.Slot.Inventory)
                         continue;
                     var items = Game.player.GetInventoryBySlot(slot, false);
                     for(int i = 0; i < items.Length; ++i) {
                         var item = items[i];
                         if(item != null) {
-                            if(item.slotType == slot || slot == Item.Slot.None || (slot == Item.Slot.Offhand && item.isOffhand) || slot == Item.Slot.RingR) {
+                            if(item.slotType == slot || slot == Item.Slot.Inventory || (slot == Item.Slot.Offhand && item.isOffhand) || slot == Item.Slot.RingR) {
                                 // Quest items are left out of equipped items when selling to a
                                 // merchant or taking from the stash.
                                 if((filterOptions.merchantSell || filterOptions.stash_take) && item.itemRarity == IItem.ItemRarity.QUEST)
@@ -117,20 +117,20 @@ using ElementHolder = Gui.Scroll.AScroller.ElementHolder;
                     var item = items2[i];
                     if(item == null)
                         continue;
-                    if(item.slotType == slot || slot == Item.Slot.None || (slot == Item.Slot.Offhand && item.isOffhand) || (item.slotType == Item.Slot.RingL && slot == Item.Slot.RingR)) {
+                    if(item.slotType == slot || slot == Item.Slot.Inventory || (slot == Item.Slot.Offhand && item.isOffhand) || (item.slotType == Item.Slot.RingL && slot == Item.Slot.RingR)) {
                         // An empty rarity or type list means no filtering on that property; the
-                        // slot None pass keeps only quest items.
+                        // slot Inventory pass keeps only quest items.
                         if( (!filterOptions.rarity.Contains(item.itemRarity) && filterOptions.rarity.Count > 0)
                             || (!filterOptions.types.Contains(item.itemType) && filterOptions.types.Count > 0)
                             || (
                                 !Game.player.CanEquipItemType(item)
                                 && slot != Item.Slot.Gem
                                 && slot != Item.Slot.Soulstone
-                                && slot != Item.Slot.None
+                                && slot != Item.Slot.Inventory
                                 && !visibleAll
                                 || (slot == Item.Slot.Offhand && !visibleAll && Game.player.isDefaultShield && !item.isShield)
                                 || (slot == Item.Slot.Offhand && visibleAll && item.slotType == Item.Slot.Mainhand && !Game.player.isDualWield)
-                                || (slot == Item.Slot.None && item.itemRarity != IItem.ItemRarity.QUEST)
+                                || (slot == Item.Slot.Inventory && item.itemRarity != IItem.ItemRarity.QUEST)
                             )
                         )
                             continue;
@@ -142,10 +142,10 @@ using ElementHolder = Gui.Scroll.AScroller.ElementHolder;
             }
 
             if(itemPresented) {
-                // Every gem type except NONE with a positive count becomes one element; the rune's
+                // Every gem type except None with a positive count becomes one element; the rune's
                 // count field is overwritten with the stored count.
                 foreach(Gem.GemType val in Enum.GetValues(typeof(Gem.GemType))) {
-                    if(val == Gem.GemType.NONE)
+                    if(val == Gem.GemType.None)
                         continue;
                     var c = GameStats.GetRuneCount(val);
                     if(c <= 0)

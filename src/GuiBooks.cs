@@ -143,7 +143,7 @@ public class GuiBooks : MonoBehaviour {
                     var _readBooks = new HashSet<string>();                    
                     GameStats.books.ForEach((bookInfo) =>
                     {
-                        if (bookInfo != null && bookInfo.isSeen && bookInfo.type == GameStats.BookInfo.BookType.BOOK)
+                        if (bookInfo != null && bookInfo.isSeen && bookInfo.type == GameStats.BookInfo.BookType.Book)
                         {
                             _readBooks.Add(bookInfo.id);
                         }

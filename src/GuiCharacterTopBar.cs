@@ -246,7 +246,7 @@ public class GuiCharacterTopBar : MonoBehaviour, IPointerEnterHandler, IPointerE
                 // Locked when the player manager disallows the actor, when the actor's world type
                 // does not fit the current world and world switching is neither allowed nor under
                 // way, or when actor switching is off and this slot is not selected.
-                if (!PlayerManager.CanUsePlayer(m_actor.name) || (Game.isDreamworld && m_actor.switcherType == WorldType.ANY && !Game.canSwitchWorlds && !Game.Instance.IsSwitchingWorlds)
+                if (!PlayerManager.CanUsePlayer(m_actor.name) || (Game.isDreamworld && m_actor.switcherType == WorldType.REALWORLD && !Game.canSwitchWorlds && !Game.Instance.IsSwitchingWorlds)
                     || (!Game.isDreamworld && m_actor.switcherType == WorldType.DREAMWORLD && !Game.canSwitchWorlds && !Game.Instance.IsSwitchingWorlds)
                     || (!Game.canSwitchActors && !m_isSelected)
                     )

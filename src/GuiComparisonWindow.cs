@@ -130,7 +130,7 @@ public class GuiComparisonWindow : MonoBehaviour
             Item.Slot slot = GuiSlots.Instance.lastSelectedItemSlot;
             Item itemInSlot = null;
 
-            if (slot != Item.Slot.NotAnItem)
+            if (slot != Item.Slot.Inventory)
                 itemInSlot = GuiSlots.GetEquippedItemBySlot(slot);
 
             GuiPopUpManager.ShowPopUpItem(currentItem);

@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-using VikingSerialization.Current;
-
 /// <summary>
 /// Generic class to create GUI buttons with all of the functionality needed in VM.
 /// </summary>
@@ -28,9 +26,8 @@ public class GuiControlsCustomButton : MonoBehaviour
 	{
 		if (text)
 		{
-			// Shows "scheme: device"; the device is keyboard/mouse or the skin of the connected
-			// controller.
-			text.text = GFLanguageManager.GetText(ControlsOptions.CurrentControlScheme.ToString()) + ": " + GFLanguageManager.GetText((ControlsOptions.mode == ControllerType.KeyBoard_Mouse) ? ControllerType.KeyBoard_Mouse.ToString() : ControlsOptions.ConvertControllerToSkin(KeyMappingManager.connectedController).ToString());
+			// Shows the input device in use: keyboard/mouse or gamepad.
+			text.text = VInput.lastActiveDevice.ToString();
 		}
 	}
 

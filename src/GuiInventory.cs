@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Gui.Scroll;
+using ElementHolder = Gui.Scroll.AScroller.ElementHolder;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
@@ -1374,7 +1375,7 @@ public class GuiInventory : MonoBehaviour {
 			// An item may hold only one rune per rune category; a duplicate category shows a
 			// message and changes nothing.
 			if(m_itemForEnchant.ContainsRuneCategory(rune.runeCategory)){
-				MessageBox.Show(202832, MessageBox.Style.OkAndCancel, null);
+				MessageBox.Show(202832, MessageBox.Style.YesNo, null);
 			}else{
 				// Recheck the rune limit, because the item may have filled up since the scroller
 				// was opened.

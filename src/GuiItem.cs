@@ -543,9 +543,9 @@ public class GuiItem : AScrollerElement
 			{
 				if (item.itemParts.Count < 1 && !(runesIsEnabled) && !(isSlot))
 				{
-					int currentAttack	=	Mathf.CeilToInt(Game.player.attackRatingOriginal);
-					int currentDefence	=	Mathf.CeilToInt(Game.player.defenceRatingOriginal);
-					int currentSurvival	=	Mathf.CeilToInt(Game.player.survivabilityOriginal);
+					int currentAttack	=	Mathf.CeilToInt((float)Game.player.attackRatingOriginal);
+					int currentDefence	=	Mathf.CeilToInt((float)Game.player.defenceRatingOriginal);
+					int currentSurvival	=	Mathf.CeilToInt((float)Game.player.survivabilityOriginal);
 
 					Item.Slot   currentSlotItem;
 					currentSlotItem  =   target.eqiuppedSlot;
@@ -559,9 +559,9 @@ public class GuiItem : AScrollerElement
 					// a new one of 10.9 both become 11, which counts as equal.
 					Game.player.CalculateStatsForItems(new HashSet<Item>() { target }, new List<Item.Slot>() { GuiSlots.Instance.lastSelectedItemSlot }, true);
 
-					int attack =   Mathf.CeilToInt(Game.player.GetAttackRatingFor(target));
-					int defence =   Mathf.CeilToInt(Game.player.defenceRating);
-					int survival =   Mathf.CeilToInt(Game.player.GetSurvivabilityFor(target));
+					int attack =   Mathf.CeilToInt((float)Game.player.GetAttackRatingFor(target));
+					int defence =   Mathf.CeilToInt((float)Game.player.defenceRating);
+					int survival =   Mathf.CeilToInt((float)Game.player.GetSurvivabilityFor(target));
 
 					// This restore must stay before any early exit is added. Otherwise the item
 					// would keep the borrowed slot.

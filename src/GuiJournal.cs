@@ -1,4 +1,3 @@
-using DarkTonic.MasterAudio;
 using Gui;
 using Gui.Scroll;
 using Gui.Windows;

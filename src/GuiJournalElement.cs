@@ -309,7 +309,7 @@ public class GuiJournalElement : AScrollerElement
 
 				if(text)
 				{
-					text.text = m_journalQuest.quest.questType == Quest.Type.MAIN ? GFLanguageManager.GetText(203538) : GFLanguageManager.GetText(203539);
+					text.text = m_journalQuest.quest.questType == Quest.QuestType.Main ? GFLanguageManager.GetText(203538) : GFLanguageManager.GetText(203539);
 					text.color = selectedTextColor;
 				}
 
@@ -357,7 +357,7 @@ public class GuiJournalElement : AScrollerElement
 
 				if(text)
 				{
-					text.text = m_journalQuest.quest.questType == Quest.Type.MAIN ? GFLanguageManager.GetText(203538) : GFLanguageManager.GetText(203539);
+					text.text = m_journalQuest.quest.questType == Quest.QuestType.Main ? GFLanguageManager.GetText(203538) : GFLanguageManager.GetText(203539);
 					text.color = selectedTextColor;
 				}
 

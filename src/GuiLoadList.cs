@@ -87,7 +87,7 @@ public class GuiLoadList : AScroller
 		MessageBox.DialogConfig config = new MessageBox.DialogConfig(18859, 1237);
 		config.characterLimit = 12;
 		config.placeholder = GFLanguageManager.GetTextValue(Scenes.GetCurrentSceneDisplayName());
-		MessageBox.Show(10320, MessageBox.Style.OK_Cancel_Textfield, delegate(MessageBox.DialogResult result)
+		MessageBox.Show(10320, MessageBox.Style.YesNo | MessageBox.Style.Text, delegate(MessageBox.DialogResult result)
 		{
 			if (result.button == MessageBox.ResultButton.Yes)
 			{
@@ -131,7 +131,7 @@ public class GuiLoadList : AScroller
 					// Only a successful delete rebuilds the load screen in whichever menus exist.
 					VikingSerialization.Delete(filename, delegate(Serialization.DeleteResult fileResult)
 					{
-						if (fileResult == Serialization.DeleteResult.OK)
+						if (fileResult == Serialization.DeleteResult.Success)
 						{
 							if ((bool)GuiMainMenu.Instance)
 							{

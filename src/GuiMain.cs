@@ -13,6 +13,11 @@ using LorvoZa.ImageEffects;
 public class GuiMain : MonoBehaviour {
 
 	/// <summary>
+	/// Positions in the party's list of usable players.
+	/// </summary>
+	public enum PlayerIndex { First, Second, Third, Fourth }
+
+	/// <summary>
 	/// Ссылка на этот компонент
 	/// поиск компонента.
 	/// </summary>
@@ -744,7 +749,7 @@ public class GuiMain : MonoBehaviour {
 	/// Sets the m_ visible main panel.
 	/// </summary>
 	/// <param name="value">If set to <c>true</c> value.</param>
-	public void SetVisibleMainPanel( bool value ){
+	public void SetVisibleMainPanel( bool value = true ){
 		/// Скрыть объекты меню
 		foreach (var item in hidePanelGameObject) {
 			item.SetActive (value);
@@ -1186,7 +1191,7 @@ public class GuiMain : MonoBehaviour {
 	/// SetStashTakeEnable
 	/// </summary>
 	/// <param name="enabled">If set to <c>true</c> enabled.</param>
-	public void SetStashTakeEnable(bool enabled)
+	public void SetStashTakeEnable(bool enabled = true)
 	{
 		if(stashTake == null || menuEnabled || (enabled && IsMessageVisible())) {
 			return;

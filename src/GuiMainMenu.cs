@@ -433,7 +433,7 @@ public class GuiMainMenu : MonoBehaviour {
             }
             else {
                 if (_waitLoadSlotsBox == null && _waitLoadSlotsTimer >= 2) {
-                    _waitLoadSlotsBox = MessageBox.Show(8, MessageBox.Style.NoScroll | MessageBox.Style.Blocking);
+                    _waitLoadSlotsBox = MessageBox.Show(8, MessageBox.Style.InfiniteProgress);
                 }
                 _waitLoadSlotsTimer += Time.deltaTime;
             }
@@ -1569,7 +1569,7 @@ public class GuiMainMenu : MonoBehaviour {
     public void LoadSnapshot(int idx) {
         SetScreen(string.Empty);
         var saveInfo = VikingSerialization.saveFiles.GetSaveInfo(_loadSaveNames[idx].saveName);
-        m_loadingPlayerBox = MessageBox.Show(GFLanguageManager.GetTextValue(8), MessageBox.Style.NoScroll | MessageBox.Style.Ok | MessageBox.Style.Blocking);
+        m_loadingPlayerBox = MessageBox.Show(GFLanguageManager.GetTextValue(8), MessageBox.Style.Ok | MessageBox.Style.InfiniteProgress);
         VikingSerialization.LoadGameFromDisk(saveInfo.name, VikingSerialization.SerializeMode.SerializeEverything, true, null);
     }
 
@@ -2088,7 +2088,7 @@ public class GuiMainMenu : MonoBehaviour {
         SetScreen(string.Empty);
         // A blocking wait box covers the reset. Progress is cleared in memory, then slot 0 is
         // saved; success goes to difficulty selection and failure goes to the main screen.
-        var box = MessageBox.Show(8, MessageBox.Style.NoScroll | MessageBox.Style.Blocking);
+        var box = MessageBox.Show(8, MessageBox.Style.InfiniteProgress);
         GameStats.Reset(false);
 
         VikingSerialization.currentProfile.ClearProgress();

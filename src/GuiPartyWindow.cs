@@ -449,7 +449,7 @@ public class GuiPartyWindow : MonoBehaviour
 
     private IEnumerator ConfirmAsync()
     {
-        var waiting = MessageBox.Show(8, MessageBox.Style.HidePrevious | MessageBox.Style.HideButtons);
+        var waiting = MessageBox.Show(8, MessageBox.Style.InfiniteProgress);
 
         VikingSerialization.StorePlayerStats();
 
@@ -717,7 +717,7 @@ public class GuiPartyWindow : MonoBehaviour
             // not count.
             if (aliveCount < 3)
             {
-                MessageBox.Show(203920, MessageBox.Style.OK);
+                MessageBox.Show(203920, MessageBox.Style.Ok);
                 return;
             }
 
@@ -908,6 +908,6 @@ public class GuiPartyWindow : MonoBehaviour
 
     private void ShowPlayerNeccessaryMessage(System.Action<MessageBox.DialogResult> action = null)
     {
-        MessageBox.Show(203921, MessageBox.Style.OK, action);//"Cannot remove main player"
+        MessageBox.Show(203921, MessageBox.Style.Ok, action);//"Cannot remove main player"
     }
 }

@@ -215,7 +215,7 @@ public class GuiPopUp : MonoBehaviour
             // Places each new clone after the template and the clones before it; with template at
             // sibling 3 and two entries already registered, the new clone goes to 5.
             newPopUp.transform.SetSiblingIndex(prefab.transform.GetSiblingIndex() + m_popupList.Count);
-            ((newPopUp.transform as RectTransform).anchoredPosition = prefab.m_originalAnchoredPosition);
+            (newPopUp.transform as RectTransform).anchoredPosition = prefab.m_originalAnchoredPosition;
             newPopUp.m_originalAnchoredPosition = prefab.m_originalAnchoredPosition;
             newPopUp.m_originalBackgroundSprite = prefab.m_originalBackgroundSprite;
             newPopUp.name = prefab.name + " " + key;
@@ -317,7 +317,7 @@ public class GuiPopUp : MonoBehaviour
             return;
         }
 
-        ((popup.gameObject.transform as RectTransform).anchoredPosition = anchoredPosition);
+        (popup.gameObject.transform as RectTransform).anchoredPosition = anchoredPosition;
     }
 
     /// <summary>

@@ -744,8 +744,8 @@ public class GuiPopUpManager {
 		// further down. Both sides must use the same factor, or the shown difference would be off
 		// even when nothing changes. For example, 10 becomes 12.
 		int attack = Mathf.CeilToInt((float)Game.player.attackRatingOriginal * 1.2f);
-		int defence = Mathf.CeilToInt(Game.player.defenceRatingOriginal);
-		int endurance = Mathf.CeilToInt (Game.player.survivabilityOriginal);
+		int defence = Mathf.CeilToInt((float)Game.player.defenceRatingOriginal);
+		int endurance = Mathf.CeilToInt ((float)Game.player.survivabilityOriginal);
 
 		// The item's current slot is saved here so it can be restored after the trial calculation
 		// below.
@@ -760,8 +760,8 @@ public class GuiPopUpManager {
 		// Attack and survivability are asked for this item in particular, but defence is read from
 		// the player's current defenceRating, which the trial calculation just updated.
 		int attackAfter = Mathf.CeilToInt((float)Game.player.GetAttackRatingFor(item) * 1.2f);
-		int defenceAfter = Mathf.CeilToInt(Game.player.defenceRating);
-		int enduranceAfter = Mathf.CeilToInt (Game.player.GetSurvivabilityFor (item));
+		int defenceAfter = Mathf.CeilToInt((float)Game.player.defenceRating);
+		int enduranceAfter = Mathf.CeilToInt ((float)Game.player.GetSurvivabilityFor (item));
 		
 		// Restores the slot saved above. This must run before the method returns, or the item
 		// would keep the trial slot.
@@ -1013,7 +1013,7 @@ public class GuiPopUpManager {
 			result += Utils.Color(GFLanguageManager.GetTextValue(2614), Utils.Colors.GetColors(item.itemRarity));
 		}
 		
-		if (item.itemType == Item.ItemType.ASSASSIN_ARMOR) {
+		if (item.itemType == Item.ItemType.LIGHT_ARMOR) {
 			result += Utils.Color(GFLanguageManager.GetTextValue(2600), Utils.Colors.GetColors(item.itemRarity));
 		}
 		

@@ -1,4 +1,4 @@
-using ColorsConfig;
+using static ColorsConfig;
 using UnityEngine;
 using System.Collections.Generic;
 using Gui.Scroll;

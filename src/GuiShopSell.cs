@@ -202,7 +202,7 @@ public class GuiShopSell : MonoBehaviour
 	void ChangeItemVisibility()
 	{
 		GuiBackpack.Instance.visibleAll = !GuiBackpack.Instance.visibleAll;
-		InventoryButtonsController.ChangeButton(GuiButton.ButtonAction.SetVisibility);
+		InventoryButtonsController.ChangeButton(GuiButton.ButtonAction.SetVisibility, GuiButton.ButtonAction.SetVisibility);
 
 		FilterOptions opts = new FilterOptions();
 		opts.slots = new List<Item.Slot>(){GuiSlots.Instance.lastSelectedItemSlot};
@@ -221,7 +221,7 @@ public class GuiShopSell : MonoBehaviour
 		}
 		else
 		{
-			InventoryButtonsController.ChangeButton(GuiButton.ButtonAction.SetVisibility);
+			InventoryButtonsController.ChangeButton(GuiButton.ButtonAction.SetVisibility, GuiButton.ButtonAction.SetVisibility);
 		}
 	}
 

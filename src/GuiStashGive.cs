@@ -159,14 +159,14 @@ public class GuiStashGive : MonoBehaviour {
     }
 
     /// <summary>
-    /// Builds the controls for the item list state. Pet and Gem slots get neither the visibility
+    /// Builds the controls for the item list state. Inventory and Gem slots get neither the visibility
     /// toggle nor move or compare; an empty list gets only the toggle and Back.
     /// </summary>
     public void RegisterStashGiveButtons() {
         InventoryButtonsController.UnregisterAllButon();
         InventoryHintsController.UnregisterAllHints();
 
-        if (m_slot != Item.Slot.Pet &&	m_slot != Item.Slot.Gem) {
+        if (m_slot != Item.Slot.Inventory &&	m_slot != Item.Slot.Gem) {
             InventoryButtonsController.RegisterButton(GuiButton.ButtonAction.SetVisibility, ChangeItemVisibility);
 
             if (GuiBackpack.Instance &&	GuiBackpack.Instance.ElementsCount > 0) {
@@ -209,7 +209,7 @@ public class GuiStashGive : MonoBehaviour {
 			if (GameStats.IsStashFull() == true) {
 				MessageBox.Show(
 					(int)GuiLocalization.StaticTextIndexes.FULL_STASH,
-					MessageBox.Style.eOk);
+					MessageBox.Style.Ok);
 
 				return;
 			}
@@ -489,13 +489,13 @@ public class GuiStashGive : MonoBehaviour {
         // If comparison was already on, it is reopened for the new slot with the header reading
         // Backpack.
         if (GuiMain.Instance	&&	GuiMain.Instance.comparisonEnabled) {
-            GuiMain.Instance.comparison.equipped.text = GFLanguageManager.GetTextValue((int)GuiLocalization.StaticTextIndexes.Backpack).ToUpper();
+            GuiMain.Instance.comparison.equipped.text = GFLanguageManager.GetTextValue(202843).ToUpper();
             GuiMain.Instance.comparison.open = false;
             CompareItems();
         }
 
-        // Pet and Gem items have no usable filter, so that toggle is turned off for them.
-        if (m_slot == Item.Slot.Pet ||	m_slot == Item.Slot.Gem) {
+        // Inventory and Gem items have no usable filter, so that toggle is turned off for them.
+        if (m_slot == Item.Slot.Inventory ||	m_slot == Item.Slot.Gem) {
 			if (GuiInventory.Instance) {
 				GuiInventory.Instance.SetShowUsableActive(false);
 			}

@@ -1,11 +1,8 @@
-using VP.Nav2;
 using Gui.Scroll;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using VP.Helpers;
-using VP.GUI.Popups;
 using UnityEngine.Events;
 
 /// <summary>
@@ -176,7 +173,7 @@ public class GuiStashTake : MonoBehaviour
 				GuiBackpack.Instance.gameObject.SetActive(false);
 				GuiBackpack.Instance.OnElementClickedDelegate -= ItemClicked;
 			}
-			GuiPopUpManager.HidePopUp(GuiPopUpManager.PopUp.ItemNameAttributes);
+			GuiPopUpManager.HidePopUp(0);
 			DropdownMenu.Close();
 			if ((bool)renderCameraShop)
 			{
@@ -455,9 +452,9 @@ public class GuiStashTake : MonoBehaviour
 			GuiMain.Instance.comparison.open = false;
 			CompareItems();
 		}
-		// None and Gem slots don't use the "show usable" filter, and RegisterStashTakeButtons
+		// Inventory and Gem slots don't use the "show usable" filter, and RegisterStashTakeButtons
 		// gives them only Back.
-		if (m_slot == Item.Slot.None || m_slot == Item.Slot.Gem)
+		if (m_slot == Item.Slot.Inventory || m_slot == Item.Slot.Gem)
 		{
 			if ((bool)(UnityEngine.Object)GuiInventory.Instance)
 			{
@@ -522,7 +519,7 @@ public class GuiStashTake : MonoBehaviour
 	{
 		InventoryButtonsController.UnregisterAllButon();
 		InventoryHintsController.UnregisterAllHints();
-		if (m_slot != Item.Slot.None && m_slot != Item.Slot.Gem)
+		if (m_slot != Item.Slot.Inventory && m_slot != Item.Slot.Gem)
 		{
 			InventoryButtonsController.RegisterButton(GuiButton.ButtonAction.SetVisibility, ChangeItemVisibility);
 			// Item actions are registered only while the slot has elements. Back is always

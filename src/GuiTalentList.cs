@@ -53,7 +53,7 @@ public class GuiTalentList : AScroller
 		}
 		RefillUsableTalentList();
 		InventoryButtonsController.RegisterButton(GuiButton.ButtonAction.SetTalentVisibility, SwitchTalentVisibility);
-		SetFakeModeActive(fakeButton: false, forAllTypes: true);
+		SetFakeModeActive(false, true);
 	}
 
 	protected override void OnDisable()
@@ -180,7 +180,7 @@ public class GuiTalentList : AScroller
 						RefillFullTalentList();
 					}
 					talents.talentSlots[talents.currentlySelected].DisableDrag();
-					talents.ShowTalentSlots(state: true);
+					talents.ShowTalentSlots(true);
 					if (VInput.lastActiveDevice == VInput.InputDevice.Gamepad)
 					{
 						// With a gamepad the used slot keeps focus, so it shows the locked
@@ -195,7 +195,7 @@ public class GuiTalentList : AScroller
 					talents.talentSlots[talents.currentlySelected].UpdateIconState();
 					if (VInput.lastActiveDevice == VInput.InputDevice.Gamepad)
 					{
-						talents.EnableSlotInteraction(state: false);
+						talents.EnableSlotInteraction(false);
 					}
 				}
 			});
@@ -229,7 +229,7 @@ public class GuiTalentList : AScroller
 			InventoryButtonsController.ChangeButton(GuiButton.ButtonAction.SetTalentVisibility, GuiButton.ButtonAction.SetTalentVisibility, null);
 			if ((bool)talents)
 			{
-				talents.EnableSlotInteraction(state: false);
+				talents.EnableSlotInteraction(false);
 			}
 		}
 	}
@@ -240,7 +240,7 @@ public class GuiTalentList : AScroller
 		{
 			VInput.ResetInput();
 		}
-		GuiMain.Instance.talents.ShowTalentSlots(state: false);
+		GuiMain.Instance.talents.ShowTalentSlots(false);
 		GuiAudio.PlaySFX(GuiAudio.SFX.SFX_INVENTORY_CLOSE);
 	}
 

@@ -9,7 +9,7 @@ public class GuiToolTipObject : MonoBehaviour
     [Tooltip("If no object is assigned then position of the mouse is used instead")]
     public GameObject           obj = null;          // The object to display the tooltip next to.
     
-    public TranslatableText     textValue = null;    // The value to display.
+    public TranslatableText     textValue;           // The value to display.
     
     [Tooltip( "If used then it will override Text Value" )]
     public int                  key = -1;            // The key to translate

@@ -70,7 +70,7 @@ public class GuiVideoOptions : MonoBehaviour
     /// true shows the main option buttons, false shows the graphics quality sub-list. The two are
     /// always toggled opposite each other.
     /// </summary>
-    public void ShowMainButtons(bool value)
+    public void ShowMainButtons(bool value = true)
     {
         if (mainButtons && graphicsQualityButtons)
         {

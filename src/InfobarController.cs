@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Tweaks;
 using UnityEngine.UI;
 
 /// <summary>
@@ -499,7 +498,7 @@ public class InfobarController : MonoBehaviour
 			instance_.owerHeadBar.lifebar.GetComponent<GuiLife>().Reset(1, 1);
 	}
 	
-	public bool ShowBarkBar(Actor actor, int textID, float duration, bool visibleSideMessage = false, Queue<GuiBark.BarkInfo> queueBark = null, bool canQueueBark = true, bool showPortrait=true)
+	public bool ShowBarkBar(Actor actor, int textID, float duration = 1f, bool visibleSideMessage = false, Queue<GuiBark.BarkInfo> queueBark = null, bool canQueueBark = true, bool showPortrait=true)
 	{			
 		InfobarObject instance_ = ReassignedBar(actor.gameObject);
 		if (instance_ == null) return false;
@@ -594,7 +593,7 @@ public class InfobarController : MonoBehaviour
 
 		// slide bark message
 		if (visibleSideMessage)
-            GuiScreenCaption.Instance.DisplaySideMessage(string.Format("{0}: {1}", Utils.Color(sideName, new Color32(255, 209, 97, 255)), GFLanguageManager.GetTextValue(textID)), true, raidIconId:1);
+            GuiScreenCaption.Instance.DisplaySideMessage(string.Format("{0}: {1}", Utils.Color(sideName, new Color32(255, 209, 97, 255)), GFLanguageManager.GetTextValue(textID)), true);
 
 		obj_bar.AddVisibilityState(InfobarObject.InfobarState.BarkVisible);
 	}

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
-using VP;
 
 [AddComponentMenu("LorvoZa/Game/Isometric Camera")]
 public class IsometricCamera : MonoBehaviour
@@ -1061,7 +1060,7 @@ public class IsometricCamera : MonoBehaviour
 		if (camMode == KillCamMode.Boss)
 		{
 			// Do not allow user to issue new movement commands for this duration
-			Player player = Game.player;
+			PlayerController player = Game.player;
 
 			player.StopMovement(false);
 		}
@@ -1563,7 +1562,7 @@ public class IsometricCamera : MonoBehaviour
 						}
 						else
 						{
-							GuiScreenCaption.Instance.DisplaySideMessage(Utils.Color(GFLanguageManager.GetText(GFLanguageManager.RID.RESTRICTED_DIALOGUE_SKIP), Color.red), forNetwork:  true);
+							GuiScreenCaption.Instance.DisplaySideMessage(Utils.Color(GFLanguageManager.GetText(GFLanguageManager.RID.RESTRICTED_DIALOGUE_SKIP), Color.red));
 						}
 					}
 				}

@@ -4,7 +4,6 @@ using Lean;
 using UnityEngine;
 
 using Object = UnityEngine.Object;
-using Utils = gf.Utils;
 
 /// <summary>
 /// An item in the world. It is picked up by an owner, dropped with a short scripted fall, and shown

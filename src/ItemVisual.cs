@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 public class ItemVisualIsSkillActive {
     public float cooldown;
-    public Item.Slot itemSlot = null;
+    public Item.Slot itemSlot;
     public ItemSettings itemSettings = null;
     public Material oldMaterial = null;
     public List<SlotFx> oldFxItem = new List<SlotFx>();

@@ -273,7 +273,7 @@ public sealed class Items : MonoBehaviour {
             }
             
             newItem.InitializeCategory();
-            newItem.GenerateRandomAttribute(needUpdateBuffStats: false);
+            newItem.GenerateRandomAttribute(false);
         }
     }
     #endregion Spawn/Drop

@@ -9,7 +9,7 @@ public sealed class ItemsHighlighter : MonoBehaviour {
     public void OnTriggerEnter(Collider col) {
         var colliderGO = col.gameObject;
         // (HACK) collider layers are only meant for items
-        if (colliderGO.layer.IsInLayer(Game.Instance.pickMask)) {
+        if (UnityUtils.IsInLayer(colliderGO.layer, Game.Instance.pickMask)) {
             var colliderOnItem = colliderGO.GetComponent<Item>();
             if (colliderOnItem == null) {
                 colliderOnItem = colliderGO.GetComponentInParent<Item>();
@@ -27,7 +27,7 @@ public sealed class ItemsHighlighter : MonoBehaviour {
     public void OnTriggerExit(Collider col) {
         var colliderGO = col.gameObject;
         // (HACK) collider layers are only meant for items
-        if (colliderGO.layer.IsInLayer(Game.Instance.pickMask)) {
+        if (UnityUtils.IsInLayer(colliderGO.layer, Game.Instance.pickMask)) {
             var colliderOnItem = colliderGO.GetComponent<Item>();
             if (colliderOnItem == null) {
                 colliderOnItem = colliderGO.GetComponentInParent<Item>();

@@ -101,7 +101,7 @@ public abstract class MapScript : MonoBehaviour
 	{
 		// During main3_6 or main3_7 the helper flag decides switching, where 0 (unset) and 2 allow
 		// it and any other value blocks it. Outside those quests switching is always allowed.
-		if(Script.quest.getQuestState("main3_7") == (int)Quest.State.Active || Script.quest.getQuestState("main3_6") == (int)Quest.State.Active)
+		if(Script.quest.getQuestState("main3_7") == (int)QuestManager.STATE.ACTIVE || Script.quest.getQuestState("main3_6") == (int)QuestManager.STATE.ACTIVE)
 		{		
 			Game.canSwitchActors = (Script.quest.getQuestHelperState("canSwitchActors") == 2 || Script.quest.getQuestHelperState("canSwitchActors") == 0) ? true : false;
 		}

@@ -299,7 +299,7 @@ public class MiniMapConroller : MonoBehaviour
 		}
 	}
 
-	public void DestroyQuestInMinimap(Transform objTransform, QuestStateInfo quest)
+	public void DestroyQuestInMinimap(Transform objTransform, QuestStateInfo quest = null)
 	{
 		QuestMarker value;
 		if (!m_minimapQuest.TryGetValue(objTransform, out value) || !(objTransform != null))
@@ -380,7 +380,7 @@ public class MiniMapConroller : MonoBehaviour
 
 	public void SetMapBounds(GameObject mapSizeObject, Vector3 offset)
 	{
-		m_minimapBounds = mapSizeObject.CalculateBounds<Renderer>();
+		m_minimapBounds = UnityUtils.CalculateBounds<Renderer>(mapSizeObject);
 		m_minimapOffset = offset;
 		minimap.CenterToPlayer();
 	}
@@ -428,13 +428,13 @@ public class MiniMapConroller : MonoBehaviour
 			InventoryButtonsController.RegisterButton(GuiButton.ButtonAction.MapZoom);
 			InventoryButtonsController.RegisterButton(GuiButton.ButtonAction.MapReset);
 			InventoryButtonsController.RegisterButton(GuiButton.ButtonAction.MapResetZoom);
-			InventoryButtonsController.RegisterButton(Game.isDreamworld ? GuiButton.ButtonAction.MapChangeNormalWorld : GuiButton.ButtonAction.MapChangeDreamWorld, ChangeMapWorldImage);
+			InventoryButtonsController.RegisterButton(Game.isDreamworld ? GuiButton.ButtonAction.MapChangeToReal : GuiButton.ButtonAction.MapChangeToDream, ChangeMapWorldImage);
 			InventoryHintsController.RegisterHint(InventoryHintsController.Hint.MouseLeftHold, GuiButton.ButtonAction.MapMove);
 			InventoryHintsController.RegisterHint(InventoryHintsController.Hint.MouseRightClick, GuiButton.ButtonAction.MapReset);
 			InventoryHintsController.RegisterHint(InventoryHintsController.Hint.MouseMiddleClick, GuiButton.ButtonAction.MapZoom);
 			// Zoom and reset zoom share the middle-click hint.
 			InventoryHintsController.RegisterHint(InventoryHintsController.Hint.MouseMiddleClick, GuiButton.ButtonAction.MapResetZoom);
-			InventoryHintsController.RegisterHint(InventoryHintsController.Hint.Enter, Game.isDreamworld ? GuiButton.ButtonAction.MapChangeNormalWorld : GuiButton.ButtonAction.MapChangeDreamWorld);
+			InventoryHintsController.RegisterHint(InventoryHintsController.Hint.Enter, Game.isDreamworld ? GuiButton.ButtonAction.MapChangeToReal : GuiButton.ButtonAction.MapChangeToDream);
 			InventoryHintsController.RegisterHint(InventoryHintsController.Hint.Esc, GuiButton.ButtonAction.Close);
 			if ((bool)m_mapNameText)
 			{
@@ -541,11 +541,11 @@ public class MiniMapConroller : MonoBehaviour
 			Game.Instance.ChangeMinimapImageTo(m_currentMapWorldIsDream ? Game.MinimapImage.Dream : Game.MinimapImage.Normal);
 		}
 		InventoryHintsController.UnregisterHint(InventoryHintsController.Hint.Enter);
-		InventoryHintsController.RegisterHint(InventoryHintsController.Hint.Enter, m_currentMapWorldIsDream ? GuiButton.ButtonAction.MapChangeNormalWorld : GuiButton.ButtonAction.MapChangeDreamWorld);
+		InventoryHintsController.RegisterHint(InventoryHintsController.Hint.Enter, m_currentMapWorldIsDream ? GuiButton.ButtonAction.MapChangeToReal : GuiButton.ButtonAction.MapChangeToDream);
 		// The button for the old state is dropped before the opposite one is registered, so only
 		// one world-switch action exists at a time.
-		InventoryButtonsController.UnregisterButton(m_currentMapWorldIsDream ? GuiButton.ButtonAction.MapChangeDreamWorld : GuiButton.ButtonAction.MapChangeNormalWorld);
-		InventoryButtonsController.RegisterButton(m_currentMapWorldIsDream ? GuiButton.ButtonAction.MapChangeNormalWorld : GuiButton.ButtonAction.MapChangeDreamWorld, ChangeMapWorldImage);
+		InventoryButtonsController.UnregisterButton(m_currentMapWorldIsDream ? GuiButton.ButtonAction.MapChangeToDream : GuiButton.ButtonAction.MapChangeToReal);
+		InventoryButtonsController.RegisterButton(m_currentMapWorldIsDream ? GuiButton.ButtonAction.MapChangeToReal : GuiButton.ButtonAction.MapChangeToDream, ChangeMapWorldImage);
 	}
 
 	private void ReparentMap()

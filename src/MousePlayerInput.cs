@@ -543,7 +543,7 @@ public sealed class MousePlayerInput : PlayerInput
                 {
                     // Mouse hits are allowed if the actor is any than:
                     // non-interactable, hostile, not dreamworld
-                    if (controller.canInteract && !controller.hostile && controller.switcherType == AIController.SwitcherType.Default && Game.isDreamworld)
+                    if (controller.canInteract && !controller.hostile && controller.switcherType == WorldType.BOTH && Game.isDreamworld)
                     {
                         continue;
                     }
@@ -581,7 +581,7 @@ public sealed class MousePlayerInput : PlayerInput
             {
                 // Mouse hits are allowed if the actor is any than:
                 // non-interactable, hostile, not dreamworld
-                if (controller.canInteract && !controller.hostile && controller.switcherType == AIController.SwitcherType.Default && Game.isDreamworld)
+                if (controller.canInteract && !controller.hostile && controller.switcherType == WorldType.BOTH && Game.isDreamworld)
                 {
                     return null;
                 }

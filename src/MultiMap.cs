@@ -95,7 +95,7 @@ public class MultiMap<TKey, TValue> : Dictionary<TKey, HashSet<TValue>>
         }
     }
 
-    public HashSet<TValue> GetValues(TKey key, bool returnEmptySet)
+    public HashSet<TValue> GetValues(TKey key, bool returnEmptySet = false)
     {
         HashSet<TValue> values = null;
 

@@ -689,7 +689,7 @@ public class MusicPlayer : MonoBehaviour
         }
     }
 
-    public static void Pause(float fadeOutDuration)
+    public static void Pause(float fadeOutDuration = 0.5f)
     {
         if (m_instance)
         {
@@ -697,7 +697,7 @@ public class MusicPlayer : MonoBehaviour
         }
     }
 
-    public static void Resume(float fadeInDuration)
+    public static void Resume(float fadeInDuration = 0.5f)
     {
         if (m_instance)
         {

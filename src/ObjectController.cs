@@ -695,7 +695,7 @@ public sealed class ObjectController : Actor
         return true;
     }
 
-    public override void ShowDamageText(string damageText, bool isCritical, ElementType elementyType)
+    public override void ShowDamageText(string damageText, bool isCritical, RPGActor.ElementType elementyType)
     {
         if(onDamageShowHealthBar)
             base.ShowDamageText(damageText, isCritical, elementyType);

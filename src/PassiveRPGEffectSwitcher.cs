@@ -54,7 +54,7 @@ public class PassiveRPGEffectSwitcher : MonoBehaviour
 
     public void ApplyEffects(WorldType world)
     {
-        if(world == WorldType.REAL)
+        if(world == WorldType.REALWORLD)
         {
             ApplyRealEffects();
         }

@@ -382,14 +382,14 @@ public abstract class PawnController : RPGActor
 				if (!m_animatorStopped)
 				{
 					m_animatorStopped = true;
-					m_animatorStopSpeed = anim.speed;
+					m_animatorStopSpeed = bwu.speed;
 				}
-				anim.speed = UnityUtils.GetAnimatorSpeed(0);
+				bwu.speed = UnityUtils.GetAnimatorSpeed(0);
 			}
 			else if (m_animatorStopped)
 			{
 				m_animatorStopped = false;
-				anim.speed = m_animatorStopSpeed;
+				bwu.speed = m_animatorStopSpeed;
 			}
 
 			bool shouldTurn = canTurn;
@@ -1580,7 +1580,7 @@ public abstract class PawnController : RPGActor
             if(this is AIController)
             {
                 AIController aiCont = this as AIController;
-                if (aiCont.owner != null && aiCont.ownerType == AIController.OwnerType.Player)
+                if (aiCont.owner != null && aiCont.ownerType == AIController.OwnerType.DREAMVERSION)
                 {
                     for (int j = 0; j < aiCont.owner.skills.list.Count; ++j)
                     {
@@ -1811,7 +1811,7 @@ public abstract class PawnController : RPGActor
 
 		// Without an animator controller no animation events would fire, so the cast and cast end
 		// run here directly.
-		if (!anim || anim.runtimeAnimatorController == null)
+		if (!bwu || bwu.runtimeAnimatorController == null)
 		{
 			OnCastEvent(null);
 			OnCastEndEvent();
@@ -2130,13 +2130,13 @@ public abstract class PawnController : RPGActor
 		
 		SetWeaponTrail(mainhand, Item.Slot.Mainhand);
 
-		if (anim)
+		if (bwu)
 		{
-			anim.enabled = true;
+			bwu.enabled = true;
 			ResetAnimatorTrigger("death");
 			ResetAnimatorTrigger("knockback");
 			SetAnimatorTrigger("idle");
-			anim.speed = 1;
+			bwu.speed = 1;
 		}
 
 		if (GetComponents<Collider>() != null)
@@ -2268,7 +2268,7 @@ public abstract class PawnController : RPGActor
 							var switcher = destinationOfInstantiatedArrow.rotationFX;
 							switch (switcher)
 							{
-								case FX.RotationFX.Passive:
+								case FX.RotationFX.None:
 									break;
 								case FX.RotationFX.DirectionAndAngle:
 									if (instantiated && damager)
@@ -3168,7 +3168,7 @@ public abstract class PawnController : RPGActor
 			{
 				case DamageSource.Attack:
 				case DamageSource.RPGEffect:
-				case DamageSource.Other:
+				case DamageSource.None:
 				default:
 					ProcessTriggeredSkills(RPGSkill.SkillEvent.BlockedMelee);
 					if (onBlockEffect)
@@ -3211,16 +3211,16 @@ public abstract class PawnController : RPGActor
 			return;
 		}
 
-		if (anim == null)
+		if (bwu == null)
 		{
-			anim = GetComponent<Animator>();
+			bwu = GetComponent<Animator>();
 		}
 
-		for (int i = 0; i < anim.layerCount; ++i)
+		for (int i = 0; i < bwu.layerCount; ++i)
 		{
-			if (anim.GetLayerName(i) == layer)
+			if (bwu.GetLayerName(i) == layer)
 			{
-				anim.SetLayerWeight(i, weight);
+				bwu.SetLayerWeight(i, weight);
 				break;
 			}
 		}
@@ -4250,10 +4250,10 @@ public abstract class PawnController : RPGActor
 
 	protected bool IsCurrentAnim(string animName)
 	{
-		var clips = anim.GetCurrentAnimatorClipInfo(0);
+		var clips = bwu.GetCurrentAnimatorClipInfo(0);
 		if (clips.Length > 0 && clips[0].clip.name == animName)
 			return true;
-		clips = anim.GetNextAnimatorClipInfo(0);
+		clips = bwu.GetNextAnimatorClipInfo(0);
 		if (clips.Length > 0 && clips[0].clip.name == animName)
 			return true;
 		return false;
@@ -4856,9 +4856,9 @@ public abstract class PawnController : RPGActor
 		}
 
 		// Layer 0 is the base and keeps its weight.
-		for (int i = 1; i < anim.layerCount; ++i)
+		for (int i = 1; i < bwu.layerCount; ++i)
 		{
-			anim.SetLayerWeight(i, 0);
+			bwu.SetLayerWeight(i, 0);
 		}
 	}
 

@@ -2,9 +2,8 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using brireto;
-using Script;
+using static Script;
 using Random = UnityEngine.Random;
-using PlayerSkillState = InteractTransition.PlayerState;
 using XInputDotNetPure;
 using UnityEngine.Serialization;
 
@@ -154,9 +153,9 @@ public sealed partial class PlayerController : PawnController, ISerializationCal
 	protected void ProcessSphericalCollisions()
 	{
 		_ProcessSphericalCollisionsBlood();
-		// Blood is always gathered. Automatic item pickup is skipped when the IgnoreAuto
+		// Blood is always gathered. Automatic item pickup is skipped when the NoItemPicking
 		// capability is set.
-		if(UnityUtils.Unmask(capabilities, (uint)PlayerCapabilities.IgnoreAuto))
+		if(UnityUtils.Unmask(capabilities, (uint)PlayerCapabilities.NoItemPicking))
 		{
 			return;
 		}
@@ -219,9 +218,9 @@ public sealed partial class PlayerController : PawnController, ISerializationCal
 				continue;
 			}
 
-			// Only blood that is spinning around is pulled in. The blood then moves to this player
+			// Only idle blood (not in a merge) is pulled in. The blood then moves to this player
 			// on its own.
-			if (blood.mergeStatus == Blood.MergeStatus.SpinningAround)
+			if (blood.mergeStatus == Blood.MergeStatus.Idle)
 			{
 				blood.activateMove = true;
 				blood.target = gameObject;
@@ -508,9 +507,9 @@ public sealed partial class PlayerController : PawnController, ISerializationCal
 		isAttackSequence = true;
 
 		// The two attack variants are picked at random. Index 2 is the destroy-object animation,
-		// used when the target is an object.
+		// used when a melee attack targets an object.
 		int parameter_index = UnityEngine.Random.value < 0.5f ? 0 : 1;
-		if(type == AttackType.Destroy)
+		if(type == AttackType.Melee)
 		{
 			if(_hasDestroyItemAttackAnim)
 			{
@@ -558,7 +557,7 @@ public sealed partial class PlayerController : PawnController, ISerializationCal
 		_enableArrowBoneDelayedImpl = Game.DoCoroutine(EnableArrowBoneDelayed());
 	}
 
-	public RPGSkillHelper AddSkill(RPGSkill skill, RPGSkillHelper.SlotPosition slotPosition, float animationSpeed, RPGActor.SkillSet skillSet)
+	public RPGSkillHelper AddSkill(RPGSkill skill, RPGSkillHelper.SlotPosition slotPosition, float animationSpeed = 1f, RPGActor.SkillSet skillSet = RPGActor.SkillSet.Set1)
 	{
 		var helper = new RPGSkillHelper(skill);
 		helper.slotPosition = slotPosition;
@@ -928,7 +927,7 @@ public sealed partial class PlayerController : PawnController, ISerializationCal
 
 		switch (switcherType)
 		{
-			case WorldType.MAIN:
+			case WorldType.REALWORLD:
 			{
 				if (this == Game.dreamPlayer)
 				{
@@ -976,7 +975,7 @@ public sealed partial class PlayerController : PawnController, ISerializationCal
 						// main world count, while the dreamworld counts any living actor.
 						for (int i = 1; i < Game.playableActors.Length; ++i)
 						{
-							if (Game.playableActors[i] != null && !Game.playableActors[i].isDead && Game.playableActors[i].switcher == WorldType.MAIN)
+							if (Game.playableActors[i] != null && !Game.playableActors[i].isDead && Game.playableActors[i].switcher == WorldType.REALWORLD)
 							{
 								allPlayersDead = false;
 							}

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System;
 using UnityEngine.AI;
 using UnityEngine.UI;
-using Event = Utils.Event;
 using System.Linq;
 
 public sealed partial class PlayerController : PawnController, ISerializationCallbackReceiver
@@ -483,7 +482,7 @@ public sealed partial class PlayerController : PawnController, ISerializationCal
         }
     }
 
-    public override void DestroyItem(Item item, Item.Slot slot)
+    public override void DestroyItem(Item item, Item.Slot slot = Item.Slot.Inventory)
     {
         base.DestroyItem(item, slot);
     }

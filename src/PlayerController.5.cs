@@ -727,7 +727,7 @@ public sealed partial class PlayerController : PawnController, ISerializationCal
         }
     }
 
-    protected void SetItemAnimLayer(Item item, bool activate)
+    protected void SetItemAnimLayer(Item item, bool activate = true)
     {
         ResetAnimationLayers();
 
@@ -936,14 +936,14 @@ public sealed partial class PlayerController : PawnController, ISerializationCal
             for (int i = 0; i < Game.Instance.enemies.Count; i++)
             {
                 AIController enemy = Game.Instance.enemies[i];
-                enemy.SetMaterialFloat(Uniforms._RimRage, 0f, cache: true);
+                enemy.SetMaterialFloat(Uniforms._RimRage, 0f, true);
             }
         }
 
         PostFX.rageStrength = 0.0f;
         m_rageOverburnTimer = 0f;
         Shader.SetGlobalFloat(Uniforms._RimRageGlobal, 0f);
-        SetMaterialFloat(Uniforms._RimRage, 0f, cache: true);
+        SetMaterialFloat(Uniforms._RimRage, 0f, true);
 
         AudioReverbFilter localPlayerReverbFilter = Game.Instance.gameAudioListener.GetComponent<AudioReverbFilter>();
         if (localPlayerReverbFilter)
@@ -1199,9 +1199,9 @@ public sealed partial class PlayerController : PawnController, ISerializationCal
             return;
         }
 
-        // Trinkets skip the base restore, which builds meshes, but are still placed in the global
-        // inventory below.
-        if (slot != Item.Slot.Trinket) // Trinkets don't have meshes, the slot is just used to store the item
+        // Inventory items skip the base restore, which builds meshes, but are still placed in the
+        // global inventory below.
+        if (slot != Item.Slot.Inventory)
         {
             base.RestoreItems(slot, ref items);
         }

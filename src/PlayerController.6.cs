@@ -4,9 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using bbr.game;
-using fastJSON;
-using VInput;
+using static VInput;
 
 /// <summary>
 /// Contains player actor data and functions
@@ -203,7 +201,7 @@ public sealed partial class PlayerController : PawnController, ISerializationCal
 			}
 		}
 		
-		GameObject go = FX.Spawn(slotFX.fx, fxMarker, stay: slotFX.stay);
+		GameObject go = FX.Spawn(slotFX.fx, fxMarker, attach: slotFX.stay);
 		
 		if (go != null) {
 			FX f = go.GetComponent<FX>();

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using LorvoZa.AstarPathfinding.RVO;
-using Script.Components;
 
 public sealed partial class PlayerController : PawnController, UnityEngine.ISerializationCallbackReceiver
 {

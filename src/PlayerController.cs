@@ -608,7 +608,7 @@ public sealed partial class PlayerController : PawnController, ISerializationCal
 
 	private void OnAnimatorMove() {
 		if(hasHumanRig && !manualMoveToDestination && canMove) {
-			if (rootMotionMode == RootMotionMode.Velocity ) {
+			if (rootMotionMode == RootMotionMode.Default ) {
 				// The floor of 0.0009765625 (1/1024 s) caps the divisor, so a 0.01 root-motion
 				// step gives at most 10.24 units per second instead of dividing by zero.
 				float deltaTime = Mathf.Max(0.0009765625f, Time.deltaTime);
@@ -796,7 +796,7 @@ public sealed partial class PlayerController : PawnController, ISerializationCal
 			
 		}
 
-		if (rpgCategory == RPGCategory.MINION)
+		if (rpgCategory == RPGCategory.Minion)
 			return;
 
 		base.AutomatedRPGValues();

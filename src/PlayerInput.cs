@@ -44,7 +44,7 @@ public abstract class PlayerInput
         {
             AIController ai_controller = target as AIController;
             // In the dreamworld, friendly interactable NPCs without a switcher are never targeted.
-            if(ai_controller && ai_controller.canInteract && ai_controller.hostile == false && ai_controller.switcherType == AIController.NpcSwitcherType.None && Game.isDreamworld) target = null;
+            if(ai_controller && ai_controller.canInteract && ai_controller.hostile == false && ai_controller.switcherType == WorldType.BOTH && Game.isDreamworld) target = null;
         }
 
         if (VInput.lastActiveDevice == VInput.InputDevice.KeyboardMouse)

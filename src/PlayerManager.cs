@@ -656,7 +656,7 @@ public static class PlayerManager {
 				// Text ids choose between the all-dead case, exactly one candidate, and several
 				// candidates; the custom button opens the party window.
 				MessageBox.Show(GFLanguageManager.GetTextValue(isNotPossible && isSpecialCharacterSelected ? 203521 :
-					winchesters.Count == 1 ? 203516 : 203515), MessageBox.Style.OK | MessageBox.Style.Custom1, delegate (MessageBox.DialogResult result) {
+					winchesters.Count == 1 ? 203516 : 203515), MessageBox.Style.Ok | MessageBox.Style.Custom1Button, delegate (MessageBox.DialogResult result) {
 					
 					if (result.button == MessageBox.ResultButton.CustomButton1) {
 						Script.gui.setVisibilityPartyWindow(true);

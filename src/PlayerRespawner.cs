@@ -256,7 +256,7 @@ public class PlayerRespawner : UniqueMonoBehaviour {
 
 
     public override bool Deserialize(ref SaveList data) {
-        SerializationStorage store = Serialization.Deserialize(ref data);
+        SerializationStorage store = Serialization.Deserialize<SerializationStorage>(ref data);
         if(store != null) { return true; }
         return false;
     }

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using BitStrap;
 using Lean;
 
 /// <summary>
@@ -631,9 +630,9 @@ public abstract class Projectile : MonoBehaviour
 		// A reflected relaunch keeps its existing start effect instead of spawning a second one.
 		if ((bool)onStart && !m_reflected)
 		{
-			// Spawned detached so that the effect can be faded out independently of the
-			// projectile's lifetime.
-			m_startFx = FX.Spawn(onStart, base.transform, _detached: true).GetComponent<FX>();
+			// Spawned attached so that the effect follows the projectile; it is unparented when it
+			// is faded out.
+			m_startFx = FX.Spawn(onStart, base.transform, attach: true).GetComponent<FX>();
 		}
 		m_launchPosition = base.transform.position;
 		// Overrides the shooter's mask. OnDisable restores the original mask on despawn.
@@ -711,11 +710,11 @@ public abstract class Projectile : MonoBehaviour
 		}
 		if (value && (bool)onStart)
 		{
-			m_startFx = FX.Spawn(onStart, base.transform, _detached: true).GetComponent<FX>();
+			m_startFx = FX.Spawn(onStart, base.transform, attach: true).GetComponent<FX>();
 		}
 	}
 
-	public void Bounce(Projectile prefab, bool endSelf)
+	public void Bounce(Projectile prefab, bool endSelf = false)
 	{
 		if (endSelf)
 		{
@@ -743,7 +742,7 @@ public abstract class Projectile : MonoBehaviour
 
 	public void AttachBonusFX(FX bonusFX)
 	{
-		bonusFXs.Add(FX.Spawn(bonusFX, base.transform, _detached: true).GetComponent<FX>());
+		bonusFXs.Add(FX.Spawn(bonusFX, base.transform, attach: true).GetComponent<FX>());
 	}
 
 	public virtual void Reflect(Actor source, Transform targetTransform)
@@ -924,7 +923,7 @@ public abstract class Projectile : MonoBehaviour
 		}
 		if ((bool)onHit && !m_hitFx)
 		{
-			m_hitFx = FX.Spawn(onHit, base.transform, _detached: false).GetComponent<FX>();
+			m_hitFx = FX.Spawn(onHit, base.transform, attach: false).GetComponent<FX>();
 		}
 		// A hit delegate may reflect the projectile. In that case it keeps flying instead of
 		// ending here.
@@ -943,7 +942,7 @@ public abstract class Projectile : MonoBehaviour
 			AudioController componentInParent2 = go.GetComponentInParent<AudioController>();
 			if ((bool)componentInParent2 && m_audioSettings.ContainsKey(componentInParent2.type))
 			{
-				FX.Spawn(m_audioSettings[componentInParent2.type], base.transform, _detached: false);
+				FX.Spawn(m_audioSettings[componentInParent2.type], base.transform, attach: false);
 			}
 		}
 	}

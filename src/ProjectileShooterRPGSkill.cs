@@ -44,7 +44,7 @@ public sealed class ProjectileShooterRPGSkill : CastBeforeCasterRPGSkill
             if(!hitActor.GetComponent<AIController>())
                 continue;
 
-            float currentMagnitude = hitActor.transform.position.DistanceSq(m_castPosition);
+            float currentMagnitude = Utils.DistanceSq(hitActor.transform.position, m_castPosition);
             if(currentMagnitude < closestMagnitude)
             {
                 closestMagnitude = currentMagnitude;

@@ -284,7 +284,7 @@ public class PushableObstacle : UniqueMonoBehaviour {
 
 
     public override bool Deserialize(ref SaveList data) {
-        SerializationStorage store = Serialization.Deserialize(ref data);
+        SerializationStorage store = Serialization.Deserialize<SerializationStorage>(ref data);
         if (store != null) {
             NavMeshAgent agent = GetComponent<NavMeshAgent>();
             if (agent != null) {

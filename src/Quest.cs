@@ -40,6 +40,14 @@ public class Quest
 		Side,
 	}
 
+	/// <summary>
+	/// Quest helper states as the scripts use them: 1 before the step, 2 once it is reached.
+	/// </summary>
+	public enum QuestHelperState{
+		NOT_STARTED = 1,
+		IN_PROGRESS = 2,
+	}
+
 	#region Functions
 	/// <summary>
 	/// Returns the first text entry for the state, or null when none matches or the list is null.
@@ -221,6 +229,23 @@ public class Quest
 				locationX + "+" + locationY + "+" + locationZ;
 		}
 		catch (System.Exception){
+		}
+	}
+
+	/// <summary>
+	/// Splits the info that StoreDebugInfo recorded (class, method, scene, player, position).
+	/// Parts that were never stored come back empty, and the position as zero.
+	/// </summary>
+	public void GetDebugInfo(out string invoker, out string invokerParent, out string map, out string player, out Vector3 pos){
+		string[] parts = _dbgInfo.Split('+');
+		invoker = parts.Length > 0 ? parts[0] : string.Empty;
+		invokerParent = parts.Length > 1 ? parts[1] : string.Empty;
+		map = parts.Length > 2 ? parts[2] : string.Empty;
+		player = parts.Length > 3 ? parts[3] : string.Empty;
+		pos = Vector3.zero;
+		int x, y, z;
+		if (parts.Length > 6 && int.TryParse(parts[4], out x) && int.TryParse(parts[5], out y) && int.TryParse(parts[6], out z)){
+			pos = new Vector3(x, y, z);
 		}
 	}
 	#endregion

@@ -10,6 +10,17 @@ public class QuestManager : MonoBehaviour, brireto.ISerializable
   public delegate void ChangeQuestStateDelegate();
   public delegate void QuestChangedDelegate();
 
+  /// <summary>
+  /// Quest states as the scripts use them: 1 while the quest is hidden, 2 for its first active
+  /// step, 3 for the step after it.
+  /// </summary>
+  public enum STATE
+  {
+    HIDDEN = 1,
+    ACTIVE = 2,
+    SUCCEEDED = 3,
+  }
+
   public GameObject questMarker;
 
   [HideInInspector]

@@ -47,6 +47,17 @@ public partial class QuestMarkerList
     }
 
     /// <summary>
+    /// Starts the per-map marker table afresh and registers the memorial-stone entries. No
+    /// map-bound entries (AddMarker calls) are listed in this file, so every map's list stays
+    /// empty.
+    /// </summary>
+    private static void LoadMarkers()
+    {
+        markers = new Dictionary<string, List<QuestMarkerEntry>>();
+        LoadCenotaphMarkers();
+    }
+
+    /// <summary>
     /// Registers every memorial-stone entry with QuestManager; each call adds one entry, so a quest
     /// with entries at stages 2 to 5 needs four calls, one per stage.
     /// </summary>

@@ -1654,7 +1654,6 @@ public class RPGEffect : MonoBehaviour {
                         break;
                     }
                 case RPGEffectAttribute.RPGAttributeType.Hex: {
-                        AIController actorAI = actor as AIController;
                         if (actorAI) {
                             // The hex duration is read from this effect's real duration on the
                             // target.
@@ -1826,7 +1825,7 @@ public class RPGEffect : MonoBehaviour {
             case Trigger.Cloth:
                 return false;
             case Trigger.LightArmor:
-                if (actor && actor.bodyArmor && actor.bodyArmor.itemType == Item.ItemType.ArmorLight)
+                if (actor && actor.bodyArmor && actor.bodyArmor.itemType == Item.ItemType.LIGHT_ARMOR)
                     return true;
                 return false;
             case Trigger.HighExposure:

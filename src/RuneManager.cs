@@ -164,7 +164,7 @@ public sealed class RuneManager : MonoBehaviour
 
                         // Keeps overwriting without a break, so the last Passive entry in the list
                         // wins.
-                        if (rpgEffect.type == ItemEffect.effectType.Passive)
+                        if (rpgEffect.type == ItemEffect.ItemEffectType.Passive)
                         {
                             effect = rpgEffect.effect;
                         }
@@ -178,7 +178,7 @@ public sealed class RuneManager : MonoBehaviour
                         if (rpgEffect.effect == null)
                             continue;
 
-                        if (rpgEffect.type == ItemEffect.effectType.Passive)
+                        if (rpgEffect.type == ItemEffect.ItemEffectType.Passive)
                         {
                             effect = rpgEffect.effect;
                         }
@@ -192,7 +192,7 @@ public sealed class RuneManager : MonoBehaviour
                         if (rpgEffect.effect == null)
                             continue;
 
-                        if (rpgEffect.type == ItemEffect.effectType.Passive)
+                        if (rpgEffect.type == ItemEffect.ItemEffectType.Passive)
                         {
                             effect = rpgEffect.effect;
                         }
@@ -206,7 +206,7 @@ public sealed class RuneManager : MonoBehaviour
                         if (rpgEffect.effect == null)
                             continue;
 
-                        if (rpgEffect.type == ItemEffect.effectType.Passive)
+                        if (rpgEffect.type == ItemEffect.ItemEffectType.Passive)
                         {
                             effect = rpgEffect.effect;
                         }
@@ -241,7 +241,7 @@ public sealed class RuneManager : MonoBehaviour
 
                         // Any type other than Passive qualifies, so adding a new effect type makes
                         // it a candidate here.
-                        if (rpgEffect.type != ItemEffect.effectType.Passive)
+                        if (rpgEffect.type != ItemEffect.ItemEffectType.Passive)
                         {
                             effect = rpgEffect.effect;
                         }
@@ -255,7 +255,7 @@ public sealed class RuneManager : MonoBehaviour
                         if (rpgEffect.effect == null)
                             continue;
 
-                        if (rpgEffect.type != ItemEffect.effectType.Passive)
+                        if (rpgEffect.type != ItemEffect.ItemEffectType.Passive)
                         {
                             effect = rpgEffect.effect;
                         }
@@ -269,7 +269,7 @@ public sealed class RuneManager : MonoBehaviour
                         if (rpgEffect.effect == null)
                             continue;
 
-                        if (rpgEffect.type != ItemEffect.effectType.Passive)
+                        if (rpgEffect.type != ItemEffect.ItemEffectType.Passive)
                         {
                             effect = rpgEffect.effect;
                         }
@@ -283,7 +283,7 @@ public sealed class RuneManager : MonoBehaviour
                         if (rpgEffect.effect == null)
                             continue;
 
-                        if (rpgEffect.type != ItemEffect.effectType.Passive)
+                        if (rpgEffect.type != ItemEffect.ItemEffectType.Passive)
                         {
                             effect = rpgEffect.effect;
                         }

@@ -49,13 +49,13 @@ public static class Script
         Game.SaveOnSlot(VikingSerialization.SaveSlot.QuickSave, true);
     }
 
-    public static float showBark(string actorName, int textID, float duration,
+    public static float showBark(string actorName, int textID, float duration = 2f,
         VoiceoverManager.Priority priority = VoiceoverManager.Priority.High)
     {
         return showBark(Game.Instance.GetActor(actorName), textID, duration, false, false, priority);
     }
 
-    public static float showBark(Actor actor, int textID, float duration, bool callRPC = false,
+    public static float showBark(Actor actor, int textID, float duration = 2f, bool callRPC = false,
         bool visibleSideMessage = false, VoiceoverManager.Priority priority = VoiceoverManager.Priority.High,
         Queue<GuiBark.BarkInfo> queueBark = null, bool canQueueBark = true, bool showPortrait = true)
     {
@@ -228,10 +228,10 @@ public static class Script
             if (q != null)
             {
                 // The debug entry is logged only on the first completion. Repeated finish or fail
-                // calls do not add duplicates.
+                // calls do not add duplicates. Stack frame 2 is the script that called setQuestFailed.
                 if (!q.Completed)
                 {
-                    q.StoreDebugInfo(Quest.DebugLog.Type.Finished);
+                    q.StoreDebugInfo(2);
                 }
                 // A failed quest is also marked completed, so completion checks treat it as
                 // closed.
@@ -251,7 +251,7 @@ public static class Script
             {
                 if (!q.Completed)
                 {
-                    q.StoreDebugInfo(Quest.DebugLog.Type.Finished);
+                    q.StoreDebugInfo(2);
                 }
                 q.Completed = true;
             }
@@ -296,7 +296,7 @@ public static class Script
             {
                 if (!q.Completed)
                 {
-                    q.StoreDebugInfo(Quest.DebugLog.Type.Finished);
+                    q.StoreDebugInfo(2);
                 }
                 q.Completed = true;
             }
@@ -312,7 +312,7 @@ public static class Script
             }
         }
 
-        public static void setQuestActive(string name, bool value)
+        public static void setQuestActive(string name, bool value = true)
         {
             QuestManager.Instance.SetQuestActive(name, value);
         }
@@ -349,9 +349,9 @@ public static class Script
             return true;
         }
 
-        public static void enableGui(bool value)
+        public static void enableGui(bool enable)
         {
-            Game.Instance.EnabledInGameGui(value);
+            Game.Instance.EnabledInGameGui(enable);
         }
 
         public static void displayScreenMessage(GuiScreenCaption.DisplayType displayType, int line1, int line2,
@@ -419,7 +419,7 @@ public static class Script
             GuiMain.Instance.guiTimer.ResetTimer();
         }
 
-        public static void setVisibilityFilmMod(bool enabled, bool affectInforbar)
+        public static void setVisibilityFilmMod(bool enabled, bool affectInforbar = false)
         {
             GuiMain.Instance.SetFilmModEnable(enabled);
 
@@ -733,7 +733,7 @@ public static class Script
             obj.destroyable = attackable;
         }
 
-        public static void makeInteractable(string objectName, bool interactable)
+        public static void makeInteractable(string objectName, bool interactable = true)
         {
             ObjectController o = getObject(objectName);
             if (o == null)
@@ -1274,7 +1274,7 @@ public static class Script
 
     public static class camera
     {
-        public static void forceAnimatorZone(string name, bool inside)
+        public static void forceAnimatorZone(string name, bool inside = true)
         {
             foreach (AnimatorZone a in Game.Instance.animatorZones)
             {
@@ -1458,7 +1458,7 @@ public static class Script
             }
         }
 
-        public static void cameraPin(string helper, float smooth, float rotationSpeed,
+        public static void cameraPin(string helper, float smooth = 50f, float rotationSpeed = 0.6f,
             float followFactor = 0, float dragFactor = 0)
         {
             Helper h = Script.getHelper(helper);
@@ -1690,7 +1690,7 @@ public static class Script
             }
         }
 
-        public static void playFX(string fx, Transform t, bool attach)
+        public static void playFX(string fx, Transform t, bool attach = false)
         {
             UnityEngine.Object o = Resources.Load(fx);
             if (o == null)
@@ -1912,7 +1912,7 @@ public static class Script
             return projectile;
         }
 
-        public static FX spawnFX(string fxSpawnerName, string helperName, bool attach)
+        public static FX spawnFX(string fxSpawnerName, string helperName, bool attach = false)
         {
             // Spawners are looked up as helpers and must be FxSpawner helpers, otherwise null is
             // returned.
@@ -1934,7 +1934,7 @@ public static class Script
             return fxSpawner.Spawn(helper.transform, attach);
         }
 
-        public static FX spawnFX(string fxSpawnerName, string helperName, string spawnedFxName, bool attach)
+        public static FX spawnFX(string fxSpawnerName, string helperName, string spawnedFxName, bool attach = false)
         {
             FxSpawner fxSpawner = Script.getHelper(fxSpawnerName) as FxSpawner;
             Helper helper = Script.getHelper(helperName);
@@ -1956,7 +1956,7 @@ public static class Script
             return fxSpawner.Spawn(position, rotation);
         }
 
-        public static FX spawnFXOnActor(string fxSpawnerName, string actorName, bool attach)
+        public static FX spawnFXOnActor(string fxSpawnerName, string actorName, bool attach = false)
         {
             FxSpawner fxSpawner = Script.getHelper(fxSpawnerName) as FxSpawner;
             Actor actor = Script.actor.getActor(actorName);
@@ -1967,7 +1967,7 @@ public static class Script
             return fxSpawner.Spawn(actor.transform, attach);
         }
 
-        public static FX spawnFXOnActor(string fxSpawnerName, Actor actor, bool attach)
+        public static FX spawnFXOnActor(string fxSpawnerName, Actor actor, bool attach = false)
         {
             FxSpawner fxSpawner = Script.getHelper(fxSpawnerName) as FxSpawner;
             if (fxSpawner == null || actor == null)
@@ -1977,7 +1977,7 @@ public static class Script
             return fxSpawner.Spawn(actor.transform, attach);
         }
 
-        public static FX spawnFXOnActor(string fxSpawnerName, Actor actor, string spawnedFxName, bool attach)
+        public static FX spawnFXOnActor(string fxSpawnerName, Actor actor, string spawnedFxName, bool attach = false)
         {
             FxSpawner fxSpawner = Script.getHelper(fxSpawnerName) as FxSpawner;
             if (fxSpawner == null || actor == null)
@@ -1987,7 +1987,7 @@ public static class Script
             return fxSpawner.Spawn(actor.transform, spawnedFxName, attach);
         }
 
-        public static FX spawnFXOnActor(string fxSpawnerName, string actorName, string spawnedFxName, bool attach)
+        public static FX spawnFXOnActor(string fxSpawnerName, string actorName, string spawnedFxName, bool attach = false)
         {
             FxSpawner fxSpawner = Script.getHelper(fxSpawnerName) as FxSpawner;
             Actor actor = Script.actor.getActor(actorName);
@@ -2415,7 +2415,7 @@ public static class Script
             makeTargettable(ai, targettable);
         }
 
-        public static void makeTargettable(AIController ai, bool targettable)
+        public static void makeTargettable(AIController ai, bool targettable = true)
         {
             ai.MakeTargettable(targettable);
         }
@@ -2947,7 +2947,7 @@ public static class Script
             return false;
         }
 
-        public static void makeHostile(string who, bool hostile)
+        public static void makeHostile(string who, bool hostile = true)
         {
             Actor a = Game.Instance.GetActor(who);
             if (!a)
@@ -2963,7 +2963,7 @@ public static class Script
             ai.MakeHostile(hostile);
         }
 
-        public static void makeHostile(AIController who, bool hostile)
+        public static void makeHostile(AIController who, bool hostile = true)
         {
             if (who)
             {
@@ -3486,7 +3486,7 @@ public static class Script
             }
             who.MakeAttackable(attackable);
         }
-        public static void makeDummy(string name, bool dummy, bool includeAnimator)
+        public static void makeDummy(string name, bool dummy, bool includeAnimator = false)
         {
             Actor actor = getActor(name);
             if (actor == null)
@@ -3516,7 +3516,7 @@ public static class Script
             return ai.IsAttackable();
         }
 
-        public static void fadeIn(string name, float duration)
+        public static void fadeIn(string name, float duration = 1f)
         {
             Actor actor = getActor(name);
             if (actor == null)
@@ -3526,7 +3526,7 @@ public static class Script
             actor.FadeIn(duration);
         }
 
-        public static void fadeOut(string name, float duration)
+        public static void fadeOut(string name, float duration = 1f)
         {
             Actor actor = getActor(name);
             if (actor == null)
@@ -4177,12 +4177,12 @@ public static class Script
         }
     }
 
-    public static void enableHelper(string who, bool enabled)
+    public static void enableHelper(string who, bool enable)
     {
         Helper h = Script.getHelper(who);
         if (h)
         {
-            h.gameObject.SetActive(enabled);
+            h.gameObject.SetActive(enable);
         }
     }
 

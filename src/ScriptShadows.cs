@@ -122,7 +122,7 @@ public class ScriptShadows
     /// Only "#&lt;number&gt;" text is shown, as a localized bark on the current player. Any other
     /// text shows nothing and returns 2 seconds so scripts still get a wait time.
     /// </summary>
-    internal static float add_player_popup( string text_id, float dur, VoiceoverManager.Priority priority = VoiceoverManager.Priority.High, System.Collections.Generic.Queue<GuiBark.BarkInfo> queueBark = null, bool canQueueBark = true )
+    internal static float add_player_popup( string text_id, float dur = 2f, VoiceoverManager.Priority priority = VoiceoverManager.Priority.High, System.Collections.Generic.Queue<GuiBark.BarkInfo> queueBark = null, bool canQueueBark = true )
     {
         if( text_id.StartsWith( "#" ) )
         {
@@ -192,7 +192,7 @@ public class ScriptShadows
     /// Material, scale and offsets are accepted for script compatibility but are not passed to the
     /// spawner.
     /// </summary>
-    internal static void spawn_actor_object( string helper_name, string actor_spawner_name, string actor_name, string material_name, float scale, float offset_x, float offset_y )
+    internal static void spawn_actor_object( string helper_name, string actor_spawner_name, string actor_name, string material_name = "", float scale = 1f, float offset_x = 0f, float offset_y = 0f )
     {
         Script.actor.spawner.spawn( helper_name, actor_spawner_name, actor_name, 0, -1 );
     }
@@ -442,9 +442,9 @@ public class ScriptShadows
         Game.savingEnabled = true;
     }
 
-    internal static void enable_dreamswitch( bool p )
+    internal static void enable_dreamswitch( bool enable )
     {
-        Game.canSwitchWorlds = p;
+        Game.canSwitchWorlds = enable;
     }
 
     internal static void enable_interaction( string objectName )
@@ -784,7 +784,7 @@ public class ScriptShadows
     /// An empty owner string clears the owner. An unknown or non-AI owner also ends up as null. The
     /// type argument is not used.
     /// </summary>
-    internal static void set_owner( string who, string owner, int type )
+    internal static void set_owner( string who, string owner, int type = 1 )
     {
         AIController actor = Game.Instance.GetActor(who) as AIController;
         AIController owner2 = Game.Instance.GetActor(owner) as AIController;
@@ -1048,7 +1048,7 @@ public class ScriptShadows
         Script.cutscene.isCutscene = true;
     }
 
-    public static void disable_puzzle_screen( bool success )
+    public static void disable_puzzle_screen( bool success = false )
     {
         Script.cutscene.isCutscene = false;
         GuiMain.Instance.puzzleScreen.Disable( success );

@@ -83,7 +83,7 @@ public class ShopsManager : MonoBehaviour, brireto.ISerializable {
 	/// Which list is drawn from depends on the buyback flag of the buy screen, not on the item; an
 	/// item absent from that list leaves the shop unchanged.
 	/// </summary>
-	public void BuyItemFromShop(Shop shop, IItem item, int count) {
+	public void BuyItemFromShop(Shop shop, IItem item, int count = 1) {
 		if (GuiMain.Instance.shopBuy.buyback) { // buy item from buyback
 			if (shop.buybackItems.ContainsKey (item)) {
 				shop.buybackItems[item] -= count;

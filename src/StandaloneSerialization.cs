@@ -303,12 +303,14 @@ public class StandaloneSerialization : ISerialization
         m_saving = true; 
 
         // FileMode.Create truncates an existing save of the same name.
-        using (FileStream file = new FileStream(filename, FileMode.Create, System.IO.FileAccess.Write, FileShare.None, finalData.Length, true))
+        // The stream is closed by the write callback, once the asynchronous write has ended.
+        FileStream file = new FileStream(filename, FileMode.Create, System.IO.FileAccess.Write, FileShare.None, finalData.Length, true);
         {
             file.BeginWrite(finalData, 0, finalData.Length, (asyncResult) =>
             {
                 FileStream f = (FileStream)asyncResult.AsyncState;
                 f.EndWrite(asyncResult);
+                f.Dispose();
                 m_saving = false;
                 QueueEvent(() =>
                 {

@@ -164,7 +164,7 @@ public class SteamNetworkPlatform : MonoBehaviour {
 		{
 			// m_bActive is nonzero while the overlay is open. The game is suspended then and
 			// resumed when the overlay closes.
-			Game.Instance.SetSuspended(pCallback.m_bActive == 0);
+			Game.Instance.SetSuspended(pCallback.m_bActive != 0);
 		}
 	}
 }

@@ -29,8 +29,8 @@ public sealed class SwitchHostilityRPGSkill:CastOnTargetRPGSkill
 		if(m_mainTarget)
 		{
 			ai = m_mainTarget.GetComponent<AIController>();
-			// Only Roamer and FreeMove AIs can be switched.
-			if(!ai || (ai.aiType != AIController.AIType.Roamer && ai.aiType != AIController.AIType.FreeMove))
+			// Only Roamer and Following AIs can be switched.
+			if(!ai || (ai.aiType != AIController.AIType.Roamer && ai.aiType != AIController.AIType.Following))
 			{
 				if(ai)
 				{

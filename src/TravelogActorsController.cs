@@ -4,8 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using LorvoZa;
 using LorvoZa.ImageEffects;
-using DG.Tweening;
-using Common;
 
 public class TravelogActorsController : MonoBehaviour
 {

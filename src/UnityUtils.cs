@@ -209,7 +209,7 @@ public static class UnityUtils {
 		Gizmos.DrawWireSphere(center, size);
 	}
 
-	public static void DrawColliderGizmos(Transform transform, Collider col, Color color, bool selected)
+	public static void DrawColliderGizmos(Transform transform, Collider col, Color color, bool selected = false)
 	{
 		var bCol = col.GetComponent<BoxCollider>();
 		if (bCol)
@@ -235,7 +235,7 @@ public static class UnityUtils {
 		}
 	}
 	
-	public static void DrawNavMeshObstacleGizmos(Transform transform, UnityEngine.AI.NavMeshObstacle col, Color color, bool selected)
+	public static void DrawNavMeshObstacleGizmos(Transform transform, UnityEngine.AI.NavMeshObstacle col, Color color, bool selected = false)
 	{
 		// Only box and capsule obstacles draw anything.
 		switch (col.shape)
@@ -394,7 +394,7 @@ public static class UnityUtils {
 		return maxMixIndex;
     }
 
-    public static Vector3 GetClosestPointOnNavMesh(Vector3 center, float minRange, float maxRange)
+    public static Vector3 GetClosestPointOnNavMesh(Vector3 center, float minRange = 0.001f, float maxRange = 0.1f)
     {
         NavMeshHit closestHit;
         // Makes up to 30 random tries; the center itself is returned when none of them lands
@@ -739,7 +739,7 @@ public static class UnityUtils {
 		return height + 1;
 	}
 
-	public static List<T> GetAllObjectsInScene<T>(bool bOnlyRoot) where T : MonoBehaviour
+	public static List<T> GetAllObjectsInScene<T>(bool bOnlyRoot = false) where T : MonoBehaviour
 	{
 		// FindObjectsOfTypeAll also returns prefab assets and hidden objects, so the loop filters
 		// by parent and hide flags.

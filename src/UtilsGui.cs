@@ -1319,10 +1319,10 @@ public static class UtilsGui
 	private static EffectLines ParseItemDealDamageForStatsScreen(Item item)
 	{
 		EffectLines result = new EffectLines();
-		for (int i = 0; i < item.runes.Length; i++)
+		for (int i = 0; i < item.runes.Count; i++)
 		{
-			// Each rune slot value is cast to a gem type and resolved against this item.
-			RPGEffect toTargetRPGEffectItem = RuneManager.Instance.GetToTargetRPGEffectItem((Gem.GemType)item.runes.GetValue(i), item);
+			// Each rune slot's gem type is resolved against this item.
+			RPGEffect toTargetRPGEffectItem = RuneManager.Instance.GetToTargetRPGEffectItem(item.runes[i], item);
 			if (toTargetRPGEffectItem == null)
 			{
 				continue;

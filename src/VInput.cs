@@ -1500,7 +1500,8 @@ public static class VInput
     {
         None,
         KeyboardMouse,
-        Gamepad
+        Gamepad,
+        Touchscreen
     }
 
     public delegate void InputDeviceChanged(InputDevice newDevice);

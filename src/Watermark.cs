@@ -1,4 +1,3 @@
-using GamedevFramework.Core.Serialization;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -249,7 +249,7 @@ public sealed class ai_attack : ai_base
         }
 
         // Start diving and target chasing
-        bool atDiveStartPos = FlyTo(birdDivePos, 0.1f, birdFlyHeight, offset: 1.0f, speed: 4.5f, threshold: 0.1f);
+        bool atDiveStartPos = FlyTo(birdDivePos, 0.1f, birdFlyHeight, 4.5f);
 
         // If target has died during attack setup - attack and then fly away
         if (m_birdChasing)

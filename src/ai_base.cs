@@ -200,7 +200,7 @@ public class ai_base : StateMachineBehaviour
     /// Moves a flyer by hand, with no navmesh. Returns false when it cannot move or is within
     /// threshold of the target in the horizontal plane, and true after a step.
     /// </summary>
-    protected bool FlyTo(Vector3 target, float threshold, float yOffset, float speedFactor, float turnFactor, float yFactor)
+    protected bool FlyTo(Vector3 target, float threshold, float yOffset, float speedFactor = 1f, float turnFactor = 1f, float yFactor = 1f)
     {
         if (!m_pawn.canMove)
         {
@@ -277,8 +277,8 @@ public class ai_base : StateMachineBehaviour
             targetY = Mathf.Clamp(targetY, m_pawn.flyZone.GetMinimumYPoint(), m_pawn.flyZone.GetMaximumYPoint());
         }
         Vector3 newPos = current;
-        float maxSpeed = (m_pawn.birdMode == AIController.BirdMode.Land) ? 10f : 1f;
-        float smoothTime = (m_pawn.birdMode == AIController.BirdMode.Land) ? 1f : 3f;
+        float maxSpeed = (m_pawn.birdMode == AIController.BirdMode.AirPlusLand) ? 10f : 1f;
+        float smoothTime = (m_pawn.birdMode == AIController.BirdMode.AirPlusLand) ? 1f : 3f;
         // For the first half second of life the height is snapped to its goal, so a spawned flyer
         // appears at the fly-zone height without a slow climb.
         if (m_pawn.lifeTime > 0.5f)
@@ -339,7 +339,7 @@ public class ai_base : StateMachineBehaviour
     /// plus minDistance. minDistance is scaled from 1× dead ahead toward angleDistMult at the edge
     /// of the cone.
     /// </summary>
-    protected bool IsActorInFront(Actor actor, float checkAngle, float minDistance, float angleDistMult)
+    protected bool IsActorInFront(Actor actor, float checkAngle, float minDistance, float angleDistMult = 0f)
     {
         if (actor != null && actor.agent != null && actor.agent.isActiveAndEnabled)
         {

@@ -288,7 +288,7 @@ public sealed class ai_chase : ai_base
             }
         }
 
-        Vector3 difference = gameObject.transform.position - destination;
+        Vector3 difference = m_pawn.transform.position - destination;
         float dist = difference.magnitude;
         // A negative change means the pawn is closing in. It feeds the block-on-approach check
         // below.

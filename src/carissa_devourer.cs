@@ -1,6 +1,4 @@
 using UnityEngine;
-using Game.KeyFrames;
-using Game.Timeline;
 
 /// <summary>
 /// Assigns an owner to the devourer at start.

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Game.KeyFrames;
-using Game.Timeline;
 
 /// <summary>
 /// Book on a shelf: interacting adds it to the inventory and hides the object, so it can be taken

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Game.KeyFrames;
-using Game.Timeline;
 
 /// <summary>
 /// Carissa takes no damage herself; every damage attempt is passed to the carissa_proxy helper.

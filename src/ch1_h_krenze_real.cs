@@ -1,4 +1,3 @@
-using ProtoBuf;
 using UnityEngine;
 
 public class ch1_h_krenze_real : ActorScript

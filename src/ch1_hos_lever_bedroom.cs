@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using BinarySerialization;
 using System.Collections;
 
 public class ch1_hos_lever_bedroom : ObjectScript, brireto.ISerializable {

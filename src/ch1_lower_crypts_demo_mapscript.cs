@@ -183,7 +183,7 @@ public class ch1_lower_crypts_demo_mapscript : MapScript
 				}
 				// Only after the spider quest has started; each picked leg sets the state to the
 				// owned count plus 3, e.g. 2 owned gives 5.
-				if (name == "special03" && Script.quest.getQuestState("spidercull_side1_1021", 0) > 1)
+				if (name == "special03" && Script.quest.getQuestState("spidercull_side1_1021") > 1)
 				{
 					// The count is unsigned; a count near the unsigned max would wrap when cast to
 					// int.
@@ -199,7 +199,7 @@ public class ch1_lower_crypts_demo_mapscript : MapScript
 		ScriptShadows.map_entering("#2509");
 		// Helper state 2 means the guard lich wall was already opened, so its obstacle is removed
 		// on re-entry.
-		if (Script.quest.getQuestHelperState("dd_wall_guardlich", -1) == 2)
+		if (Script.quest.getQuestHelperState("dd_wall_guardlich") == 2)
 		{
 			ScriptShadows.remove_obstacle("dd_wall_guardlich_kolizia");
 		}
@@ -241,31 +241,31 @@ public class ch1_lower_crypts_demo_mapscript : MapScript
 
 	public void OnPostEnter()
 	{
-		if (Script.quest.getQuestState("quest_ghostbrother", 0) == 1)
+		if (Script.quest.getQuestState("quest_ghostbrother") == 1)
 		{
 			ScriptShadows.disable_interaction("dd_deadbody03");
 		}
 		// Restores the skull gate damage level from the saved counter; values below 2 leave it
 		// intact.
-		if (Script.quest.getQuestHelperState("skullgate_counter", -1) == 2)
+		if (Script.quest.getQuestHelperState("skullgate_counter") == 2)
 		{
 			Script.actor.setTrigger("skull_gate", "broken2");
 		}
-		else if (Script.quest.getQuestHelperState("skullgate_counter", -1) == 3)
+		else if (Script.quest.getQuestHelperState("skullgate_counter") == 3)
 		{
 			Script.actor.setTrigger("skull_gate", "broken3");
 		}
-		else if (Script.quest.getQuestHelperState("skullgate_counter", -1) == 4)
+		else if (Script.quest.getQuestHelperState("skullgate_counter") == 4)
 		{
 			Script.actor.setTrigger("skull_gate", "broken4");
 		}
-		if (!ScriptShadows.is_dreamworld() && Script.quest.getQuestHelperState("dd_puzzlebox_effect_active", -1) == 2 && Script.quest.getQuestHelperState("dd_puzzleflour", -1) != 16)
+		if (!ScriptShadows.is_dreamworld() && Script.quest.getQuestHelperState("dd_puzzlebox_effect_active") == 2 && Script.quest.getQuestHelperState("dd_puzzleflour") != 16)
 		{
 			ScriptShadows.stop_particle("5870 OUTLAW_puzzlefiretrap_v01");
 		}
 		// Mirrors the magic field opening so a save past state 11 keeps the orbs shown and the
 		// barrier gone.
-		if (Script.quest.getQuestState("main1_7", 0) > 11)
+		if (Script.quest.getQuestState("main1_7") > 11)
 		{
 			Script.fx.spawnFX("fx_red_orb_spawner", "red_orb_spawn_point");
 			Script.fx.spawnFX("fx_blue_orb_spawner", "blue_orb_spawn_point");
@@ -281,63 +281,63 @@ public class ch1_lower_crypts_demo_mapscript : MapScript
 		}
 		// Spawn helpers at 2 or 4 are put back to 1 on entry, so those spawns are reset each
 		// visit.
-		if (Script.quest.getQuestHelperState("lowcrypts_enemyspawn_01", -1) == 2)
+		if (Script.quest.getQuestHelperState("lowcrypts_enemyspawn_01") == 2)
 		{
 			Script.quest.setQuestHelperState("lowcrypts_enemyspawn_01", 1);
 		}
-		if (Script.quest.getQuestHelperState("lowcrypts_enemyspawn_02", -1) == 2)
+		if (Script.quest.getQuestHelperState("lowcrypts_enemyspawn_02") == 2)
 		{
 			Script.quest.setQuestHelperState("lowcrypts_enemyspawn_02", 1);
 		}
-		if (Script.quest.getQuestHelperState("lowcrypts_enemyspawn_03", -1) == 2)
+		if (Script.quest.getQuestHelperState("lowcrypts_enemyspawn_03") == 2)
 		{
 			Script.quest.setQuestHelperState("lowcrypts_enemyspawn_03", 1);
 		}
-		if (Script.quest.getQuestHelperState("lowcrypts_enemyspawn_04", -1) == 2)
+		if (Script.quest.getQuestHelperState("lowcrypts_enemyspawn_04") == 2)
 		{
 			Script.quest.setQuestHelperState("lowcrypts_enemyspawn_04", 1);
 		}
-		if (Script.quest.getQuestHelperState("lowcrypts_enemyspawn_05", -1) == 2)
+		if (Script.quest.getQuestHelperState("lowcrypts_enemyspawn_05") == 2)
 		{
 			Script.quest.setQuestHelperState("lowcrypts_enemyspawn_05", 1);
 		}
-		if (Script.quest.getQuestHelperState("lowcrypts_enemyspawn_06", -1) == 2)
+		if (Script.quest.getQuestHelperState("lowcrypts_enemyspawn_06") == 2)
 		{
 			Script.quest.setQuestHelperState("lowcrypts_enemyspawn_06", 1);
 		}
-		if (Script.quest.getQuestHelperState("lowcrypts_enemyspawn_07", -1) == 2)
+		if (Script.quest.getQuestHelperState("lowcrypts_enemyspawn_07") == 2)
 		{
 			Script.quest.setQuestHelperState("lowcrypts_enemyspawn_07", 1);
 		}
-		if (Script.quest.getQuestHelperState("lowcrypts_enemyspawn_01", -1) == 4)
+		if (Script.quest.getQuestHelperState("lowcrypts_enemyspawn_01") == 4)
 		{
 			Script.quest.setQuestHelperState("lowcrypts_enemyspawn_01", 1);
 		}
-		if (Script.quest.getQuestHelperState("lowcrypts_enemyspawn_02", -1) == 4)
+		if (Script.quest.getQuestHelperState("lowcrypts_enemyspawn_02") == 4)
 		{
 			Script.quest.setQuestHelperState("lowcrypts_enemyspawn_02", 1);
 		}
-		if (Script.quest.getQuestHelperState("lowcrypts_enemyspawn_03", -1) == 4)
+		if (Script.quest.getQuestHelperState("lowcrypts_enemyspawn_03") == 4)
 		{
 			Script.quest.setQuestHelperState("lowcrypts_enemyspawn_03", 1);
 		}
-		if (Script.quest.getQuestHelperState("lowcrypts_enemyspawn_04", -1) == 4)
+		if (Script.quest.getQuestHelperState("lowcrypts_enemyspawn_04") == 4)
 		{
 			Script.quest.setQuestHelperState("lowcrypts_enemyspawn_04", 1);
 		}
-		if (Script.quest.getQuestHelperState("lowcrypts_enemyspawn_05", -1) == 4)
+		if (Script.quest.getQuestHelperState("lowcrypts_enemyspawn_05") == 4)
 		{
 			Script.quest.setQuestHelperState("lowcrypts_enemyspawn_05", 1);
 		}
-		if (Script.quest.getQuestHelperState("lowcrypts_enemyspawn_06", -1) == 4)
+		if (Script.quest.getQuestHelperState("lowcrypts_enemyspawn_06") == 4)
 		{
 			Script.quest.setQuestHelperState("lowcrypts_enemyspawn_06", 1);
 		}
-		if (Script.quest.getQuestHelperState("lowcrypts_enemyspawn_07", -1) == 4)
+		if (Script.quest.getQuestHelperState("lowcrypts_enemyspawn_07") == 4)
 		{
 			Script.quest.setQuestHelperState("lowcrypts_enemyspawn_07", 1);
 		}
-		if (Script.quest.getQuestHelperState("currentchapter", -1) > 1)
+		if (Script.quest.getQuestHelperState("currentchapter") > 1)
 		{
 			ScriptShadows.show_object("4531 wall_02");
 		}
@@ -347,9 +347,9 @@ public class ch1_lower_crypts_demo_mapscript : MapScript
 		}
 		// The camp travel point shows only in chapter 1 or earlier and only once the skull gate
 		// counter reaches 4.
-		if (Script.quest.getQuestHelperState("currentchapter", -1) <= 1)
+		if (Script.quest.getQuestHelperState("currentchapter") <= 1)
 		{
-			if (Script.quest.getQuestHelperState("skullgate_counter", -1) == 4)
+			if (Script.quest.getQuestHelperState("skullgate_counter") == 4)
 			{
 				Script.actor.enableActor(true, "lc_travelpoint_camp");
 			}
@@ -362,11 +362,11 @@ public class ch1_lower_crypts_demo_mapscript : MapScript
 		{
 			Script.actor.enableActor(false, "lc_travelpoint_camp");
 		}
-		if (Script.quest.getQuestHelperState("skullgate_counter", -1) > 3)
+		if (Script.quest.getQuestHelperState("skullgate_counter") > 3)
 		{
 			ScriptShadows.disable_interaction("lc_skullgate");
 		}
-		if (Script.quest.getQuestState("main1_8", 0) == 3)
+		if (Script.quest.getQuestState("main1_8") == 3)
 		{
 			ScriptShadows.remove_obstacle("dd_bossfight_door_barrier");
 			ScriptShadows.remove_obstacle("dd_bossfight_stairs_barrier");
@@ -377,14 +377,14 @@ public class ch1_lower_crypts_demo_mapscript : MapScript
 			ScriptShadows.create_obstacle("dd_bossfight_stairs_barrier");
 		}
 		// Below state 17 the boss and its zombie stay disabled and non-hostile.
-		if (Script.quest.getQuestState("main1_7", 0) < 17)
+		if (Script.quest.getQuestState("main1_7") < 17)
 		{
 			Script.actor.makeHostile("darmok", false);
 			Script.actor.enableActor(false, "darmok");
 			Script.actor.makeHostile("ironclad_zombie_enemy", false);
 			Script.actor.enableActor(false, "ironclad_zombie_enemy");
 		}
-		if (Script.quest.getQuestState("quest_tomeofsmithery", 0) >= 4)
+		if (Script.quest.getQuestState("quest_tomeofsmithery") >= 4)
 		{
 			Script.actor.setNavMeshObstacleEnabled("dd_barrier_key01", false);
 			Script.actor.setNavMeshObstacleEnabled("dd_barrier_key01_02", false);
@@ -395,7 +395,7 @@ public class ch1_lower_crypts_demo_mapscript : MapScript
 			Script.actor.setNavMeshObstacleEnabled("dd_barrier_key01_02", true);
 		}
 		// Runs after the main1_8 check and can undo it, so this helper decides the stairs barrier.
-		if (Script.quest.getQuestHelperState("ch1_darmokstairs_bariera", -1) == 1)
+		if (Script.quest.getQuestHelperState("ch1_darmokstairs_bariera") == 1)
 		{
 			ScriptShadows.remove_obstacle("dd_bossfight_stairs_barrier");
 		}
@@ -403,15 +403,15 @@ public class ch1_lower_crypts_demo_mapscript : MapScript
 		{
 			ScriptShadows.create_obstacle("dd_bossfight_stairs_barrier");
 		}
-		if (Script.quest.getQuestHelperState("dd_secret01gongstick", -1) != 2)
+		if (Script.quest.getQuestHelperState("dd_secret01gongstick") != 2)
 		{
 			Script.actor.enableObjects(false, "dd_secret01gongstick");
 		}
-		if (Script.quest.getQuestHelperState("dd_secret01altar", -1) == 2)
+		if (Script.quest.getQuestHelperState("dd_secret01altar") == 2)
 		{
 			Script.obj.makeInteractable("dd_secret01altar", false);
 		}
-		if (Script.quest.getQuestHelperState("dd_secret01damagebox", -1) == 2)
+		if (Script.quest.getQuestHelperState("dd_secret01damagebox") == 2)
 		{
 			ScriptShadows.enable_RPG("dd_secret01damagebox");
 		}
@@ -423,7 +423,7 @@ public class ch1_lower_crypts_demo_mapscript : MapScript
 		Script.fx.enableFX(false, "fx_left_budha_flame");
 		// First visit flips the helper to 2 and plays the new-location bark; every other visit
 		// plays the return bark.
-		if (Script.quest.getQuestHelperState("new_location_lowcrypts", -1) == 1)
+		if (Script.quest.getQuestHelperState("new_location_lowcrypts") == 1)
 		{
 			Script.quest.setQuestHelperState("new_location_lowcrypts", 2);
 			ScriptShadows.bark(PlayerController.BarkType.BARK_LOCATION_NEW);
@@ -477,7 +477,7 @@ public class ch1_lower_crypts_demo_mapscript : MapScript
 		MusicPlayer.Play("common");
 		ScriptShadows.create_obstacle("dd_wall_guardlich_kolizia");
 		// Moves the main quest forward to at least state 3 and never lowers it.
-		if (Script.quest.getQuestState("main1_7", 0) < 3)
+		if (Script.quest.getQuestState("main1_7") < 3)
 		{
 			Script.quest.setQuestState("main1_7", 3);
 		}

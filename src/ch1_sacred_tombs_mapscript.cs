@@ -1,5 +1,4 @@
 using UnityEngine;
-using Utils;
 
 public class ch1_sacred_tombs_mapscript : MapScript, brireto.ISwitchable
 {

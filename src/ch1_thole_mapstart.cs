@@ -99,7 +99,7 @@ public class ch1_thole_mapstart : MapScript
         }
 
 		//Nastav zapalovanie cauldronu
-		this.Script.actor.enableActor(Game.CurrentHolidayType() == HolidaySwitcher.HolidayType.Halloween,"pumpkin_cauldron");
+		Script.actor.enableActor(Game.CurrentHolidayType() == HolidaySwitcher.HolidayType.Halloween,"pumpkin_cauldron");
 
 		//Ak nemame navstiveny Ishkai thole, nastav mu podmienku navstivenia, aby sme mohli prejst do hry
 		if(Script.quest.getQuestHelperState("ch2emptythole") == 2 && Script.quest.getQuestHelperState("ht_zaardead") != 2)
@@ -452,14 +452,14 @@ public class ch1_thole_mapstart : MapScript
 	/// </summary>
 	public void OnPostEnter()
 	{
-		this.Script.actor.enableActor(false,"ironclad_zombie_npc");
-		this.Script.actor.enableActor(false,"darmok");
-		this.Script.actor.enableActor(false,"ht_cs_soldier01");
-		this.Script.actor.enableActor(false,"ht_cs_soldier03");
+		Script.actor.enableActor(false,"ironclad_zombie_npc");
+		Script.actor.enableActor(false,"darmok");
+		Script.actor.enableActor(false,"ht_cs_soldier01");
+		Script.actor.enableActor(false,"ht_cs_soldier03");
 
-		if(this.Script.actor.getActor("blind_demon") != null)
+		if(Script.actor.getActor("blind_demon") != null)
 		{
-			this.Script.actor.enableActor(false,"blind_demon");
+			Script.actor.enableActor(false,"blind_demon");
 		}
 		
 		

@@ -65,7 +65,7 @@ public class ch2_bsp_travelpoint_border : ObjectScript
 			{			
 				// Exceptions from the confirm callback are caught and dropped, so a failed load
 				// does not escape the dialog.
-				MessageBox.Show(200400, 200401, MessageBox.Style.TwoButton, delegate(MessageBox.DialogResult result)
+				MessageBox.Show(200400, 200401, MessageBox.Style.YesNo, delegate(MessageBox.DialogResult result)
 								{
 									try
 									{

@@ -1,6 +1,3 @@
-using Shadows;
-using Shadows.Quest;
-using Shadows.UserInterface;
 using System;
 using System.Collections;
 using System.Collections.Generic;

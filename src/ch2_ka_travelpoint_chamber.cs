@@ -1,4 +1,3 @@
-using Shadows;
 
 public class ch2_ka_travelpoint_chamber : ObjectScript
 {

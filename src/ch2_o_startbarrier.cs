@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using ProtoBuf;
 using UnityEngine;
 
 public class ch2_o_startbarrier : Trigger

@@ -1,4 +1,3 @@
-using ProtoBuf;
 using UnityEngine;
 
 public class ch2_o_travelpoint_bsp : ObjectScript

@@ -1,4 +1,3 @@
-using ProtoBuf;
 using UnityEngine;
 
 public class ch2_oa_cenotaph : ObjectScript

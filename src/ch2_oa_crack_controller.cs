@@ -1,4 +1,3 @@
-using ProtoBuf;
 using UnityEngine;
 
 public class ch2_oa_crack_controller : MonoBehaviour

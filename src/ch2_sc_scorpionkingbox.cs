@@ -79,7 +79,7 @@ public class ch2_sc_scorpionkingbox : Trigger
         // The rock explosion is optional; without an assigned FX only the rock animations play.
         if(rockExplosionFx)
         {
-           FX rockfall = FX.Spawn(rockExplosionFx, Script.getHelper("ch2_sc_boss_rock_fall_origin").transform, false, true);
+           FX rockfall = FX.Spawn(rockExplosionFx, Script.getHelper("ch2_sc_boss_rock_fall_origin").transform, false, true).GetComponent<FX>();
            // Marked temporary so the spawned effect is cleaned up rather than kept.
            rockfall.temporary = true;
         } 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Rendering.PostProcessing;
 
 
 public class ch3_bc_travelpoint_twilds : ObjectScript

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Rendering.PostProcessing;
 using System.Collections.Generic;
 
 public class ch3_bc_zaarentrance : Trigger

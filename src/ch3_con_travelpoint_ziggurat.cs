@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Rendering.PostProcessing;
 
 public class ch3_con_travelpoint_ziggurat : ObjectScript
 {

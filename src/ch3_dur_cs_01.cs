@@ -1,12 +1,5 @@
 using UnityEngine;
-using Shadows.Actors;
-using Shadows.Objects;
-using Shadows.Items;
-using Shadows.Features;
 using System.Collections;
-using Shadows.Quests;
-using Shadows.Inventory;
-using aStar;
 
 ////////////////////////////////////////////////////////////////////
 public class ch3_dur_cs_01 : Trigger

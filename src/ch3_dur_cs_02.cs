@@ -1,9 +1,4 @@
 using UnityEngine;
-using Shadows.Actors;
-using Shadows.Items;
-using Shadows.Inventory;
-using Shadows.Objects;
-using Shadows.Features;
 using System.Collections;
 
 ////////////////////////////////////////////////////////////////////

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Shadows.Actors;
 
 ////////////////////////////////////////////////////////////////////
 public class ch3_dur_cs_02_boulder : MonoBehaviour

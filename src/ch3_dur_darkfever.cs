@@ -1,9 +1,4 @@
 using UnityEngine;
-using Shadows.Actors;
-using Shadows.Inventory;
-using Shadows.Quests;
-using Shadows.Items;
-using Shadows.Items.Effects;
 
 ////////////////////////////////////////////////////////////////////
 // Darkfever

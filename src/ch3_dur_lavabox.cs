@@ -1,5 +1,4 @@
 using UnityEngine;
-using Shadows.Quests;
 
 ////////////////////////////////////////////////////////////////////
 public class ch3_dur_lavabox : Trigger
@@ -15,7 +14,7 @@ public class ch3_dur_lavabox : Trigger
 		{
 			m_entered = true;
 			ScriptShadows.add_player_popup( "#11557", 3.0f, VoiceoverManager.Priority.High );
-			Script.quest.setQuestHelperState("ch3_duratyr_lavabark", (int)QuestLogEntry.State.COMPLETED);
+			Script.quest.setQuestHelperState("ch3_duratyr_lavabark", 2);
 		}
 	}
 }

@@ -1,10 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Shadows.Actors;
-using Shadows.Interactor;
-using Shadows.Quests;
 using System.Collections.Generic;
-using Shadows.Features.DreamwalkerCutscenes;
 ////////////////////////////////////////////////////////////////////
 public class ch3_dur_lion_puzzle_rotation : ObjectScript {	
  	/**
@@ -45,7 +41,7 @@ public class ch3_dur_lion_puzzle_rotation : ObjectScript {
 
 		// The reward stays hidden until the puzzle is completed, which also holds on reload after
 		// it has been solved.
-		if(Script.quest.getQuestHelperState("ch3_dur_puzzle_finished")!=(int)QuestLogEntry.State.COMPLETED){
+		if(Script.quest.getQuestHelperState("ch3_dur_puzzle_finished")!=2){
 			Script.actor.enableActor( false, "ch3_dur_soulstone");
 		}
 	}
@@ -136,8 +132,8 @@ public class ch3_dur_lion_puzzle_rotation : ObjectScript {
 			Script.obj.makeInteractable("ch3_dur_lion02", false);
 			Script.obj.makeInteractable("ch3_dur_lion03", false);
 			Script.obj.makeInteractable("ch3_dur_lion05", false);
-			if(Script.quest.getQuestHelperState("ch3_dur_puzzle_finished")!=(int)QuestLogEntry.State.COMPLETED){
-				Script.quest.setQuestHelperState("ch3_dur_puzzle_finished", (int)QuestLogEntry.State.COMPLETED);
+			if(Script.quest.getQuestHelperState("ch3_dur_puzzle_finished")!=2){
+				Script.quest.setQuestHelperState("ch3_dur_puzzle_finished", 2);
 			}
 
 			Script.camera.cameraTransition( "ch3_dur_puzzle_camera_helper", 1f, 3f, 1f, 0.1f, true, false, true, IsometricCamera.TransitionMode.Default, IsometricCamera.TransitionFlags.HandyCamEffect );

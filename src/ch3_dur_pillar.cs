@@ -1,8 +1,5 @@
 using UnityEngine;
-using Shadows.Actors;
-using Shadows.Inventory;
 using System.Collections.Generic;
-using Shadows.Quests;
 using System.Collections;
 
 ////////////////////////////////////////////////////////////////////

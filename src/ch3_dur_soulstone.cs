@@ -1,9 +1,4 @@
 using UnityEngine;
-using Shadows.Actors;
-using Shadows.Inventory;
-using Shadows.Quests;
-using Shadows.Objects;
-using Shadows.Items;
 
 ////////////////////////////////////////////////////////////////////
 public class ch3_dur_soulstone : ObjectScript

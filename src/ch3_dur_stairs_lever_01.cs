@@ -1,6 +1,4 @@
 using UnityEngine;
-using Shadows.Items;
-using Shadows.Actors;
 
 ////////////////////////////////////////////////////////////////////
 public class ch3_dur_stairs_lever_01 : ObjectScript

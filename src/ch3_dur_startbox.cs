@@ -91,9 +91,9 @@ public class ch3_dur_startbox : Trigger
 		Game.Instance.EnableReverbZones( true );
 
 		// Everything below runs once per video, whether the video was skipped or finished.
-		Script.quest.setQuestFinished( "main3_5", (int)QuestLogEntry.State.FAILED );
+		Script.quest.setQuestFinished( "main3_5", 3 );
 		ScriptShadows.add_exp( 5000 );
-		Script.quest.setQuestHelperState( "ch3langdakaway", (int)QuestLogEntry.State.COMPLETED );
+		Script.quest.setQuestHelperState( "ch3langdakaway", 2 );
 		ScriptShadows.create_obstacle( "ch2_dur_balefire_kolizia" );
 
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Shadows.Quests;
 
 ////////////////////////////////////////////////////////////////////
 public class ch3_dur_tilepuzzle_check : Trigger

@@ -1,6 +1,5 @@
 using UnityEngine.AI;
 using UnityEngine;
-using Shadows.Quests;
 
 ////////////////////////////////////////////////////////////////////
 public class ch3_dur_tilepuzzle_damagebox : Trigger

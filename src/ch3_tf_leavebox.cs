@@ -13,7 +13,7 @@ public class ch3_tf_leavebox : Trigger {
 	
 	public void OnTriggerEnter(Collider col)
 	{
-		if(Trigger.IsPlayerTag(col) == false) { return; }
+		if(IsPlayerTag(col) == false) { return; }
 
 		// Needs both success and an active spawn; setting ch3_fearspawn to 1 first stops this from
 		// running again on re-entry.

@@ -91,7 +91,7 @@ public class ch4_fep_barkbox01 : Trigger
 		ScriptShadows.add_player_popup("#11457", 3f);
 		// The state is set before main4_2 is made active.
 		Script.quest.setQuestState("main4_2", 2);
-		Script.quest.setQuestActive("main4_2", set_active: true);
+		Script.quest.setQuestActive("main4_2", true);
 		Script.quest.setQuestState("main4_6", 2);
 	}
 }

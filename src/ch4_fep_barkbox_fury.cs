@@ -67,17 +67,17 @@ public class ch4_fep_barkbox_fury : Trigger
 	/// </summary>
 	public IEnumerator SpawnFury()
 	{
-		Script.camera.cameraTransition(teleportShamanPlace, 1f, 3f, 0.5f, 0.1f, clear_follow: false, needs_to_reach_first: false, exit_only: false, IsometricCamera.TransitionMode.Default, IsometricCamera.TransitionFlags.HandyCamEffect);
+		Script.camera.cameraTransition(teleportShamanPlace, 1f, 3f, 0.5f, 0.1f, false, false, false, IsometricCamera.TransitionMode.Default, IsometricCamera.TransitionFlags.HandyCamEffect);
 		yield return new WaitForSeconds(1f);
 		Script.actor.enableActor(enable: true, "shaman_fury_spawn_map");
-		Script.fx.spawnFXOnActor("fx_shaman_boss_spawn", "shaman_fury_spawn_map", auto_remove: false);
+		Script.fx.spawnFXOnActor("fx_shaman_boss_spawn", "shaman_fury_spawn_map", false);
 		Script.actor.fadeIn("shaman_fury_spawn_map", 0.5f);
 		// Teleported after enabling and starting the fade-in, so the spawn effect follows the
 		// actor to teleportShamanPlace.
 		Script.actor.actorTeleport("shaman_fury_spawn_map", teleportShamanPlace);
 		Script.actor.cast("shaman_fury_spawn_map", "greyclaw_summon_storm_fury_map");
 		yield return new WaitForSeconds(2f);
-		Script.fx.spawnFXOnActor("fx_shaman_boss_despawn", "shaman_fury_spawn_map", auto_remove: false);
+		Script.fx.spawnFXOnActor("fx_shaman_boss_despawn", "shaman_fury_spawn_map", false);
 		Script.actor.fadeOut("shaman_fury_spawn_map", 0.5f);
 		yield return new WaitForSeconds(0.4f);
 		Script.actor.enableActor(enable: false, "shaman_fury_spawn_map");

@@ -25,7 +25,7 @@ public class ch4_fep_carissa_failsafe_trigger : Trigger
 		ScriptShadows.disable_controls();
 		ScriptShadows.disable_cutscene_skip();
 		ScriptShadows.heal_players();
-		ScriptShadows.revive_players(include_dead: false);
+		ScriptShadows.revive_players(false);
 		if (ScriptShadows.is_dreamworld())
 		{
 			// The main character is restored when the player is in the dream world, before the

@@ -14,7 +14,7 @@ public class ch4_fep_griffin_egg_demo : ObjectScript
 
 	public override void OnInteract()
 	{
-		Script.actor.addPlayerItem("special_griffinegg", IItem.DropRarity.COMMON, called: true, string.Empty, string.Empty);
+		Script.actor.addPlayerItem("special_griffinegg", IItem.DropRarity.COMMON, true, string.Empty, string.Empty);
 		// Disabling the actor stops a second interaction from granting another egg.
 		Script.actor.enableActor(enable: false, m_object.uniqueName);
 		// The quest is advanced only when cargo_side2_104 is past 3. The state is only ever raised

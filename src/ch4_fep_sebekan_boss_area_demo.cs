@@ -61,7 +61,7 @@ public class ch4_fep_sebekan_boss_area_demo : Trigger {
         // the mask is narrowed again afterwards.
         Script.actor.setAttackMask("brigand_archer_cs", new string [] {"player", "ally", "object"});
         Script.actor.makeHostile("brigand_archer_cs", true);
-        Script.camera.cameraTransition("brigand_archer_cs", 0.5f, 6.5f, 1f, 1f, false, false, false, Utils.IsometricCamera.TransitionMode.Default, Utils.IsometricCamera.TransitionFlags.HandyCamEffect);
+        Script.camera.cameraTransition("brigand_archer_cs", 0.5f, 6.5f, 1f, 1f, false, false, false, IsometricCamera.TransitionMode.Default, IsometricCamera.TransitionFlags.HandyCamEffect);
         yield return new WaitForSeconds(0.5f);
         Script.actor.attackTarget("brigand_archer_cs", "gate_holder");
         m_timer = 0f;
@@ -70,7 +70,7 @@ public class ch4_fep_sebekan_boss_area_demo : Trigger {
         ai.onShootDelegate -= ProjectileHook;
         ai.onShootDelegate += ProjectileHook;
         yield return new WaitForSeconds(1f);
-        Script.camera.cameraTransition("ch4_fep_sebekan_area_entrance_obstacle", 0.5f, 8.5f, 1f, 1f, false, false, false, Utils.IsometricCamera.TransitionMode.Default, Utils.IsometricCamera.TransitionFlags.HandyCamEffect);
+        Script.camera.cameraTransition("ch4_fep_sebekan_area_entrance_obstacle", 0.5f, 8.5f, 1f, 1f, false, false, false, IsometricCamera.TransitionMode.Default, IsometricCamera.TransitionFlags.HandyCamEffect);
         
         // Wait for the gate to break -> either by shooting it properly, or 2.5 seconds of the player camera is shown then it'll be self destruction
         while(!m_gateHolder.isDead && m_timer < 2.5f) {
@@ -92,7 +92,7 @@ public class ch4_fep_sebekan_boss_area_demo : Trigger {
         Script.fx.spawnFX("fx_camp_gate_close_spawner", "sebekan_area_entrance_helper", false);
 
         yield return new WaitForSeconds(2.5f);
-        Script.camera.cameraTransition("brigand_boss", 1f, 2.5f, 1f, 1f, false, false, false, Utils.IsometricCamera.TransitionMode.Default, Utils.IsometricCamera.TransitionFlags.HandyCamEffect);
+        Script.camera.cameraTransition("brigand_boss", 1f, 2.5f, 1f, 1f, false, false, false, IsometricCamera.TransitionMode.Default, IsometricCamera.TransitionFlags.HandyCamEffect);
         yield return new WaitForSeconds(0.5f);
 
 

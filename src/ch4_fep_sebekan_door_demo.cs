@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Utils;
 
 /// <summary>
 /// Chapter 4 - Fallen Empire, Sebekan brigand key demo

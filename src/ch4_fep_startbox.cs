@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Utils;
 
 public class ch4_fep_startbox : Trigger {
     private bool m_entered = false;

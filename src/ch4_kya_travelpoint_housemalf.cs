@@ -1,4 +1,5 @@
 using UnityEngine;
+using static ScriptShadows;
 
 public class ch4_kya_travelpoint_housemalf : ObjectScript {
 	public override void OnHit(float damage){

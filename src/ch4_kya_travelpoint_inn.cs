@@ -1,4 +1,5 @@
 using UnityEngine;
+using static ScriptShadows;
 
 /// <summary>
 /// Plain travel point that loads the inn and places the player at the named flag.

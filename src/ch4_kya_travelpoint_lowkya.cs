@@ -1,5 +1,7 @@
 using System.Collections;
 using UnityEngine;
+using static ScriptShadows;
+using static Script;
 
 
 /// <summary>

@@ -1,5 +1,7 @@
 using System.Collections;
 using UnityEngine;
+using static ScriptShadows;
+using static Script;
 
 /// <summary>
 /// Two-stage lift: the first platform rises, then behind a fade the player is teleported to a

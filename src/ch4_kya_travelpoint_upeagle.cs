@@ -1,4 +1,6 @@
 using UnityEngine;
+using static ScriptShadows;
+using static Script;
 
 /// <summary>
 /// Single-stage lift up, with a camera move while the platform rises.

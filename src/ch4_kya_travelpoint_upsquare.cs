@@ -1,4 +1,6 @@
 using UnityEngine;
+using static ScriptShadows;
+using static Script;
 
 /// <summary>
 /// Single-stage lift up, the same as the upeagle lift but for the square, walking to a flag first.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using static ScriptShadows;
 
 /// <summary>
 /// Trigger box that plays the remark chain when the player first enters and counts this door toward

@@ -1,6 +1,8 @@
 using LorvoZa.ImageEffects;
 using System.Collections;
 using UnityEngine;
+using static ScriptShadows;
+using static Script;
 
 public class ch4_kyallisar_mapscript : MapScript {
 	/// <summary>
@@ -61,7 +63,7 @@ public class ch4_kyallisar_mapscript : MapScript {
 
 	
 	public static void OnEnter(){
-		map_entering("#2526");
+		ScriptShadows.map_entering("#2526");
 		// Marks this map as the current travel location for checks made elsewhere.
 		Script.quest.setQuestHelperState("travel_check", 10);
 	}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Utils;
 
 public class ch4_travelpoint_it4 : ObjectScript
 {

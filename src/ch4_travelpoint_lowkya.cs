@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Utils;
+using static Utils;
 
 public class ch4_travelpoint_lowkya : ObjectScript {
 

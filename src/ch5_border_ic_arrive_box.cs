@@ -1,7 +1,4 @@
 using UnityEngine;
-using Cwc;
-using DarkTonic.MasterAudio;
-using FullInspector;
 
 /// <summary>
 /// Fires when the player enters the box on arrival: picks the active character, advances the

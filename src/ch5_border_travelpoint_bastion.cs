@@ -1,7 +1,4 @@
 using UnityEngine;
-using Cwc;
-using DarkTonic.MasterAudio;
-using FullInspector;
 
 /// <summary>
 /// Two-way travel point between the border and the bastion; toInterier picks the direction.

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Cwc;
-using DarkTonic.MasterAudio;
-using FullInspector;
 
 public class ch5_ic_dropbridge : Trigger
 {

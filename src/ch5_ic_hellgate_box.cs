@@ -1,7 +1,4 @@
 using UnityEngine;
-using Cwc;
-using DarkTonic.MasterAudio;
-using FullInspector;
 
 public class ch5_ic_hellgate_box : Trigger
 {

@@ -2,9 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Cwc;
-using DarkTonic.MasterAudio;
-using FullInspector;
 
 public class ch5_ic_sahur_tile : Trigger
 {

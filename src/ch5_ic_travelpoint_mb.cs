@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Cwc;
-using DarkTonic.MasterAudio;
-using FullInspector;
 
 public class ch5_ic_travelpoint_mb : ObjectScript
 {

@@ -1,4 +1,3 @@
-using ProtoBuiltin;
 using UnityEngine;
 
 /// <summary>

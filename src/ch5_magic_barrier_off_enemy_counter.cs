@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.AI;
-using Game.MapActor;
 
 /// <summary>
 /// Each enemy in a group adds itself to a shared counter; the last death in the group ends the

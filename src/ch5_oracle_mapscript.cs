@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ProtoBuiltin;
 using UnityEngine;
 using System.Collections;
 

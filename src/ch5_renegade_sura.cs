@@ -18,19 +18,19 @@ public class ch5_renegade_sura : ActorScript
         {
             if (Script.quest.getQuestState("side5_102X") == 6)
             {
-                Script.showBark(Game.player, 12350, speechDelay: 2, forceBark:false, playOnce:false, priority:VoiceoverManager.Priority.High);
-                Script.showBark(Game.player, 12351, speechDelay: 2, forceBark:false, playOnce:false, priority:VoiceoverManager.Priority.High);
+                Script.showBark(Game.player, 12350, 2, priority:VoiceoverManager.Priority.High);
+                Script.showBark(Game.player, 12351, 2, priority:VoiceoverManager.Priority.High);
                 // Moving to state 7 lets the camp trigger play its follow-up bark.
                 Script.quest.setQuestState("side5_102X", 7);
             }
             else if (Script.quest.getQuestState("side5_103Y") == 6)
             {
-                Script.showBark(Game.player, 12362, speechDelay: 2, forceBark:false, playOnce:false, priority:VoiceoverManager.Priority.High);
-                Script.showBark(Game.player, 12363, speechDelay: 2, forceBark:false, playOnce:false, priority:VoiceoverManager.Priority.High);
-                Script.showBark(Game.player, 12364, speechDelay: 2, forceBark:false, playOnce:false, priority:VoiceoverManager.Priority.High);
-                Script.showBark(Game.player, 12365, speechDelay: 2, forceBark:false, playOnce:false, priority:VoiceoverManager.Priority.High);
-                Script.showBark(Game.player, 12366, speechDelay: 2, forceBark:false, playOnce:false, priority:VoiceoverManager.Priority.High);
-                Script.showBark(Game.player, 12367, speechDelay: 2, forceBark:false, playOnce:false, priority:VoiceoverManager.Priority.High);
+                Script.showBark(Game.player, 12362, 2, priority:VoiceoverManager.Priority.High);
+                Script.showBark(Game.player, 12363, 2, priority:VoiceoverManager.Priority.High);
+                Script.showBark(Game.player, 12364, 2, priority:VoiceoverManager.Priority.High);
+                Script.showBark(Game.player, 12365, 2, priority:VoiceoverManager.Priority.High);
+                Script.showBark(Game.player, 12366, 2, priority:VoiceoverManager.Priority.High);
+                Script.showBark(Game.player, 12367, 2, priority:VoiceoverManager.Priority.High);
                 Script.quest.setQuestState("side5_103Y", 7);
             }
             

@@ -1,10 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
-using Game.GameActor;
 using UnityEngine;
 using System.Linq;
-using UI;
-using WaypointMarker;
 
 /// <summary>
 /// Lighting a brazier sets its own helper state to 2 and counts it in ch5rscBraziers; after a 2

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Game.GameActor;
 
 /// <summary>
 /// Gate brazier: lighting it counts in ch5rscBraziers like the other braziers, then opens gate 2

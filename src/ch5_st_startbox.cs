@@ -27,7 +27,7 @@ public class ch5_st_startbox : Trigger
             if (!m_trailBark && Script.quest.getQuestState("side5_102X") == 2)
             {
                 m_trailBark = true;
-                Script.showBark(Game.player, 12340, speechDelay: 2, forceBark:false, playOnce:false, priority:VoiceoverManager.Priority.High);
+                Script.showBark(Game.player, 12340, 2, priority:VoiceoverManager.Priority.High);
 
                 // Closes the lower fight area that the gate block above may have just opened, on
                 // the same entry.
@@ -53,7 +53,7 @@ public class ch5_st_startbox : Trigger
                 if (!m_trailBark && Script.quest.getQuestState("side5_103Y") == 2)
                 {
                     m_trailBark = true;
-                    Script.showBark(Game.player, 12353, speechDelay: 2, forceBark:false, playOnce:false, priority:VoiceoverManager.Priority.High);
+                    Script.showBark(Game.player, 12353, 2, priority:VoiceoverManager.Priority.High);
 
                     Script.actor.setNavMeshObstacleEnabled("lower_fight_obstacles", true);
                     Script.actor.makeHostile("ch5_renegade_sura_01", false);

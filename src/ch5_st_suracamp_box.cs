@@ -16,12 +16,12 @@ public class ch5_st_suracamp_box : Trigger
             if (!m_bark && Script.quest.getQuestState("side5_102X") == 7)
             {
                 m_bark = true;
-                Script.showBark(Game.player, 12352, speechDelay: 2, forceBark:false, playOnce:false, priority:VoiceoverManager.Priority.High);
+                Script.showBark(Game.player, 12352, 2, priority:VoiceoverManager.Priority.High);
             }
             else if (!m_bark && Script.quest.getQuestState("side5_103Y") == 7)
             {
                 m_bark = true;
-                Script.showBark(Game.player, 12368, speechDelay: 2, forceBark:false, playOnce:false, priority:VoiceoverManager.Priority.High);
+                Script.showBark(Game.player, 12368, 2, priority:VoiceoverManager.Priority.High);
             }
             else if (Script.quest.getQuestState("side5_104") == 2 && !csRunning)
             {
@@ -44,14 +44,14 @@ public class ch5_st_suracamp_box : Trigger
         yield return new WaitForSeconds(1f);
         // showBark returns its length; the summed lengths keep the dialogue from starting over the
         // barks.
-        float tempDelay  = Script.showBark( Game.player, 21800, speechDelay: 2, forceBark:false, playOnce:false, priority:VoiceoverManager.Priority.High);
+        float tempDelay  = Script.showBark( Game.player, 21800, 2, priority:VoiceoverManager.Priority.High);
         if (ScriptShadows.is_learned_player("falon_meta"))
         {
-            tempDelay += Script.showBark(Game.player, 21802, speechDelay: 2, forceBark:false, playOnce:false, priority:VoiceoverManager.Priority.High);
+            tempDelay += Script.showBark(Game.player, 21802, 2, priority:VoiceoverManager.Priority.High);
         }
         else
         {
-            tempDelay += Script.showBark(Game.player, 21801, speechDelay: 2, forceBark:false, playOnce:false, priority:VoiceoverManager.Priority.High);
+            tempDelay += Script.showBark(Game.player, 21801, 2, priority:VoiceoverManager.Priority.High);
         }
         Script.actor.movePlayerTo("ch5_surka_player_point", null, true, true);
         yield return new WaitForSeconds(tempDelay + 2f);

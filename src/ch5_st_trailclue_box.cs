@@ -14,8 +14,8 @@ public class ch5_st_trailclue_box : Trigger
             if (!m_trailBark && Script.quest.getQuestState("side5_102X") <= 4 && Script.quest.getQuestState("side5_102X") > 1)
             {
                 m_trailBark = true;
-                Script.showBark(Game.player, 12344, speechDelay: 2, forceBark:false, playOnce:false, priority:VoiceoverManager.Priority.High);
-                Script.showBark(Game.player, 12345, speechDelay: 2, forceBark:false, playOnce:false, priority:VoiceoverManager.Priority.High);
+                Script.showBark(Game.player, 12344, 2, priority:VoiceoverManager.Priority.High);
+                Script.showBark(Game.player, 12345, 2, priority:VoiceoverManager.Priority.High);
                 Script.quest.setQuestState("side5_102X", 5);
             }
             else
@@ -23,8 +23,8 @@ public class ch5_st_trailclue_box : Trigger
                 if (!m_trailBark && Script.quest.getQuestState("side5_103Y") <= 4 && Script.quest.getQuestState("side5_103Y") > 1)
                 {
                     m_trailBark = true;
-                    Script.showBark(Game.player, 12357, speechDelay: 2, forceBark:false, playOnce:false, priority:VoiceoverManager.Priority.High);  
-                    Script.showBark(Game.player, 12358, speechDelay: 2, forceBark:false, playOnce:false, priority:VoiceoverManager.Priority.High);
+                    Script.showBark(Game.player, 12357, 2, priority:VoiceoverManager.Priority.High);  
+                    Script.showBark(Game.player, 12358, 2, priority:VoiceoverManager.Priority.High);
                     Script.quest.setQuestState("side5_103Y", 5);
                 }
             }

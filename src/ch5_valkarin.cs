@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Game.GameActor;
 using UnityEngine;
 
 /// <summary>
@@ -262,12 +261,12 @@ public class ch5_valkarin : ActorScript
         {
             m_actor.SwitchToDreamworld();
             AiActor.owner.SwitchToDreamworld();
-            if (m_actor.switcher == RPGCharacter.Switcher.Realworld)
+            if (m_actor.switcher == WorldType.REALWORLD)
             {
                 m_actor.gameObject.SetActive(false);
             }
 
-            if (AiActor.owner.switcher == RPGCharacter.Switcher.Realworld)
+            if (AiActor.owner.switcher == WorldType.REALWORLD)
             {
                 AiActor.owner.gameObject.SetActive(false);
             }
@@ -298,12 +297,12 @@ public class ch5_valkarin : ActorScript
         // safety
         if (Game.isDreamworld)
         {
-            if (m_actor.switcher == RPGCharacter.Switcher.Realworld)
+            if (m_actor.switcher == WorldType.REALWORLD)
             {
                 m_actor.gameObject.SetActive(false);
             }
 
-            if (AiActor.owner.switcher == RPGCharacter.Switcher.Realworld)
+            if (AiActor.owner.switcher == WorldType.REALWORLD)
             {
                 AiActor.owner.gameObject.SetActive(false);
             }

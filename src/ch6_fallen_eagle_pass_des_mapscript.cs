@@ -1,4 +1,3 @@
-using ChronosAIEditor;
 using UnityEngine;
 
 /// <summary>

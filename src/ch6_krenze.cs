@@ -1,4 +1,3 @@
-using Game.GameActor;
 using UnityEngine;
 
 public class ch6_krenze : ActorScript

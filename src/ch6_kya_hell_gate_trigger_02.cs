@@ -26,7 +26,7 @@ public class ch6_kya_hell_gate_trigger_02 : Trigger
 		yield return new WaitForSeconds(1.5f);
 		// Saving stays off until eight of these summons have died.
 		ScriptShadows.disable_save();
-		Script.obj.makeInteractable("ch4_kya_travelpoint_upcivil", enable: false);
+		Script.obj.makeInteractable("ch4_kya_travelpoint_upcivil", interactable: false);
 		Script.actor.enableActor(enable: true, "ch6_kya_hell_gate_02");
 		Script.actor.fadeIn("ch6_kya_hell_gate_02", 0.5f);
 		Script.fx.spawnFXOnActor("fx_hellgate_spawn_long", "ch6_kya_hell_gate_02");

@@ -27,7 +27,7 @@ public class ch6_kya_legend_drop : ActorScript
 			Script.fx.enableFX(enable: false, "fx_hellgate_02_barrier_01");
 			Script.fx.enableFX(enable: false, "fx_hellgate_02_barrier_02");
 			Script.fx.enableFX(enable: false, "fx_hellgate_02_barrier_03");
-			Script.obj.makeInteractable("ch4_kya_travelpoint_upcivil", enable: true);
+			Script.obj.makeInteractable("ch4_kya_travelpoint_upcivil", interactable: true);
 		}
 	}
 }

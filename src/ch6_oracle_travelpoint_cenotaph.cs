@@ -1,5 +1,4 @@
 using UnityEngine;
-using Game.MapActor;
 
 public class ch6_oracle_travelpoint_cenotaph : ObjectScript
 {

@@ -138,7 +138,7 @@ public class char_selection_open : ObjectScript
 				m_object.FadeIn(1);
 				
 				if(additionalFX != null) {
-					additionalFX.FadeIn(1, FX.FadeOutStyle.Default, FX.ComponentMask.Particles | FX.ComponentMask.Ribbons);
+					additionalFX.FadeIn(1, FX.FadeOutStyle.Default, FX.ComponentMask.Particles);
 				}
 			} else {
 				m_object.FadeOut(1);
@@ -147,7 +147,7 @@ public class char_selection_open : ObjectScript
 				}
 				
 				if(additionalFX != null) {
-					additionalFX.FadeOut(1, FX.FadeOutStyle.Default, FX.ComponentMask.Particles | FX.ComponentMask.Ribbons, 3);
+					additionalFX.FadeOut(1, FX.FadeOutStyle.Default, FX.ComponentMask.Particles, 3);
 				}
 			}
 		}

@@ -258,7 +258,7 @@ public class darmok_enemy : ActorScript
 	private void CastTeleport()
 	{
 		m_teleportCooldownTimer = GetTeleportCooldown();
-		Script.actor.cast(m_actor, "darmok_teleport");
+		Script.actor.cast(m_actor as PawnController, "darmok_teleport");
 	}
 
 	/// <summary>
@@ -323,12 +323,12 @@ public class darmok_enemy : ActorScript
 		Actor dead = Script.actor.getDeadActor("ironclad_zombie_enemy");
 		Game.player.SetIgnoreInput(false);
 		if (dead)
-            Script.camera.cameraTransition(dead.gameObject, 1.0f, 3f, pow: 1f);
+            Script.camera.cameraTransition(dead.gameObject, 1.0f, 3f, 1f, 1f);
         else
-            Script.camera.cameraTransition("devourer_meta", 1.0f, 3f, pow: 1f);
+            Script.camera.cameraTransition("devourer_meta", 1.0f, 3f, 1f, 1f);
 		Script.fx.enableFX(false, "fx_darmok_shield");
 		yield return CutsceneWait.WaitForSeconds(3.0f);
-		Script.camera.cameraTransition("bf_teleport_C", 1.0f, 3f, pow: 1f);
+		Script.camera.cameraTransition("bf_teleport_C", 1.0f, 3f, 1f, 1f);
 
 		Game.DoCoroutine(DoTeleport("bf_teleport_C"));
 		Script.actor.removeImunity("darmok", Actor.ImmunityType.Damage);
@@ -373,16 +373,16 @@ public class darmok_enemy : ActorScript
 	private IEnumerator SummonIronclad()
 	{		
         yield return new WaitForSeconds(1f);
-        Script.camera.cameraTransition("bf_teleport_B1", 1.0f, 7f, pow: 1f);
+        Script.camera.cameraTransition("bf_teleport_B1", 1.0f, 7f, 1f, 1f);
 		yield return new WaitForSeconds(1.5f);
 
 		Script.fx.spawnFXOnActor("fx_darmok_shield_spawner", "darmok", "fx_darmok_shield");
-		Script.actor.cast(m_actor, "darmok_dummy_skill");
+		Script.actor.cast(m_actor as PawnController, "darmok_dummy_skill");
 
 		// Waits for the popup's returned duration minus half a second so the camera starts moving
 		// just before the line ends.
 		yield return new WaitForSeconds(ScriptShadows.add_actor_popup("darmok", "#3768", 2.0f) - 0.5f);
-        Script.camera.cameraTransition("bf_teleport_C", 1.0f, 3f, pow: 1f);
+        Script.camera.cameraTransition("bf_teleport_C", 1.0f, 3f, 1f, 1f);
 		yield return new WaitForSeconds(1.0f);
 
 		// Enable fellback skills
@@ -430,7 +430,7 @@ public class darmok_enemy : ActorScript
 	/// </summary>
 	private IEnumerator DarmokDeath()
 	{
-        Script.camera.cameraTransition("darmok", 1.0f, 7f, pow: 1f);
+        Script.camera.cameraTransition("darmok", 1.0f, 7f, 1f, 1f);
         yield return new WaitForSeconds(6f);
 
 		MusicPlayer.Play("common");

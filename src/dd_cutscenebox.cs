@@ -64,7 +64,7 @@ public class dd_cutscenebox : Trigger
 		if (m_videoPlayer != null)
 		{
 			GuiMain.Instance.disableMenuOpening = true;
-			Game.player.SetIgnoreInput(ignoreInput: true);
+			Game.player.SetIgnoreInput(true);
 			GuiMain.Instance.HideGuiCutscene();
 			m_videoPlayer.skippable = true;
 			m_videoPlayer.gameObject.SetActive(value: true);
@@ -90,7 +90,7 @@ public class dd_cutscenebox : Trigger
 		if (m_videoPlayer != null)
 		{
 			m_videoPlayer.gameObject.SetActive(value: false);
-			Game.player.SetIgnoreInput(ignoreInput: false);
+			Game.player.SetIgnoreInput(false);
 			GuiMain.Instance.ShowGuiCutscene();
 			GuiMain.Instance.disableMenuOpening = false;
 			m_videoPlayer.onFinish.RemoveAllListeners();

@@ -37,7 +37,7 @@ public class dd_dialogbox : Trigger
 			// State 2 stops the barks repeating; the autosave comes after the state change so the
 			// save already holds it.
 			Script.quest.setQuestHelperState("main1_2_dialogue", 2);
-			ScriptShadows.autosave(full: false);
+			ScriptShadows.autosave(false);
 		}
 	}
 }

@@ -26,7 +26,7 @@ public class dd_dialogboxstairs02 : Trigger
 	public IEnumerator TakeSoulstone()
 	{
 		Script.enableHelper("ch1_st_soulstone", enable: false);
-		ScriptShadows.add_item("soulstone_01", string.Empty, Game.Instance.GetUsablePlayer("devourer_meta"), autoequip_new: false);
+		ScriptShadows.add_item("soulstone_01", string.Empty, Game.Instance.GetUsablePlayer("devourer_meta"), false);
 		// The souls bar is filled as the stone is given; the tutorial opens half a second later.
 		GameStats.SetSouls(GameStats.maxSouls);
 		yield return new WaitForSeconds(0.5f);

@@ -14,7 +14,7 @@ public class dd_firetraplever_01 : ObjectScript
 		{
 			Script.quest.setQuestHelperState("dd_traplever01_done", 2);
 			Script.cutscene.playObjectAnimation("dd_firetraplever_01", "pull");
-			Script.obj.makeInteractable("dd_firetraplever_01", on: false);
+			Script.obj.makeInteractable("dd_firetraplever_01", interactable: false);
 			Game.DoCoroutine(TrapDisableCs());
 		}
 	}
@@ -41,7 +41,7 @@ public class dd_firetraplever_01 : ObjectScript
 		// The autosave happens only after both levers have been pulled, whichever finishes last.
 		if (Script.quest.getQuestHelperState("dd_traplever01_done") == 2 && Script.quest.getQuestHelperState("dd_traplever02_done") == 2)
 		{
-			ScriptShadows.autosave(full: false);
+			ScriptShadows.autosave(false);
 		}
 	}
 }

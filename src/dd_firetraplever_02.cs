@@ -14,7 +14,7 @@ public class dd_firetraplever_02 : ObjectScript
 		{
 			Script.quest.setQuestHelperState("dd_traplever02_done", 2);
 			Script.cutscene.playObjectAnimation("dd_firetraplever_02", "pull");
-			Script.obj.makeInteractable("dd_firetraplever_02", on: false);
+			Script.obj.makeInteractable("dd_firetraplever_02", interactable: false);
 			Game.DoCoroutine(TrapDisableCs());
 		}
 	}
@@ -40,7 +40,7 @@ public class dd_firetraplever_02 : ObjectScript
 		// Checks both levers so only the second lever pulled saves.
 		if (Script.quest.getQuestHelperState("dd_traplever01_done") == 2 && Script.quest.getQuestHelperState("dd_traplever02_done") == 2)
 		{
-			ScriptShadows.autosave(full: false);
+			ScriptShadows.autosave(false);
 		}
 	}
 }

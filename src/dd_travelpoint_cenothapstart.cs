@@ -16,7 +16,7 @@ public class dd_travelpoint_cenothapstart : ObjectScript
 		{
 			Script.quest.setQuestHelperState("cenotaph_sacred", 2);
 			Script.quest.setQuestHelperState("cenotaph_check", 1);
-			GetComponent<cenotaph>().ActivateCenotaph(enable: true);
+			GetComponent<cenotaph>().ActivateCenotaph(true);
 			ScriptShadows.start_dialogue("dialogue_krenze_ceno");
 		}
 		else

@@ -1,6 +1,4 @@
 using UnityEngine;
-using com.ootii.Cameras;
-using com.ootii.Geometry;
 
     /// <summary>
     /// Each step calls dialogue_init and then adds a choice whose name is the next method of this

@@ -515,7 +515,7 @@ public static class dialogue_fotress_kiri_main
             Script.quest.setQuestHelperState("ch4_fortress_swapbark", 2);
             // add_player_popup returns a duration that is used as the wait, so BarkCarissa starts
             // after the first popup ends.
-            ScriptShadows.wait((float) ScriptShadows.add_player_popup("#12503", 2f, VoiceoverManager.Priority.High, null, true), new object[] { "dialogue_fotress_kiri_main", "BarkCarissa" });
+            ScriptShadows.wait((float) ScriptShadows.add_player_popup("#12503", 2f, VoiceoverManager.Priority.High, null, true), "dialogue_fotress_kiri_main", "BarkCarissa");
         }
     }
 

@@ -14,14 +14,14 @@ public static class dialogue_glade_archon
         ScriptShadows.disable_save();
         ScriptShadows.disable_controls();
         ScriptShadows.disable_cutscene_skip();
-        ScriptShadows.wait(0.5f, new object[] { "dialogue_glade_archon", "CS00" });
+        ScriptShadows.wait(0.5f, "dialogue_glade_archon", "CS00");
     }
 
     public static void CS00()
     {
         ScriptShadows.player_look_at("ch4_gl_riddle_summonbox_01");
         ScriptShadows.follow_actor("ch4_gl_riddle_summonbox_01");
-        ScriptShadows.wait(1f, new object[] { "dialogue_glade_archon", "CSfx" });
+        ScriptShadows.wait(1f, "dialogue_glade_archon", "CSfx");
     }
 
     public static void CSfx()
@@ -30,7 +30,7 @@ public static class dialogue_glade_archon
         Script.fx.spawnFX("fx_archon_teleport_spawner", "ch4_gl_riddle_summonbox_02", false);
         Script.fx.spawnFX("fx_archon_teleport_spawner", "ch4_gl_riddle_summonbox_03", false);
         Script.fx.spawnFX("fx_archon_teleport_spawner", "ch4_gl_riddle_summonbox_04", false);
-        ScriptShadows.wait(0.5f, new object[] { "dialogue_glade_archon", "CS01" });
+        ScriptShadows.wait(0.5f, "dialogue_glade_archon", "CS01");
     }
 
     /// <summary>
@@ -52,7 +52,7 @@ public static class dialogue_glade_archon
         Script.actor.fadeIn("priest", 1f);
         Script.actor.fadeIn("berserker", 1f);
         Script.fx.spawnFX("fx_archon_appearance_spawner", "ch4_gl_riddle_summonbox_01", false);
-        ScriptShadows.wait(1.5f, new object[] { "dialogue_glade_archon", "CS02" });
+        ScriptShadows.wait(1.5f, "dialogue_glade_archon", "CS02");
     }
 
     public static void CS02()
@@ -144,7 +144,7 @@ public static class dialogue_glade_archon
         Script.fx.spawnFX("fx_archon_teleport_spawner", "ch4_gl_riddle_summonbox_02", false);
         Script.fx.spawnFX("fx_archon_teleport_spawner", "ch4_gl_riddle_summonbox_03", false);
         Script.fx.spawnFX("fx_archon_teleport_spawner", "ch4_gl_riddle_summonbox_04", false);
-        ScriptShadows.wait(1f, new object[] { "dialogue_glade_archon", "Take_04a" });
+        ScriptShadows.wait(1f, "dialogue_glade_archon", "Take_04a");
     }
 
     /// <summary>
@@ -156,7 +156,7 @@ public static class dialogue_glade_archon
         Script.actor.enableActor(false, "shaman");
         Script.actor.enableActor(false, "priest");
         Script.actor.enableActor(false, "berserker");
-        ScriptShadows.wait(0.5f, new object[] { "dialogue_glade_archon", "Take_04b" });
+        ScriptShadows.wait(0.5f, "dialogue_glade_archon", "Take_04b");
     }
 
     public static void Take_04b()

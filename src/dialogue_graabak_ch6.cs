@@ -21,7 +21,7 @@ public static class dialogue_graabak_ch6
 	/// </summary>
 	public static void Start()
 	{
-		Script.actor.pinTo("graabak_npc", "graabak_pin_point", pinRot: false);
+		Script.actor.pinTo("graabak_npc", "graabak_pin_point", false);
 		Script.actor.playerLookatActor("graabak_npc");
 		AIController aIController = Script.actor.getActor("graabak_npc") as AIController;
 		bool flag = false;
@@ -59,9 +59,9 @@ public static class dialogue_graabak_ch6
 			ScriptShadows.heal_players();
 			Script.actor.playerLookatActor("graabak_npc");
 			Script.actor.enableObjects(enable: false, "ch3_r_barrierrock");
-			Script.actor.setNavMeshObstacleEnabled("ch3_r_barrierrock_kolizia", value: false);
+			Script.actor.setNavMeshObstacleEnabled("ch3_r_barrierrock_kolizia", enabled: false);
 			Script.playHelperAnimation("bf_roots_2_helper", "open");
-			Script.fx.spawnFX("fx_vines_appear_spawner", "boss", autoDestroy: false);
+			Script.fx.spawnFX("fx_vines_appear_spawner", "boss", false);
 		}
 		else if (Script.quest.getQuestHelperState("ch6graabakrescue") == 2)
 		{
@@ -113,7 +113,7 @@ public static class dialogue_graabak_ch6
 		AIController aIController = Script.actor.getActor("graabak_npc") as AIController;
 		// This assumes graabak_npc resolves to an AIController; the cast is not null-checked here
 		// as it is in Start.
-		FX.Spawn(aIController.onAgroFX, aIController.GetBodyMarker(Actor.BodyMarker.ItemA1), autoDestroy: true);
+		FX.Spawn(aIController.onAgroFX, aIController.GetBodyMarker(Actor.BodyMarker.ItemA1), attach: true);
 	}
 	/////////////////////
 	// dialogue second step - Graabak - Hostile or just bargain//
@@ -287,7 +287,7 @@ public static class dialogue_graabak_ch6
 		ScriptShadows.follow_actor("graabak_npc");
 		// Player switching is turned on before the fight so the speaker in FightStart05 can depend
 		// on which character is learned.
-		ScriptShadows.enable_playerswitch(en: true);
+		ScriptShadows.enable_playerswitch(enabled: true);
 
 		if (Script.quest.getQuestHelperState("ch3amusedgraabak") == 2)
 		{
@@ -456,8 +456,8 @@ public static class dialogue_graabak_ch6
 	public static IEnumerator KrenzeAppearCo()
 	{
 		yield return new WaitForSeconds(1f);
-		Script.fx.spawnFX("fx_krenze_teleport_spawner", "krenze_teleport_helper", autoDestroy: false);
-		Script.actor.enableActor(en: true, "ch6_krenze");
+		Script.fx.spawnFX("fx_krenze_teleport_spawner", "krenze_teleport_helper", false);
+		Script.actor.enableActor(enable: true, "ch6_krenze");
 		Script.actor.actorTeleport("ch6_krenze", "krenze_teleport_helper");
 		Script.actor.fadeIn("ch6_krenze", 1f);
 		yield return new WaitForSeconds(1.5f);
@@ -571,8 +571,8 @@ public static class dialogue_graabak_ch6
 	{
 		yield return new WaitForSeconds(4f);
 		Script.dialogue.hideDialogue();
-		Script.fx.enableFX(en: false, "fx_spellball");
-		Script.fx.spawnFX("fx_graabak_free_spawner", "fx_graabak_free_helper", autoDestroy: false);
+		Script.fx.enableFX(enable: false, "fx_spellball");
+		Script.fx.spawnFX("fx_graabak_free_spawner", "fx_graabak_free_helper", false);
 		ScriptShadows.follow_actor("graabak_npc");
 		yield return new WaitForSeconds(4f);
 		Krenze16();
@@ -586,7 +586,7 @@ public static class dialogue_graabak_ch6
 		Script.actor.resetTrigger("ch6_krenze", "MagicLoopStart");
 		Script.actor.resetTrigger("ch6_krenze", "MagicLoopToFreeze");
 		Script.actor.setTrigger("ch6_krenze", "Stand_Breath");
-		Script.fx.enableFX(en: false, "fx_krenze_casting");
+		Script.fx.enableFX(enable: false, "fx_krenze_casting");
 		ScriptShadows.dialogue_init_add_question("#100059", "#61215", "#111", Krenze17);
 		PlayGraabakTalkAnim();
 	}
@@ -666,30 +666,30 @@ public static class dialogue_graabak_ch6
 		Script.actor.setTrigger("graabak_npc", "backup");
 		ScriptShadows.follow_actor("ch6_crucible_cam_helper");
 		yield return new WaitForSeconds(2f);
-		Script.fx.spawnFX("fx_crucible_summon_spawner", "ch6_crucible_helper", autoDestroy: false);
-		Script.actor.enableActor(en: true, "graabak_enemy_dummy");
+		Script.fx.spawnFX("fx_crucible_summon_spawner", "ch6_crucible_helper", false);
+		Script.actor.enableActor(enable: true, "graabak_enemy_dummy");
 		// The dummy is made non-hostile so that its attack cast only destroys the cauldron and
 		// does not start combat.
 		Script.actor.makeHostile("graabak_enemy_dummy", hostile: false);
 		ScriptShadows.follow_actor("ch6_crucible_cam_helper");
-		Script.actor.enableActor(en: true, "ch6_crucible");
+		Script.actor.enableActor(enable: true, "ch6_crucible");
 		Script.actor.fadeIn("ch6_crucible", 1f);
 		yield return new WaitForSeconds(1f);
 		Vector3 castPosition = Script.getHelper("ch6_crucible_helper").transform.position;
 		Script.actor.actorTeleport("graabak_enemy_dummy", "ch6_crucible_helper");
-		Script.fx.spawnFX("fx_graabak_mighty_power_spawner", "ch6_crucible_helper", autoDestroy: false);
+		Script.fx.spawnFX("fx_graabak_mighty_power_spawner", "ch6_crucible_helper", false);
 		yield return new WaitForSeconds(1f);
 		Script.actor.cast("graabak_enemy_dummy", "graabak_underground_attack_lite", "ch6_crucible_dummy");
 		yield return new WaitForSeconds(1f);
-		Script.fx.spawnFX("fx_cauldron_destruction", "ch6_crucible_helper", autoDestroy: false);
+		Script.fx.spawnFX("fx_cauldron_destruction", "ch6_crucible_helper", false);
 		yield return new WaitForSeconds(0.5f);
 		Script.actor.fadeOut("ch6_crucible", 1f);
 		yield return new WaitForSeconds(2f);
-		Script.actor.enableActor(en: false, "ch6_crucible");
+		Script.actor.enableActor(enable: false, "ch6_crucible");
 		Script.actor.setTrigger("graabak_npc", "arrive");
 		PlayGraabakTalkAnim();
 		yield return new WaitForSeconds(1.5f);
-		Script.actor.enableActor(en: false, "graabak_enemy_dummy");
+		Script.actor.enableActor(enable: false, "graabak_enemy_dummy");
 		yield return new WaitForSeconds(2f);
 		Ultimate04();
 	}
@@ -865,8 +865,8 @@ public static class dialogue_graabak_ch6
 	public static void BossFight()
 	{
 		Script.actor.setTrigger("graabak_npc", "backup");
-		Script.actor.enableActor(en: false, "ch3_tr_travelpoint_ealgepass");
-		Script.fx.enableFX(en: false, "fx_kya_portal");
+		Script.actor.enableActor(enable: false, "ch3_tr_travelpoint_ealgepass");
+		Script.fx.enableFX(enable: false, "fx_kya_portal");
 		Script.dialogue.hideDialogue();
 		ScriptShadows.disable_controls();
 		ScriptShadows.disable_cutscene_skip();
@@ -890,7 +890,7 @@ public static class dialogue_graabak_ch6
 		ScriptShadows.show_object("ch3_r_barrierrock");
 		ScriptShadows.create_obstacle("ch3_r_barrierrock_kolizia");
 		Script.playHelperAnimation("bf_roots_2_helper", "close");
-		Script.fx.spawnFX("fx_vines_appear_spawner", "boss", autoDestroy: false);
+		Script.fx.spawnFX("fx_vines_appear_spawner", "boss", false);
 		Script.quest.setQuestHelperState("ch3_graabak_bossfight_active", 2);
 		ScriptShadows.wait(1f, "dialogue_graabak_ch6", "BossFight_03");
 	}

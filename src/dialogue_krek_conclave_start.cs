@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using ScriptParser;
 
 public class dialogue_krek_conclave_start
 {

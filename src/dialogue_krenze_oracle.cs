@@ -722,7 +722,7 @@ public class dialogue_krenze_oracle
 		ScriptShadows.dialogue_init_add_question("#100042", "#61075", "#111", Start);
 		// main6_9 above 1 unlocks the Serpent topic on the next Start.
 		Script.quest.setQuestState("main6_9", 2);
-		Script.quest.setQuestActive("main6_9", active: true);
+		Script.quest.setQuestActive("main6_9", true);
 	}
 
 	public static void Serpent01()

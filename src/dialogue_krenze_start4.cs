@@ -1,3 +1,5 @@
+using UnityEngine;
+
 /// <summary>
 /// Dialogue and cutscene steps for the mage's scene; each step names the next by its method name,
 /// so renaming a method breaks the chain.

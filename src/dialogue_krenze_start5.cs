@@ -1,5 +1,4 @@
 using UnityEngine;
-using AC;
 
 /// <summary>
 /// Each step shows one line and its single answer names the next method, giving a fixed chain from

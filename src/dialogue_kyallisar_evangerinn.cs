@@ -1,7 +1,6 @@
 using UnityEngine;
 using FullSerializer;
 using Ionic.Zlib;
-using Ionic.Zip;
 
 /// <summary>
 /// Conversation with evanger_npc: an opening line, two hero-specific lines around one reply, then

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using FullSerializer;
 using Ionic.Zlib;
-using Ionic.Zip;
 
 /// <summary>
 /// Drinking conversation driven by helper state ch4drink: 1 intro, 2 first offer, 3 second offer, 4

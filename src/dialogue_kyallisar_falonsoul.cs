@@ -1,7 +1,6 @@
 using UnityEngine;
 using FullSerializer;
 using Ionic.Zlib;
-using Ionic.Zip;
 
 /// <summary>
 /// Falon conversation. The archer gets the Jasker exchange and everyone else the Carissa exchange.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using FullSerializer;
 using Ionic.Zlib;
-using Ionic.Zip;
 
 /// <summary>
 /// House Malfagon conversation. Its End loads the house level and, when one hero and quest state

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Assets.Scripts.GF.Data.Items;
 
 public class dialogue_lowkya_arashad
 {

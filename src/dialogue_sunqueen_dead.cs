@@ -1,5 +1,4 @@
 using UnityEngine;
-using AC;
 
 public class dialogue_sunqueen_dead
 {

@@ -1,4 +1,3 @@
-using Kandooz;
 using UnityEngine;
 
 /// <summary>

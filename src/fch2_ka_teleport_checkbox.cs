@@ -1,5 +1,3 @@
-using Shadows;
-using Shadows.Quest;
 using UnityEngine;
 
 /// <summary>

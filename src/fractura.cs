@@ -173,7 +173,7 @@ public class fractura : ActorScript
         if(Script.quest.getQuestHelperState("fractura_activation") != 2)
         {
             Script.quest.setQuestHelperState("fractura_activation", 2);
-            Script.showBark(Game.player, 13011, speechDelay:2, forceBark:false, playOnce:false, priority:VoiceoverManager.Priority.High);
+            Script.showBark(Game.player, 13011, 2, priority:VoiceoverManager.Priority.High);
         }
     }
     

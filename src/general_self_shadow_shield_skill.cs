@@ -13,7 +13,7 @@ public class general_self_shadow_shield_skill : SkillScript
   {
     // Returning true without setting anything leaves casters that have no switch side and shields
     // with zero or negative strength unchanged.
-    if (caster == null || shieldModifier <= 0 || caster.switcher == Actor.SwitchSide.None)
+    if (caster == null || shieldModifier <= 0 || caster.switcher == WorldType.BOTH)
       return true;
     
     caster.hasShield = true;

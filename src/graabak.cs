@@ -138,7 +138,7 @@ public class graabak : ActorScript
         }
         // Starts the quest and the opening barks 4 seconds in, through BossFightBarks.
         ScriptShadows.wait(4f, "graabak", "BossFightBarks");
-        foreach (PlayerScript script in Game.playableActors)
+        foreach (PlayerController script in Game.playableActors)
         {
             if (script == null) continue;
             script.switcherType = WorldType.DREAMWORLD;
@@ -284,7 +284,7 @@ public class graabak : ActorScript
                     // Random.Range with int bounds excludes the upper bound, so any index from 0
                     // to holes.Length-1 is valid.
                     Hole randomHole = holes[Random.Range(0, holes.Length)];
-                    FX.Spawn(randomHole.warningFX, randomHole.warningTransform).temporary = true;
+                    FX.Spawn<FX>(randomHole.warningFX, randomHole.warningTransform).temporary = true;
                     yield return new WaitUntil(() => m_actor.isEnabled);
 					yield return new WaitForSeconds(AttackDelay);
 					yield return new WaitUntil(() => m_actor.isEnabled);
@@ -308,7 +308,7 @@ public class graabak : ActorScript
                 case Skill.PoisonBreath:
                     int holeIdx = Random.Range(0, holes.Length);
                     Hole randomBreathHole = holes[holeIdx];
-                    FX warning = FX.Spawn(randomBreathHole.warningFX, randomBreathHole.warningTransform);
+                    FX warning = FX.Spawn(randomBreathHole.warningFX, randomBreathHole.warningTransform).GetComponent<FX>();
                     warning.temporary = true;
                     // Breath warnings follow the hole transform. Forward-attack warnings are left
                     // where they spawn.
@@ -447,7 +447,7 @@ public class graabak : ActorScript
     {
     	ScriptShadows.fade_out(0, 1);
         ScriptShadows.enable_playerswitch(true);
-        foreach (PlayerScript script in Game.playableActors)
+        foreach (PlayerController script in Game.playableActors)
         {
             if (script == null) continue;
             // devourer_meta keeps its current switcher world. Every other playable actor is sent

@@ -37,7 +37,7 @@ public class graabak_npc : ActorScript
                     {
                         if (_sleepLooping == null && sleepingLoopFx != null)
                         {
-                            _sleepLooping = FX.Spawn(sleepingLoopFx, _graabakAI.GetBodyMarker(Actor.BodyMarker.ItemA1));
+                            _sleepLooping = FX.Spawn(sleepingLoopFx, _graabakAI.GetBodyMarker(Actor.BodyMarker.ItemA1)).GetComponent<FX>();
                         }
                     }
                 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Utils;
 
 public class greyclaw_storm_fury : ActorScript {
     public bool isElite = false;

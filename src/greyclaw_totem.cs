@@ -1,5 +1,4 @@
 using UnityEngine;
-using Utils;
 
 /// <summary>
 /// Registered as a dream-world switchable: visible and attackable only in the dream world.

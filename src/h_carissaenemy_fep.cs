@@ -1,5 +1,4 @@
 using UnityEngine;
-using Utils;
 
 public class h_carissaenemy_fep : ActorScript {
 

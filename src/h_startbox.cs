@@ -9,7 +9,7 @@ public class h_startbox : Trigger {
 		return;
 		
 		// Fulfils quest "main1_3" only if it is being tracked, so repeat entries do nothing.
-		if(Script.quest.getQuestState("main1_3") == (int)QuestData.QuestState.TRACKING_ON)
-			Script.quest.setQuestState("main1_3", (int)QuestData.QuestState.FULFILLED);
+		if(Script.quest.getQuestState("main1_3") == (int)QuestManager.STATE.ACTIVE)
+			Script.quest.setQuestState("main1_3", (int)QuestManager.STATE.SUCCEEDED);
 	}
 }

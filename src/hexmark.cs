@@ -52,7 +52,7 @@ public class hexmark : ObjectScript
 			PoolEssences();
 			if ((bool)bodyFx)
 			{
-				_bodyFx = FX.Spawn<FX>(bodyFx, base.transform, worldSpace: false);
+				_bodyFx = FX.Spawn<FX>(bodyFx, base.transform, attach: false);
 			}
 			// The body effect is visible only in the dream world, so it fades out at once when the
 			// marker starts in the real world.
@@ -204,7 +204,7 @@ public class hexmark : ObjectScript
 		if (Script.quest.getQuestHelperState("tutorial_enchant") != 2)
 		{
 			Script.quest.setQuestHelperState("tutorial_enchant", 2);
-			TutorialManager.Show(TutorialMessageType.Enchant, show: false);
+			TutorialManager.Show(TutorialMessageType.Enchant, false);
 		}
 	}
 }

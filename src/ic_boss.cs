@@ -1,6 +1,4 @@
 using UnityEngine;
-using Cwc;
-using FullInspector;
 
 public class ic_boss {
 	public void Start() {

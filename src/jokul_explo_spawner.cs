@@ -23,7 +23,7 @@ public class jokul_explo_spawner : SkillScript
 			gameObject.name = $"Ice explosion skill ({shardSkill.gameObject.name}) [by: {base.name}]";
 			ActiveRPGSkill component = gameObject.GetComponent<ActiveRPGSkill>();
 			component.StartCasting(caster);
-			component.Cast(caster);
+			component.Cast(caster, null);
 			component.CastEnd();
 		}
 		return true;

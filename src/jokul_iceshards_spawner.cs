@@ -43,7 +43,7 @@ public class jokul_iceshards_spawner : SkillScript
 		gameObject.name = $"Iceshard skill ({shardSkill.gameObject.name}) [by: {base.name}]";
 		ActiveRPGSkill component = gameObject.GetComponent<ActiveRPGSkill>();
 		component.StartCasting(caster);
-		component.Cast(caster);
+		component.Cast(caster, null);
 		component.CastEnd();
 	}
 }

@@ -45,7 +45,7 @@ public class jokul_iceshards_spawner1 : SkillScript
 		gameObject.name = $"Iceshard skill ({shardSkill.gameObject.name}) [by: {base.name}]";
 		ActiveRPGSkill component = gameObject.GetComponent<ActiveRPGSkill>();
 		component.StartCasting(caster);
-		component.Cast(caster);
+		component.Cast(caster, null);
 		component.CastEnd();
 	}
 }

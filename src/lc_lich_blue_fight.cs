@@ -60,7 +60,7 @@ public class lc_lich_blue_fight : Trigger
     /// </summary>
     public override void OnWorldChange(WorldType worldType)
     {
-        if(worldType == WorldType.OriginalWorld)
+        if(worldType == WorldType.REALWORLD)
         {
             Script.enableHelper("lich_blue_obstacle_mesh", false);
         }

@@ -134,7 +134,7 @@ public class lc_spirit_body_split_miniboss : SplitableEnemy
     public override void OnAllSplitersDeath()
     {
         base.OnAllSplitersDeath();
-        GameObject lever = Script.getHelper("coffin_lever");
+        GameObject lever = Script.getHelper("coffin_lever").gameObject;
         lever.GetComponent<ObjectAnimator>().PlayAnimation("open", true);
         Script.fx.spawnFX("fx_coffin_opened_spawner", "coffin_lever");
         Script.obj.makeInteractable("dd_secret01paka", true);

@@ -6,7 +6,7 @@ public class lc_travelpoint_camp : ObjectScript
 	{
 		// Only works in chapter 1 or earlier, or when the chapter helper is unset and reads -1;
 		// later chapters do nothing.
-		if (Script.quest.getQuestHelperState("currentchapter", -1) <= 1)
+		if (Script.quest.getQuestHelperState("currentchapter") <= 1)
 		{
 			// This demo build blocks travel entirely and only shows a message.
 			if (Game.demo_mode == Game.GAME_MODE.MILESTONE2)

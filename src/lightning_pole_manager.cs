@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Utils;
 
 /// <summary>
 /// Chains lightning between registered living poles in shuffled order, one link every chainDelay

@@ -16,11 +16,11 @@ public class magic_field : ObjectScript
 	{
 		// Needs both orbs and a quest state of 11 or less, so the barrier opens once and later
 		// presses do nothing.
-		if (Script.quest.getQuestState("main1_7", 0) <= 11 && ScriptShadows.has_item("special01") && ScriptShadows.has_item("special02"))
+		if (Script.quest.getQuestState("main1_7") <= 11 && ScriptShadows.has_item("special01") && ScriptShadows.has_item("special02"))
 		{
 			ScriptShadows.disable_interaction("magic_field");
-			ScriptShadows.remove_item("special01", 1u);
-			ScriptShadows.remove_item("special02", 1u);
+			ScriptShadows.remove_item("special01", 1);
+			ScriptShadows.remove_item("special02", 1);
 			Script.fx.spawnFX("fx_red_orb_spawner", "red_orb_spawn_point");
 			Script.fx.spawnFX("fx_blue_orb_spawner", "blue_orb_spawn_point");
 			Script.fx.enableFX(false, "magicFieldEffect");

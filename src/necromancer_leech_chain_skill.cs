@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Pathfinding;
 
 /// <summary>
 /// Chains through up to chainHitCount hostile AI targets, one hop every delay seconds, applying

@@ -1,4 +1,5 @@
 using UnityEngine;
+using static ScriptShadows;
 
 /// <summary>
 /// While the mines are open, talking to this noble sets the "ch4strike" quest to state 2.

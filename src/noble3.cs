@@ -1,4 +1,5 @@
 using UnityEngine;
+using static ScriptShadows;
 
 /// <summary>
 /// Fixed townsfolk remark on interaction.

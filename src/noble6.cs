@@ -1,4 +1,5 @@
 using UnityEngine;
+using static ScriptShadows;
 
 public class noble6 : ActorScript {
 	public override void OnInteract(){

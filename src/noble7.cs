@@ -1,4 +1,5 @@
 using UnityEngine;
+using static ScriptShadows;
 
 public class noble7 : ActorScript {
 	public override void OnInteract(){

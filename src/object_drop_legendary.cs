@@ -23,7 +23,7 @@ public class object_drop_legendary : ObjectScript
 			// Spawns one unit in front on the ground plane and half a unit up, whatever the
 			// object's tilt.
 			position += new Vector3(base.transform.forward.x, 0.5f, base.transform.forward.z);
-			Script.spawn.spawnItemSynced(legendary, 1u, position, silentSpawn: true, string.Empty, IItem.DropRarity.COMMON, default(Vector3));
+			Script.spawn.spawnItemSynced(legendary, 1u, position, true, string.Empty, IItem.DropRarity.COMMON, default(Vector3));
 			Script.quest.setQuestHelperState(legendary_questHelper, 1);
 		}
 	}

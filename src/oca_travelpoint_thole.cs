@@ -1,4 +1,3 @@
-using ProtoBuf;
 using UnityEngine;
 
 public class oca_travelpoint_thole : ObjectScript

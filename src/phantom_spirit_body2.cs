@@ -10,7 +10,7 @@ public class phantom_spirit_body2 : ActorScript
 	public override void OnDeath()
 	{
 		// An unset helper reads -1, so the first death writes -2.
-		int questHelperState = Script.quest.getQuestHelperState("bossfight_dwcounter", -1);
+		int questHelperState = Script.quest.getQuestHelperState("bossfight_dwcounter");
 		Script.quest.setQuestHelperState("bossfight_dwcounter", questHelperState - 1);
 	}
 

@@ -223,7 +223,7 @@ public class player_barks : BarkScript
         }
 
         // If the player gets reacted with his/hers creature type.
-        if (aiController.creatureType != RPGActor.CreatureType.None)
+        if (aiController.creatureType != RPGActor.CreatureType.Undefined)
         {
             // Split to see if they should bark.
             int i = UnityEngine.Random.Range(0, 101);
@@ -240,7 +240,7 @@ public class player_barks : BarkScript
                         // The class is looked at only when the pool is empty and gets refilled.
                         // While ids are left over, they are picked from whatever class filled the
                         // list.
-                        if (m_player.playerClass == PlayerClass.Berserker)
+                        if (m_player.playerClass == PlayerController.PlayerClass.Male_01)
                         {
                             if (firstAggroBarksPlayerBeast.Count == 0)
                             {
@@ -270,7 +270,7 @@ public class player_barks : BarkScript
                         break;
 
                     case RPGActor.CreatureType.Animal:
-                        if (m_player.playerClass == PlayerClass.Berserker)
+                        if (m_player.playerClass == PlayerController.PlayerClass.Male_01)
                         {
                             if (firstAggroBarksPlayerImp.Count == 0)
                             {
@@ -295,7 +295,7 @@ public class player_barks : BarkScript
                         break;
 
                     case RPGActor.CreatureType.Vermin:
-                        if (m_player.playerClass == PlayerClass.Berserker)
+                        if (m_player.playerClass == PlayerController.PlayerClass.Male_01)
                         {
                             if (firstAggroBarksPlayerUndead.Count == 0)
                             {
@@ -320,7 +320,7 @@ public class player_barks : BarkScript
                         break;
 
                     case RPGActor.CreatureType.Ghost:
-                        if (m_player.playerClass == PlayerClass.Berserker)
+                        if (m_player.playerClass == PlayerController.PlayerClass.Male_01)
                         {
                             if (firstAggroBarksPlayerTroll.Count == 0)
                             {
@@ -345,7 +345,7 @@ public class player_barks : BarkScript
                         break;
 
                     case RPGActor.CreatureType.Demon:
-                        if (m_player.playerClass == PlayerClass.Berserker)
+                        if (m_player.playerClass == PlayerController.PlayerClass.Male_01)
                         {
                             if (firstAggroBarksPlayerDvergar.Count == 0)
                             {
@@ -370,7 +370,7 @@ public class player_barks : BarkScript
                         break;
 
                     case RPGActor.CreatureType.Undead:
-                        if (m_player.playerClass == PlayerClass.Berserker)
+                        if (m_player.playerClass == PlayerController.PlayerClass.Male_01)
                         {
                             if (firstAggroBarksPlayerGiant.Count == 0)
                             {
@@ -398,7 +398,7 @@ public class player_barks : BarkScript
         }
 
         // if the creature reacts with his/hers creatureType.
-        if (aiController.barkType != AIController.BarkType.None)
+        if (aiController.barkType != AIController.BarkType.Undefined)
         {
             // Split to see if they should bark.
             int i = UnityEngine.Random.Range(0, 101);
@@ -675,7 +675,7 @@ public class player_barks : BarkScript
 
             if (i == 1)
             {
-                if (m_player.playerClass == PlayerClass.Berserker)
+                if (m_player.playerClass == PlayerController.PlayerClass.Male_01)
                 {
                     if (firstAggroBarkPlayerGlobal.Count == 0)
                     {
@@ -724,7 +724,7 @@ public class player_barks : BarkScript
 
             if (i == 1)
             {
-                if (m_player.playerClass == PlayerClass.Berserker)
+                if (m_player.playerClass == PlayerController.PlayerClass.Male_01)
                 {
                     if (usePowerBarks.Count == 0)
                     {
@@ -772,7 +772,7 @@ public class player_barks : BarkScript
 
             if (i == 1)
             {
-                if (m_player.playerClass == PlayerClass.Berserker)
+                if (m_player.playerClass == PlayerController.PlayerClass.Male_01)
                 {
                     if (lowDmgBarks.Count == 0)
                     {
@@ -818,7 +818,7 @@ public class player_barks : BarkScript
 
             if (i == 1)
             {
-                if (m_player.playerClass == PlayerClass.Berserker)
+                if (m_player.playerClass == PlayerController.PlayerClass.Male_01)
                 {
                     if (highDmgBarks.Count == 0)
                     {
@@ -860,7 +860,7 @@ public class player_barks : BarkScript
 
             if (i == 1)
             {
-                if (m_player.playerClass == PlayerClass.Berserker)
+                if (m_player.playerClass == PlayerController.PlayerClass.Male_01)
                 {
                     if (lowHpBarks.Count == 0)
                     {
@@ -908,7 +908,7 @@ public class player_barks : BarkScript
 
             if (i == 1)
             {
-                if (m_player.playerClass == PlayerClass.Berserker)
+                if (m_player.playerClass == PlayerController.PlayerClass.Male_01)
                 {
                     if (onDeathBarks.Count == 0)
                     {
@@ -955,7 +955,7 @@ public class player_barks : BarkScript
 
             if (i == 1)
             {
-                if (m_player.playerClass == PlayerClass.Berserker)
+                if (m_player.playerClass == PlayerController.PlayerClass.Male_01)
                 {
                     if (healUsedBarks.Count == 0)
                     {
@@ -997,7 +997,7 @@ public class player_barks : BarkScript
 
             if (i == 1)
             {
-                if (m_player.playerClass == PlayerClass.Berserker)
+                if (m_player.playerClass == PlayerController.PlayerClass.Male_01)
                 {
                     if (talismanUsedBarks.Count == 0)
                     {
@@ -1039,7 +1039,7 @@ public class player_barks : BarkScript
 
             if (i == 1)
             {
-                if (m_player.playerClass == PlayerClass.Berserker)
+                if (m_player.playerClass == PlayerController.PlayerClass.Male_01)
                 {
                     if (hitLessBarks.Count == 0)
                     {
@@ -1081,7 +1081,7 @@ public class player_barks : BarkScript
 
             if (i == 1)
             {
-                if (m_player.playerClass == PlayerClass.Berserker)
+                if (m_player.playerClass == PlayerController.PlayerClass.Male_01)
                 {
                     if (healLessBarks.Count == 0)
                     {
@@ -1144,7 +1144,7 @@ public class player_barks : BarkScript
                     {
                         // Berserker draws from the "Male" pools and every other class from the
                         // "Female" pools. Each pool refills and drains separately.
-                        if (m_player.playerClass == PlayerClass.Berserker)
+                        if (m_player.playerClass == PlayerController.PlayerClass.Male_01)
                         {
                             if (exp50MaleFrozBarks.Count == 0)
                             {
@@ -1193,7 +1193,7 @@ public class player_barks : BarkScript
                     int _jnb = UnityEngine.Random.Range(0, 101);
                     if (_jnb <= 70)
                     {
-                        if (m_player.playerClass == PlayerClass.Berserker)
+                        if (m_player.playerClass == PlayerController.PlayerClass.Male_01)
                         {
                             if (exp50MaleBurnBarks.Count == 0)
                             {
@@ -1232,7 +1232,7 @@ public class player_barks : BarkScript
                     int _fmm = UnityEngine.Random.Range(0, 101);
                     if (_fmm <= 70)
                     {
-                        if (m_player.playerClass == PlayerClass.Berserker)
+                        if (m_player.playerClass == PlayerController.PlayerClass.Male_01)
                         {
                             if (exp50MaleLightBarks.Count == 0)
                             {
@@ -1271,7 +1271,7 @@ public class player_barks : BarkScript
                     int _cmn = UnityEngine.Random.Range(0, 101);
                     if (_cmn <= 70)
                     {
-                        if (m_player.playerClass == PlayerClass.Berserker)
+                        if (m_player.playerClass == PlayerController.PlayerClass.Male_01)
                         {
                             if (exp50MalePoisBarks.Count == 0)
                             {
@@ -1310,7 +1310,7 @@ public class player_barks : BarkScript
                     int _ypq = UnityEngine.Random.Range(0, 101);
                     if (_ypq <= 70)
                     {
-                        if (m_player.playerClass == PlayerClass.Berserker)
+                        if (m_player.playerClass == PlayerController.PlayerClass.Male_01)
                         {
                             if (exp50MaleDarkBarks.Count == 0)
                             {
@@ -1375,7 +1375,7 @@ public class player_barks : BarkScript
                     int _uuu = UnityEngine.Random.Range(0, 101);
                     if (_uuu <= 70)
                     {
-                        if (m_player.playerClass == PlayerClass.Berserker)
+                        if (m_player.playerClass == PlayerController.PlayerClass.Male_01)
                         {
                             if (exp90MaleFrozBarks.Count == 0)
                             {
@@ -1412,7 +1412,7 @@ public class player_barks : BarkScript
                     int _yyy = UnityEngine.Random.Range(0, 101);
                     if (_yyy <= 70)
                     {
-                        if (m_player.playerClass == PlayerClass.Berserker)
+                        if (m_player.playerClass == PlayerController.PlayerClass.Male_01)
                         {
                             if (exp90MaleBurnBarks.Count == 0)
                             {
@@ -1445,7 +1445,7 @@ public class player_barks : BarkScript
                     int _ccc = UnityEngine.Random.Range(0, 101);
                     if (_ccc <= 70)
                     {
-                        if (m_player.playerClass == PlayerClass.Berserker)
+                        if (m_player.playerClass == PlayerController.PlayerClass.Male_01)
                         {
                             if (exp90MaleLightBarks.Count == 0)
                             {
@@ -1478,7 +1478,7 @@ public class player_barks : BarkScript
                     int _fff = UnityEngine.Random.Range(0, 101);
                     if (_fff <= 70)
                     {
-                        if (m_player.playerClass == PlayerClass.Berserker)
+                        if (m_player.playerClass == PlayerController.PlayerClass.Male_01)
                         {
                             if (exp90MalePoisBarks.Count == 0)
                             {
@@ -1511,7 +1511,7 @@ public class player_barks : BarkScript
                     int _iii = UnityEngine.Random.Range(0, 101);
                     if (_iii <= 70)
                     {
-                        if (m_player.playerClass == PlayerClass.Berserker)
+                        if (m_player.playerClass == PlayerController.PlayerClass.Male_01)
                         {
                             if (exp90MaleDarkBarks.Count == 0)
                             {
@@ -1573,7 +1573,7 @@ public class player_barks : BarkScript
                     {
                         // Both class branches fill the same expEnter list. Which class's ids it
                         // holds depends on the class at the moment it was last empty.
-                        if (m_player.playerClass == PlayerClass.Berserker)
+                        if (m_player.playerClass == PlayerController.PlayerClass.Male_01)
                         {
                             if (expEnterMaleBurnBarks.Count == 0)
                             {
@@ -1608,7 +1608,7 @@ public class player_barks : BarkScript
                     int _bfg = UnityEngine.Random.Range(0, 101);
                     if (_bfg <= 70)
                     {
-                        if (m_player.playerClass == PlayerClass.Berserker)
+                        if (m_player.playerClass == PlayerController.PlayerClass.Male_01)
                         {
                             if (expEnterMaleLightBarks.Count == 0)
                             {
@@ -1641,7 +1641,7 @@ public class player_barks : BarkScript
                     int _ujh = UnityEngine.Random.Range(0, 101);
                     if (_ujh <= 70)
                     {
-                        if (m_player.playerClass == PlayerClass.Berserker)
+                        if (m_player.playerClass == PlayerController.PlayerClass.Male_01)
                         {
                             if (expEnterMalePoisBarks.Count == 0)
                             {
@@ -1674,7 +1674,7 @@ public class player_barks : BarkScript
                     int _oip = UnityEngine.Random.Range(0, 101);
                     if (_oip <= 70)
                     {
-                        if (m_player.playerClass == PlayerClass.Berserker)
+                        if (m_player.playerClass == PlayerController.PlayerClass.Male_01)
                         {
                             if (expEnterMaleDarkBarks.Count == 0)
                             {
@@ -1725,7 +1725,7 @@ public class player_barks : BarkScript
 
             if (i == 1)
             {
-                if (m_player.playerClass == PlayerClass.Berserker)
+                if (m_player.playerClass == PlayerController.PlayerClass.Male_01)
                 {
                     if (idleBarks.Count == 0)
                     {

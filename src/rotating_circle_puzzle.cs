@@ -30,6 +30,15 @@ public class rotating_circle_puzzle : ObjectScript
 		RIGHT
 	}
 
+	// A rune's slot on its ring (CirclePuzzleField.currentPosition): 0 top, 1 bottom, 2 left,
+	// 3 right, as RotateRing hands runes between the rings.
+	public enum RunePosition{
+		FORWARD,
+		DOWN,
+		LEFT,
+		RIGHT
+	}
+
 	public override void Awake()
 	{
 		base.Awake();

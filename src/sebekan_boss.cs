@@ -129,8 +129,8 @@ public class sebekan_boss : ActorScript
 		Script.soul_acquired(110060);
 		if (ScriptShadows.is_learned_player("kalig_meta"))
 		{
-			Script.showBark(Game.player, 19923U, 2f, false, false, VoiceoverManager.Priority.High, null, true, true);
-			Script.showBark(Game.player, 19924U, 2f, false, false, VoiceoverManager.Priority.High, null, true, true);
+			Script.showBark(Game.player, 19923, 2f, false, false, VoiceoverManager.Priority.High, null, true, true);
+			Script.showBark(Game.player, 19924, 2f, false, false, VoiceoverManager.Priority.High, null, true, true);
 		}
 		// Turns back on the saving that the ambush start box disabled, then autosaves.
 		ScriptShadows.enable_save();

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Pathfinding;
 
 /// <summary>
 /// Chain lightning: up to chainHitCount hostile AI targets are struck one by one, every delay

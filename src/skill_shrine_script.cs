@@ -40,15 +40,15 @@ public class skill_shrine_script : ObjectScript, brireto.ISerializable {
             if (world == m_object.switcherType) {
                 m_object.FadeIn();
                 if (currentShrineEffect != null) {
-                    // Dust components are masked out so only the rest of the shrine effect fades
+                    // Particles (the dust) are masked out so only the rest of the shrine effect fades
                     // with the world.
-                    currentShrineEffect.FadeIn(1f, FX.FadeOutStyle.Default, FX.ComponentMask.All & ~(FX.ComponentMask.DustBillboards | FX.ComponentMask.DustParticles));
+                    currentShrineEffect.FadeIn(1f, FX.FadeOutStyle.Default, FX.ComponentMask.All & ~FX.ComponentMask.Particles);
                 }
                 
             } else {
                 m_object.FadeOut();
                 if (currentShrineEffect != null) {
-                    currentShrineEffect.FadeOut(1f, FX.FadeOutStyle.Default, FX.ComponentMask.All & ~(FX.ComponentMask.DustBillboards | FX.ComponentMask.DustParticles));
+                    currentShrineEffect.FadeOut(1f, FX.FadeOutStyle.Default, FX.ComponentMask.All & ~FX.ComponentMask.Particles);
                 }
                 
             }

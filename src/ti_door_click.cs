@@ -1,6 +1,4 @@
 using UnityEngine;
-using Game.KeyFrames;
-using Game.Timeline;
 
 /// <summary>
 /// Iron gate that opens with the iron key; without the key it only barks locked and advances the

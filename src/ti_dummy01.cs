@@ -1,6 +1,4 @@
 using UnityEngine;
-using Game.KeyFrames;
-using Game.Timeline;
 
 /// <summary>
 /// Training dummy with no reactions of its own.

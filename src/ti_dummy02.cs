@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Collections;
 using UnityEngine;
-using Game.KeyFrames;
-using Game.Timeline;
 using brireto;
 
 /// <summary>

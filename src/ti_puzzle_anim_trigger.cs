@@ -1,6 +1,4 @@
 using UnityEngine;
-using Game.KeyFrames;
-using Game.Timeline;
 
 /// <summary>
 /// Pushes a puzzle box from one slot to another when the player stands here facing the box in the

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Game.KeyFrames;
-using Game.Timeline;
 
 /// <summary>
 /// Sleeping guard who drops the key once, either by talking to him after side quest stage 1 or by

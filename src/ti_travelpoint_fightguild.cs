@@ -1,6 +1,4 @@
 using UnityEngine;
-using Game.KeyFrames;
-using Game.Timeline;
 
 /// <summary>
 /// Exit to the city cellar, open only before side quest stage 8; after that it is locked.

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Rendering.PostProcessing;
 using System.Collections.Generic;
 
 public class u_travelpoint_imptomb : ObjectScript

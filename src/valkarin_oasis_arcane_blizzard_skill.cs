@@ -89,7 +89,7 @@ public class valkarin_oasis_arcane_blizzard_skill : SkillScript
         _caster = caster;
         if (targetHelpers.Length == 1)
         {
-            _castPosHelper = this.Script.getHelper(targetHelpers[0]);
+            _castPosHelper = Script.getHelper(targetHelpers[0]);
             if (_castPosHelper == null)
             { 
                 return true;
@@ -110,14 +110,14 @@ public class valkarin_oasis_arcane_blizzard_skill : SkillScript
                 // Random.Range with int bounds excludes the upper bound, so rndIndex is always a
                 // valid index into the candidate list.
                 int rndIndex = UnityEngine.Random.Range(0, _nextRoundHelpers.Count);
-                _castPosHelper = this.Script.getHelper(_nextRoundHelpers[rndIndex]);
+                _castPosHelper = Script.getHelper(_nextRoundHelpers[rndIndex]);
                 _nextRoundHelpers.Clear();
 
                 _lastTargetHelperIndex = rndIndex;
             }
             else
             {
-                _castPosHelper = this.Script.getHelper(alwaysIncludedHelper);
+                _castPosHelper = Script.getHelper(alwaysIncludedHelper);
                 if (castOnBonusRandom)
                 {
                     // Two extra random positions are drawn from the full helper list, and they may
@@ -127,7 +127,7 @@ public class valkarin_oasis_arcane_blizzard_skill : SkillScript
 
                     for (int i = 0; i < bonusRandomIndex.Length; i++)
                     {
-                        _castPosHelperBonus.Add(this.Script.getHelper(targetHelpers[bonusRandomIndex[i]]));
+                        _castPosHelperBonus.Add(Script.getHelper(targetHelpers[bonusRandomIndex[i]]));
                     }
                 }
             }

@@ -128,7 +128,7 @@ public class woodman_roots_skill : SkillScript
 
 		if (areaDmgFX)
 		{
-			FX.Spawn(areaDmgFX, position);
+			FX.Spawn(areaDmgFX, position, Quaternion.identity);
 		}
 
 		int amount = 0;
@@ -156,7 +156,7 @@ public class woodman_roots_skill : SkillScript
 
 					if (onHitFX)
 					{
-						FX.Spawn(onHitFX, objectHit.GetBodyMarker(Actor.BodyMarker.BodyCenter).position);
+						FX.Spawn(onHitFX, objectHit.GetBodyMarker(Actor.BodyMarker.BodyCenter).position, Quaternion.identity);
 					}
 				}
 

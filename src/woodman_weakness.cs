@@ -101,7 +101,7 @@ public class woodman_weakness : SkillScript {
 		{
 			if (!target && noTargetFx && caster)
 			{
-				FX.Spawn(noTargetFx,caster.GetBodyMarker(Actor.BodyMarker.BodyCenter).position);
+				FX.Spawn(noTargetFx,caster.GetBodyMarker(Actor.BodyMarker.BodyCenter).position, Quaternion.identity);
 			}
 			
 			return true;

@@ -32,7 +32,7 @@ namespace brireto {
         [Conditional("DEVELOPMENT_BUILD"), Conditional("UNITY_EDITOR")]
     public static void LogInfo(object message, bool trackTime = false)
     {
-        Log(message, MessageSeverity.Log, trackTime);
+        Log(message, MessageSeverity.Information, trackTime);
     }
 
         [Conditional("DEVELOPMENT_BUILD"), Conditional("UNITY_EDITOR")]

@@ -28,7 +28,7 @@ namespace Gui.Windows
                 bool isValidType = System.Enum.IsDefined(typeof(PlayerAttribute.Type), attrib);
                 PlayerAttribute playerAttrib = new PlayerAttribute(attrib);
                 holders.Add( new ElementHolder(playerAttrib, playerAttrib.IsNone() || !isValidType,
-                    GuiStatsWindow.IsRpgAttribute(attrib) ? HolderSpawnPriority.High : HolderSpawnPriority.Default, null) );
+                    GuiStatsWindow.IsRpgAttribute(attrib) ? HolderSpawnPriority.Immediately : HolderSpawnPriority.Default, null) );
             }
             SetElementHolders(holders);
         }

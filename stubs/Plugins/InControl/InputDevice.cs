@@ -1,0 +1,35 @@
+// Stand-in of the InControl input library: InputDevice. No gamepad is attached in the stand-in; the
+// only device is InputDevice.Null (InputManager.ActiveDevice), which has nothing pressed.
+namespace InControl
+{
+    public class InputDevice
+    {
+        public static readonly InputDevice Null = new InputDevice();
+
+        InputDevice()
+        {
+        }
+
+        /// <summary>A device counts as present when it is not null and not the null device.</summary>
+        public static implicit operator bool(InputDevice device)
+        {
+            return !ReferenceEquals(device, null) && !ReferenceEquals(device, Null);
+        }
+
+        /// <summary>The reading of one of the device's controls; the null device has none.</summary>
+        internal float ReadControl(InputControlType control)
+        {
+            return 0f;
+        }
+
+        /// <summary>Rumble: the null device has no motors.</summary>
+        public void Vibrate(float leftMotor, float rightMotor)
+        {
+        }
+
+        public void Vibrate(float intensity)
+        {
+            Vibrate(intensity, intensity);
+        }
+    }
+}

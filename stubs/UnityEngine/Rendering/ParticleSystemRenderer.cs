@@ -1,0 +1,7 @@
+// Stand-in of the Unity engine: ParticleSystemRenderer (the renderer of a ParticleSystem; nothing is drawn).
+namespace UnityEngine
+{
+    public class ParticleSystemRenderer : Renderer
+    {
+    }
+}

@@ -1,0 +1,62 @@
+// Stand-in of Unity's UI: InputField (text, caret and character limit; setting the text raises onValueChanged).
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    public class InputField : Selectable
+    {
+        [System.Serializable]
+        public class OnChangeEvent : UnityEvent<string> { }
+
+        [SerializeField] private string m_Text = string.Empty;
+        [SerializeField] private int m_CharacterLimit;
+        [SerializeField] private Graphic m_Placeholder;
+        [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
+
+        private int m_CaretPosition;
+
+        public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+
+        public Graphic placeholder { get { return m_Placeholder; } set { m_Placeholder = value; } }
+
+        // Longer text is cut to the limit (0 = no limit).
+        public int characterLimit
+        {
+            get { return m_CharacterLimit; }
+            set
+            {
+                m_CharacterLimit = Mathf.Max(0, value);
+                text = m_Text;
+            }
+        }
+
+        public string text
+        {
+            get { return m_Text; }
+            set
+            {
+                string v = value ?? string.Empty;
+                if (m_CharacterLimit > 0 && v.Length > m_CharacterLimit)
+                    v = v.Substring(0, m_CharacterLimit);
+                if (v == m_Text)
+                    return;
+                m_Text = v;
+                if (m_CaretPosition > m_Text.Length)
+                    m_CaretPosition = m_Text.Length;
+                m_OnValueChanged.Invoke(m_Text);
+            }
+        }
+
+        // Kept within [0, text length].
+        public int caretPosition
+        {
+            get { return m_CaretPosition; }
+            set { m_CaretPosition = Mathf.Clamp(value, 0, m_Text.Length); }
+        }
+
+        // No keyboard text entry here (the text is set through .text), so focusing changes nothing.
+        public void ActivateInputField() { }
+
+        public void DeactivateInputField() { }
+    }
+}

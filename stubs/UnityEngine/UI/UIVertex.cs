@@ -1,0 +1,11 @@
+// Stand-in of the Unity engine: UIVertex (one vertex of a UI mesh).
+namespace UnityEngine
+{
+    public struct UIVertex
+    {
+        public Vector3 position;
+        public Vector3 normal;
+        public Color32 color;
+        public Vector2 uv0;
+    }
+}
