@@ -45,6 +45,7 @@ namespace UnityEngine.StandIn
             Resources.Reset();
             StandInInput.Reset();
             RenderState.Reset();
+            StandInServices.Reset();
             Object.ResetInstanceIDs();
             Application.s_TargetFrameRate = -1;
             Debug.developerConsoleVisible = false;
