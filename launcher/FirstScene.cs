@@ -34,10 +34,16 @@ public static partial class FirstScene
     public static void Boot(Func<MethodInfo, bool> include = null)
     {
         Engine.Reset();
+        Register();
+        Engine.Boot(typeof(Game).Assembly, MapName, include);
+    }
+
+    // The scenes that the game can load by name, this map first.
+    public static void Register()
+    {
         Engine.RegisterScene(MapName, BuildMap);
         RegisterMenuScenes();
         RegisterMapScenes();
-        Engine.Boot(typeof(Game).Assembly, MapName, include);
     }
 
     public static void BuildMap(string name)

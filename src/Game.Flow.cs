@@ -429,10 +429,15 @@ public partial class Game
         return "1.31";
     }
 
-    /// <summary>The holiday whose date window is open: Halloween from 22 October to 10 November.</summary>
+    /// <summary>The holiday whose date window is open today (local time).</summary>
     public static HolidaySwitcher.HolidayType CurrentHolidayDateAvailable()
     {
-        DateTime now = DateTime.Now;
+        return HolidayDateAvailable(DateTime.Now);
+    }
+
+    /// <summary>The holiday whose date window holds the day: Halloween from 22 October to 10 November.</summary>
+    public static HolidaySwitcher.HolidayType HolidayDateAvailable(DateTime now)
+    {
         if ((now.Month == 10 && now.Day >= 22) || (now.Month == 11 && now.Day <= 10))
         {
             return HolidaySwitcher.HolidayType.Halloween;

@@ -256,6 +256,11 @@ public partial class Game : MonoBehaviour
     {
         CollectSceneObjects();
         SetupPlayers();
+        // The minimap shows the area of the map's size object.
+        if (minimapObject != null && MiniMapConroller.Instance != null)
+        {
+            MiniMapConroller.Instance.SetMapBounds(minimapObject, Vector3.zero);
+        }
         SwitchHolidayObjects();
         StartCoroutine(_AfterSceneStart());
     }

@@ -16,6 +16,15 @@ public class GuiEscEvent : MonoBehaviour
         m_instance = this;
     }
 
+    void Start()
+    {
+        // Until a window registers its own action, the menu key toggles the in-game menu.
+        if (m_escAction == null)
+        {
+            UnregisterLocal();
+        }
+    }
+
     void OnDestroy()
     {
         m_instance = null;

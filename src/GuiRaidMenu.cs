@@ -433,6 +433,12 @@ public class GuiRaidMenu : MonoBehaviour
 
     void OnEnable()
     {
+        // The destinations are listed anew (RaidMap) each time the map opens, before its list shows them.
+        RaidMap raidMap = GetComponent<RaidMap>();
+        if (raidMap)
+        {
+            raidMap.InitRaids();
+        }
         VInput.ResetInput();
         GuiAudio.PlaySFX(GuiAudio.SFX.SFX_WORLD_MAP_OPEN);
         cenotaphAnim.SetActive(false);

@@ -462,6 +462,7 @@ public static class Script
 
         public static void setVisibilityRunesWindow(bool visible)
         {
+            GuiMain.Instance.SetRunesWindowEnable(visible);
         }
     }
 

@@ -710,21 +710,22 @@ public class Serialization : MonoBehaviour {
                 isCompressionResult = hasHeader;
             }
 
-            string str;
-            if (isCompressionResult)
-            {
-                // Headered data: DeflateStream-compressed
-                byte[] finalContent = new Byte[data.Length - CompressionHeader.Length];
-                Buffer.BlockCopy(data, CompressionHeader.Length, finalContent, 0, finalContent.Length);
-
-                str = DeflateStream.UncompressString(finalContent);
-            }  else {
-                // Legacy data without header: plain UTF-8 text
-                str = Encoding.UTF8.GetString(data);
-            }
-
             try
             {
+                // Damaged Deflate data throws here, and is reported as corrupted like bad JSON.
+                string str;
+                if (isCompressionResult)
+                {
+                    // Headered data: DeflateStream-compressed
+                    byte[] finalContent = new Byte[data.Length - CompressionHeader.Length];
+                    Buffer.BlockCopy(data, CompressionHeader.Length, finalContent, 0, finalContent.Length);
+
+                    str = DeflateStream.UncompressString(finalContent);
+                }  else {
+                    // Legacy data without header: plain UTF-8 text
+                    str = Encoding.UTF8.GetString(data);
+                }
+
                 fsData deserialized = fsJsonParser.Parse(str);                
                 // m_storageType is read here on the worker thread, so a Load<T> call with another
                 // type before this runs changes the type this save is read as.

@@ -789,6 +789,9 @@ public static partial class VikingSerialization
         }
 
         RestoreParty(s_data.playerBlock);
+        // The quest states go in at once when a QuestManager is there (it outlives the maps), so
+        // that the next map's scripts start from them; otherwise once one is.
+        DeserializeQuestManager();
         if (request.enterGame)
         {
             // GameStats' stash items are made in the map that is about to load.
@@ -1299,6 +1302,9 @@ public static partial class VikingSerialization
             return;
         }
         SaveList list = entry.data;
+        // Restoring toggles the hero's object off and on; the hero ignores those activation events
+        // (they would switch his navmesh agent off and drop his registrations).
+        player.ignoreActivationEvents = true;
         try
         {
             list.internalCounter = 0;
@@ -1307,6 +1313,10 @@ public static partial class VikingSerialization
         catch (Exception e)
         {
             Debug.LogException(e);
+        }
+        finally
+        {
+            player.ignoreActivationEvents = false;
         }
     }
 

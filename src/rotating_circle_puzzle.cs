@@ -58,7 +58,7 @@ public class rotating_circle_puzzle : ObjectScript
 
 	public virtual void RotateRing(bool reversed = false)
 	{
-		// Interaction is switched on every ring in the puzzle, including this one, so that no
+		// Interaction is switched off on every ring in the puzzle, including this one, so that no
 		// second rotation can begin while one is still running.
 		StartCoroutine(InteractionCooldownOnAll());
 		switch(position)
@@ -425,7 +425,7 @@ public class rotating_circle_puzzle : ObjectScript
 		if(!m_completed)
 		{
 			for(int i=0;i<all.Length;i++)
-				Script.obj.makeInteractable(all[i].ObjectCntrl, false);
+				Script.obj.makeInteractable(all[i].ObjectCntrl, true);
 		}
 	}
 

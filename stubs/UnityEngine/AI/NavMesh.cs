@@ -1,6 +1,6 @@
-// Stand-in of the Unity engine: NavMesh. The navigation surface is taken to cover everything: a sampled
-// position is the position itself, a path is the straight line, a navmesh ray is never blocked and there
-// are no edges.
+// Stand-in of the Unity engine: NavMesh. The navigation surface is taken to be the whole ground plane
+// y = 0: a position is sampled onto it when within maxDistance of it, a path is the straight line, a
+// navmesh ray is never blocked and there are no edges.
 namespace UnityEngine.AI
 {
     public static class NavMesh
@@ -21,8 +21,16 @@ namespace UnityEngine.AI
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
             hit = new NavMeshHit();
-            hit.position = sourcePosition;
+            float height = System.Math.Abs(sourcePosition.y);
+            if (height > maxDistance)
+            {
+                hit.position = new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity);
+                hit.distance = float.PositiveInfinity;
+                return false;
+            }
+            hit.position = new Vector3(sourcePosition.x, 0f, sourcePosition.z);
             hit.normal = new Vector3(0, 1, 0);
+            hit.distance = height;
             hit.mask = 1;
             hit.hit = true;
             return true;

@@ -1,6 +1,7 @@
 // Stand-in of the Unity engine: NavMeshAgent. Holds its settings; with a path and not stopped it moves
 // straight toward its destination at its speed each frame (its Update, called by the player loop) until
-// within stoppingDistance, and turns to face its motion when updateRotation is set. The first agent updated
+// within stoppingDistance, and turns to face its motion when updateRotation is set. Without a path (or when
+// stopped), a velocity that a script set moves it by that velocity for one frame. The first agent updated
 // in a frame raises NavMesh.onPreUpdate.
 namespace UnityEngine.AI
 {
@@ -32,7 +33,14 @@ namespace UnityEngine.AI
         }
         public bool updateRotation { get; set; } = true;
         public bool isStopped { get; set; }
-        public Vector3 velocity { get; set; }
+        Vector3 m_Velocity;
+        bool m_VelocitySet;
+
+        public Vector3 velocity
+        {
+            get { return m_Velocity; }
+            set { m_Velocity = value; m_VelocitySet = true; }
+        }
         public Vector3 desiredVelocity { get; private set; }
 
         public bool pathPending { get { return false; } }
@@ -97,7 +105,8 @@ namespace UnityEngine.AI
         public void ResetPath()
         {
             m_HasPath = false;
-            velocity = Vector3.zero;
+            m_VelocitySet = false;
+            m_Velocity = Vector3.zero;
             desiredVelocity = Vector3.zero;
         }
 
@@ -144,14 +153,17 @@ namespace UnityEngine.AI
             float remaining = to.magnitude;
             if (!m_HasPath || isStopped || remaining <= stoppingDistance || remaining < 1e-5f || deltaTime <= 0f)
             {
-                velocity = Vector3.zero;
+                if (m_VelocitySet && (!m_HasPath || isStopped)) Place(pos + m_Velocity * deltaTime);
+                m_VelocitySet = false;
+                m_Velocity = Vector3.zero;
                 desiredVelocity = m_HasPath && !isStopped && remaining > stoppingDistance ? to * (speed / remaining) : Vector3.zero;
                 return;
             }
             Vector3 dir = to * (1f / remaining);
             float step = System.Math.Min(speed * deltaTime, remaining);
             desiredVelocity = dir * speed;
-            velocity = dir * (step / deltaTime);
+            m_VelocitySet = false;
+            m_Velocity = dir * (step / deltaTime);
             Place(pos + dir * step);
             Vector3 flat = new Vector3(dir.x, 0f, dir.z);
             if (updateRotation && flat.sqrMagnitude > 1e-8f) transform.rotation = Quaternion.LookRotation(flat);

@@ -1,7 +1,8 @@
 // Stand-in of the Unity engine: Animator. Keeps its parameters (by name or hash), layers and weights, and the
 // state each layer was last put in by Play / CrossFadeInFixedTime, whose normalized time advances with the
 // game time; no animation is evaluated and there are no transitions. StateMachineBehaviours added with
-// StandInAddBehaviour get OnStateExit / OnStateEnter when a layer changes state.
+// StandInAddBehaviour get OnStateExit / OnStateEnter when a layer changes state, and OnStateUpdate every
+// frame (its Update, called by the player loop) while the base layer is in a state.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -300,6 +301,23 @@ namespace UnityEngine
         {
             if (m_Behaviours == null) m_Behaviours = new List<StateMachineBehaviour>();
             m_Behaviours.Add(behaviour);
+        }
+
+        // Player loop message: the behaviours' OnStateUpdate for the base layer's state.
+        void Update()
+        {
+            if (m_Behaviours == null || Layers[0].state == null) return;
+            foreach (StateMachineBehaviour b in m_Behaviours.ToArray())
+            {
+                try
+                {
+                    b.OnStateUpdate(this, Info(Layers[0]), 0);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogError(e.ToString());
+                }
+            }
         }
 
         void Notify(AnimatorStateInfo old, AnimatorStateInfo now, int layer)

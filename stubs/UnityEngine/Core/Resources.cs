@@ -5,6 +5,7 @@
 //   .txt .json .xml .csv .bytes -> TextAsset (text, bytes)
 //   .prefab                     -> a template GameObject: in no scene, never runs; Instantiate makes
 //                                  the live copy. Load<SomeComponent> answers that component of the root.
+//   .mixer                      -> an AudioMixer (its exposed parameters start unset; the file's text is not read)
 // Prefab format (JSON; comments and trailing commas allowed; every key optional):
 //   { "name": "Panel" (children only: the root is named after the file), "active": true, "tag": "Untagged", "layer": 0,
 //     "position": [0,0,0], "rotation": [0,0,0] (euler degrees), "scale": [1,1,1],   (all local)
@@ -103,6 +104,7 @@ namespace UnityEngine
         private static IEnumerable<string> Extensions()
         {
             yield return ".prefab";
+            yield return ".mixer";
             foreach (string e in s_TextExtensions) yield return e;
         }
 
@@ -115,6 +117,7 @@ namespace UnityEngine
             if (!File.Exists(file)) return null;
             string name = Path.GetFileName(rel);
             if (ext == ".prefab") asset = PrefabReader.Read(File.ReadAllText(file), name);
+            else if (ext == ".mixer") asset = new Audio.AudioMixer();
             else if (Array.IndexOf(s_TextExtensions, ext) >= 0) asset = new TextAsset(File.ReadAllBytes(file));
             else return null;
             asset.name = name;

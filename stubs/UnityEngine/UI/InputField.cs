@@ -1,4 +1,5 @@
-// Stand-in of Unity's UI: InputField (text, caret and character limit; setting the text raises onValueChanged).
+// Stand-in of Unity's UI: InputField (text, caret and character limit; setting the text raises onValueChanged;
+// while focused, the frame's typed text (Input.inputString) goes in at the caret, character by character).
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -54,9 +55,24 @@ namespace UnityEngine.UI
             set { m_CaretPosition = Mathf.Clamp(value, 0, m_Text.Length); }
         }
 
-        // No keyboard text entry here (the text is set through .text), so focusing changes nothing.
-        public void ActivateInputField() { }
+        private bool m_Focused;
 
-        public void DeactivateInputField() { }
+        public void ActivateInputField() { m_Focused = true; }
+
+        public void DeactivateInputField() { m_Focused = false; }
+
+        // Each typed character goes in at the caret, the caret moves past it, then onValueChanged is
+        // raised; control characters are not text.
+        private void Update()
+        {
+            if (!m_Focused) return;
+            foreach (char c in Input.inputString)
+            {
+                if (char.IsControl(c) || (m_CharacterLimit > 0 && m_Text.Length >= m_CharacterLimit)) continue;
+                m_Text = m_Text.Insert(m_CaretPosition, c.ToString());
+                m_CaretPosition++;
+                m_OnValueChanged.Invoke(m_Text);
+            }
+        }
     }
 }

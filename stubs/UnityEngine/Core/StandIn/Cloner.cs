@@ -5,7 +5,8 @@
 // [Serializable] classes); for the stand-in's own components every field. Other fields keep the value
 // the new object's constructor gave them. Arrays, lists and plain data classes are copied (not shared);
 // references to objects inside the copied hierarchy point at their copies. Any other Object (material,
-// ScriptableObject...) is copied member by member. Copies are named "<name>(Clone)".
+// ScriptableObject...) is copied member by member. Copies are named "<name>(Clone)". Event listeners that
+// call objects of the copied hierarchy call their copies.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -190,6 +191,38 @@ namespace UnityEngine.StandIn
             return (t.Attributes & TypeAttributes.Serializable) != 0;
         }
 
+        // A listener set on the original (the engine's persistent listeners of a prefab) calls the copies
+        // of the objects of the copied hierarchy that it names: its target, or what its lambda captured.
+        private static Delegate Rebind(Delegate d, Dictionary<object, object> map)
+        {
+            Delegate[] calls = d.GetInvocationList();
+            if (calls.Length > 1)
+            {
+                Delegate all = null;
+                foreach (Delegate c in calls) all = Delegate.Combine(all, Rebind(c, map));
+                return all;
+            }
+            object target = d.Target, mapped;
+            if (target == null) return d;
+            if (target is Object)
+            {
+                if (!map.TryGetValue(target, out mapped)) return d;
+            }
+            else if (target.GetType().IsDefined(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute), false))
+            {
+                bool changed = false;
+                mapped = s_MemberwiseClone.Invoke(target, null);
+                foreach (FieldInfo f in target.GetType().GetFields(Declared))
+                {
+                    object old = f.GetValue(target), copy;
+                    if (old is Object && map.TryGetValue(old, out copy)) { f.SetValue(mapped, copy); changed = true; }
+                }
+                if (!changed) return d;
+            }
+            else return d;
+            return Delegate.CreateDelegate(d.GetType(), mapped, d.Method);
+        }
+
         private static object CopyValue(object v, Dictionary<object, object> map)
         {
             if (v == null) return null;
@@ -200,7 +233,8 @@ namespace UnityEngine.StandIn
                 return map.TryGetValue(o, out mapped) ? mapped : o;
             }
             Type t = v.GetType();
-            if (t.IsValueType || v is string || v is Delegate) return v;
+            if (v is Delegate) return Rebind((Delegate)v, map);
+            if (t.IsValueType || v is string) return v;
             object done;
             if (map.TryGetValue(v, out done)) return done;
             if (t.IsArray)

@@ -1,0 +1,369 @@
+// The start's scene, story: what the quests, dialogues, barks, cutscenes, tutorials and the map's
+// scripts look up in a played map: the quest list of the map's QuestManager (inspector data: the
+// quests and helpers that the map's script and the story scripts use, by their ids in the code), the
+// journal's and books' lists, the quest tracker's record, the dialogue window, the dialogue font, the
+// speech bubble of the over-head bars, the tutorial popup, the cutscene subtitle strip, and the map's
+// guide, trigger volume, lever with its traps, book and boss door with their scripts. Only the
+// components and references that the code reads; no art.
+using System;
+using System.Collections.Generic;
+using Gui.Windows;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class FirstScene
+{
+    static partial void BuildStory(Map map)
+    {
+        StoryQuests(map.quests);
+
+        GameObject gui = map.gui.gameObject;
+        StoryJournal(map, gui);
+        StoryBooks(map, gui);
+        StoryQuickQuest(map);
+        StoryDialogue(gui);
+        StoryResources(gui);
+        StoryFakeLoading(map);
+        StoryBarks();
+        StoryTutorial(gui);
+        StoryCutscene(gui);
+        StoryMapObjects(map);
+    }
+
+    // ---- quests ----
+
+    // Quests (state 1: hidden) and helpers (1: not reached; counters 0) that the map's script, the
+    // map's own scripts (dd_*, ch1_st_*, the dialogues they start) and the story's other scripts use.
+    static readonly string[] s_StoryQuests =
+    {
+        "main1_1", "main1_2", "main1_7", "main1_8", "main2_5", "queen_side1_1023", "quest_ghostbrother",
+        "quest_tomeofsmithery", "main3_6", "main3_7", "main4_4",
+        "arcanum_secret_1_201", "arcanum_secret_sub_1", "arcanum_secret_sub_2", "arcanum_secret_sub_3",
+        "arcanum_secret_sub_4", "necrophage_curse_4_201",
+    };
+
+    static readonly string[] s_StoryHelpers =
+    {
+        "awakening", "startcutscene_done", "travel_check", "currentchapter", "canSwitchActors",
+        "budhaA", "budhaAwait", "budhaC", "budhaCwait", "budhaE", "budhaEwait", "budhaF", "budhaFwait",
+        "cenotaph_active_tholecrypts", "cenotaph_check", "cenotaph_sacred", "ch1_darmokstairs_bariera",
+        "ch1_gong_timer", "ch1_st_rift_fight", "ch1bossdoor", "dd_broken_wall_start", "dd_deadbody01",
+        "dd_deadbody02", "dd_deadbody03", "dd_hrobka_choose", "dd_hrobka_eria", "dd_hrobka_eria_disable",
+        "dd_hrobka_jasker", "dd_hrobka_jasker_disable", "dd_hrobka_kalig", "dd_hrobka_kalig_disable",
+        "dd_hrobka_startloot", "dd_key01", "dd_puzzlebox_chest01", "dd_puzzlebox_damage_active",
+        "dd_puzzlebox_done", "dd_puzzlebox_effect_active", "dd_puzzlebox_icon_active", "dd_puzzleflour",
+        "dd_secret01_timerreset", "dd_secret01altar", "dd_secret01damagebox", "dd_secret01damageboxlich",
+        "dd_secret01gongstick", "dd_traplever01_done", "dd_traplever02_done", "dd_wall", "dd_wall_guardlich",
+        "dlc_arc_wraith_st_init", "guardlichblue", "guardlichbluehrobka", "guardlichred", "guardlichredhrobka",
+        "lc_dd_secret01paka", "main1_2_dialogue", "main1_2_dialogue02", "tutorial06", "tutorial_bf_hint",
+        "tutorial_death", "webtrap01", "webtrap02", "webtrap03",
+        "main1", "quest_door01", "ch4_zoftig_check", "ch4zoftigclosed", "ch2kog_entrance_puzzle",
+        // The add-ons' helpers that the map script's add-on check resets.
+        "dlc_arc_generator_room_opened", "dlc_arc_chromaton_table", "dlc_arc_wraith_bg_init", "dlc_arc_wraith_h_init",
+        "dlc_arc_legs_placed", "dlc_arc_arms_placed", "dlc_arc_torso_placed", "dlc_arc_head_placed",
+        "dlc_arc_legs_picked", "dlc_arc_arms_picked", "dlc_arc_torso_picked", "dlc_arc_head_picked", "dlc_arc_fuse_placed",
+        "dlc_necro_puzzle_done", "dlc_necro_puzzle_ready", "dlc_necro_outland_init", "dlc_necro_kog_init",
+        "dlc_necro_it4_init", "dlc_necro_duratyr_init", "dlc_necro_seal_1_done", "dlc_necro_seal_2_done",
+        "dlc_necro_seal_3_done", "dlc_necro_seal_4_done",
+    };
+
+    static readonly string[] s_StoryCounters =
+    {
+        "dd_secret01_counter", "puppet_counter", "nobles", "dlc_arc_chromaton_counter", "dlc_arc_lever_puzzle_index",
+        "dlc_necro_seal_counter",
+    };
+
+    // The steps (states with an entry for the journal and tracker) of the quests whose steps the
+    // story's scripts set; their texts are not part of the scripts (no text assigned).
+    static readonly Dictionary<string, int[]> s_StorySteps = new Dictionary<string, int[]>
+    {
+        { "main1_1", new[] { 2, 3, 4, 5, 6 } },
+    };
+
+    static void StoryQuests(QuestManager quests)
+    {
+        foreach (string id in s_StoryQuests)
+        {
+            Quest q = new Quest();
+            q.id = id;
+            q.state = (int)QuestManager.STATE.HIDDEN;
+            q.stateText = new List<QuestStateInfo>();
+            q.stateCounters = new List<QuestStateCounterInfo>();
+            int[] steps;
+            if (s_StorySteps.TryGetValue(id, out steps))
+            {
+                foreach (int step in steps)
+                {
+                    QuestStateInfo info = new QuestStateInfo();
+                    info.state = step;
+                    info.text._key = -1;
+                    q.stateText.Add(info);
+                }
+            }
+            quests._quests.Add(q);
+        }
+        foreach (string id in s_StoryHelpers) quests._questsHelpers.Add(new QuestHelper { id = id, state = 1 });
+        foreach (string id in s_StoryCounters) quests._questsHelpers.Add(new QuestHelper { id = id, state = 0 });
+    }
+
+    // ---- journal, quest tracker, new-quest notificator (their objects come from the base step) ----
+
+    static void StoryJournal(Map map, GameObject gui)
+    {
+        GuiJournal journal = map.gui.journal;
+        GameObject window = journal.gameObject;
+        GuiJournalElement row = StoryScroller<QuestsScroller, GuiJournalElement>(journal);
+        if (row.text == null) row.text = StoryText(row.gameObject, "text");
+        if (journal.backgroundBack == null) journal.backgroundBack = Child(gui, "journalBack", typeof(RectTransform));
+        if (journal.topBar == null) journal.topBar = map.gui.inventory.topBar;
+        if (journal.questNameText == null)
+        {
+            journal.questNameText = StoryText(window, "questName");
+            journal.questInfoText = StoryText(window, "questInfo");
+            journal.questDescriptionText = StoryText(window, "questDescription");
+        }
+    }
+
+    // The books' window: its list of books and the chosen book's texts.
+    static void StoryBooks(Map map, GameObject gui)
+    {
+        GuiBooks books = map.gui.books;
+        GuiBookElement row = StoryScroller<Gui.Windows.BooksScroller, GuiBookElement>(books);
+        if (row.nameText == null) row.nameText = Child(row.gameObject, "name", typeof(RectTransform), typeof(TruncatedText)).GetComponent<TruncatedText>();
+        if (books.backgroundBack == null) books.backgroundBack = Child(gui, "booksBack", typeof(RectTransform));
+        if (books.topBar == null) books.topBar = map.gui.inventory.topBar;
+        if (books.bookName == null)
+        {
+            books.bookName = StoryText(books.gameObject, "bookName");
+            books.bookDescription = StoryText(books.gameObject, "bookDescription");
+        }
+    }
+
+    // A window's list (its private field "scroller"): the rows' parent and the row template that the
+    // list's pool copies (kept inactive), made where the earlier steps left them out.
+    static TElement StoryScroller<TScroller, TElement>(Component window)
+        where TScroller : Gui.Scroll.AScroller where TElement : Gui.Scroll.AScrollerElement
+    {
+        TScroller scroller = (TScroller)StoryGet(window, "scroller");
+        if (scroller == null)
+        {
+            scroller = Child(window.gameObject, "scroller", typeof(RectTransform)).AddComponent<TScroller>();
+            StorySet(window, "scroller", scroller);
+        }
+        TElement row = (TElement)StoryGet(scroller, "m_elementPrefab");
+        if (row == null)
+        {
+            GameObject content = Child(scroller.gameObject, "content", typeof(RectTransform));
+            GameObject template = Child(scroller.gameObject, "row", typeof(RectTransform));
+            template.SetActive(false);
+            row = template.AddComponent<TElement>();
+            StorySet(scroller, "m_contentRectTransform", content.GetComponent<RectTransform>());
+            StorySet(scroller, "m_elementPrefab", row);
+        }
+        return row;
+    }
+
+    // The quest tracker's record template (one record per tracked quest).
+    static void StoryQuickQuest(Map map)
+    {
+        GuiQuickQuest quick = map.gui.quickQuest;
+        if (quick.questRecord != null) return;
+        GameObject record = Child(quick.gameObject, "questRecord", typeof(RectTransform));
+        record.SetActive(false);
+        GuiQuestRecord rec = record.AddComponent<GuiQuestRecord>();
+        rec.questName = StoryText(record, "name");
+        rec.questDesc = StoryText(record, "desc");
+        rec.questProgress = StoryText(record, "progress");
+        quick.questRecord = record;
+    }
+
+    static Text StoryText(GameObject parent, string name)
+    {
+        return Child(parent, name, typeof(RectTransform), typeof(Text)).GetComponent<Text>();
+    }
+
+    // ---- dialogue window ----
+
+    static void StoryDialogue(GameObject gui)
+    {
+        if (UnityEngine.Object.FindObjectOfType<DialogueController>() != null) return;
+        GameObject holder = Child(gui, "Dialogue", typeof(RectTransform));
+        GameObject box = Child(holder, "DialogueBox", typeof(RectTransform));
+        GameObject name = Child(box, "Name", typeof(RectTransform), typeof(Text));
+        GameObject question = Child(box, "Question", typeof(RectTransform), typeof(Text));
+
+        // The choice template (copied for each answer into the box; kept under an inactive holder):
+        // a text with a button, clicked or submitted, that picks it.
+        GameObject templates = Child(holder, "templates", typeof(RectTransform));
+        templates.SetActive(false);
+        GameObject choice = Child(templates, "Choice", typeof(RectTransform), typeof(Text), typeof(Button));
+        GuiChoice gc = choice.AddComponent<GuiChoice>();
+        gc.guiChoiceButton = Child(choice, "Button", typeof(RectTransform));
+        gc.gamepadArea = Child(choice, "GamepadArea", typeof(RectTransform));
+        gc.questMarker = Child(choice, "QuestMarker", typeof(RectTransform), typeof(Image)).GetComponent<Image>();
+        gc.text_km = Child(choice, "Number", typeof(RectTransform), typeof(Text)).GetComponent<Text>();
+        choice.GetComponent<Button>().onClick.AddListener(() => gc.ClickChoice(choice));
+
+        DialogueController dc = holder.AddComponent<DialogueController>();
+        dc.dialogue = box;
+        dc.question = question;
+        dc.choice = choice;
+        dc.name = name;
+        dc.playerImage = Child(box, "PlayerImage", typeof(RectTransform), typeof(Image)).GetComponent<Image>();
+        dc.playerBackground = Child(box, "PlayerBackground", typeof(RectTransform));
+        dc.actorImage = Child(box, "ActorImage", typeof(RectTransform), typeof(Image)).GetComponent<Image>();
+        dc.actorBackground = Child(box, "ActorBackground", typeof(RectTransform));
+        dc.loadSprite = new Sprite[0];
+    }
+
+    // ---- GUI resources (the dialogue font), fake loading cover ----
+
+    static void StoryResources(GameObject gui)
+    {
+        GuiResources res = UnityEngine.Object.FindObjectOfType<GuiResources>();
+        if (res == null) res = Child(gui, "resources").AddComponent<GuiResources>();
+        if (res.dialogueFont == null) res.dialogueFont = new Font("dialogue");
+    }
+
+    static void StoryFakeLoading(Map map)
+    {
+        GuiFakeLoading fl = map.gui.fakeLoading.GetComponent<GuiFakeLoading>();
+        // The cover fades out in a second once the map's opening has taken over (the player's input
+        // waits for it).
+        fl.loadingImg.GetComponent<Fadeable>().duration = 1f;
+    }
+
+    // ---- barks: the speech bubble of the over-head bar template (the heroes' step makes the bars) ----
+
+    static void StoryBarks()
+    {
+        InfobarController infobars = UnityEngine.Object.FindObjectOfType<InfobarController>();
+        GuiOverHeadBar bar = infobars != null && infobars.parent != null ? infobars.parent.GetComponent<GuiOverHeadBar>() : null;
+        if (bar == null || bar.barkBar != null) return;
+        GameObject bubble = Child(bar.gameObject, "bark", typeof(RectTransform), typeof(Image), typeof(Fadeable));
+        StoryText(bubble, "text");
+        bubble.SetActive(false);
+        bar.barkBar = bubble.AddComponent<GuiBark>();
+        bar.barkBar.barkFeadeable = bubble.GetComponent<Fadeable>();
+        bar.barkBar.barkFeadeable.duration = 0.25f;
+        bar.potretArea = Child(bar.gameObject, "portrait_area", typeof(RectTransform));
+        bar.portret = Child(bar.potretArea, "portrait", typeof(RectTransform), typeof(Image)).GetComponent<Image>();
+    }
+
+    // ---- the tutorial popup (the tutorials' list is the TutorialManager prefab's) ----
+
+    static void StoryTutorial(GameObject gui)
+    {
+        if (gui.GetComponentInChildren<TutorialMessage>(true) != null) return;
+        GameObject popup = Child(gui, "tutorialMessage", typeof(RectTransform), typeof(Image));
+        TutorialMessage tm = popup.AddComponent<TutorialMessage>();
+        GameObject dialog = Child(popup, "dialog", typeof(RectTransform));
+        tm.dialog = dialog.GetComponent<RectTransform>();
+        tm.background = popup.GetComponent<Image>();
+        tm.caption = StoryText(dialog, "caption");
+        tm.message = Child(dialog, "message", typeof(RectTransform), typeof(UnityEngine.UI.Extensions.TextPic)).GetComponent<UnityEngine.UI.Extensions.TextPic>();
+        tm.imgSprite = Child(dialog, "image", typeof(RectTransform), typeof(Image)).GetComponent<Image>();
+        tm.buttonSprite = Child(dialog, "button", typeof(RectTransform), typeof(Image)).GetComponent<Image>();
+        tm.buttonText = StoryText(dialog, "buttonText");
+        tm.gamepadButtonText = StoryText(dialog, "gamepadButtonText");
+        tm.closeButton = Child(dialog, "close", typeof(RectTransform), typeof(Button));
+        tm.line = Child(dialog, "line", typeof(RectTransform)).GetComponent<RectTransform>();
+    }
+
+    // ---- the cutscenes' subtitle strip ----
+
+    static void StoryCutscene(GameObject gui)
+    {
+        if (gui.GetComponentInChildren<CutsceneSubtitlesController>(true) != null) return;
+        GameObject strip = Child(gui, "cutsceneSubtitles", typeof(RectTransform));
+        CutsceneSubtitlesController subtitles = strip.AddComponent<CutsceneSubtitlesController>();
+        subtitles.textArea = Child(strip, "textArea", typeof(RectTransform), typeof(Image));
+        subtitles.subbtitlesText = StoryText(subtitles.textArea, "text");
+    }
+
+    // ---- the map's own people and trigger volumes that the story's scripts name ----
+
+    // Where the map's guide stands (the opening teleports him to his cutscene helper, which the map
+    // does not hold here) and where the chamber's trigger volume lies, away from the hero's start.
+    public static readonly Vector3 KrenzePosition = new Vector3(4f, 0f, 4f);
+    public static readonly Vector3 ChamberPosition = new Vector3(-10f, 0f, 10f);
+    public static readonly Vector3 LeverPosition = new Vector3(10f, 0f, -10f);
+
+    static void StoryMapObjects(Map map)
+    {
+        // The guide (an NPC: neither hostile nor an ally) with his script.
+        GameObject krenze = Make("ch1_st_krenze", typeof(CapsuleCollider), typeof(Rigidbody));
+        krenze.transform.position = KrenzePosition;
+        AIController ai = krenze.AddComponent<AIController>();
+        ai.uniqueName = "ch1_st_krenze";
+        ai.hostile = false;
+        FillActor(krenze, "npc");
+        krenze.AddComponent<ch1_st_krenze>();
+
+        // The burial chamber's volume: the guide speaks there once the first quest is on.
+        GameObject chamber = Make("dd_awakening", typeof(BoxCollider));
+        chamber.transform.position = ChamberPosition;
+        chamber.GetComponent<BoxCollider>().size = new Vector3(4f, 4f, 4f);
+        chamber.layer = LayerMask.NameToLayer("trigger");
+        chamber.AddComponent<dd_awakening>();
+
+        // The first fire-trap lever (an interactable object with its script), the three traps it
+        // stops and the point the camera shows them from.
+        GameObject lever = Make("dd_firetraplever_01", typeof(BoxCollider));
+        lever.transform.position = LeverPosition;
+        lever.layer = LayerMask.NameToLayer("object");
+        ObjectController leverObject = lever.AddComponent<ObjectController>();
+        leverObject.uniqueName = "dd_firetraplever_01";
+        leverObject.canInteract = true;
+        lever.AddComponent<dd_firetraplever_01>();
+        foreach (string trap in new[] { "dd_trap01", "dd_trap03", "dd_trap05" })
+        {
+            GameObject go = Make(trap, typeof(BoxCollider));
+            go.transform.position = LeverPosition + new Vector3(0f, 0f, 6f);
+            go.GetComponent<BoxCollider>().isTrigger = true;
+            go.AddComponent<TrapController>();
+        }
+        Make("trap_camera_point", typeof(Helper)).transform.position = LeverPosition + new Vector3(0f, 0f, 6f);
+
+        // The tomb's book, taken by interacting with it.
+        GameObject book = Make("ch1_st_book01", typeof(BoxCollider));
+        book.transform.position = LeverPosition + new Vector3(3f, 0f, 0f);
+        book.layer = LayerMask.NameToLayer("object");
+        ObjectController bookObject = book.AddComponent<ObjectController>();
+        bookObject.uniqueName = "ch1_st_book01";
+        bookObject.canInteract = true;
+        book.AddComponent<ch1_st_book01>();
+
+        // The boss's door, locked until the tombs' story has gone far enough.
+        GameObject door = Make("dd_bossfight_door_click", typeof(BoxCollider));
+        door.transform.position = LeverPosition + new Vector3(-3f, 0f, 0f);
+        door.layer = LayerMask.NameToLayer("object");
+        ObjectController doorObject = door.AddComponent<ObjectController>();
+        doorObject.uniqueName = "dd_bossfight_door_click";
+        doorObject.canInteract = true;
+        door.AddComponent<dd_bossfight_door_click>();
+    }
+
+    static object StoryGet(object target, string field)
+    {
+        for (Type t = target.GetType(); t != null; t = t.BaseType)
+        {
+            System.Reflection.FieldInfo f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+            if (f != null) return f.GetValue(target);
+        }
+        throw new MissingFieldException(target.GetType().Name, field);
+    }
+
+    // A private inspector field of a component.
+    static void StorySet(object target, string field, object value)
+    {
+        Type t = target.GetType();
+        while (t != null)
+        {
+            System.Reflection.FieldInfo f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+            if (f != null) { f.SetValue(target, value); return; }
+            t = t.BaseType;
+        }
+        throw new MissingFieldException(target.GetType().Name, field);
+    }
+}

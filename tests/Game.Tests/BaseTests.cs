@@ -1,0 +1,86 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.StandIn;
+using Xunit;
+
+// The map's base: the HUD, camera, quest log, map script and hero idle; the GUI singletons that the
+// engine's start makes from their prefabs (message boxes, the skip prompt) work as their callers
+// use them.
+public class BaseTests
+{
+    // The engine's start makes the message boxes once per run of the program (MessageBox keeps them
+    // in a static array that outlives Engine.Reset): a new boot makes them anew.
+    static void Boot()
+    {
+        typeof(MessageBox).GetField("m_instances", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        GameRun.Boot();
+    }
+
+    // What the game logs (standard output) while `run` runs.
+    static string Logged(Action run)
+    {
+        StringWriter output = new StringWriter();
+        TextWriter stdout = Console.Out;
+        Console.SetOut(output);
+        try { run(); }
+        finally { Console.SetOut(stdout); }
+        return output.ToString();
+    }
+
+    [Fact]
+    public void TheMapIdlesWithoutLoggingAnException()
+    {
+        string log = Logged(() =>
+        {
+            Boot();
+            Engine.Run(600);
+        });
+
+        Assert.False(Engine.QuitRequested);
+        Assert.DoesNotContain("Exception: ", log);
+        Assert.Same(FirstScene.Current.gui, GuiMain.Instance);
+        Assert.False(GuiMain.Instance.inventoryEnabled || GuiMain.Instance.menuEnabled || GuiMain.Instance.journalEnabled);
+    }
+
+    [Fact]
+    public void AMessageBoxPausesTheGameUntilItsYesButtonIsClicked()
+    {
+        Boot();
+        Engine.Run(2);
+        MessageBox.DialogResult answer = null;
+
+        MessageBox box = MessageBox.Show("quit?", MessageBox.Style.YesNo, r => answer = r);
+        Engine.Step();
+        Assert.True(MessageBox.IsShown());
+        Assert.Equal(0f, Game.timeScale);
+
+        ExecuteEvents.Execute(box.yesButton.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        Engine.Step();
+
+        Assert.Equal(MessageBox.ResultButton.Yes, answer.button);
+        Assert.False(MessageBox.IsShown());
+        Assert.Equal(1f, Game.timeScale);
+    }
+
+    [Fact]
+    public void TheSkipPromptRunsItsActionOnSubmitAndHides()
+    {
+        Boot();
+        Engine.Run(2);
+        int skipped = 0;
+
+        Skipper.Instance.Show(() => skipped++);
+        Engine.Step();
+        Assert.True(Skipper.Instance.isActive);
+
+        StandInInput.TapKey(KeyCode.Return);
+        Engine.Step();
+        Engine.Step();
+
+        Assert.Equal(1, skipped);
+        Assert.False(Skipper.Instance.isActive);
+    }
+}

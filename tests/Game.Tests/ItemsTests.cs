@@ -1,0 +1,504 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.StandIn;
+using Xunit;
+
+// Inventory and equipment, loot, crafting and enchanting, traders and the stash: driven as the
+// game's scripts, keys and mouse drive them, on the start's map.
+public class ItemsTests
+{
+    // The map after its opening (the opening's helpers done, as a save made later holds them), once
+    // its fade-in is over; the mouse away from every window.
+    static void BootInMap()
+    {
+        GameRun.Boot();
+        Script.quest.setQuestHelperState("awakening", 2);
+        Script.quest.setQuestHelperState("startcutscene_done", 2);
+        StandInInput.SetMousePosition(new Vector3(-10000f, -10000f, 0f));
+        Engine.Run(2);
+        for (int i = 0; i < 600 && GuiFaderController.Instance != null && GuiFaderController.Instance.isActive; i++) Engine.Step();
+    }
+
+    // The level scripts' snake_case helpers (internal to the game).
+    static object Shadows(string name, params object[] args)
+    {
+        foreach (MethodInfo m in typeof(ScriptShadows).GetMethods(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
+        {
+            ParameterInfo[] ps = m.GetParameters();
+            if (m.Name != name || ps.Length < args.Length) continue;
+            object[] all = new object[ps.Length];
+            for (int i = 0; i < all.Length; i++) all[i] = i < args.Length ? args[i] : ps[i].DefaultValue;
+            return m.Invoke(null, all);
+        }
+        throw new MissingMethodException(name);
+    }
+
+    static void Press(KeyCode key)
+    {
+        StandInInput.SetKey(key, true);
+        Engine.Step();
+        StandInInput.SetKey(key, false);
+        Engine.Step();
+    }
+
+    // The mouse comes over a UI object, for a frame.
+    static void Hover(GameObject target)
+    {
+        ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
+        Engine.Step();
+    }
+
+    // A left click on a UI object.
+    static void Click(GameObject target)
+    {
+        PointerEventData e = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
+        ExecuteEvents.Execute(target, e, ExecuteEvents.pointerClickHandler);
+        Engine.Step();
+    }
+
+    // A click on an equipment slot: the press selects it, the click submits it.
+    static void ClickSlot(GuiItem slot)
+    {
+        EventSystem.current.SetSelectedGameObject(slot.gameObject);
+        Click(slot.gameObject);
+    }
+
+    // The mouse comes over a row of the backpack list (shown a frame before), selecting it.
+    static GuiItem HoverRow(int index)
+    {
+        Engine.Step();
+        GuiItem row = GuiBackpack.Instance.GetComponentsInChildren<GuiItem>()[index];
+        Hover(row.gameObject);
+        return row;
+    }
+
+    // A rune of the runes list (the first category's row: runes 1, 2, 3).
+    static GameObject Rune(int index)
+    {
+        return UnityEngine.Object.FindObjectOfType<GuiRunesScroller>().GetComponentsInChildren<GuiRunesRowElement>()[index].gameObject;
+    }
+
+    // A left click with the mouse on the middle of a UI object (the row buttons follow the mouse).
+    static void ClickAt(GameObject target)
+    {
+        Vector3[] c = new Vector3[4];
+        target.GetComponent<RectTransform>().GetWorldCorners(c);
+        StandInInput.SetMousePosition((c[0] + c[2]) / 2f);
+        Engine.Step();
+        StandInInput.SetMouseButton(0, true);
+        Engine.Step();
+        StandInInput.SetMouseButton(0, false);
+        Engine.Step();
+    }
+
+    static void ClickRowAction(GuiItem row, string action)
+    {
+        ClickAt(row.transform.Find(action).gameObject);
+    }
+
+    // The Yes of the message box that asks.
+    static void ClickYes()
+    {
+        MessageBox box = MessageBox.Current();
+        Assert.True(box != null && box.yesButton.gameObject.activeInHierarchy, "no question asked");
+        Click(box.yesButton.gameObject);
+    }
+
+    // The player uses an object of the map (as when reaching it after a click on it).
+    static void Interact(string name)
+    {
+        GameObject.Find(name).GetComponent<ObjectController>().OnInteract(Game.player);
+        Engine.Step();
+    }
+
+    // The party's real-world side, where the loot lies.
+    static void ToRealWorld()
+    {
+        Game.Instance.SwitchToRealworld(false, LorvoZa.ImageEffects.DreamWorldPostFX.TransitionMode.None);
+        Engine.Step();
+    }
+
+    static Item Dropped(string name)
+    {
+        foreach (IItem item in Game.Instance.droppedItems)
+            if (item is Item && item.name == name) return (Item)item;
+        return null;
+    }
+
+    // The hero walks to a point until it gets there (or the time is up).
+    static void WalkTo(Vector3 target)
+    {
+        Script.actor.moveActorTo(Game.player, target, null, false);
+        for (int i = 0; i < 1200 && (Game.player.transform.position - target).sqrMagnitude > 0.25f; i++) Engine.Step();
+        Engine.Run(5);
+    }
+
+    static Item Equipped(Item.Slot slot)
+    {
+        return GuiSlots.GetEquippedItemBySlot(slot);
+    }
+
+    // ---- inventory and equipment ----
+
+    [Fact]
+    public void PressingIOpensTheInventoryAndPausesTheGame()
+    {
+        BootInMap();
+
+        Press(KeyCode.I);
+
+        Assert.True(GuiMain.Instance.inventoryEnabled);
+        Assert.True(Game.Instance.paused);
+
+        Press(KeyCode.I);
+
+        Assert.False(GuiMain.Instance.inventoryEnabled);
+        Assert.False(Game.Instance.paused);
+    }
+
+    [Fact]
+    public void AScriptedItemIsWornWhenItsSlotIsFreeElseKeptInTheBackpack()
+    {
+        BootInMap();
+
+        Shadows("add_item", "rune_melee_01");
+        Shadows("add_item", "rune_melee_01");
+
+        Item worn = Equipped(Item.Slot.Mainhand);
+        Assert.Equal("rune_melee_01", worn.name);
+        Assert.True((bool)Shadows("has_item", "rune_melee_01"));
+
+        Shadows("remove_item", "rune_melee_01");
+
+        Assert.False((bool)Shadows("has_item", "rune_melee_01"));
+        Assert.Same(worn, Equipped(Item.Slot.Mainhand));
+    }
+
+    [Fact]
+    public void TheRowButtonsUnequipJunkAndEquipAnItem()
+    {
+        BootInMap();
+        Shadows("add_item", "rune_melee_01");
+        Press(KeyCode.I);
+
+        ClickSlot(GuiSlots.Instance.mainhand);
+        GuiItem row = HoverRow(0);
+        Item item = (Item)row.GetItem();
+        ClickRowAction(row, "m_pcActionUnequip");
+
+        Assert.Null(Equipped(Item.Slot.Mainhand));
+        Assert.False(item.equipped);
+
+        row = HoverRow(0);
+        ClickRowAction(row, "m_pcActionJunk");
+
+        Assert.True(item.junked);
+
+        row = HoverRow(0);
+        ClickRowAction(row, "m_pcActionEquip");
+
+        Assert.Same(item, Equipped(Item.Slot.Mainhand));
+        Assert.False(item.junked);
+    }
+
+    // The drop button takes the item off and lays it on the ground by the hero.
+    [Fact]
+    public void TheDropButtonLaysTheItemOnTheGround()
+    {
+        BootInMap();
+        ToRealWorld();
+        Shadows("add_item", "rune_melee_01");
+        Press(KeyCode.I);
+
+        ClickSlot(GuiSlots.Instance.mainhand);
+        GuiItem row = HoverRow(0);
+        Item item = (Item)row.GetItem();
+        ClickRowAction(row, "m_pcActionDrop");
+
+        Assert.Null(Equipped(Item.Slot.Mainhand));
+        Assert.Same(item, Dropped("rune_melee_01"));
+        Assert.True((item.transform.position - Game.player.transform.position).magnitude < 5f);
+    }
+
+    // The inventory's enchant button: the first rune costs 5% of the item's price in gold, asked
+    // first; without the gold the rune is refused. (The enchanting tutorial was seen before.)
+    [Fact]
+    public void EnchantingFromTheInventoryCostsGold()
+    {
+        BootInMap();
+        Script.quest.setQuestHelperState("tutorial_enchant", 2);
+        Script.actor.addPlayerItem("rune_melee_01", IItem.DropRarity.LOOTCOMMON);
+        Script.actor.addRune(Gem.GemType.A2);
+        Press(KeyCode.I);
+        ClickSlot(GuiSlots.Instance.mainhand);
+        GuiItem row = HoverRow(0);
+        Item item = (Item)row.GetItem();
+        ClickRowAction(row, "m_pcActionEnchant");
+        Hover(Rune(1));
+
+        Click(Rune(1));
+        Assert.Empty(item.runes);
+        MessageBox.Current().ForceOK();
+        Engine.Step();
+
+        Shadows("add_gold", 5u);
+        Click(Rune(1));
+        ClickYes();
+
+        Assert.Equal(new[] { Gem.GemType.A2 }, item.runes);
+        Assert.Equal(0u, GameStats.gold);
+    }
+
+    // Issue 8: the backpack row shows the item's name coloured by its rarity (Utils.Color).
+    [Fact]
+    public void ABackpackRowShowsTheNameInTheRarityColour()
+    {
+        BootInMap();
+        Shadows("add_item", "rune_melee_01");
+        Press(KeyCode.I);
+
+        ClickSlot(GuiSlots.Instance.mainhand);
+        GuiItem row = HoverRow(0);
+        Item item = (Item)row.GetItem();
+
+        Color c = Utils.Colors.GetColors(item.itemRarity);
+        string hex = ((int)Math.Round(c.r * 255)).ToString("X2") + ((int)Math.Round(c.g * 255)).ToString("X2") + ((int)Math.Round(c.b * 255)).ToString("X2");
+        Assert.Equal("<color=#" + hex + ">" + item.itemName.text + "</color>", row.itemName.text);
+    }
+
+    // Keys 2 and 3: a soul charge of the worn soulstone buys back life (or mana).
+    [Fact]
+    public void KeyTwoSpendsASoulChargeToHeal()
+    {
+        BootInMap();
+        Shadows("add_item", "soulstone_01");
+        GameStats.SetSouls(GameStats.countSoulsForCharg);
+        Script.actor.damage(40f, Game.player.uniqueName);
+        float hurt = Game.player.life;
+
+        Press(KeyCode.Alpha2);
+
+        Assert.True(Game.player.life > hurt);
+        Assert.Equal(0, GameStats.soulsCharges);
+    }
+
+    // ---- loot ----
+
+    [Fact]
+    public void WalkingOverDroppedSilverAddsItToTheGold()
+    {
+        BootInMap();
+        ToRealWorld();
+        uint gold = GameStats.gold;
+
+        Script.spawn.spawnItem("silver", 10, new Vector3(3f, 0f, 0f));
+        Engine.Run(60);
+        Item silver = Dropped("silver");
+        WalkTo(silver.transform.position);
+
+        Assert.Equal(gold + 10, GameStats.gold);
+        Assert.Null(Dropped("silver"));
+    }
+
+    // An item picked up from the ground is announced with its name in its rarity's colour.
+    [Fact]
+    public void PickingUpAnItemAnnouncesIt()
+    {
+        BootInMap();
+        ToRealWorld();
+
+        Script.spawn.spawnItem("rune_melee_01", 1, new Vector3(3f, 0f, 0f));
+        Engine.Run(60);
+        Item item = Dropped("rune_melee_01");
+        WalkTo(item.transform.position);
+
+        Assert.Same(item, Equipped(Item.Slot.Mainhand));
+        string name = Utils.Color(item.itemName.text, Utils.Colors.GetColors(item.itemRarity));
+        Assert.Contains(GuiScreenCaption.Instance.pickedItemMessage, m => m.line2.text == name && m.gameObject.activeInHierarchy);
+    }
+
+    // The rarity an item rolls for its drop rarity and roll (1-20).
+    [Fact]
+    public void TheRarityRollFollowsTheDropRarity()
+    {
+        BootInMap();
+        RandomEffectsManager effects = Game.Instance.randomEffectManager;
+
+        Assert.Equal(IItem.ItemRarity.COMMON, effects.RandomItemRarity(IItem.DropRarity.COMMON, 15));
+        Assert.Equal(IItem.ItemRarity.MAGIC, effects.RandomItemRarity(IItem.DropRarity.COMMON, 16));
+        Assert.Equal(IItem.ItemRarity.RARE, effects.RandomItemRarity(IItem.DropRarity.MAGIC, 20));
+        Assert.Equal(IItem.ItemRarity.RARE, effects.RandomItemRarity(IItem.DropRarity.UNIQUE, 17));
+        Assert.Equal(IItem.ItemRarity.UNIQUE, effects.RandomItemRarity(IItem.DropRarity.QUEST, 1));
+        Assert.Equal(IItem.ItemRarity.COMMON, effects.RandomItemRarity(IItem.DropRarity.QUEST, 0));
+    }
+
+    [Fact]
+    public void AKilledEnemyDropsItsSilver()
+    {
+        BootInMap();
+        ToRealWorld();
+        AIController enemy = GameObject.Find("skeleton").GetComponent<AIController>();
+        enemy.dropGoldNum = 1;
+        enemy.dropGoldChance = 100;
+        enemy.dropSouls = false;
+
+        Script.actor.kill(enemy);
+        Engine.Run(60);
+
+        Item silver = Dropped("silver");
+        Assert.NotNull(silver);
+        Assert.True((silver.transform.position - enemy.transform.position).magnitude < 10f);
+        Assert.True(((ItemResource)silver).count > 0);
+    }
+
+    // ---- gathering ----
+
+    [Fact]
+    public void GatheringAnOreVeinDropsItsResource()
+    {
+        BootInMap();
+        ToRealWorld();
+
+        Interact("ore_vein");
+        Engine.Run(90);
+
+        Item drop = Dropped("silver");
+        Assert.NotNull(drop);
+        Assert.True((drop.transform.position - GameObject.Find("ore_vein").transform.position).magnitude < 10f);
+        Assert.False(GameObject.Find("ore_vein").GetComponent<ObjectController>().isInteractable);
+    }
+
+    // The enchanting place opens the runes window: slot, then item, then rune; the rune goes into
+    // the item, which rises one rarity, and leaves the stock.
+    [Fact]
+    public void AnEnchantingPlaceSetsAnOwnedRuneIntoAnItem()
+    {
+        BootInMap();
+        Script.actor.addPlayerItem("rune_melee_01", IItem.DropRarity.LOOTCOMMON);
+        Script.actor.addRune(Gem.GemType.A1);
+        Item item = Equipped(Item.Slot.Mainhand);
+
+        Interact("enchant_place");
+        Assert.True(GuiMain.Instance.runesEnabled);
+        ClickSlot(GuiSlots.Instance.mainhand);
+        Click(HoverRow(0).gameObject);
+        Hover(Rune(0));
+        Click(Rune(0));
+        ClickYes();
+
+        Assert.Equal(new[] { Gem.GemType.A1 }, item.runes);
+        Assert.Equal(IItem.ItemRarity.MAGIC, item.itemRarity);
+        Assert.Equal(0, GameStats.GetRuneCount(Gem.GemType.A1));
+    }
+
+    // ---- traders and the stash ----
+
+    [Fact]
+    public void BuyingFromAMerchantCostsGoldAndGivesTheItem()
+    {
+        BootInMap();
+        Shadows("add_gold", 500u);
+
+        Shadows("start_shop", "akram", "merch_akram");
+        Engine.Step();
+        Assert.True(GuiMain.Instance.shopBuyEnabled);
+        ClickSlot(GuiSlots.Instance.mainhand);
+        GuiItem row = HoverRow(0);
+        Assert.Equal("100", row.priceText.text);
+        Click(row.gameObject);
+        ClickYes();
+
+        Assert.Equal(400u, GameStats.gold);
+        Assert.Equal("rune_melee_01", Equipped(Item.Slot.Mainhand).name);
+        Assert.False(ShopsManager.Instance.GetShop("akram").savedItems.ContainsKey("rune_melee_01"));
+    }
+
+    // Buying costs price x buy ratio x rarity; selling pays price x sell ratio x rarity, at least 1.
+    [Fact]
+    public void ShopPricesFollowTheRatiosAndTheRarity()
+    {
+        BootInMap();
+        Shop akram = ShopsManager.Instance.GetShop("akram");
+        Item item = UnityEngine.Object.Instantiate(Items.Instance.GetItem("rune_melee_01"));
+
+        Assert.Equal(100f, akram.GetBuyPrice(item));
+        Assert.Equal(10f, akram.GetSellPrice(item));
+        item.itemRarity = IItem.ItemRarity.RARE;
+        Assert.Equal(200f, akram.GetBuyPrice(item));
+        Assert.Equal(20f, akram.GetSellPrice(item));
+        item.priceGold = 2;
+        Assert.Equal(4f, akram.GetBuyPrice(item));
+        Assert.Equal(1f, akram.GetSellPrice(item));
+    }
+
+    // Switching the shop to selling (arrow keys): a click on a row sells the item at the shop's
+    // sell price (price x sell ratio x rarity, rounded up).
+    [Fact]
+    public void SellingToAMerchantPaysTheShopsSellPrice()
+    {
+        BootInMap();
+        Script.actor.addPlayerItem("rune_melee_01", IItem.DropRarity.LOOTCOMMON);
+        Script.actor.addPlayerItem("rune_melee_01", IItem.DropRarity.LOOTCOMMON);
+        Item worn = Equipped(Item.Slot.Mainhand);
+        Shadows("start_shop", "akram", "merch_akram");
+        Engine.Step();
+
+        Press(KeyCode.RightArrow);
+        Assert.True(GuiMain.Instance.shopSellEnabled);
+        ClickSlot(GuiSlots.Instance.mainhand);
+        GuiItem row = HoverRow(0);
+        Assert.Equal("10", row.priceText.text);
+        Click(row.gameObject);
+
+        Assert.Equal(10u, GameStats.gold);
+        Assert.False((bool)Shadows("has_item", "rune_melee_01"));
+        Assert.Same(worn, Equipped(Item.Slot.Mainhand));
+    }
+
+    // The merchant's "junk" answer sells every junked item and nothing else.
+    [Fact]
+    public void AMerchantBuysAllTheJunkAtOnce()
+    {
+        BootInMap();
+        Script.actor.addPlayerItem("rune_melee_01", IItem.DropRarity.LOOTCOMMON);
+        Script.actor.addPlayerItem("rune_melee_01", IItem.DropRarity.LOOTCOMMON);
+        Item worn = Equipped(Item.Slot.Mainhand);
+        Game.player.JunkItem(Script.actor.getItemInventory("rune_melee_01"));
+
+        Assert.Equal(10, Script.shop.getJunkItemsSellValue("akram"));
+        Script.shop.sellJunkItems("akram");
+
+        Assert.Equal(10u, GameStats.gold);
+        Assert.False((bool)Shadows("has_item", "rune_melee_01"));
+        Assert.Same(worn, Equipped(Item.Slot.Mainhand));
+    }
+
+    [Fact]
+    public void TheStashKeepsAnItemGivenAndGivesItBack()
+    {
+        BootInMap();
+        Shadows("add_item", "rune_melee_01");
+        Shadows("add_item", "rune_melee_01");
+        Item spare = Script.actor.getItemInventory("rune_melee_01");
+
+        Interact("stash");
+        Assert.True(GuiMain.Instance.stashTakeEnabled);
+        Press(KeyCode.RightArrow);
+        Assert.True(GuiMain.Instance.stashGiveEnabled);
+        ClickSlot(GuiSlots.Instance.mainhand);
+        Click(HoverRow(0).gameObject);
+
+        Assert.Contains(spare, GameStats.GetStashItems());
+        Assert.False((bool)Shadows("has_item", "rune_melee_01"));
+
+        Press(KeyCode.RightArrow);
+        Assert.True(GuiMain.Instance.stashTakeEnabled);
+        ClickSlot(GuiSlots.Instance.mainhand);
+        Click(HoverRow(0).gameObject);
+
+        Assert.DoesNotContain(spare, GameStats.GetStashItems());
+        Assert.Same(spare, Script.actor.getItemInventory("rune_melee_01"));
+    }
+}
