@@ -71,6 +71,13 @@ public partial class Game
         {
             Time.timeScale = m_timeScaleBeforePause;
         }
+
+        // While paused the hero takes no input, so VInput.Update counts a pause (a menu, a
+        // fullscreen window, the console) as GUI time.
+        if (value != wasPaused && player != null)
+        {
+            player.SetIgnoreInput(value);
+        }
     }
 
     public static void SetPausedSafe(bool value, bool pausePlayerToo)

@@ -267,6 +267,11 @@ public partial class Game : MonoBehaviour
 
     void Update()
     {
+        // In a map the game drives the input and tells the platform it is being played, as the
+        // main menu does for its own scene.
+        VInput.Update();
+        NetworkManager.SetPresence(NetworkManager.Presence.Playing);
+
         float dt = Time.deltaTime;
 
         if (s_isDreamworld)

@@ -133,6 +133,12 @@ public class GuiIngameMenu : MonoBehaviour
 
 		Instance = this;
 
+		// Subscribed here, not in Start: the HUD closes the menu in its own Start, before this
+		// one's, and the quick load (F9) reaches the menu while it has never been opened.
+		VikingSerialization.onSaveDataLoadedFromDisk += OnSaveDataLoadedFromDisk;
+		VikingSerialization.onSaveDataSaved += OnSaveDataSaved;
+		VikingSerialization.onSavingError += OnSaveDataSavingError;
+		VikingSerialization.onLoadingError += OnLoadingError;
 	}
 
 	// Use this for initialization
@@ -147,10 +153,6 @@ public class GuiIngameMenu : MonoBehaviour
 		if (gamecardFriendsButton != null)
 			gamecardFriendsButton.SetActive( false );
 
-		VikingSerialization.onSaveDataLoadedFromDisk += OnSaveDataLoadedFromDisk;
-		VikingSerialization.onSaveDataSaved += OnSaveDataSaved;
-		VikingSerialization.onSavingError += OnSaveDataSavingError;
-		VikingSerialization.onLoadingError += OnLoadingError;
 		VInput.onInputDeviceChanged += ChangeDevice;
 
 		if (sendFeedbackButton != null)

@@ -355,7 +355,7 @@ public class dd_puzzlebox_A1 : Trigger
 			if (Script.quest.getQuestHelperState("dd_puzzlebox_effect_active") == 1)
 			{
 				ScriptShadows.start_particle("5870 OUTLAW_puzzlefiretrap_v01");
-				Script.quest.setQuestState("dd_puzzlebox_effect_active", 2);
+				Script.quest.setQuestHelperState("dd_puzzlebox_effect_active", 2);
 			}
 			Script.quest.setQuestHelperState("dd_puzzlebox_damage_active", 2);
 			// Sets the floor state to 16, which also keeps dd_puzzlebox_A2 from acting, since that
@@ -398,7 +398,7 @@ public class dd_puzzlebox_A3 : Trigger
 			if (Script.quest.getQuestHelperState("dd_puzzlebox_effect_active") == 1)
 			{
 				ScriptShadows.start_particle("5870 OUTLAW_puzzlefiretrap_v01");
-				Script.quest.setQuestState("dd_puzzlebox_effect_active", 2);
+				Script.quest.setQuestHelperState("dd_puzzlebox_effect_active", 2);
 			}
 			Script.quest.setQuestHelperState("dd_puzzlebox_damage_active", 2);
 			Script.quest.setQuestHelperState("dd_puzzleflour", 16);
@@ -423,7 +423,7 @@ public class dd_puzzlebox_A4 : Trigger
 			if (Script.quest.getQuestHelperState("dd_puzzlebox_effect_active") == 1)
 			{
 				ScriptShadows.start_particle("5870 OUTLAW_puzzlefiretrap_v01");
-				Script.quest.setQuestState("dd_puzzlebox_effect_active", 2);
+				Script.quest.setQuestHelperState("dd_puzzlebox_effect_active", 2);
 			}
 			Script.quest.setQuestHelperState("dd_puzzlebox_damage_active", 2);
 			Script.quest.setQuestHelperState("dd_puzzleflour", 16);

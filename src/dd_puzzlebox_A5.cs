@@ -16,7 +16,7 @@ public class dd_puzzlebox_A5 : Trigger
       if (Script.quest.getQuestHelperState("dd_puzzlebox_effect_active") == 1)
       {
         ScriptShadows.start_particle("5870 OUTLAW_puzzlefiretrap_v01");
-        Script.quest.setQuestState("dd_puzzlebox_effect_active", 2);
+        Script.quest.setQuestHelperState("dd_puzzlebox_effect_active", 2);
       }
       Script.quest.setQuestHelperState("dd_puzzlebox_damage_active", 2);
       Script.quest.setQuestHelperState("dd_puzzleflour", 16);

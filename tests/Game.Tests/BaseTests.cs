@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
@@ -11,14 +10,6 @@ using Xunit;
 // use them.
 public class BaseTests
 {
-    // The engine's start makes the message boxes once per run of the program (MessageBox keeps them
-    // in a static array that outlives Engine.Reset): a new boot makes them anew.
-    static void Boot()
-    {
-        typeof(MessageBox).GetField("m_instances", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        GameRun.Boot();
-    }
-
     // What the game logs (standard output) while `run` runs.
     static string Logged(Action run)
     {
@@ -33,9 +24,11 @@ public class BaseTests
     [Fact]
     public void TheMapIdlesWithoutLoggingAnException()
     {
+        // The earlier test's objects go first: what they log on their way out is theirs.
+        GameRun.NewProcess();
         string log = Logged(() =>
         {
-            Boot();
+            GameRun.Boot();
             Engine.Run(600);
         });
 
@@ -48,7 +41,7 @@ public class BaseTests
     [Fact]
     public void AMessageBoxPausesTheGameUntilItsYesButtonIsClicked()
     {
-        Boot();
+        GameRun.Boot();
         Engine.Run(2);
         MessageBox.DialogResult answer = null;
 
@@ -68,7 +61,7 @@ public class BaseTests
     [Fact]
     public void TheSkipPromptRunsItsActionOnSubmitAndHides()
     {
-        Boot();
+        GameRun.Boot();
         Engine.Run(2);
         int skipped = 0;
 

@@ -9,22 +9,10 @@ using Xunit;
 // levels, difficulty and new game plus.
 public class HeroesTests : IDisposable
 {
-    // The party, the experience and the difficulty are the game's static state, kept from map to map
-    // as in one run of the program: each test begins, and leaves them, as a new game has them.
-    public HeroesTests()
-    {
-        NewGame();
-    }
-
+    // The difficulty is chosen in the main menu and kept from game to game: a test that changes it
+    // sets it back.
     public void Dispose()
     {
-        NewGame();
-    }
-
-    static void NewGame()
-    {
-        PlayerManager.Destroy();
-        GameStats.Reset();
         GameStats.difficulty = GameSettings.GameDifficulty.Normal;
     }
 

@@ -13,23 +13,8 @@ using Xunit;
 // The menus (jobs 1, 2, 4, 5, 25): from the splash screen to the main menu and into a map, the
 // difficulty choice, the option screens (audio, gameplay, video, controls and their rebinding),
 // the credits, the texts of the language files.
-public class MenuTests : IDisposable
+public class MenuTests
 {
-    readonly string m_oldPath = Engine.PersistentDataPath;
-    readonly string m_dir = Path.Combine(Path.GetTempPath(), "menus_" + Guid.NewGuid().ToString("N"));
-
-    public MenuTests()
-    {
-        Directory.CreateDirectory(m_dir);
-        Engine.PersistentDataPath = m_dir;
-    }
-
-    public void Dispose()
-    {
-        Engine.PersistentDataPath = m_oldPath;
-        try { Directory.Delete(m_dir, true); } catch (IOException) { }
-    }
-
     // Save files are read and written on worker threads: step the loop until done (a frame and a
     // real-time limit).
     static void StepUntil(Func<bool> done, int frames = 3000)
@@ -204,11 +189,11 @@ public class MenuTests : IDisposable
         Assert.True(AudioManager.mainMixer.GetFloat("volume_music", out db));
         Assert.Equal(AudioOptions.VolumeToDbTable(0.9f), db);
 
-        Assert.False(Directory.Exists(Path.Combine(m_dir, "saves")));
+        Assert.False(Directory.Exists(Path.Combine(Engine.PersistentDataPath, "saves")));
         Press(KeyCode.Escape);
         Assert.False(Shown("scr_audio_options"));
         StepUntil(VikingSerialization.IsSavingDone);
-        Assert.NotEmpty(Directory.GetFiles(Path.Combine(m_dir, "saves"), "*.sav"));
+        Assert.NotEmpty(Directory.GetFiles(Path.Combine(Engine.PersistentDataPath, "saves"), "*.sav"));
     }
 
     [Fact]
@@ -363,7 +348,7 @@ public class MenuTests : IDisposable
     public void TheMenuShowsTheTextsOfTheLanguageFileAndMarksTheMissingOnes()
     {
         string oldAssets = Engine.StreamingAssetsPath;
-        string assets = Path.Combine(m_dir, "StreamingAssets");
+        string assets = Path.Combine(Engine.PersistentDataPath, "StreamingAssets");
         Directory.CreateDirectory(Path.Combine(assets, "language"));
         File.WriteAllText(Path.Combine(assets, "language", "language_eng.xml"),
             "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<Texts><Key id=\"10324\" text=\"For the story.\n\" /></Texts>");

@@ -17,20 +17,17 @@ using Xunit;
 // layer (VikingSerialization over Serialization's GFS1 + Deflate + FullSerializer files).
 public class SaveTests : IDisposable
 {
-    readonly string m_oldPath = Engine.PersistentDataPath;
+    // The player's files (saves, prefs) of the test's runs.
     readonly string m_dir = Path.Combine(Path.GetTempPath(), "saves_" + Guid.NewGuid().ToString("N"));
-
-    public SaveTests()
-    {
-        Directory.CreateDirectory(m_dir);
-        Engine.PersistentDataPath = m_dir;
-    }
 
     public void Dispose()
     {
-        Game.savingEnabled = true;
-        Engine.PersistentDataPath = m_oldPath;
         try { Directory.Delete(m_dir, true); } catch (IOException) { }
+    }
+
+    void Boot()
+    {
+        GameRun.Boot(m_dir);
     }
 
     string[] SaveFiles(string pattern)
@@ -52,16 +49,16 @@ public class SaveTests : IDisposable
     }
 
     // Boots the map as a game past its opening (the states a save made after it holds).
-    static void BootPastTheOpening()
+    void BootPastTheOpening()
     {
-        GameRun.Boot();
+        Boot();
         Script.quest.setQuestHelperState("awakening", 2);
         Script.quest.setQuestHelperState("startcutscene_done", 2);
         Engine.Run(3);
     }
 
     // ...and waits for the map's intro cover to fade out (the hero takes no input before).
-    static void ToFreePlay()
+    void ToFreePlay()
     {
         BootPastTheOpening();
         for (int i = 0; i < 3000 && GuiFakeLoading.Instance.gameObject.activeSelf; i++) Engine.Step();
@@ -153,6 +150,10 @@ public class SaveTests : IDisposable
         uint gold = GameStats.gold;
         QuestManager.Instance.SetQuestState("main1_1", 3);
         QuestManager.Instance.SetQuestHelperState("travel_check", 2);
+        // The map's autosave volume, used up (it switches itself off).
+        Game.player.transform.position = FirstScene.AutosavePosition;
+        Engine.Step();
+        StepUntil(VikingSerialization.IsSavingDone);
         StandInInput.TapKey(KeyCode.F5);
         Engine.Step();
         StepUntil(VikingSerialization.IsSavingDone);
@@ -167,12 +168,17 @@ public class SaveTests : IDisposable
         Assert.Equal(3, QuestManager.Instance.GetQuestState("main1_1"));
         // The loaded states are in place when the map starts: its script sets this on every load.
         Assert.Equal(1, QuestManager.Instance.GetQuestHelperState("travel_check"));
+        // The map's objects are as saved.
+        Assert.False(Resources.FindObjectsOfTypeAll<AutosaveTrigger>().Single().gameObject.activeSelf);
+        // The loading notice is gone and the game runs.
+        Assert.False(MessageBox.visible);
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]
     public void WalkingIntoAnAutosaveVolumeSavesOnceIntoTheAutosaveSlot()
     {
-        GameRun.Boot();
+        Boot();
         Engine.Run(3);
         GameObject volume = GameObject.Find("autosave_trigger");
 
@@ -187,7 +193,7 @@ public class SaveTests : IDisposable
     [Fact]
     public void WhileAScriptDisablesSavingOnlyAForcedAutosaveWrites()
     {
-        GameRun.Boot();
+        Boot();
         Engine.Run(3);
         Game.savingEnabled = false;
 
@@ -309,7 +315,7 @@ public class SaveTests : IDisposable
     [Fact]
     public void ASavedGameIsListedLoadedBackAndDeleted()
     {
-        GameRun.Boot();
+        Boot();
         Engine.Run(3);
         GameStats.AddGold(250);
         GameStats.SetExperience(GameStats.GetExperienceFromLevel(4));
@@ -343,7 +349,7 @@ public class SaveTests : IDisposable
     [Fact]
     public void LoadingAMissingSaveAnswersThatItDoesNotExist()
     {
-        GameRun.Boot();
+        Boot();
         Serialization.LoadError? error = null;
         VikingSerialization.LoadGameFromDisk("nope", VikingSerialization.SerializeMode.SerializeEverything, false, null, (n, e, s) => error = e);
         StepUntil(() => error != null);
@@ -353,12 +359,12 @@ public class SaveTests : IDisposable
     [Fact]
     public void TheOptionsComeFromTheNewestSaveAtTheStartAndStayAsSetOnLaterLoads()
     {
-        GameRun.Boot();
+        Boot();
         VikingSerialization.settings.master = 3;
         string name = Save(5);
 
-        // The next start: a fresh profile in memory, then the start's load.
-        VikingSerialization.ClearSaveData(false);
+        // The program's next start, on the same player's files, and the start's load.
+        Boot();
         Assert.Equal(10, VikingSerialization.settings.master);
         VikingSerialization.Initialize();
         StepUntil(() => !VikingSerialization.IsLoadingInitialSave() && VikingSerialization.IsLoadingDone());
@@ -375,7 +381,7 @@ public class SaveTests : IDisposable
     [Fact]
     public void ASaveIsWrittenDeflatedBehindItsHeaderAndAPlainTextSaveStillLoads()
     {
-        GameRun.Boot();
+        Boot();
         GameStats.AddGold(77);
         uint gold = GameStats.gold;
         string name = Save(5);

@@ -9,6 +9,7 @@ public class StartTests
     [Fact]
     public void TheStartQuitsAtTheLicenceCheck()
     {
+        GameRun.NewProcess();
         FirstScene.Boot();
         int frames = Engine.Run(100);
 
