@@ -2365,11 +2365,6 @@ public partial class GuiConsole : MonoBehaviour
 
     void OnValueChange(string val)
     {
-        // A history entry is put in while the field is switched off, with the caret not yet moved
-        // past it: that is not typing, so it is not matched (matching would clear it).
-        if (!m_inputField.gameObject.activeSelf)
-            return;
-
         // Only the text left of the caret is matched, so what lies after the caret is replaced.
         string part = val.Substring(0, m_inputField.caretPosition);
 

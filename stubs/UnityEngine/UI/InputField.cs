@@ -1,4 +1,4 @@
-// Stand-in of Unity's UI: InputField (text, caret and character limit; setting the text raises onValueChanged;
+// Stand-in of Unity's UI: InputField (text, caret and character limit; setting the text of an active field raises onValueChanged;
 // while focused, the frame's typed text (Input.inputString) goes in at the caret, character by character).
 using UnityEngine.Events;
 
@@ -44,7 +44,9 @@ namespace UnityEngine.UI
                 m_Text = v;
                 if (m_CaretPosition > m_Text.Length)
                     m_CaretPosition = m_Text.Length;
-                m_OnValueChanged.Invoke(m_Text);
+                // A field switched off takes the text without telling its listeners.
+                if (isActiveAndEnabled)
+                    m_OnValueChanged.Invoke(m_Text);
             }
         }
 
