@@ -103,7 +103,7 @@ public class GuiShopBuy : MonoBehaviour
 
 			if (ShopsManager.Instance != null)
 			{
-				switch (ShopsManager.Instance.lastOpenedShop.name)
+				switch (ShopsManager.Instance.lastOpenedShop?.name)
 				{
 					case "wanion":
 						FindCameraTalk("merch_wanion");
@@ -594,7 +594,7 @@ public class GuiShopBuy : MonoBehaviour
 		if (!freeItem)
 		{
 			int materials = (int)Math.Ceiling(ShopsManager.Instance.lastOpenedShop.GetBuyPrice(m_buyItem));
-			GameStats.SpendMaterial((uint)materials);
+			GameStats.SpendMaterial((uint)materials, 0, 0, 0, 0, m_buyItem.itemParts);
 		}
 		else
 		{

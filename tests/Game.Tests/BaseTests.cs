@@ -6,8 +6,8 @@ using UnityEngine.StandIn;
 using Xunit;
 
 // The map's base: the HUD, camera, quest log, map script and hero idle; the GUI singletons that the
-// engine's start makes from their prefabs (message boxes, the skip prompt) work as their callers
-// use them.
+// engine's start makes from their prefabs (message boxes) work as their callers use them. (The skip
+// prompt is driven by StoryTests' opening video.)
 public class BaseTests
 {
     // What the game logs (standard output) while `run` runs.
@@ -56,24 +56,5 @@ public class BaseTests
         Assert.Equal(MessageBox.ResultButton.Yes, answer.button);
         Assert.False(MessageBox.IsShown());
         Assert.Equal(1f, Game.timeScale);
-    }
-
-    [Fact]
-    public void TheSkipPromptRunsItsActionOnSubmitAndHides()
-    {
-        GameRun.Boot();
-        Engine.Run(2);
-        int skipped = 0;
-
-        Skipper.Instance.Show(() => skipped++);
-        Engine.Step();
-        Assert.True(Skipper.Instance.isActive);
-
-        StandInInput.TapKey(KeyCode.Return);
-        Engine.Step();
-        Engine.Step();
-
-        Assert.Equal(1, skipped);
-        Assert.False(Skipper.Instance.isActive);
     }
 }

@@ -1,21 +1,15 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
 using Xunit;
 
 // The heroes: the party and switching between its heroes (keys A/S/D/F), walking and fighting
-// (clicks, enemies, their registry), skills (keys Q/W/E, cooldowns, the skill trees), experience and
-// levels, difficulty and new game plus.
-public class HeroesTests : IDisposable
+// (clicks, enemies, their registry), skills (keys Q/W/E, cooldowns, the skill tree window T),
+// projectiles, the attributes (the stats window), experience and levels, difficulty and new game plus.
+public class HeroesTests
 {
-    // The difficulty is chosen in the main menu and kept from game to game: a test that changes it
-    // sets it back.
-    public void Dispose()
-    {
-        GameStats.difficulty = GameSettings.GameDifficulty.Normal;
-    }
-
     // Into the map as a new game (its save data made, as the main menu does) past its opening (the
     // intro seen), once the map's loading cover is gone.
     static void Enter()
@@ -42,11 +36,51 @@ public class HeroesTests : IDisposable
     // A click of the mouse button (0 left, 1 right) on the screen point where the world point is seen.
     static void Click(int button, Vector3 world)
     {
-        StandInInput.SetMousePosition(Game.Instance.isometricCamera.GetComponent<Camera>().WorldToScreenPoint(world));
+        ClickAt(Game.Instance.isometricCamera.GetComponent<Camera>().WorldToScreenPoint(world), button);
+    }
+
+    // The mouse comes over a UI object, for a frame.
+    static void Hover(GameObject target)
+    {
+        ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
+        Engine.Step();
+    }
+
+    static void ClickUi(GameObject target)
+    {
+        ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        Engine.Step();
+    }
+
+    // A click where the screen point is (also UI that reads the mouse's place itself).
+    static void ClickAt(Vector3 screen, int button = 0)
+    {
+        StandInInput.SetMousePosition(screen);
         StandInInput.SetMouseButton(button, true);
         Engine.Step();
         StandInInput.SetMouseButton(button, false);
         Engine.Step();
+    }
+
+    // A left-button drag from a UI object over another one, let go there.
+    static void Drag(GameObject from, GameObject to)
+    {
+        PointerEventData e = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
+        ExecuteEvents.Execute<IBeginDragHandler>(from, e, (h, d) => h.OnBeginDrag((PointerEventData)d));
+        Engine.Step();
+        ExecuteEvents.Execute(to, e, ExecuteEvents.pointerEnterHandler);
+        Engine.Step();
+        ExecuteEvents.Execute<IEndDragHandler>(from, e, (h, d) => h.OnEndDrag((PointerEventData)d));
+        Engine.Step();
+    }
+
+    // Evia joins the party in its second slot and takes over (S).
+    static PlayerController Evia()
+    {
+        Game.Instance.EnablePlayerAtPosition("evia_meta", 1);
+        Engine.Step();
+        Tap(KeyCode.S);
+        return Game.Instance.GetUsablePlayer("evia_meta");
     }
 
     static AIController MapEnemy()
@@ -314,30 +348,253 @@ public class HeroesTests : IDisposable
     }
 
     [Fact]
-    public void AHeroJoiningThePartyGetsItsTreesSkillsAndEachLearnedLevelReplacesTheLast()
+    public void InTheSkillTreeAPointLearnsASkillAndTheSlotItIsDroppedOnCastsIt()
     {
         GameRun.Boot();
         Enter();
-        Game.Instance.EnablePlayerAtPosition("evia_meta", 1);
-        PlayerController evia = Game.Instance.GetUsablePlayer("evia_meta");
+        PlayerController evia = Evia();
+        GameStats.AddExperience(GameStats.GetExperienceFromLevel(1) + 1, true);
+        GiftNode gift = Game.Instance.GetGift(GuiGift.characterSlot.Evia, GuiGift.TreePosition.Active_1);
+        GuiSkillTree tree = OpenSkillTree();
+        GameObject row = Row(tree);
+
+        Hover(row);
+        ClickAt(row.transform.Find("increase").position);
+        ClickUi(MessageBox.Current().yesButton.gameObject);
+        Assert.Equal(1, gift.skillLevel);
+        Assert.Equal(0, evia.skillPoints);
+        Assert.EndsWith(">0</color>", tree.skillpointText.text);
+        Drag(row, Slot(tree, "Slot3"));
+        Tap(KeyCode.T);
+
+        AIController enemy = MapEnemy();
+        enemy.TeleportTo(evia.transform.position + new Vector3(2f, 0f, 0f));
+        Engine.Step();
+        float life = enemy.life;
+        Tap(KeyCode.E);
+        Engine.Step();
+        Assert.False(tree.open);
+        Assert.True(enemy.life < life, enemy.life + " " + life);
+    }
+
+    // What the skill tree refuses: dragging a node not learned yet onto a slot; a level without
+    // as many points as the level's number, or above the hero's level; a level not confirmed.
+    [Fact]
+    public void ASkillLevelIsLearnedOnlyWithItsPointsTheHerosLevelAndAYes()
+    {
+        GameRun.Boot();
+        Enter();
+        PlayerController evia = Evia();
+        GiftNode gift = Game.Instance.GetGift(GuiGift.characterSlot.Evia, GuiGift.TreePosition.Active_1);
+        GuiSkillTree tree = OpenSkillTree();
+        Drag(Row(tree), Slot(tree, "Slot1"));
+        Assert.Null(evia.GetSkill(RPGActor.SkillSet.Set1, RPGSkillHelper.SlotPosition.Slot1));
+
+        string noPoints = Answer(() => tree.AssignSkillPoint(gift), b => b.okButton);
+        evia.skillPoints += 3; // as a skill shrine gives
+        Answer(() => tree.AssignSkillPoint(gift), b => b.noButton);
+        Assert.Equal(0, gift.skillLevel);
+        Answer(() => tree.AssignSkillPoint(gift), b => b.yesButton);
+        string belowLevel = Answer(() => tree.AssignSkillPoint(gift), b => b.okButton);
+
+        Assert.Equal(1, gift.skillLevel);
+        Assert.Equal(2, evia.skillPoints);
+        // The texts' ids (the language files are not there): "not enough points", "needs level {0}".
+        Assert.Contains("200039", noPoints);
+        Assert.Contains("200823", belowLevel);
+    }
+
+    [Fact]
+    public void AHeroJoiningThePartyGetsItsTreesSkillsAndALevelLearnedReplacesTheLastInItsSlot()
+    {
+        GameRun.Boot();
+        Enter();
+        PlayerController evia = Evia();
         GiftNode gift = Game.Instance.GetGift(GuiGift.characterSlot.Evia, GuiGift.TreePosition.Active_1);
         Assert.Equal(evia.availableSkills, gift.skills);
-        Tap(KeyCode.S);
+        GameStats.AddExperience(GameStats.GetExperienceFromLevel(2) + 1, true);
+        evia.skillPoints += 1; // 3 points in all: a level costs its number
+        GuiSkillTree tree = OpenSkillTree();
 
-        evia.LearnGift(gift, gift.TreePositionToSlotPosition());
-        Assert.Same(gift.skills[0], evia.GetSkill(RPGActor.SkillSet.Set1, RPGSkillHelper.SlotPosition.Slot1));
-        evia.LearnGift(gift, gift.TreePositionToSlotPosition());
+        Answer(() => tree.AssignSkillPoint(gift), b => b.yesButton);
+        Drag(Row(tree), Slot(tree, "Slot1"));
+        Answer(() => tree.AssignSkillPoint(gift), b => b.yesButton);
 
         Assert.Equal(2, gift.skillLevel);
         Assert.Same(gift.skills[1], evia.GetSkill(RPGActor.SkillSet.Set1, RPGSkillHelper.SlotPosition.Slot1));
-        // Q casts the second level, whose sphere reaches further than the first level's.
+        Assert.DoesNotContain(evia.skills.list, h => h.skill == gift.skills[0]);
+    }
+
+    // The skill tree (T), shown a frame; its rows (the hero's tree nodes) and its slots (Q/W/E).
+    static GuiSkillTree OpenSkillTree()
+    {
+        Tap(KeyCode.T);
+        Engine.Step();
+        return GuiMain.Instance.skillTree;
+    }
+
+    static GameObject Row(GuiSkillTree tree)
+    {
+        return tree.GetComponentInChildren<Gui.Windows.SkillElement>().gameObject;
+    }
+
+    static GameObject Slot(GuiSkillTree tree, string name)
+    {
+        return tree.transform.Find("slots/" + name).gameObject;
+    }
+
+    // The message box that the action shows: its text, once the button chosen is clicked.
+    static string Answer(Action action, Func<MessageBox, UnityEngine.UI.Button> button)
+    {
+        action();
+        MessageBox box = MessageBox.Current();
+        Assert.NotNull(box);
+        string text = box.message.text;
+        ClickUi(button(box).gameObject);
+        Assert.False(MessageBox.visible);
+        return text;
+    }
+
+    // ---- projectiles ----
+
+    [Fact]
+    public void PressingWLaunchesABoltThatFliesToTheClickedEnemyAndHitsIt()
+    {
+        GameRun.Boot();
+        Enter();
+        Game.player.AddSkill(Bolt(), RPGSkillHelper.SlotPosition.Slot2);
         AIController enemy = MapEnemy();
-        enemy.TeleportTo(evia.transform.position + new Vector3(4f, 0f, 0f));
+        enemy.TeleportTo(new Vector3(0f, 0f, 8f));
         Engine.Step();
+        Click(0, enemy.transform.position + Vector3.up);
         float life = enemy.life;
-        Tap(KeyCode.Q);
+
+        Tap(KeyCode.W);
+        RunSeconds(0.3f);
+        Projectile bolt = UnityEngine.Object.FindObjectOfType<FollowingProjectile>();
+        Assert.InRange(bolt.transform.position.z, 1f, 6f);
+        Assert.Equal(life, enemy.life);
+        RunSeconds(0.7f);
+
+        Assert.False(bolt.gameObject.activeSelf);
+        Assert.True(enemy.life < life - 10f, enemy.life + " " + life);
+    }
+
+    [Fact]
+    public void ABoltStopsAtTheFirstEnemyInItsWay()
+    {
+        GameRun.Boot();
+        Enter();
+        Game.player.AddSkill(Bolt(), RPGSkillHelper.SlotPosition.Slot2);
+        AIController far = MapEnemy();
+        far.TeleportTo(new Vector3(0f, 0f, 10f));
+        AIController near = UnityEngine.Object.Instantiate(far.gameObject, new Vector3(0.3f, 0f, 5f), Quaternion.identity).GetComponent<AIController>();
         Engine.Step();
-        Assert.True(enemy.life < life, enemy.life + " " + life);
+        Click(0, far.transform.position + Vector3.up);
+        Assert.Same(far, Game.player.target);
+        float nearLife = near.life, farLife = far.life;
+
+        Tap(KeyCode.W);
+        RunSeconds(1.5f);
+
+        Assert.True(near.life < nearLife - 10f, near.life + " " + nearLife);
+        Assert.Equal(farLife, far.life);
+    }
+
+    // A skill of the test's own (the game's skill prefabs are not there): a bolt whose projectile
+    // follows its target and deals damage where it hits.
+    static BoltLiteRPGSkill Bolt()
+    {
+        GameObject templates = new GameObject("bolt_templates");
+        templates.SetActive(false);
+        RPGEffect damage = new GameObject("bolt_damage").AddComponent<RPGEffect>();
+        damage.transform.SetParent(templates.transform);
+        damage.attributes.Add(new RPGEffectAttribute { type = RPGEffectAttribute.RPGAttributeType.DealDamage, value = 40f });
+        FollowingProjectile projectile = new GameObject("bolt_projectile").AddComponent<FollowingProjectile>();
+        projectile.transform.SetParent(templates.transform);
+        projectile.speed = 10f;
+        projectile.hitRadius = 0.5f;
+        BoltLiteRPGSkill bolt = new GameObject("bolt").AddComponent<BoltLiteRPGSkill>();
+        bolt.transform.SetParent(templates.transform);
+        bolt.effect = damage;
+        bolt.projectile = projectile;
+        bolt.throwOrigin = BoltLiteRPGSkill.ThrowSource.Caster;
+        bolt.manaCost = 10f;
+        bolt.cooldown = 2f;
+        return bolt;
+    }
+
+    // ---- attributes ----
+
+    [Fact]
+    public void InTheStatsWindowThePlusRaisesEnduranceAndLifeAndApplyKeepsIt()
+    {
+        GameRun.Boot();
+        Enter();
+        PlayerController hero = Game.player;
+        GameStats.AddExperience(GameStats.GetExperienceFromLevel(1) + 1, true);
+        float life = hero.maximumLife;
+        int points = hero.attributePoints;
+        GuiStatsWindow stats = OpenStats();
+
+        GameObject endurance = AttributeRow(stats, PlayerAttribute.Type.Endurance).gameObject;
+        Hover(endurance);
+        ClickAt(endurance.GetComponent<GuiAttributeElement>().defaultStyle.increaseImage.transform.position);
+        Assert.Equal(1, hero.rpgEndurance.points);
+        Assert.Equal(points - 1, hero.attributePoints);
+        Assert.True(hero.maximumLife > life, hero.maximumLife + " " + life);
+        GameObject apply = AttributeRow(stats, PlayerAttribute.Type.ApplyButton).gameObject;
+        Hover(apply);
+        ClickUi(apply);
+        Tap(KeyCode.RightArrow);
+
+        Assert.False(MessageBox.visible);
+        Assert.True(GuiMain.Instance.journalEnabled);
+        Assert.Equal(1, hero.rpgEndurance.points);
+        Assert.Equal(points - 1, hero.attributePoints);
+    }
+
+    [Fact]
+    public void LeavingTheStatsWindowWithPointsNotAppliedAsksAndNoTakesThemBack()
+    {
+        GameRun.Boot();
+        Enter();
+        PlayerController hero = Game.player;
+        GameStats.AddExperience(GameStats.GetExperienceFromLevel(1) + 1, true);
+        int points = hero.attributePoints;
+        GuiStatsWindow stats = OpenStats();
+        GuiAttributeElement strength = AttributeRow(stats, PlayerAttribute.Type.Strength);
+        Hover(strength.gameObject);
+        ClickAt(strength.defaultStyle.increaseImage.transform.position);
+        Assert.Equal(1, hero.rpgStrength.points);
+
+        Tap(KeyCode.RightArrow);
+        Assert.Contains("203537", MessageBox.Current().message.text);
+        ClickUi(MessageBox.Current().noButton.gameObject);
+
+        Assert.Equal(0, hero.rpgStrength.points);
+        Assert.Equal(points, hero.attributePoints);
+        Assert.True(stats.open);
+    }
+
+    // The stats window, as the journal (J) leads to it (Left), shown a frame.
+    static GuiStatsWindow OpenStats()
+    {
+        Tap(KeyCode.J);
+        Tap(KeyCode.LeftArrow);
+        Engine.Step();
+        return GuiMain.Instance.stats;
+    }
+
+    // The row of an attribute, shown a frame before (the mouse's place is checked once a row shows).
+    static GuiAttributeElement AttributeRow(GuiStatsWindow stats, PlayerAttribute.Type type)
+    {
+        Engine.Step();
+        foreach (GuiAttributeElement row in stats.GetComponentsInChildren<GuiAttributeElement>())
+        {
+            if (row.HolderContent is PlayerAttribute attribute && attribute.type == type) return row;
+        }
+        return null;
     }
 
     // ---- levelling ----

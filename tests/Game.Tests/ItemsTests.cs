@@ -393,6 +393,54 @@ public class ItemsTests
         Assert.Equal(0, GameStats.GetRuneCount(Gem.GemType.A1));
     }
 
+    // ---- crafting ----
+
+    // The smith's anvil opens the crafting window: the shop window with no merchant and no stock
+    // of its own (Script.shop.startShop(smith) loads none); its opening runs to the end, showing the
+    // inventory's capacity (hidden when the inventory, looked at first, closed).
+    [Fact]
+    public void TheAnvilOpensTheCraftingWindow()
+    {
+        BootInMap();
+        Press(KeyCode.I);
+        Press(KeyCode.I);
+
+        Interact("crafting_anvil");
+
+        Assert.True(GuiMain.Instance.shopBuyEnabled);
+        Assert.Equal("", GuiInventory.Instance.shopName);
+        Assert.True(GuiInventory.Instance.inventoryCapacity.activeSelf);
+    }
+
+    // An item made of parts (here the merchant's rune, needing a spare soulstone): refused while the
+    // part is not in the backpack; then crafting spends the gold and the part and gives the item.
+    [Fact]
+    public void CraftingAnItemTakesItsPartsAndIsRefusedWithoutThem()
+    {
+        BootInMap();
+        Shadows("add_item", "soulstone_01");
+        Shadows("add_gold", 100u);
+        Shadows("start_shop", "akram", "merch_akram");
+        Engine.Step();
+        foreach (IItem stock in ShopsManager.Instance.lastOpenedShop.items.Keys) stock.itemParts.Add("soulstone_01"); // the recipe
+        ClickSlot(GuiSlots.Instance.mainhand);
+        GuiItem row = HoverRow(0);
+
+        Click(row.gameObject);
+        Assert.False(MessageBox.Current().yesButton.gameObject.activeInHierarchy); // "not enough", no offer
+        MessageBox.Current().ForceOK();
+        Engine.Step();
+        Assert.Null(Equipped(Item.Slot.Mainhand));
+
+        Shadows("add_item", "soulstone_01");
+        Click(row.gameObject);
+        ClickYes();
+
+        Assert.Equal(0u, GameStats.gold);
+        Assert.Null(Game.player.GetInventoryItemName("soulstone_01"));
+        Assert.Equal("rune_melee_01", Equipped(Item.Slot.Mainhand).name);
+    }
+
     // ---- traders and the stash ----
 
     [Fact]

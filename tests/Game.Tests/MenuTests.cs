@@ -96,7 +96,6 @@ public class MenuTests
     public void TheSplashVideosLeadToTheMainMenuWhichGoesOnToItsMainScreen()
     {
         GameRun.Boot();
-        Game.numStarts = 0;
         SceneManager.LoadScene("splash_screen");
         StepUntil(() => GuiMainMenu.Instance != null, 600);
         Assert.True(Shown(GuiMainMenu.SplashScreenName));
@@ -366,9 +365,8 @@ public class MenuTests
         }
         finally
         {
-            // Back to the program's folder, which has no language file: no texts again.
+            // Back to the program's folder, which has no language file.
             Engine.StreamingAssetsPath = oldAssets;
-            GFLanguageManager.ChangeLanguage("eng");
         }
     }
 }

@@ -9,22 +9,9 @@ using Xunit;
 
 // The developer console, the cheat scripts, achievements, DLC, analytics, the screen caption and the
 // screenshot tools.
-public class MetaTests : IDisposable
+public class MetaTests
 {
     // ---- helpers ----
-
-    // What a test sets beyond the scene goes back after it (static state outlives a boot).
-    public void Dispose()
-    {
-        Game.gameType = Game.GAME_TYPE.DEFAULT;
-        Game.demo_mode = Game.GAME_MODE.DEFAULT;
-        GuiConsole.megaDamage = false;
-        GuiConsole.disableCooldown = false;
-        GameStats.difficulty = GameSettings.GameDifficulty.Normal;
-        GameStats.stayedHardOrExtreme = false;
-        Steamworks.SteamAPI.SetSteamRunningForTests(false);
-        Steamworks.SteamApps.SetDlcOwnedForTests(new Steamworks.AppId_t(0), false);
-    }
 
     static GuiConsole Console { get { return FirstScene.Current.console; } }
 
@@ -327,7 +314,7 @@ public class MetaTests : IDisposable
         Engine.Run(150);
         Assert.Equal(2, Script.quest.getQuestState("arcanum_secret_1_201"));
 
-        Dispose();
+        // A new run: Steam not running, nothing owned.
         GameRun.Boot();
         Script.quest.setQuestStateNoMessage("arcanum_secret_1_201", 2);
         Engine.Run(3);

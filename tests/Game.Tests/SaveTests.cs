@@ -376,6 +376,33 @@ public class SaveTests : IDisposable
         Assert.Equal(7, VikingSerialization.settings.master);
     }
 
+    [Fact]
+    public void TheChosenLanguageIsKeptOutsideTheProfileForTheNextStart()
+    {
+        string old = Engine.StreamingAssetsPath;
+        Engine.StreamingAssetsPath = Path.Combine(m_dir, "StreamingAssets");
+        Directory.CreateDirectory(Path.Combine(Engine.StreamingAssetsPath, "language"));
+        foreach (string lang in new[] { "eng", "deu" })
+            File.WriteAllText(Path.Combine(Engine.StreamingAssetsPath, "language", "language_" + lang + ".xml"), "<Texts />");
+        try
+        {
+            Boot();
+            GFLanguageManager.Initialize();
+            GameplayOptions.Instance.RefreshValues();
+            GameplayOptions.Instance.ChangeLanguage(1);
+            // What the gameplay options screen does when it closes.
+            GameplayOptions.Instance.SaveLanguage();
+
+            Boot();
+            GameplayOptions.Instance.RefreshValues();
+            Assert.Equal("deu", GameplayOptions.Instance.language);
+        }
+        finally
+        {
+            Engine.StreamingAssetsPath = old;
+        }
+    }
+
     // ---- the save file: GFS1 header + Deflate + FullSerializer JSON ----
 
     [Fact]
