@@ -10,13 +10,6 @@ public static partial class FirstScene
 {
     static partial void BuildWorld(Map map)
     {
-        // The main hero, the Devourer, lives in the dream world (his real form is a skill's).
-        if (map.hero.switcherType == WorldType.BOTH) map.hero.switcherType = WorldType.DREAMWORLD;
-        // His two looks (his own, the real form's), no art.
-        if (map.hero.actorMeshVariations == null || map.hero.actorMeshVariations.Length == 0)
-        {
-            map.hero.actorMeshVariations = new[] { new RPGActor.ActorMeshVariation(), new RPGActor.ActorMeshVariation() };
-        }
         BuildIngameMenu(map);
         BuildWorldMap(map);
         // The object whose size the minimap shows (the map's ground, 120 x 120 round the origin).

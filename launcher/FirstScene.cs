@@ -1,6 +1,6 @@
 // The start's scene: what a played map holds and the game's code looks up (the Game object, the HUD
-// with its console, the quest manager, the map's script, a hero), with only the components and
-// references that the code reads. Scene files are not part of the scripts, so this builds them; each
+// with its console, the quest manager, the map's script), with only the components and references
+// that the code reads. Scene files are not part of the scripts, so this builds them; each
 // part of the game adds what its own code looks up in one of the Build* steps below (FirstScene.*.cs).
 using System;
 using System.Reflection;
@@ -23,7 +23,6 @@ public static partial class FirstScene
         public GuiConsole console;
         public QuestManager quests;
         public MapScript script;
-        public PlayerController hero;
     }
 
     // The map being built (or last built).
@@ -69,10 +68,6 @@ public static partial class FirstScene
 
         map.quests = Make("QuestManager", typeof(QuestManager)).GetComponent<QuestManager>();
         map.script = Make(name + "_mapscript", typeof(ch1_sacred_tombs_mapscript)).GetComponent<MapScript>();
-
-        GameObject hero = Make("devourer_meta", typeof(CapsuleCollider), typeof(Rigidbody));
-        hero.tag = "player";
-        map.hero = hero.AddComponent<PlayerController>();
 
         BuildBase(map);
         BuildHeroes(map);

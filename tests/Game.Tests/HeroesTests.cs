@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
@@ -347,28 +348,33 @@ public class HeroesTests
         Assert.Equal(2, Game.Instance.GetGift(GuiGift.characterSlot.Evia, GuiGift.TreePosition.Active_1).skillsNames.Count);
     }
 
+    // As the starting hero (made from his prefab by the map's start, his tree linked to his skills).
     [Fact]
     public void InTheSkillTreeAPointLearnsASkillAndTheSlotItIsDroppedOnCastsIt()
     {
         GameRun.Boot();
         Enter();
-        PlayerController evia = Evia();
+        PlayerController hero = Game.player;
         GameStats.AddExperience(GameStats.GetExperienceFromLevel(1) + 1, true);
-        GiftNode gift = Game.Instance.GetGift(GuiGift.characterSlot.Evia, GuiGift.TreePosition.Active_1);
-        GuiSkillTree tree = OpenSkillTree();
-        GameObject row = Row(tree);
-
-        Hover(row);
-        ClickAt(row.transform.Find("increase").position);
-        ClickUi(MessageBox.Current().yesButton.gameObject);
+        GiftNode gift = Game.Instance.GetGift(GuiGift.characterSlot.Devourer, GuiGift.TreePosition.Active_1);
+        GuiSkillTree tree = null;
+        GameObject row = null;
+        Assert.DoesNotContain("Exception: ", LogOf(() =>
+        {
+            tree = OpenSkillTree();
+            row = Row(tree);
+            Hover(row);
+            ClickAt(row.transform.Find("increase").position);
+            ClickUi(MessageBox.Current().yesButton.gameObject);
+        }));
         Assert.Equal(1, gift.skillLevel);
-        Assert.Equal(0, evia.skillPoints);
+        Assert.Equal(0, hero.skillPoints);
         Assert.EndsWith(">0</color>", tree.skillpointText.text);
         Drag(row, Slot(tree, "Slot3"));
         Tap(KeyCode.T);
 
         AIController enemy = MapEnemy();
-        enemy.TeleportTo(evia.transform.position + new Vector3(2f, 0f, 0f));
+        enemy.TeleportTo(hero.transform.position + new Vector3(2f, 0f, 0f));
         Engine.Step();
         float life = enemy.life;
         Tap(KeyCode.E);
@@ -423,6 +429,23 @@ public class HeroesTests
         Assert.Equal(2, gift.skillLevel);
         Assert.Same(gift.skills[1], evia.GetSkill(RPGActor.SkillSet.Set1, RPGSkillHelper.SlotPosition.Slot1));
         Assert.DoesNotContain(evia.skills.list, h => h.skill == gift.skills[0]);
+    }
+
+    // What the game logs while the action runs.
+    static string LogOf(Action action)
+    {
+        StringWriter log = new StringWriter();
+        TextWriter stdout = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(stdout);
+        }
+        return log.ToString();
     }
 
     // The skill tree (T), shown a frame; its rows (the hero's tree nodes) and its slots (Q/W/E).
@@ -552,6 +575,11 @@ public class HeroesTests
         Assert.True(GuiMain.Instance.journalEnabled);
         Assert.Equal(1, hero.rpgEndurance.points);
         Assert.Equal(points - 1, hero.attributePoints);
+
+        // Left from the journal leads through the stats window on to the talents, in the same frame
+        // (none are listed: their register is empty).
+        Assert.DoesNotContain("Exception: ", LogOf(() => Tap(KeyCode.LeftArrow)));
+        Assert.True(GuiMain.Instance.talentsEnabled);
     }
 
     [Fact]

@@ -173,7 +173,11 @@ namespace UnityEngine.StandIn
                 foreach (JsonElement item in v.EnumerateArray()) list.Add(Convert(item, et, root));
                 return list;
             }
-            object obj = type.IsValueType ? Activator.CreateInstance(type) : Activator.CreateInstance(type, true);
+            // A class with no parameterless constructor is made bare, as the engine's serialiser does:
+            // the file gives its fields.
+            object obj = type.IsValueType || type.GetConstructor(Members, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(type, true)
+                : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
             if (v.ValueKind == JsonValueKind.Array)
             {
                 // [x, y, z(, w)] or [r, g, b(, a)]: the struct's public fields in order.
