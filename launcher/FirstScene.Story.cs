@@ -154,9 +154,11 @@ public static partial class FirstScene
         if (row == null)
         {
             GameObject content = Child(scroller.gameObject, "content", typeof(RectTransform));
-            GameObject template = Child(scroller.gameObject, "row", typeof(RectTransform));
+            // (the mouse reaches a row through its mouse selector)
+            GameObject template = Child(scroller.gameObject, "row", typeof(RectTransform), typeof(Gui.ManualMouseSelector));
             template.SetActive(false);
             row = template.AddComponent<TElement>();
+            StorySet(row, "m_mouseSelector", template.GetComponent<Gui.ManualMouseSelector>());
             StorySet(scroller, "m_contentRectTransform", content.GetComponent<RectTransform>());
             StorySet(scroller, "m_elementPrefab", row);
         }

@@ -235,11 +235,39 @@ public static partial class FirstScene
         Child(main, "exit", typeof(RectTransform), typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(igm.ExitToMainMenu);
         igm.quitButton = Child(main, "quit", typeof(RectTransform), typeof(Image), typeof(Button));
         igm.quitButton.GetComponent<Button>().onClick.AddListener(igm.ExitToSystem);
+        MenuButton(main, "save", igm, "SetSaveGameScreen");
+        MenuButton(main, "load", igm, "SetLoadGameScreen");
+        MenuButton(main, "options", igm, "SetOptionsScreen");
+        // (The tutorials' button shows once a tutorial has been seen.)
+        igm.tutorialButton = MenuButton(main, "tutorials", igm, "SetTutorialScreen").gameObject;
+        // The main screen's buttons, locked while the tutorials are shown.
+        igm.mainCanvasGroup = main.AddComponent<CanvasGroup>();
         Child(menu, "scr_main_dead", typeof(RectTransform));
-        Child(menu, "scr_options", typeof(RectTransform));
+        // The options screen: its buttons (in the order of optionsButtons: gameplay, controls,
+        // video, audio) open the option panels, screens of the menu named as SetPanel asks.
+        GameObject options = Child(menu, "scr_options", typeof(RectTransform));
+        igm.optionsButtons.Add(MenuButton(options, "gameplay", igm, "SetGameplayScreen"));
+        igm.optionsButtons.Add(MenuButton(options, "controls", igm, "SetControlsScreen"));
+        igm.optionsButtons.Add(MenuButton(options, "video", igm, "SetVideoScreen"));
+        igm.optionsButtons.Add(MenuButton(options, "audio", igm, "SetAudioScreen"));
+        igm.gameplayScreen = MenuGameplayOptions(menu);
+        igm.gameplayScreen.name = "scr_gameplay";
+        igm.controlsScreen = MenuControlsOptions(menu);
+        igm.controlsScreen.name = "scr_controls";
+        igm.controlsScreen.controlsList.isMainMenu = false;
+        igm.videoScreen = MenuVideoOptions(menu);
+        igm.videoScreen.name = "scr_video";
+        igm.audioScreen = MenuAudioOptions(menu);
+        igm.audioScreen.name = "scr_audio";
+        // The tutorials screen and its list of the tutorials seen (a row shows its tutorial).
         GameObject tutorials = Child(menu, "scr_tutorials", typeof(RectTransform));
         tutorials.SetActive(false);
         igm.tutorialScreen = tutorials.AddComponent<GuiTutorialScreen>();
+        igm.tutorialScreen.tutorialList = MenuScroller<GuiTutorialList, GuiTutorialElement>(tutorials, "list", row =>
+        {
+            row.selectorBg = Child(row.gameObject, "selector_bg", typeof(RectTransform));
+            row.text = MenuPart<Text>(row.gameObject, "text");
+        });
         igm.mainScreenNavigation = menu.AddComponent<NavigationController>();
         map.gui.gameObject.AddComponent<GuiEscEvent>();
     }

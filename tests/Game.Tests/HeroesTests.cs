@@ -576,8 +576,10 @@ public class HeroesTests
         Assert.Equal(1, hero.rpgEndurance.points);
         Assert.Equal(points - 1, hero.attributePoints);
 
-        // Left from the journal leads through the stats window on to the talents, in the same frame
-        // (none are listed: their register is empty).
+        // Left from the journal leads back to the stats window, one window a press, and Left again
+        // on to the talents (none are listed: their register is empty).
+        Tap(KeyCode.LeftArrow);
+        Assert.True(GuiMain.Instance.statsEnabled);
         Assert.DoesNotContain("Exception: ", LogOf(() => Tap(KeyCode.LeftArrow)));
         Assert.True(GuiMain.Instance.talentsEnabled);
     }

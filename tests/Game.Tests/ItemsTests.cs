@@ -158,6 +158,25 @@ public class ItemsTests
         Assert.False(Game.Instance.paused);
     }
 
+    // The inventory's row of the party's heroes: the mouse over one marks it, a click shows that hero.
+    [Fact]
+    public void InTheInventoryAClickOnAHerosPortraitShowsThatHero()
+    {
+        BootInMap();
+        Game.Instance.EnablePlayerAtPosition("evia_meta", 1);
+        Engine.Step();
+        Press(KeyCode.I);
+
+        CharacterSelectorInventory[] heroes = GuiInventory.Instance.GetComponentsInChildren<CharacterSelectorInventory>();
+        Assert.Equal(new[] { "devourer_meta", "evia_meta" }, Array.ConvertAll(heroes, h => h.UniqueName));
+        Hover(heroes[1].gameObject);
+        Assert.True(heroes[1].chosenGraphics.activeSelf);
+        Click(heroes[1].gameObject);
+
+        Assert.Equal("evia_meta", Game.player.uniqueName);
+        Assert.True(GuiMain.Instance.inventoryEnabled);
+    }
+
     [Fact]
     public void AScriptedItemIsWornWhenItsSlotIsFreeElseKeptInTheBackpack()
     {
@@ -201,6 +220,23 @@ public class ItemsTests
 
         Assert.Same(item, Equipped(Item.Slot.Mainhand));
         Assert.False(item.junked);
+    }
+
+    // The compare button shows the item beside the worn one, the character view titled for it.
+    [Fact]
+    public void TheCompareButtonOpensTheComparisonWithTheWornItem()
+    {
+        BootInMap();
+        Shadows("add_item", "rune_melee_01");
+        Shadows("add_item", "rune_melee_01");
+        Press(KeyCode.I);
+
+        ClickSlot(GuiSlots.Instance.mainhand);
+        ClickRowAction(HoverRow(0), "m_pcActionCompare");
+        Engine.Step();
+
+        Assert.True(GuiMain.Instance.comparisonEnabled);
+        Assert.Equal(GFLanguageManager.GetTextValue(202843), GuiMain.Instance.comparison.equipped.text);
     }
 
     // The drop button takes the item off and lays it on the ground by the hero.

@@ -163,6 +163,23 @@ public class MetaTests
         Assert.False(Console.isVisible);
     }
 
+    // `quests` closes the story's quests up to chapter 4 (some failed), `console` writes to the
+    // on-screen log; both find what they write to, so the rest of the line runs.
+    [Fact]
+    public void TheQuestsAndConsoleCommandsRunAndTheLineGoesOn()
+    {
+        GameRun.Boot();
+        Recording();
+        uint gold = GameStats.gold;
+
+        Enter("quests, console hello, gold 5");
+
+        Assert.Equal(8, Script.quest.getQuestState("main2_1"));
+        Assert.True(QuestManager.Instance.GetQuest("main4_13").Failed);
+        Assert.Equal(2, Script.quest.getQuestState("main3_15"));
+        Assert.Equal(gold + 5, GameStats.gold);
+    }
+
     // ---- cheat scripts ----
 
     [Fact]

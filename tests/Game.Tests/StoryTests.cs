@@ -412,6 +412,13 @@ public class StoryTests
         Assert.True(GuiMain.Instance.booksEnabled);
         Assert.Contains(GuiMain.Instance.books.GetComponentsInChildren<GuiBookElement>(),
             e => e.nameText.text == GFLanguageManager.GetTextValue(0));
+
+        // The mouse over the book's row shows it, and the book counts as read.
+        Assert.False(GameStats.books.Find(b => b.id == "book_01").isSeen);
+        ExecuteEvents.Execute(GuiMain.Instance.books.GetComponentInChildren<GuiBookElement>().gameObject,
+            new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
+        Engine.Step();
+        Assert.True(GameStats.books.Find(b => b.id == "book_01").isSeen);
     }
 
     // A ring of a rune-rotation puzzle (as its map holds it): an interactable object with its

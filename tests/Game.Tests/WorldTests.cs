@@ -260,6 +260,7 @@ public class WorldTests
         Assert.False(MiniMapConroller.Instance.visibleBigMap);
         Assert.False(GuiMain.Instance.menuEnabled);
         Assert.False(Game.Instance.paused);
+        Assert.True(GuiMain.Instance.actorSelector.gameObject.activeSelf);
     }
 
     [Fact]
@@ -305,6 +306,22 @@ public class WorldTests
         Press(KeyCode.Escape);
         Assert.False(GuiMain.Instance.menuEnabled);
         Assert.False(Game.Instance.paused);
+    }
+
+    [Fact]
+    public void TheMenusTutorialsButtonListsTheSeenTutorialsAndEscapeGoesBack()
+    {
+        ToFreePlay();
+        GameStats.availableTutorials[(int)TutorialMessageType.Realms] = true;
+        Press(KeyCode.Escape);
+
+        Click(MapObject("GuiMain/menu/scr_main/tutorials"));
+        Assert.True(GuiIngameMenu.Instance.IsScreenSet("scr_tutorials"));
+        Assert.Single(GuiTutorialList.Instance.GetComponentsInChildren<GuiTutorialElement>());
+
+        Press(KeyCode.Escape);
+        Assert.True(GuiIngameMenu.Instance.IsScreenSet("scr_main"));
+        Assert.True(GuiIngameMenu.Instance.mainCanvasGroup.interactable);
     }
 
     [Fact]

@@ -51,6 +51,8 @@ namespace UnityEngine.Events
                 MethodInfo m = null;
                 foreach (MethodInfo candidate in call.target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
                     if (candidate.Name == call.method && candidate.GetParameters().Length == args.Length) { m = candidate; break; }
+                // A method without parameters set on an event that has some: called without them.
+                if (m == null && call.args == null && (m = call.target.GetType().GetMethod(call.method, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null)) != null) args = new object[0];
                 if (m == null) throw new MissingMethodException(call.target.GetType().Name, call.method);
                 m.Invoke(call.target, BindingFlags.DoNotWrapExceptions, null, args, null);
             }
@@ -68,7 +70,8 @@ namespace UnityEngine.StandIn
     // The inspector's part, for the start's scenes: a listener set on an event in the editor.
     public static class InspectorEvents
     {
-        // `target`'s public method `method`, called with `args`, or with none: with the event's own arguments.
+        // `target`'s public method `method`, called with `args`, or with none: with the event's own
+        // arguments (or none, when the method takes none).
         public static void AddPersistentListener(Events.UnityEventBase e, Object target, string method, params object[] args)
         {
             e.AddPersistent(target, method, args != null && args.Length > 0 ? args : null);

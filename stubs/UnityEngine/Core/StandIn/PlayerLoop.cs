@@ -501,11 +501,13 @@ namespace UnityEngine.StandIn
             s_AwaitingStart.RemoveAll(b => b.m_Destroyed || b.m_Started);
         }
 
+        // Only the behaviours enabled when the pass begins: one enabled during it is called from the
+        // next pass on.
         private static void CallAll(int message)
         {
-            foreach (Behaviour b in s_Behaviours.ToArray())
+            foreach (Behaviour b in s_Behaviours.FindAll(b => b.m_Started && b.m_EnabledCalled))
             {
-                if (b.m_Destroyed || !b.m_Started || !b.m_EnabledCalled) continue;
+                if (b.m_Destroyed || !b.m_EnabledCalled) continue;
                 Messages.Send(b, message);
             }
         }
