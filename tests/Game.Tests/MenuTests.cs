@@ -56,7 +56,12 @@ public class MenuTests
 
     static void Click(string path)
     {
-        ExecuteEvents.Execute(Find(path), new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        Click(Find(path));
+    }
+
+    static void Click(GameObject go)
+    {
+        ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
         Engine.Step();
     }
 
@@ -170,6 +175,34 @@ public class MenuTests
         Click("MessageBox_0/background/buttons/yes");
         StepUntil(() => Shown(GuiMainMenu.DifficultyScreenName));
         Assert.False(VikingSerialization.currentProfile.hasProgress);
+    }
+
+    [Fact]
+    public void TheDeleteButtonOfALoadListRowAsksThenDeletesItsSave()
+    {
+        GameRun.Boot();
+        Engine.Run(3);
+        Game.SaveOnSlot(VikingSerialization.SaveSlot.AutoSave, false);
+        StepUntil(VikingSerialization.IsSavingDone);
+        Game.numStarts = 1;
+        Game.Instance.ExitToMainMenu();
+        StepUntil(() => GuiMainMenu.Instance != null && VikingSerialization.IsLoadingDone() && Shown(GuiMainMenu.MainScreenName), 600);
+        string saves = Path.Combine(Engine.PersistentDataPath, "saves");
+        int files = Directory.GetFiles(saves, "*.sav").Length;
+
+        // The list is filled once the search of the saves (a worker thread) is done.
+        Click("GuiMainMenu/scr_main/load_game");
+        Transform content = Find("GuiMainMenu/scr_main/load_game_panel/list/content").transform;
+        StepUntil(() => content.childCount > 0 && content.GetChild(0).gameObject.activeSelf);
+        Engine.Step();
+        GameObject row = content.GetChild(0).gameObject;
+        ExecuteEvents.Execute(row, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
+        Engine.Step();
+        Click(row.transform.Find("delete").gameObject);
+        Assert.True(MessageBox.visible);
+        Click("MessageBox_0/background/buttons/yes");
+        StepUntil(() => !VikingSerialization.isDeleting);
+        Assert.Equal(files - 1, Directory.GetFiles(saves, "*.sav").Length);
     }
 
     // ---- job 4: options ----
