@@ -35,8 +35,8 @@ public static class Play
     }
 
     // Boots into the first map as a new game (its save data made, as the main menu does) and plays
-    // its opening: the cutscene, then the guide's
-    // lines, each answered with the key 1, until the hero takes input.
+    // its opening: the cutscene, then the guide's lines, each answered with the key 1, until the
+    // hero takes input.
     public static void Opening()
     {
         GameRun.Boot();
