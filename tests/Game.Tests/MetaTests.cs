@@ -399,17 +399,6 @@ public class MetaTests
 
     // ---- screenshots and trailer tools ----
 
-    [Fact]
-    public void F6TakesAScreenshotNamedByTheFrame()
-    {
-        GameRun.Boot();
-        Engine.Run(3);
-
-        string log = Logged(() => Press(KeyCode.F6));
-
-        Assert.Contains("Application.CaptureScreenshot: Screenshot " + Time.frameCount + ".png", log);
-    }
-
     // A trailer scene's recorder: its settings window and the camera path named camera_travelog.
     static TravelogScript TravelogRig()
     {

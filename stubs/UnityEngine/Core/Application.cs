@@ -1,5 +1,6 @@
 // Stand-in of the Unity engine: Application (folders of the run, Quit ending the player loop after the
-// frame, a standalone player that is not the editor; OpenURL and CaptureScreenshot only log).
+// frame, a standalone player that is not the editor; OpenURL only logs; CaptureScreenshot writes a PNG of the
+// screen, blank as nothing is rendered).
 using System.IO;
 using UnityEngine.StandIn;
 
@@ -35,7 +36,12 @@ namespace UnityEngine
 
         public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
 
-        public static void CaptureScreenshot(string filename) { Debug.Log("Application.CaptureScreenshot: " + filename); }
+        // A relative path is taken from the working folder, as a standalone player does.
+        public static void CaptureScreenshot(string filename)
+        {
+            Debug.Log("Application.CaptureScreenshot: " + filename);
+            File.WriteAllBytes(filename, new Texture2D(Screen.width, Screen.height).EncodeToPNG());
+        }
 
         // A scene can be loaded when the start (or a test) registered it.
         public static bool CanStreamedLevelBeLoaded(string levelName) { return PlayerLoop.FindRegisteredScene(levelName) >= 0; }
