@@ -19,6 +19,7 @@ public static partial class FirstScene
             map.game.minimapObject.transform.localScale = new Vector3(120f, 1f, 120f);
         }
         BuildTombsWorldObjects(map);
+        BuildMinimap(map);
         WorldHelpers(map.quests);
     }
 

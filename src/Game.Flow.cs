@@ -8,8 +8,8 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Pause and time, coroutines run on the Game object, cursor and input state, scene changes,
-/// saving, the build mode, the holiday date, spawning, and the purely visual hooks (x-ray,
-/// cursor images, minimap images, reverb), which do nothing here.
+/// saving, the build mode, the holiday date, spawning, the minimap's pictures, and the purely
+/// visual hooks (x-ray, cursor images, reverb), which do nothing here.
 /// </summary>
 public partial class Game
 {
@@ -255,14 +255,26 @@ public partial class Game
     {
     }
 
-    /// <summary>Minimap pictures are pure visuals; nothing to do.</summary>
+    private string m_minimapName = string.Empty;
+
+    /// <summary>Shows the minimap's picture of the current part of the map in that world (Current: the world the hero is in).</summary>
     public void ChangeMinimapImageTo(MinimapImage image)
     {
+        MinimapPictures pictures = minimapPictures.Find(p => p.name == m_minimapName);
+        if (MiniMapConroller.Instance == null || pictures == null)
+        {
+            return;
+        }
+        bool dream = image == MinimapImage.Current ? isDreamworld : image == MinimapImage.Dream;
+        // The fog's mask is already on the picture's material.
+        MiniMapConroller.Instance.SetBackgroundMap(dream ? pictures.dream : pictures.normal, false);
     }
 
-    /// <summary>Minimap pictures are pure visuals; nothing to do.</summary>
+    /// <summary>Shows the pictures of the named part of the map (empty: the map's own).</summary>
     public void ChangeMinimap(string mapName)
     {
+        m_minimapName = mapName ?? string.Empty;
+        ChangeMinimapImageTo(MinimapImage.Current);
     }
 
     /// <summary>Reverb is pure sound effect; nothing to do.</summary>

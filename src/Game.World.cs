@@ -7,7 +7,7 @@ using UnityEngine;
 /// The real world and the dream world. Objects that look or behave differently in the two
 /// worlds register as brireto.ISwitchable; a world switch tells each of them, between the
 /// worldChangeStarted and worldChanged events. The visual transition (post effects, lighting,
-/// fading) is left out; the music follows the world.
+/// fading) is left out; the music and the minimap's picture follow the world.
 /// </summary>
 public partial class Game
 {
@@ -82,6 +82,7 @@ public partial class Game
 
         s_isDreamworld = intoDreamworld;
         MusicPlayer.SwitchMusicPlayerWorld(intoDreamworld ? MusicPlayer.WorldTypeMusicState.Shadows : MusicPlayer.WorldTypeMusicState.Real);
+        ChangeMinimapImageTo(MinimapImage.Current);
         ApplyWorldToSwitchables();
 
         IsSwitchingWorlds = false;

@@ -60,6 +60,18 @@ public partial class Game : MonoBehaviour
     }
 
     /// <summary>
+    /// The minimap's pictures of a part of the map in the real and the dream world; the map's own
+    /// have an empty name, the others the name that a MinimapChangeTrigger gives.
+    /// </summary>
+    [Serializable]
+    public class MinimapPictures
+    {
+        public string name = string.Empty;
+        public Sprite normal;
+        public Sprite dream;
+    }
+
+    /// <summary>
     /// A live projectile's values at registration; the speed is what slowing effects restore.
     /// </summary>
     public class ProjectileInfo
@@ -79,6 +91,7 @@ public partial class Game : MonoBehaviour
     public IsometricCamera isometricCamera;
     public MapScript mapScript;
     public GameObject minimapObject;
+    public List<MinimapPictures> minimapPictures = new List<MinimapPictures>();
     public RandomEffectsManager randomEffectManager;
     /// <summary>The object carrying the AudioListener (and its reverb filter).</summary>
     public GameObject gameAudioListener;
@@ -287,8 +300,25 @@ public partial class Game : MonoBehaviour
         m_hitObjectFXTimer = Mathf.Max(0f, m_hitObjectFXTimer - dt);
         m_deathFXTimer = Mathf.Max(0f, m_deathFXTimer - dt);
 
+        // The profile's play time is the real time spent in a map: slow motion does not shorten it.
+        VikingSerialization.currentProfile.playTime += Time.unscaledDeltaTime;
+        // A map entered from the menus (a new game, a continue, a load) starts a session of play.
+        if (fromMenu && !m_sessionStarted)
+        {
+            m_sessionStarted = true;
+            GameAnalytics.OnGameSessionStarted();
+        }
+
+        // The fog of war lifts round the hero as he goes.
+        if (MiniMapConroller.Instance != null)
+        {
+            MiniMapConroller.Instance.minimap.UpdateFogOfWar();
+        }
+
         UpdateFps();
     }
+
+    private bool m_sessionStarted;
 
     void OnDestroy()
     {

@@ -2089,7 +2089,8 @@ public class GuiMainMenu : MonoBehaviour {
         // A blocking wait box covers the reset. Progress is cleared in memory, then slot 0 is
         // saved; success goes to difficulty selection and failure goes to the main screen.
         var box = MessageBox.Show(8, MessageBox.Style.InfiniteProgress);
-        GameStats.Reset(false);
+        // After one finished game the only new game offered is the game plus, which keeps the count.
+        GameStats.Reset(GameStats.isGameFinishOne());
 
         VikingSerialization.currentProfile.ClearProgress();
         VikingSerialization.ZeroStaticGameplayFields();

@@ -495,6 +495,9 @@ public sealed class ShadowNetwork : NetworkManager
                 SendEvent(EventType.GOT_GOOD);
             }
         }
+
+        // The playthrough is counted (and saved), so the main menu offers the game plus.
+        GameStats.onGameFinished();
     }
 
     /// <summary>

@@ -186,6 +186,7 @@ public static partial class VikingSerialization
                 if (playerBlock.bannedPlayers == null) playerBlock.bannedPlayers = new string[0];
                 if (sceneBlock == null) sceneBlock = new SceneBlock();
                 if (sceneBlock.scenes == null) sceneBlock.scenes = new Dictionary<string, Dictionary<string, SaveList>>();
+                if (sceneBlock.fogOfWar == null) sceneBlock.fogOfWar = new Dictionary<string, string>();
             }
 
             /// <summary>The party (PlayerManager's lists) and each hero's own state by unique name.</summary>
@@ -231,11 +232,12 @@ public static partial class VikingSerialization
                 }
             }
 
-            /// <summary>Per scene name: each saved object's state by its guid.</summary>
+            /// <summary>Per scene name: each saved object's state by its guid, and the minimap's fog of war (base64 of its Alpha8 bytes).</summary>
             [Serializable]
             public class SceneBlock
             {
                 public Dictionary<string, Dictionary<string, SaveList>> scenes = new Dictionary<string, Dictionary<string, SaveList>>();
+                public Dictionary<string, string> fogOfWar = new Dictionary<string, string>();
 
                 /// <summary>
                 /// Drops the kept state of a scene, so it starts fresh when next entered. The scene
@@ -248,6 +250,7 @@ public static partial class VikingSerialization
                         return;
                     }
                     scenes.Remove(sceneName);
+                    fogOfWar.Remove(sceneName);
                 }
 
                 internal Dictionary<string, SaveList> Get(string sceneName)

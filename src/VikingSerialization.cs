@@ -11,10 +11,12 @@ using UnityEngine.SceneManagement;
 ///
 /// It keeps one SaveData in memory (gameSave): the profile with its options (currentProfile,
 /// settings), the last map, GameStats' and QuestManager's own lists, the party and each hero
-/// (playerBlock), and the state of the objects of every map visited (sceneBlock, by guid).
+/// (playerBlock), and the state of the objects (by guid) and the fog of war of every map visited
+/// (sceneBlock).
 /// SaveGame gathers the live state into it and writes it to a slot's file; LoadGameFromDisk reads
-/// a file back into it and, when asked, goes into the game. A map restores its heroes and
-/// objects from it when it starts (the first frame after its Start methods), GameStats and
+/// a file back into it and, when asked, goes into the game. GameStats go back as soon as a save is
+/// read (and again in the map it enters, where their stash items are made). A map restores its
+/// heroes, objects and fog from it when it starts (the first frame after its Start methods), the
 /// quests once after a load. Store, load and their callbacks run asynchronously: they finish
 /// in a later frame of the player loop (IsSavingDone / IsLoadingDone / WaitForAsyncOps).
 /// </summary>
@@ -153,7 +155,6 @@ public static partial class VikingSerialization
     private static Driver s_driver;
     private static Game s_mapGame;
     private static int s_lastTickFrame = -1;
-    private static float s_playTimeMark;
     private static long s_lastTicks;
 
     private static Current.SaveData Data
@@ -485,8 +486,6 @@ public static partial class VikingSerialization
             StoreParty();
             data.lastSceneName = sceneName;
             data.profile.hasProgress = true;
-            data.profile.playTime += Time.unscaledTime - s_playTimeMark;
-            s_playTimeMark = Time.unscaledTime;
         }
 
         SaveList stats = new SaveList();
@@ -570,7 +569,7 @@ public static partial class VikingSerialization
         return keys.ToArray();
     }
 
-    /// <summary>The state of the map's saved objects (guid-bearing, not heroes, not ignored) under the scene's name.</summary>
+    /// <summary>The state of the map's saved objects (guid-bearing, not heroes, not ignored) and its fog under the scene's name.</summary>
     private static void CaptureScene(string sceneName)
     {
         Dictionary<string, SaveList> objects = new Dictionary<string, SaveList>();
@@ -590,6 +589,11 @@ public static partial class VikingSerialization
             }
         }
         Data.sceneBlock.scenes[sceneName ?? string.Empty] = objects;
+        // The minimap's fog of war, as the raw bytes of its texture.
+        if (MiniMapConroller.Instance != null)
+        {
+            Data.sceneBlock.fogOfWar[sceneName ?? string.Empty] = Convert.ToBase64String(MiniMap.textureFogOfWar.GetRawTextureData());
+        }
     }
 
     private static List<UniqueMonoBehaviour> LiveRegistry()
@@ -792,25 +796,19 @@ public static partial class VikingSerialization
         // The quest states go in at once when a QuestManager is there (it outlives the maps), so
         // that the next map's scripts start from them; otherwise once one is.
         DeserializeQuestManager();
-        if (request.enterGame)
+        // GameStats go back at once, so that the next map's objects see them as they wake (an
+        // enemy's level in a game plus); entering the game, they go back again in the map that is
+        // about to load, where their stash items are made.
+        s_pendingStats = request.enterGame;
+        isDeserializing = true;
+        try
         {
-            // GameStats' stash items are made in the map that is about to load.
-            s_pendingStats = true;
+            RestoreGameStats();
         }
-        else
+        finally
         {
-            s_pendingStats = false;
-            isDeserializing = true;
-            try
-            {
-                RestoreGameStats();
-            }
-            finally
-            {
-                isDeserializing = false;
-            }
+            isDeserializing = false;
         }
-        s_playTimeMark = Time.unscaledTime;
 
         if (request.onLoaded != null) request.onLoaded(saveName, State.Loading);
         if (onSaveDataLoadedFromDisk != null) onSaveDataLoadedFromDisk(saveName, State.Loading);
@@ -1195,7 +1193,7 @@ public static partial class VikingSerialization
 
     /// <summary>
     /// A map has started: its guid-bearing objects join the saved state, and what is kept for the
-    /// map (heroes, objects; after a load also GameStats and quests) is put back.
+    /// map (heroes, objects, fog; after a load also GameStats and quests) is put back.
     /// </summary>
     private static void OnMapStarted()
     {
@@ -1211,7 +1209,6 @@ public static partial class VikingSerialization
         }
         s_latePlayers.Clear();
         s_latePlayerFrames.Clear();
-        s_playTimeMark = Time.unscaledTime;
 
         serializeMode = s_sceneFromSave ? Mode.Savegame : Mode.Transition;
         isDeserializing = true;
@@ -1246,6 +1243,11 @@ public static partial class VikingSerialization
                         }
                     }
                 }
+            }
+            string fog;
+            if (MiniMapConroller.Instance != null && Data.sceneBlock.fogOfWar.TryGetValue(SceneManager.GetActiveScene().name, out fog))
+            {
+                MiniMapConroller.Instance.SetFogOfWar(fog);
             }
         }
         finally

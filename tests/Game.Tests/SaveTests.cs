@@ -37,7 +37,7 @@ public class SaveTests : IDisposable
     }
 
     // File work runs on worker threads: step the loop until done, with a real-time limit.
-    static void StepUntil(Func<bool> done)
+    internal static void StepUntil(Func<bool> done)
     {
         Stopwatch sw = Stopwatch.StartNew();
         while (!done() && sw.ElapsedMilliseconds < 10000)

@@ -31,7 +31,7 @@ public class WorldTests
     }
 
     // A key goes down for a frame, then up.
-    static void Press(KeyCode key)
+    internal static void Press(KeyCode key)
     {
         StandInInput.SetKey(key, true);
         Engine.Step();
@@ -249,7 +249,6 @@ public class WorldTests
     public void MOpensTheBigMapAndPausesAndEscapeClosesItWithoutOpeningTheMenu()
     {
         ToFreePlay();
-        Assert.All(MiniMapConroller.Instance.minimap.FogColors, c => Assert.Equal(255, c.a));
 
         Press(KeyCode.M);
         Assert.True(MiniMapConroller.Instance.visibleBigMap);

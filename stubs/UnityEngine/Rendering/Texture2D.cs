@@ -1,5 +1,6 @@
 // Stand-in of the Unity engine: Texture2D (the pixels are a plain array; SetPixels/GetPixels/Apply work on
-// it, EncodeToPNG writes a real PNG of it and LoadImage reads one back).
+// it, GetRawTextureData/LoadRawTextureData give and take its raw bytes, EncodeToPNG writes a real PNG of it
+// and LoadImage reads one back).
 using System;
 
 namespace UnityEngine
@@ -127,6 +128,26 @@ namespace UnityEngine
                     default: _pixels[i] = new Color32(data[o], data[o + 1], data[o + 2], data[o + 3]); break;
                 }
             }
+        }
+
+        /// <summary>The pixels as raw bytes laid out as the texture's format (what LoadRawTextureData reads).</summary>
+        public byte[] GetRawTextureData()
+        {
+            int bpp = format == TextureFormat.Alpha8 ? 1 : format == TextureFormat.RGB24 ? 3 : 4;
+            var data = new byte[_pixels.Length * bpp];
+            for (int i = 0; i < _pixels.Length; i++)
+            {
+                Color32 c = _pixels[i];
+                int o = i * bpp;
+                switch (format)
+                {
+                    case TextureFormat.Alpha8: data[o] = c.a; break;
+                    case TextureFormat.RGB24: data[o] = c.r; data[o + 1] = c.g; data[o + 2] = c.b; break;
+                    case TextureFormat.ARGB32: data[o] = c.a; data[o + 1] = c.r; data[o + 2] = c.g; data[o + 3] = c.b; break;
+                    default: data[o] = c.r; data[o + 1] = c.g; data[o + 2] = c.b; data[o + 3] = c.a; break;
+                }
+            }
+            return data;
         }
 
         /// <summary>A real PNG (8-bit RGBA) of the pixels.</summary>
