@@ -12,8 +12,6 @@ public static partial class FirstScene
 {
     static partial void BuildMeta(Map map)
     {
-        MetaCaption(map.gui.gameObject);
-
         // Helpers of the game's quest list that the cheat scripts (`run cheat_wind`) set.
         map.quests._questsHelpers.Add(new QuestHelper { id = "ch3windlass", state = 1 });
 
@@ -24,17 +22,22 @@ public static partial class FirstScene
             map.quests._quests.Add(new Quest { id = id, state = 1, stateText = new List<QuestStateInfo>(), stateCounters = new List<QuestStateCounterInfo>() });
         }
 
-        // The on-screen log that the console's `console` command writes to (it hides itself at Awake).
-        GameObject log = Child(map.gui.gameObject, "GameConsole", typeof(RectTransform));
-        GameConsole gameConsole = log.AddComponent<GameConsole>();
-        gameConsole.textArea = MetaText(log, "text").gameObject;
-        gameConsole.scrollbar = Child(log, "scrollbar", typeof(RectTransform), typeof(Scrollbar)).GetComponent<Scrollbar>();
-
         // The developer's screenshot key (F6).
         Make("ScreenshotManager", typeof(ScreenshotManager));
 
         // A level-up (console `exp`, achievements, analytics) has the hero bark.
         if (Object.FindObjectOfType<BarkManager>() == null) Make("BarkManager", typeof(BarkManager));
+    }
+
+    static partial void BuildMetaGui(Map map)
+    {
+        MetaCaption(map.gui.gameObject);
+
+        // The on-screen log that the console's `console` command writes to (it hides itself at Awake).
+        GameObject log = Child(map.gui.gameObject, "GameConsole", typeof(RectTransform));
+        GameConsole gameConsole = log.AddComponent<GameConsole>();
+        gameConsole.textArea = MetaText(log, "text").gameObject;
+        gameConsole.scrollbar = Child(log, "scrollbar", typeof(RectTransform), typeof(Scrollbar)).GetComponent<Scrollbar>();
     }
 
     static readonly string[] s_ConsoleQuests =

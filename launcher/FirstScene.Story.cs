@@ -16,18 +16,22 @@ public static partial class FirstScene
     static partial void BuildStory(Map map)
     {
         StoryQuests(map.quests);
+        // GuiResources is the scene's (the main menu has its own), here beside the map's Game.
+        StoryResources(map.game.gameObject);
+        StoryMapObjects(map);
+    }
 
+    static partial void BuildStoryGui(Map map)
+    {
         GameObject gui = map.gui.gameObject;
         StoryJournal(map, gui);
         StoryBooks(map, gui);
         StoryQuickQuest(map);
         StoryDialogue(gui);
-        StoryResources(gui);
         StoryFakeLoading(map);
         StoryBarks();
         StoryTutorial(gui);
         StoryCutscene(gui);
-        StoryMapObjects(map);
     }
 
     // ---- quests ----

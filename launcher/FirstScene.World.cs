@@ -10,8 +10,6 @@ public static partial class FirstScene
 {
     static partial void BuildWorld(Map map)
     {
-        BuildIngameMenu(map);
-        BuildWorldMap(map);
         // The object whose size the minimap shows (the map's ground, 120 x 120 round the origin).
         if (map.game.minimapObject == null)
         {
@@ -20,6 +18,12 @@ public static partial class FirstScene
         }
         BuildTombsWorldObjects(map);
         WorldHelpers(map.quests);
+    }
+
+    static partial void BuildWorldGui(Map map)
+    {
+        BuildIngameMenu(map);
+        BuildWorldMap(map);
     }
 
     // The quest helpers that travel, the cenotaphs and the world map read (state 1: not reached).

@@ -365,6 +365,12 @@ public partial class Game
         s_autoSaveOnArrival = autoSave && !toMenu;
         fromMenu = false;
 
+        // The windows close before the map goes (its GUI is hidden with it).
+        if (GuiMain.Instance)
+        {
+            GuiMain.Instance.CloseAllWindow();
+        }
+
         GuiLoading.sceneName = sceneName;
         SceneManager.LoadScene("loading", LoadSceneMode.Single);
     }
@@ -382,12 +388,57 @@ public partial class Game
     }
 
     /// <summary>
-    /// The main menu's preparation of the in-game GUI. The GUI is part of every map scene, so
-    /// there is nothing to load ahead.
+    /// The in-game GUI's prefab: GuiMain with the HUD, the console, the journal and the windows. It
+    /// is saved inactive, so nothing of it wakes before a map shows it.
+    /// </summary>
+    public const string IngameGuiPrefab = "gui/GuiMain";
+
+    /// <summary>The in-game GUI that the maps of the current game show; kept (hidden) between them.</summary>
+    private static GameObject s_ingameGui;
+    /// <summary>The in-game GUI that the main menu loaded for the next game.</summary>
+    private static GameObject s_loadedIngameGui;
+
+    /// <summary>
+    /// The main menu's preparation of the in-game GUI for the next game. The last game's stays
+    /// until then (a save loaded from the menu puts its quests into that journal).
     /// </summary>
     public static IEnumerator LoadIngameGUIAsync()
     {
-        yield break;
+        if (s_loadedIngameGui == null)
+        {
+            ResourceRequest request = Resources.LoadAsync<GameObject>(IngameGuiPrefab);
+            yield return request;
+            s_loadedIngameGui = InstantiateKept(request.asset as GameObject);
+        }
+    }
+
+    /// <summary>
+    /// Shows the in-game GUI in the map that starts: the one the menu loaded takes the last game's
+    /// place; a map reached without the menu (a run started in the map) makes it at once.
+    /// </summary>
+    private static void ShowIngameGUI()
+    {
+        if (s_loadedIngameGui != null)
+        {
+            if (s_ingameGui != null)
+            {
+                DestroyImmediate(s_ingameGui);
+            }
+            s_ingameGui = s_loadedIngameGui;
+            s_loadedIngameGui = null;
+        }
+        else if (s_ingameGui == null)
+        {
+            s_ingameGui = InstantiateKept(Resources.Load<GameObject>(IngameGuiPrefab));
+        }
+        s_ingameGui.SetActive(true);
+    }
+
+    private static GameObject InstantiateKept(GameObject prefab)
+    {
+        GameObject gui = Instantiate(prefab);
+        DontDestroyOnLoad(gui);
+        return gui;
     }
 
     #endregion

@@ -250,10 +250,21 @@ public partial class Game : MonoBehaviour
         {
             Serialization.Instance.LoadSkillsGame();
         }
+
+        // The in-game GUI shows while the map runs; its windows and HUD wake before the map's objects.
+        ShowIngameGUI();
     }
 
     void Start()
     {
+        // The loading screen hid the message boxes; the map shows them again.
+        MessageBox.Display(true);
+        // The map's own video player (for its videos and their subtitles), when the map asks for one
+        // and none was made yet.
+        if (GuiResources.Instance.videoInstance == null)
+        {
+            GuiResources.Instance.CreateVideoPlayer();
+        }
         CollectSceneObjects();
         SetupPlayers();
         // The minimap shows the area of the map's size object.
@@ -295,6 +306,12 @@ public partial class Game : MonoBehaviour
         if (Instance != this)
         {
             return;
+        }
+
+        // The in-game GUI is kept for the next map, hidden until then.
+        if (s_ingameGui != null)
+        {
+            s_ingameGui.SetActive(false);
         }
 
         PlayerManager.onUsablePlayerChanged -= OnUsablePlayerChanged;

@@ -6,7 +6,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.StandIn;
 
-// How the tests begin: behind the licence check. The start's scene and loop, without the Steam
+// How the tests begin: behind the licence check. The start's scenes and loop, without the Steam
 // manager's start: its initialiser is left out, and the manager that the game's code asks for is one
 // that never started (so Steam answers as when it is not running). Each boot is a new run of the
 // program: the engine is reset, the game's static fields get back the values they had before the first
@@ -16,7 +16,16 @@ public static class GameRun
     private const BindingFlags Statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
     private static List<KeyValuePair<FieldInfo, object>> s_firstValues;
 
+    // The game's first scene, then at once the first map (the splash screen and the menus left out).
     public static void Boot(string persistentDataPath = null)
+    {
+        Start(persistentDataPath);
+        Engine.LoadScene(FirstScene.MapName);
+    }
+
+    // The start's way: the game's first scene, from which the game goes on by itself to the splash
+    // screen and the main menu.
+    public static void Start(string persistentDataPath = null)
     {
         NewProcess(persistentDataPath);
 
@@ -27,7 +36,7 @@ public static class GameRun
             .SetValue(null, steam.AddComponent<SteamNetworkPlatform>());
 
         FirstScene.Register();
-        Engine.Boot(typeof(Game).Assembly, FirstScene.MapName, m => m.DeclaringType != typeof(SteamNetworkPlatform));
+        Engine.Boot(typeof(Game).Assembly, FirstScene.BootScene, m => m.DeclaringType != typeof(SteamNetworkPlatform));
     }
 
     // The state of a program that has just started: engine reset, statics as before the first run,

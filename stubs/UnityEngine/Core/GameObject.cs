@@ -16,6 +16,8 @@ namespace UnityEngine
         private string m_Tag = "Untagged";
         // Made while a scene was being built: its Awake/OnEnable wait until the build is over.
         internal bool m_AwaitingLoad;
+        // The template of a prefab that the start builds in code: Instantiate runs this builder.
+        internal Func<GameObject> m_Builder;
 
         public int layer;
         public bool isStatic;

@@ -6,6 +6,8 @@
 //   .prefab                     -> a template GameObject: in no scene, never runs; Instantiate makes
 //                                  the live copy. Load<SomeComponent> answers that component of the root.
 //   .mixer                      -> an AudioMixer (its exposed parameters start unset; the file's text is not read)
+// A prefab that the start builds in code (UnityEngine.StandIn.Engine.RegisterPrefab) answers its path
+// before any file: a template whose every Instantiate runs the start's builder.
 // Prefab format (JSON; comments and trailing commas allowed; every key optional):
 //   { "name": "Panel" (children only: the root is named after the file), "active": true, "tag": "Untagged", "layer": 0,
 //     "position": [0,0,0], "rotation": [0,0,0] (euler degrees), "scale": [1,1,1],   (all local)
@@ -33,8 +35,15 @@ namespace UnityEngine
     {
         private static readonly string[] s_TextExtensions = { ".txt", ".json", ".xml", ".csv", ".bytes" };
         private static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
+        private static readonly Dictionary<string, Func<GameObject>> s_Built = new Dictionary<string, Func<GameObject>>();
 
-        internal static void Reset() { s_Loaded.Clear(); }
+        internal static void Reset()
+        {
+            s_Loaded.Clear();
+            s_Built.Clear();
+        }
+
+        internal static void RegisterBuilt(string path, Func<GameObject> builder) { s_Built[path] = builder; }
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
 
@@ -44,6 +53,8 @@ namespace UnityEngine
         {
             if (string.IsNullOrEmpty(path)) return null;
             string rel = path.Replace('\\', '/').Trim('/');
+            Func<GameObject> builder;
+            if (s_Built.TryGetValue(rel, out builder)) return Match(LoadBuilt(rel, builder), systemTypeInstance);
             foreach (string ext in Extensions())
             {
                 Object asset = LoadFile(rel, ext);
@@ -51,6 +62,17 @@ namespace UnityEngine
                 if (match != null) return match;
             }
             return null;
+        }
+
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
+
+        public static ResourceRequest LoadAsync(string path, Type type)
+        {
+            ResourceRequest request = new ResourceRequest();
+            request.m_Asset = Load(path, type);
+            request.m_Progress = 1f;
+            request.m_IsDone = true;
+            return request;
         }
 
         // Every asset in the folder (and its subfolders) or at the path, of the type.
@@ -123,6 +145,16 @@ namespace UnityEngine
             asset.name = name;
             s_Loaded[key] = asset;
             return asset;
+        }
+
+        private static Object LoadBuilt(string rel, Func<GameObject> builder)
+        {
+            Object asset;
+            if (s_Loaded.TryGetValue(rel, out asset) && !asset.m_Destroyed) return asset;
+            GameObject template = new GameObject(Path.GetFileName(rel), typeof(Transform), (SceneData)null);
+            template.m_Builder = builder;
+            s_Loaded[rel] = template;
+            return template;
         }
 
         private static Object Match(Object asset, Type type)

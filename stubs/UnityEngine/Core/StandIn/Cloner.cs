@@ -6,7 +6,8 @@
 // the new object's constructor gave them. Arrays, lists and plain data classes are copied (not shared);
 // references to objects inside the copied hierarchy point at their copies. Any other Object (material,
 // ScriptableObject...) is copied member by member. Copies are named "<name>(Clone)". Event listeners that
-// call objects of the copied hierarchy call their copies.
+// call objects of the copied hierarchy call their copies. A prefab that the start builds in code is not
+// copied: its builder makes each new one (as it names and places it).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -28,6 +29,8 @@ namespace UnityEngine.StandIn
 
             GameObject source = original as GameObject;
             if (source == null && original is Component) source = ((Component)original).m_GameObject;
+            // A prefab that the start builds in code: its builder makes the copy.
+            if (source != null && source.m_Builder != null) return PlayerLoop.BuildCopy(source.m_Builder);
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 
             if (source == null)

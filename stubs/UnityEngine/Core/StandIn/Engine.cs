@@ -1,6 +1,7 @@
 // Stand-in of the Unity engine: the controls of the run, for the start (launcher/) and the tests.
 //   Engine.Reset();                                   // a clean slate (call first in every test)
 //   Engine.RegisterScene("main_menu", name => { ...new GameObject(...)... });   // build order = buildIndex
+//   Engine.RegisterPrefab("gui/GuiMain", () => { ...return root; });   // a prefab built in code
 //   Engine.Boot(gameAssembly, "main_menu");           // BeforeSceneLoad inits, first scene, AfterSceneLoad inits
 //   Engine.Boot(gameAssembly, "main_menu", m => m.DeclaringType.Name != "X");   // leaving some initializers out
 //   Engine.Run(maxFrames);  or  Engine.Step();        // until Application.Quit or the frame limit
@@ -35,7 +36,7 @@ namespace UnityEngine.StandIn
         // messages). Kept across Reset.
         public static event Action PhysicsStep = Physics.StandInSimulateTriggers;
 
-        // Destroys every object (OnDisable/OnDestroy are sent), forgets registered scenes, pending
+        // Destroys every object (OnDisable/OnDestroy are sent), forgets registered scenes and prefabs, pending
         // destroys, coroutines, invokes and loaded resources, sets time to zero and clears the quit flag.
         // The active scene is then an empty one named "".
         public static void Reset()
@@ -56,6 +57,14 @@ namespace UnityEngine.StandIn
         public static void RegisterScene(string name, Action<string> builder)
         {
             PlayerLoop.RegisterScene(name, builder);
+        }
+
+        // A prefab that the start builds in code, as it builds the scenes: Resources.Load(path) answers it
+        // and each Instantiate of it runs `builder`, which makes the new objects (into the active scene)
+        // and answers their root. Forgotten by Reset.
+        public static void RegisterPrefab(string path, Func<GameObject> builder)
+        {
+            Resources.RegisterBuilt(path, builder);
         }
 
         // Runs the static [RuntimeInitializeOnLoadMethod] methods of that load type found in the assembly

@@ -435,12 +435,29 @@ namespace UnityEngine.StandIn
             ActiveScene = new SceneData(name, index);
             Time.s_LevelLoadTime = Time.s_Time;
             if (beforeBuild != null) beforeBuild();
-            int first = s_Objects.Count;
             Action<string> builder = s_Registered[index].Value;
+            Build(() => { if (builder != null) builder(name); });
+        }
+
+        // A new copy of a prefab that the start builds in code, made as a scene is built (into the
+        // active scene); answers its root.
+        internal static GameObject BuildCopy(Func<GameObject> builder)
+        {
+            GameObject root = null;
+            Build(() => root = builder());
+            return root;
+        }
+
+        // Runs `build`; the objects it made get their Awake/OnEnable once it is over (with the scene
+        // being built, when it runs inside a scene's builder).
+        private static void Build(Action build)
+        {
+            int first = s_Objects.Count;
+            bool nested = s_Building;
             s_Building = true;
             try
             {
-                if (builder != null) builder(name);
+                build();
             }
             catch (Exception e)
             {
@@ -448,8 +465,9 @@ namespace UnityEngine.StandIn
             }
             finally
             {
-                s_Building = false;
+                s_Building = nested;
             }
+            if (nested) return;
             List<GameObject> built = new List<GameObject>();
             for (int i = first; i < s_Objects.Count; i++)
             {
