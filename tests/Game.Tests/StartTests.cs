@@ -1,3 +1,4 @@
+using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -15,6 +16,8 @@ public class StartTests
 
         Assert.True(Engine.QuitRequested);
         Assert.Equal(1, frames);
+        // It quits in the game's first scene, before the trampoline has loaded the splash screen.
+        Assert.Equal(FirstScene.BootScene, SceneManager.GetActiveScene().name);
         Assert.False(SteamNetworkPlatform.Initialized);
     }
 }
