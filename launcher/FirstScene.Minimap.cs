@@ -1,6 +1,6 @@
 // The start's scene, the minimap's content: the map's pictures in the real and the dream world (blank:
-// the art is not there), shown at first in the real world, and the tombs' cenotaph's marker, which the
-// minimap shows once the fog of war round it is lifted.
+// the art is not there), and the tombs' cenotaph's marker, which the minimap shows once the fog of
+// war round it is lifted.
 using UnityEngine;
 
 public static partial class FirstScene
@@ -14,7 +14,6 @@ public static partial class FirstScene
         pictures.dream = Sprite.Create(blank, new Rect(0f, 0f, 1f, 1f), Vector2.zero);
         pictures.dream.name = "minimap_dream";
         map.game.minimapPictures.Add(pictures);
-        Object.FindObjectOfType<MiniMapConroller>().map.sprite = pictures.normal;
 
         cenotaph ceno = Object.FindObjectOfType<cenotaph>();
         if (ceno != null && ceno.minimapMarker == null)

@@ -285,6 +285,8 @@ public partial class Game : MonoBehaviour
         {
             MiniMapConroller.Instance.SetMapBounds(minimapObject, Vector3.zero);
         }
+        // The minimap shows the map's own picture in the hero's world.
+        ChangeMinimapImageTo(MinimapImage.Current);
         SwitchHolidayObjects();
         StartCoroutine(_AfterSceneStart());
     }
