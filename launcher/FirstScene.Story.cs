@@ -28,6 +28,7 @@ public static partial class FirstScene
         StoryTutorial(gui);
         StoryCutscene(gui);
         StoryMapObjects(map);
+        StoryTombs(map);
     }
 
     // ---- quests ----
@@ -139,8 +140,9 @@ public static partial class FirstScene
         }
     }
 
-    // A window's list (its private field "scroller"): the rows' parent and the row template that the
-    // list's pool copies (kept inactive), made where the earlier steps left them out.
+    // A window's list (its private field "scroller"), sized to show a screenful of rows: the rows'
+    // parent and the row template that the list's pool copies (kept inactive), made where the
+    // earlier steps left them out.
     static TElement StoryScroller<TScroller, TElement>(Component window)
         where TScroller : Gui.Scroll.AScroller where TElement : Gui.Scroll.AScrollerElement
     {
@@ -148,6 +150,7 @@ public static partial class FirstScene
         if (scroller == null)
         {
             scroller = Child(window.gameObject, "scroller", typeof(RectTransform)).AddComponent<TScroller>();
+            scroller.GetComponent<RectTransform>().sizeDelta = new Vector2(400f, 600f);
             StorySet(window, "scroller", scroller);
         }
         TElement row = (TElement)StoryGet(scroller, "m_elementPrefab");
@@ -156,6 +159,7 @@ public static partial class FirstScene
             GameObject content = Child(scroller.gameObject, "content", typeof(RectTransform));
             // (the mouse reaches a row through its mouse selector)
             GameObject template = Child(scroller.gameObject, "row", typeof(RectTransform), typeof(Gui.ManualMouseSelector));
+            template.GetComponent<RectTransform>().sizeDelta = new Vector2(400f, 25f);
             template.SetActive(false);
             row = template.AddComponent<TElement>();
             StorySet(row, "m_mouseSelector", template.GetComponent<Gui.ManualMouseSelector>());
@@ -344,6 +348,47 @@ public static partial class FirstScene
         doorObject.uniqueName = "dd_bossfight_door_click";
         doorObject.canInteract = true;
         door.AddComponent<dd_bossfight_door_click>();
+    }
+
+    // ---- the heroes' tombs: the choice of the first hero to join ----
+
+    // Where the three tombs stand, side by side south of the hero's start (Kalig's, Jasker's, Eria's).
+    public static readonly Vector3 TombsPosition = new Vector3(0f, 0f, -8f);
+
+    // Each tomb (an interactable object with its script; Jasker's is named after Finn) with the
+    // points its choice scene uses: its own (where the soul flies from), the camera's and the one
+    // the camera looks at during its lines; and the points the scene shares: where the hero kneels,
+    // where the soul flies to and where the guide waits afterwards. The map script's two soul
+    // projectiles (the soul and the one the camera rides) are kept switched off under "tomb_templates".
+    static void StoryTombs(Map map)
+    {
+        if (GameObject.Find("dd_hrobka_kalig") != null) return;
+        string[,] tombs = { { "kalig", "Kalig", "kalig" }, { "finn", "Finn", "finn" }, { "eria", "Evia", "eria" } };
+        Type[] scripts = { typeof(dd_hrobka_kalig), typeof(dd_hrobka_finn), typeof(dd_hrobka_eria) };
+        for (int i = 0; i < scripts.Length; i++)
+        {
+            Vector3 at = TombsPosition + new Vector3(4f * (i - 1), 0f, 0f);
+            GameObject tomb = Make("dd_hrobka_" + tombs[i, 0], typeof(BoxCollider));
+            tomb.transform.position = at;
+            tomb.layer = LayerMask.NameToLayer("object");
+            ObjectController tombObject = tomb.AddComponent<ObjectController>();
+            tombObject.uniqueName = tomb.name;
+            tombObject.canInteract = true;
+            tomb.AddComponent(scripts[i]);
+            Make(tombs[i, 1] + "Helper", typeof(Helper)).transform.position = at;
+            Make(tombs[i, 1] + "HelperCamera", typeof(Helper)).transform.position = at + new Vector3(0f, 3f, 3f);
+            Make("box_invis_" + tombs[i, 2], typeof(Helper)).transform.position = at;
+        }
+        Make("player_cs_point", typeof(Helper)).transform.position = TombsPosition + new Vector3(0f, 0f, 3f);
+        Make("soul_projectile_tohelper", typeof(Helper)).transform.position = TombsPosition + new Vector3(0f, 1f, 3f);
+        Make("dd_krenze_soul_spawner", typeof(Helper)).transform.position = TombsPosition + new Vector3(2f, 0f, 4f);
+
+        ch1_sacred_tombs_mapscript script = map.script as ch1_sacred_tombs_mapscript;
+        if (script == null || script.soulEatProjectile != null) return;
+        GameObject templates = Make("tomb_templates");
+        templates.SetActive(false);
+        script.soulEatProjectile = Child(templates, "soul_projectile").AddComponent<FollowingProjectile>();
+        script.soulCameraProjectile = Child(templates, "soul_camera_projectile").AddComponent<FollowingProjectile>();
     }
 
     static object StoryGet(object target, string field)

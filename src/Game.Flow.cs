@@ -158,9 +158,11 @@ public partial class Game
         StartCoroutine(_CallFunction(delay, () => method.Invoke(null, null)));
     }
 
+    // The scripts' waits run on unscaled time: a script's message box that pauses the game does
+    // not stop the script's next step.
     private IEnumerator _CallFunction(float delay, MethodNoArgs method)
     {
-        yield return new WaitForSeconds(delay);
+        yield return new WaitForSecondsRealtime(delay);
         method();
     }
 
