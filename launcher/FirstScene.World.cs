@@ -217,7 +217,7 @@ public static partial class FirstScene
     }
 
     // The in-game menu (Esc; the base step makes it, closed): its main screen, the screen shown
-    // after death and the parts its code reads; GuiEscEvent runs the menu key.
+    // after death with its buttons and the parts its code reads; GuiEscEvent runs the menu key.
     static void BuildIngameMenu(Map map)
     {
         GameObject menu = map.gui.menu;
@@ -242,7 +242,11 @@ public static partial class FirstScene
         igm.tutorialButton = MenuButton(main, "tutorials", igm, "SetTutorialScreen").gameObject;
         // The main screen's buttons, locked while the tutorials are shown.
         igm.mainCanvasGroup = main.AddComponent<CanvasGroup>();
-        Child(menu, "scr_main_dead", typeof(RectTransform));
+        // The screen shown after the main hero's death: load the last save, choose a save, exit.
+        GameObject dead = Child(menu, "scr_main_dead", typeof(RectTransform));
+        igm.loadLastGameButton = MenuButton(dead, "load_last", igm, "LoadLastSave");
+        MenuButton(dead, "load", igm, "SetLoadGameScreen");
+        MenuButton(dead, "exit", igm, "ExitToMainMenu");
         // The options screen: its buttons (in the order of optionsButtons: gameplay, controls,
         // video, audio) open the option panels, screens of the menu named as SetPanel asks.
         GameObject options = Child(menu, "scr_options", typeof(RectTransform));
