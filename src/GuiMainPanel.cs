@@ -239,6 +239,8 @@ public class GuiMainPanel : MonoBehaviour
         if (Game.Instance.pausedState == false && VInput.ChatWheel.WasPressed && GuiMain.Instance && GuiMain.Instance.enableChatWheel)
         {
             GuiChatWheel.SetActive(!GuiChatWheel.IsActive);
+            // The press that opens the wheel is also its confirm (MapOpen, the same D-pad down).
+            VInput.ResetInput();
         }
 
         // Heal and mana conversions are ignored while the soulstone cooldown is running.

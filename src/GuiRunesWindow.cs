@@ -471,6 +471,7 @@ public class GuiRunesWindow : MonoBehaviour
 
     private void CloseButton()
     {
+        VInput.ResetInput();
         GuiMain guiMain = GuiMain.Instance;
 
         guiMain.SetRunesWindowEnable(false);

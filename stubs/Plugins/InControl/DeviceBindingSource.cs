@@ -1,5 +1,5 @@
-// Stand-in of the InControl input library: DeviceBindingSource, a gamepad control. No gamepad is
-// ever attached in the stand-in (InputManager.Devices is empty), so it always reads released.
+// Stand-in of the InControl input library: DeviceBindingSource, a gamepad control, read from the
+// device (released on the null device, which InputManager gives while no gamepad is attached).
 namespace InControl
 {
     public class DeviceBindingSource : BindingSource
@@ -33,7 +33,7 @@ namespace InControl
 
         internal override float GetLastValue(InputDevice inputDevice)
         {
-            return 0f;
+            return inputDevice == null ? 0f : inputDevice.ReadLastControl(Control);
         }
 
         internal override bool SameAs(BindingSource other)

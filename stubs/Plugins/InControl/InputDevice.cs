@@ -1,12 +1,12 @@
-// Stand-in of the InControl input library: InputDevice. No gamepad is attached in the stand-in; the
-// only device is InputDevice.Null (InputManager.ActiveDevice), which has nothing pressed.
+// Stand-in of the InControl input library: InputDevice. InputDevice.Null (InputManager.ActiveDevice
+// while no gamepad is attached) has nothing pressed; a StandInDevice is a gamepad that a test presses.
 namespace InControl
 {
     public class InputDevice
     {
         public static readonly InputDevice Null = new InputDevice();
 
-        InputDevice()
+        protected InputDevice()
         {
         }
 
@@ -17,7 +17,13 @@ namespace InControl
         }
 
         /// <summary>The reading of one of the device's controls; the null device has none.</summary>
-        internal float ReadControl(InputControlType control)
+        internal virtual float ReadControl(InputControlType control)
+        {
+            return 0f;
+        }
+
+        /// <summary>The control's reading in the previous frame.</summary>
+        internal virtual float ReadLastControl(InputControlType control)
         {
             return 0f;
         }

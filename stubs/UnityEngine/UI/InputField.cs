@@ -1,10 +1,12 @@
 // Stand-in of Unity's UI: InputField (text, caret and character limit; setting the text of an active field raises onValueChanged;
-// while focused, the frame's typed text (Input.inputString) goes in at the caret, character by character).
+// selecting or clicking the field focuses it, losing the selection ends the focus; while focused, the frame's typed text
+// (Input.inputString) goes in at the caret, character by character).
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class InputField : Selectable
+    public class InputField : Selectable, IPointerClickHandler
     {
         [System.Serializable]
         public class OnChangeEvent : UnityEvent<string> { }
@@ -62,6 +64,12 @@ namespace UnityEngine.UI
         public void ActivateInputField() { m_Focused = true; }
 
         public void DeactivateInputField() { m_Focused = false; }
+
+        public override void OnSelect(BaseEventData eventData) { ActivateInputField(); }
+
+        public override void OnDeselect(BaseEventData eventData) { DeactivateInputField(); }
+
+        public virtual void OnPointerClick(PointerEventData eventData) { ActivateInputField(); }
 
         // Each typed character goes in at the caret, the caret moves past it, then onValueChanged is
         // raised; control characters are not text.
