@@ -1,0 +1,242 @@
+using System.IO;
+using System.Linq;
+using InControl;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+
+// The first map's windows and objects, used as a player uses them from the map's opening: the party
+// window, the heroes' tombs, the puzzle screen, the journal's list, the death screen, the in-game
+// save and load lists, the chat wheel and the runes window.
+public class WindowsTests
+{
+    // A line typed into the console (it opens in the recording game type, which an AutoExec.txt
+    // line `setGameType 1` gives a run), then the console closed.
+    static void Command(string line)
+    {
+        Game.gameType = Game.GAME_TYPE.RECORD;
+        if (!GuiConsole.visible) Play.Tap(KeyCode.BackQuote);
+        StandInInput.TypeText(line);
+        Engine.Step();
+        Play.Tap(KeyCode.Return);
+        if (GuiConsole.visible) Play.Tap(KeyCode.BackQuote);
+    }
+
+    // A mouse press and click on a selectable: the press selects it, as the engine's pointer does.
+    static void Press(GameObject target)
+    {
+        EventSystem.current.SetSelectedGameObject(target);
+        Play.ClickUi(target);
+    }
+
+    static void Hover(GameObject target)
+    {
+        ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
+        Engine.Step();
+    }
+
+    // The first row of a save list, once the search of the saves (a worker thread) has filled it.
+    static GuiLoadSlotElement FirstRow(GuiLoadList list)
+    {
+        Play.StepUntil(() => list.GetComponentsInChildren<GuiLoadSlotElement>().Any());
+        Engine.Step();
+        return list.GetComponentsInChildren<GuiLoadSlotElement>().First();
+    }
+
+    static GameObject Find(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        Assert.True(go != null, path);
+        return go;
+    }
+
+    // A click on Eria's tomb, then the guide's lines answered with the key 1 until she has joined
+    // and the hero takes input again.
+    static void ChooseEviaAtHerTomb()
+    {
+        Play.ClickWorld(Find("dd_hrobka_eria").transform.position);
+        Play.StepUntil(() => DialogueController.Instance.visible, 20f);
+        for (float t = 0f; t < 60f && (DialogueController.Instance.visible || Game.player.IsIgnoreInput(false)); t += 0.3f)
+        {
+            if (DialogueController.Instance.visible) Play.PressNumber(1);
+            Play.RunSeconds(0.3f);
+        }
+    }
+
+    static string[] SaveFiles(string pattern = "*.sav")
+    {
+        string dir = Path.Combine(Application.persistentDataPath, "saves");
+        return Directory.Exists(dir) ? Directory.GetFiles(dir, pattern) : new string[0];
+    }
+
+    // The map's opening played, and on until the guide has gone and the game has autosaved.
+    static void ToTheFirstAutosave()
+    {
+        Play.Opening();
+        Play.StepUntil(() => SaveFiles().Length == 1 && VikingSerialization.IsSavingDone());
+    }
+
+    [Fact]
+    public void ChoosingAHeroAtHisTombBringsHimIntoThePartyAndBansTheOthers()
+    {
+        Play.Opening();
+        ChooseEviaAtHerTomb();
+
+        Assert.Equal(1, QuestManager.Instance.GetQuestHelperState("puppet_counter"));
+        Assert.Equal(3, QuestManager.Instance.GetQuestHelperState("dd_hrobka_eria"));
+        Assert.Equal("evia_meta", PlayerManager.GetUsablePlayers()[1]);
+        Assert.True(PlayerManager.IsPlayerBanned("kalig_meta") && PlayerManager.IsPlayerBanned("jasker_meta"));
+        Assert.False(Script.obj.getObject("dd_hrobka_kalig").isInteractable);
+        Assert.False(MessageBox.visible);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void ThePartyWindowShowsTheTombsHeroesAndAClickChoosesAPortrait()
+    {
+        Play.Opening();
+        ChooseEviaAtHerTomb();
+        Command("party");
+        Play.RunSeconds(0.2f);
+
+        GuiPartyActor[] portraits = GuiMain.Instance.party.actorsArea.GetComponentsInChildren<GuiPartyActor>();
+        // The add-ons' heroes are left out without their add-ons.
+        Assert.Equal(new[] { "kalig_meta", "jasker_meta", "evia_meta" }, portraits.Select(p => p.info.actorUniqueName).ToArray());
+        GuiPartyActor evia = portraits[2];
+        Assert.True(evia.inpartyGraphic.activeSelf);
+        Assert.True(portraits[0].bannedGraphic.activeSelf && portraits[1].bannedGraphic.activeSelf);
+
+        Press(evia.selectable.gameObject);
+        Assert.True(evia.selectionGraphic.activeSelf);
+        Assert.False(portraits[0].selectionGraphic.activeSelf);
+        // She keeps her place: the party's first two slots are not changed here.
+        Assert.Equal("evia_meta", PlayerManager.GetUsablePlayers()[1]);
+    }
+
+    [Fact]
+    public void ThePuzzleScreensButtonsShowAndTheirKeysRunTheirActions()
+    {
+        Play.Opening();
+        int resets = 0;
+        // As a puzzle's script does when the hero uses it.
+        ScriptShadows.enable_puzzle_screen("trap_camera_point", string.Empty);
+        ScriptShadows.set_puzzle_screen_button(VInput.PuzzleActionReset, 1250, () => resets++);
+        ScriptShadows.set_puzzle_screen_button(VInput.PuzzleExit, 1, () => ScriptShadows.disable_puzzle_screen());
+        Engine.Step();
+        GuiPuzzleScreen screen = GuiMain.Instance.puzzleScreen;
+        Assert.True(screen.open);
+        Assert.Equal(2, screen.buttonArea.GetComponentsInChildren<GamepadButton>().Length);
+
+        Play.Tap(KeyCode.R);
+        Assert.Equal(1, resets);
+        Play.Tap(KeyCode.Escape);
+        Assert.False(screen.open);
+        Assert.False(Game.player.IsIgnoreInput(false));
+    }
+
+    [Fact]
+    public void TheJournalsQuestRowIsInItsListAndAClickChoosesIt()
+    {
+        Play.Opening();
+        Play.Tap(KeyCode.J);
+        Engine.Step();
+
+        RectTransform list = GuiMain.Instance.journal.transform.Find("scroller").GetComponent<RectTransform>();
+        GuiJournalElement row = GuiMain.Instance.journal.GetComponentsInChildren<GuiJournalElement>()
+            .Single(e => e.text.text == GFLanguageManager.GetTextValue(0) + " [0]");
+        RectTransform rect = row.GetComponent<RectTransform>();
+        Assert.True(-rect.anchoredPosition.y + rect.sizeDelta.y <= list.sizeDelta.y);
+
+        Hover(row.gameObject);
+        Play.ClickUi(row.gameObject);
+        Assert.Same(QuestManager.Instance.GetQuest("main1_1"), ((JournalQuest)row.HolderContent).quest);
+        Assert.True(row.IsSelected);
+        Assert.True(QuestManager.Instance.GetQuest("main1_1").Active);
+    }
+
+    [Fact]
+    public void AfterTheHerosDeathLoadLastSaveBringsTheSavedGameBack()
+    {
+        ToTheFirstAutosave();
+        Command("suicide");
+        Play.StepUntil(() => GuiMain.Instance.menuEnabled, 10f);
+        Assert.True(GuiMain.Instance.gameOver);
+        Assert.True(Find("GuiMain/menu/scr_main_dead/load_last").activeInHierarchy);
+
+        Play.ClickUi(Find("GuiMain/menu/scr_main_dead/load_last"));
+        Play.StepUntil(() => GuiMain.Instance != null && !GuiMain.Instance.menuEnabled && Game.player != null && !Game.player.isDead, 20f);
+        Assert.False(GuiMain.Instance.gameOver);
+    }
+
+    [Fact]
+    public void ASaveIsDeletedFromTheInGameLoadList()
+    {
+        ToTheFirstAutosave();
+        Play.Tap(KeyCode.Escape);
+        Play.ClickUi(Find("GuiMain/menu/scr_main/load"));
+        GuiLoadSlotElement row = FirstRow(GuiIngameMenu.Instance.guiLoadList);
+
+        Hover(row.gameObject);
+        Play.ClickUi(row.deleteButton);
+        Assert.True(MessageBox.visible);
+        Play.ClickUi(Find("MessageBox_0/background/buttons/yes"));
+        Play.StepUntil(() => !VikingSerialization.isDeleting);
+        Engine.Step();
+        Assert.Empty(SaveFiles());
+        Assert.Empty(GuiIngameMenu.Instance.guiLoadList.GetComponentsInChildren<GuiLoadSlotElement>());
+    }
+
+    [Fact]
+    public void ASavesNameIsTypedIntoTheSaveBox()
+    {
+        ToTheFirstAutosave();
+        Play.Tap(KeyCode.Escape);
+        Play.ClickUi(Find("GuiMain/menu/scr_main/save"));
+        GameObject newSave = FirstRow(GuiIngameMenu.Instance.guiSaveList).gameObject;
+        Hover(newSave);
+        Play.ClickUi(newSave);
+        Assert.True(MessageBox.visible);
+
+        StandInInput.TypeText("mine");
+        Engine.Step();
+        Play.ClickUi(Find("MessageBox_0/background/buttons/yes"));
+        Play.StepUntil(VikingSerialization.IsSavingDone);
+        Assert.Contains("\"customName\":\"mine\"", File.ReadAllText(SaveFiles("save_p0_s2_*.meta").Single()));
+    }
+
+    [Fact]
+    public void ThePadsDPadOpensTheChatWheelAndItsBackButtonClosesIt()
+    {
+        Play.Opening();
+        StandInDevice pad = new StandInDevice();
+        InputManager.AttachDevice(pad);
+
+        pad.TapControl(InputControlType.DPadDown);
+        Engine.Step();
+        Play.RunSeconds(0.5f);
+        Assert.True(GuiChatWheel.IsActive);
+        Assert.True(Game.player.IsIgnoreInput(false));
+
+        pad.TapControl(InputControlType.Action2);
+        Engine.Step();
+        Assert.False(GuiChatWheel.IsActive);
+        Assert.False(Game.player.IsIgnoreInput(false));
+        Assert.False(GuiMain.Instance.menuEnabled);
+    }
+
+    [Fact]
+    public void EscClosesTheRunesWindowWithoutOpeningTheMenu()
+    {
+        Play.Opening();
+        Play.ClickWorld(Find("enchant_place").transform.position);
+        Play.StepUntil(() => GuiMain.Instance.runes.open, 20f);
+        Press(GuiSlots.Instance.firstSlot.gameObject);
+
+        Play.Tap(KeyCode.Escape);
+        Play.RunSeconds(0.2f);
+        Assert.False(GuiMain.Instance.runes.open);
+        Assert.False(GuiMain.Instance.menuEnabled);
+    }
+}
