@@ -363,7 +363,7 @@ public static partial class FirstScene
     static void StoryTombs(Map map)
     {
         if (GameObject.Find("dd_hrobka_kalig") != null) return;
-        string[,] tombs = { { "kalig", "Kalig", "kalig" }, { "finn", "Finn", "finn" }, { "eria", "Evia", "eria" } };
+        string[,] tombs = { { "kalig", "Kalig" }, { "finn", "Finn" }, { "eria", "Evia" } };
         Type[] scripts = { typeof(dd_hrobka_kalig), typeof(dd_hrobka_finn), typeof(dd_hrobka_eria) };
         for (int i = 0; i < scripts.Length; i++)
         {
@@ -377,7 +377,7 @@ public static partial class FirstScene
             tomb.AddComponent(scripts[i]);
             Make(tombs[i, 1] + "Helper", typeof(Helper)).transform.position = at;
             Make(tombs[i, 1] + "HelperCamera", typeof(Helper)).transform.position = at + new Vector3(0f, 3f, 3f);
-            Make("box_invis_" + tombs[i, 2], typeof(Helper)).transform.position = at;
+            Make("box_invis_" + tombs[i, 0], typeof(Helper)).transform.position = at;
         }
         Make("player_cs_point", typeof(Helper)).transform.position = TombsPosition + new Vector3(0f, 0f, 3f);
         Make("soul_projectile_tohelper", typeof(Helper)).transform.position = TombsPosition + new Vector3(0f, 1f, 3f);
