@@ -1,7 +1,7 @@
 // The start's scenes: the game's first scene (the trampoline to the splash screen), what a played map
 // holds and the game's code looks up (the Game object, the quest manager, the map's script), and the
-// in-game GUI that Game loads once and keeps across the maps (GuiMain: the HUD with its console, the
-// journal, the windows), with only the components and references that the code reads. Scene files and
+// in-game GUI's prefab that the main menu loads and each map shows (GuiMain: the HUD with its console,
+// the journal, the windows), with only the components and references that the code reads. Scene files and
 // the GUI's prefab are not part of the scripts, so this builds them; each part of the game adds what
 // its own code looks up in one of the Build* steps below (FirstScene.*.cs): the map's objects in
 // Build<Part>, the GUI's in Build<Part>Gui.
@@ -60,7 +60,7 @@ public static partial class FirstScene
     public static void BuildMap(string name)
     {
         Map map = Current = new Map();
-        // The GUI that Game keeps (a map reached without the menu gets it when Game wakes).
+        // The GUI that the menu loaded (else the map gets a new one when Game wakes).
         if (s_Gui != null && s_Gui.gui != null)
         {
             map.gui = s_Gui.gui;
@@ -113,7 +113,7 @@ public static partial class FirstScene
         BuildMetaGui(map);
 
         gui.SetActive(false);
-        if (Current != null && Current.gui == null)
+        if (Current != null)
         {
             Current.gui = map.gui;
             Current.console = map.console;

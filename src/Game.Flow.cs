@@ -407,14 +407,12 @@ public partial class Game
     /// </summary>
     public const string IngameGuiPrefab = "gui/GuiMain";
 
-    /// <summary>The in-game GUI that the maps of the current game show; kept (hidden) between them.</summary>
-    private static GameObject s_ingameGui;
-    /// <summary>The in-game GUI that the main menu loaded for the next game.</summary>
+    /// <summary>The in-game GUI that the main menu loaded for the map that the game goes into.</summary>
     private static GameObject s_loadedIngameGui;
 
     /// <summary>
-    /// The main menu's preparation of the in-game GUI for the next game. The last game's stays
-    /// until then (a save loaded from the menu puts its quests into that journal).
+    /// The main menu's preparation of the in-game GUI for the map that the game goes into; it is kept
+    /// through the loading screen.
     /// </summary>
     public static IEnumerator LoadIngameGUIAsync()
     {
@@ -422,37 +420,21 @@ public partial class Game
         {
             ResourceRequest request = Resources.LoadAsync<GameObject>(IngameGuiPrefab);
             yield return request;
-            s_loadedIngameGui = InstantiateKept(request.asset as GameObject);
+            s_loadedIngameGui = Instantiate(request.asset as GameObject);
+            DontDestroyOnLoad(s_loadedIngameGui);
         }
     }
 
     /// <summary>
-    /// Shows the in-game GUI in the map that starts: the one the menu loaded takes the last game's
-    /// place; a map reached without the menu (a run started in the map) makes it at once.
+    /// Shows the in-game GUI in the map that starts, as a part of the map that goes with it: the one
+    /// the menu loaded, else (a map reached from another map, or a run started in the map) a new one.
     /// </summary>
     private static void ShowIngameGUI()
     {
-        if (s_loadedIngameGui != null)
-        {
-            if (s_ingameGui != null)
-            {
-                DestroyImmediate(s_ingameGui);
-            }
-            s_ingameGui = s_loadedIngameGui;
-            s_loadedIngameGui = null;
-        }
-        else if (s_ingameGui == null)
-        {
-            s_ingameGui = InstantiateKept(Resources.Load<GameObject>(IngameGuiPrefab));
-        }
-        s_ingameGui.SetActive(true);
-    }
-
-    private static GameObject InstantiateKept(GameObject prefab)
-    {
-        GameObject gui = Instantiate(prefab);
-        DontDestroyOnLoad(gui);
-        return gui;
+        GameObject gui = s_loadedIngameGui != null ? s_loadedIngameGui : Instantiate(Resources.Load<GameObject>(IngameGuiPrefab));
+        s_loadedIngameGui = null;
+        SceneManager.MoveGameObjectToScene(gui, SceneManager.GetActiveScene());
+        gui.SetActive(true);
     }
 
     #endregion

@@ -340,12 +340,6 @@ public partial class Game : MonoBehaviour
             return;
         }
 
-        // The in-game GUI is kept for the next map, hidden until then.
-        if (s_ingameGui != null)
-        {
-            s_ingameGui.SetActive(false);
-        }
-
         PlayerManager.onUsablePlayerChanged -= OnUsablePlayerChanged;
 
         for (int i = 0; i < s_instantiatedMaterials.Count; i++)

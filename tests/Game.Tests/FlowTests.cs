@@ -7,7 +7,7 @@ using UnityEngine.Video;
 using Xunit;
 
 // The start and the scenes: the start's way from the game's first scene through the splash screen and
-// the main menu into the first map; the in-game GUI that the menu loads and the maps keep; what a map
+// the main menu into the first map; the in-game GUI that the menu loads and each map shows; what a map
 // does as it starts after the loading screen (message boxes, its video player) and as it goes (its
 // windows close); what the earlier scenes set up before a map.
 public class FlowTests
@@ -123,7 +123,7 @@ public class FlowTests
         Play.Tap(KeyCode.F9);
         Play.StepUntil(() => SceneManager.GetActiveScene().name == "loading");
         StepUntilInMap(FirstScene.MapName);
-        Play.StepUntil(() => !Game.player.IsIgnoreInput(false), 30f);
+        Play.StepUntil(() => !Game.player.IsIgnoreInput(false) && !GuiFakeLoading.Instance.gameObject.activeSelf, 30f);
 
         ExitToTheMainMenu();
     }
