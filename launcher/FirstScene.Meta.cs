@@ -1,9 +1,9 @@
 // The start's scene, meta step: what the developer console, the cheats, achievements, DLC, analytics
 // and the screenshot tools look up in a played map: the HUD's screen caption (where the console's
 // output and the game's on-screen messages go, GuiScreenCaption.Instance) unless an earlier step made
-// it, the quest helpers that the cheat scripts set, the screenshot key's manager and the bark manager
-// that a level-up asks (unless an earlier step made it), the quests the console's `quests` command sets
-// and the on-screen log of its `console` command. No art.
+// it, the screenshot key's manager and the bark manager
+// that a level-up asks (unless an earlier step made it),
+// and the on-screen log of the console's `console` command. No art.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,16 +13,6 @@ public static partial class FirstScene
     static partial void BuildMeta(Map map)
     {
         MetaCaption(map.gui.gameObject);
-
-        // Helpers of the game's quest list that the cheat scripts (`run cheat_wind`) set.
-        map.quests._questsHelpers.Add(new QuestHelper { id = "ch3windlass", state = 1 });
-
-        // The quests the console's `quests` command sets (state 1: hidden), unless an earlier step made them.
-        foreach (string id in s_ConsoleQuests)
-        {
-            if (map.quests._quests.Exists(q => q.id == id)) continue;
-            map.quests._quests.Add(new Quest { id = id, state = 1, stateText = new List<QuestStateInfo>(), stateCounters = new List<QuestStateCounterInfo>() });
-        }
 
         // The on-screen log that the console's `console` command writes to (it hides itself at Awake).
         GameObject log = Child(map.gui.gameObject, "GameConsole", typeof(RectTransform));
@@ -36,14 +26,6 @@ public static partial class FirstScene
         // A level-up (console `exp`, achievements, analytics) has the hero bark.
         if (Object.FindObjectOfType<BarkManager>() == null) Make("BarkManager", typeof(BarkManager));
     }
-
-    static readonly string[] s_ConsoleQuests =
-    {
-        "queen_side1_1023", "main1_6", "main1_5C", "heirloom_side1_103", "main1_4B", "quest_ghostbrother",
-        "tariff_side1_108", "ishkai_side1_109", "main0_1", "main1_4A", "main1_5A", "main1_7", "main1_8", "main2_1",
-        "main2_4", "main2_7", "main2_9", "main3_6", "main3_10A", "main3_13_1", "main4_3B", "main4_7", "main4_11",
-        "main4_13", "main3_15",
-    };
 
     // GuiScreenCaption: centre captions (two lines, one line, each also small), their backgrounds,
     // the side lines (top to bottom, 30 apart) and the four picked-item rows.

@@ -1,6 +1,6 @@
 // The start's scene, story: what the quests, dialogues, barks, cutscenes, tutorials and the map's
-// scripts look up in a played map: the quest list of the map's QuestManager (inspector data: the
-// quests and helpers that the map's script and the story scripts use, by their ids in the code), the
+// scripts look up in a played map: the quest list of the map's QuestManager (inspector data, read
+// from Resources "quests"), the
 // journal's and books' lists, the quest tracker's record, the dialogue window, the dialogue font, the
 // speech bubble of the over-head bars, the tutorial popup, the cutscene subtitle strip, and the map's
 // guide, trigger volume, lever with its traps, book and boss door with their scripts. Only the
@@ -32,78 +32,34 @@ public static partial class FirstScene
 
     // ---- quests ----
 
-    // Quests (state 1: hidden) and helpers (1: not reached; counters 0) that the map's script, the
-    // map's own scripts (dd_*, ch1_st_*, the dialogues they start) and the story's other scripts use.
-    static readonly string[] s_StoryQuests =
-    {
-        "main1_1", "main1_2", "main1_7", "main1_8", "main2_5", "queen_side1_1023", "quest_ghostbrother",
-        "quest_tomeofsmithery", "main3_6", "main3_7", "main4_4",
-        "arcanum_secret_1_201", "arcanum_secret_sub_1", "arcanum_secret_sub_2", "arcanum_secret_sub_3",
-        "arcanum_secret_sub_4", "necrophage_curse_4_201",
-    };
-
-    static readonly string[] s_StoryHelpers =
-    {
-        "awakening", "startcutscene_done", "travel_check", "currentchapter", "canSwitchActors",
-        "budhaA", "budhaAwait", "budhaC", "budhaCwait", "budhaE", "budhaEwait", "budhaF", "budhaFwait",
-        "cenotaph_active_tholecrypts", "cenotaph_check", "cenotaph_sacred", "ch1_darmokstairs_bariera",
-        "ch1_gong_timer", "ch1_st_rift_fight", "ch1bossdoor", "dd_broken_wall_start", "dd_deadbody01",
-        "dd_deadbody02", "dd_deadbody03", "dd_hrobka_choose", "dd_hrobka_eria", "dd_hrobka_eria_disable",
-        "dd_hrobka_jasker", "dd_hrobka_jasker_disable", "dd_hrobka_kalig", "dd_hrobka_kalig_disable",
-        "dd_hrobka_startloot", "dd_key01", "dd_puzzlebox_chest01", "dd_puzzlebox_damage_active",
-        "dd_puzzlebox_done", "dd_puzzlebox_effect_active", "dd_puzzlebox_icon_active", "dd_puzzleflour",
-        "dd_secret01_timerreset", "dd_secret01altar", "dd_secret01damagebox", "dd_secret01damageboxlich",
-        "dd_secret01gongstick", "dd_traplever01_done", "dd_traplever02_done", "dd_wall", "dd_wall_guardlich",
-        "dlc_arc_wraith_st_init", "guardlichblue", "guardlichbluehrobka", "guardlichred", "guardlichredhrobka",
-        "lc_dd_secret01paka", "main1_2_dialogue", "main1_2_dialogue02", "tutorial06", "tutorial_bf_hint",
-        "tutorial_death", "webtrap01", "webtrap02", "webtrap03",
-        "main1", "quest_door01", "ch4_zoftig_check", "ch4zoftigclosed", "ch2kog_entrance_puzzle",
-        // The add-ons' helpers that the map script's add-on check resets.
-        "dlc_arc_generator_room_opened", "dlc_arc_chromaton_table", "dlc_arc_wraith_bg_init", "dlc_arc_wraith_h_init",
-        "dlc_arc_legs_placed", "dlc_arc_arms_placed", "dlc_arc_torso_placed", "dlc_arc_head_placed",
-        "dlc_arc_legs_picked", "dlc_arc_arms_picked", "dlc_arc_torso_picked", "dlc_arc_head_picked", "dlc_arc_fuse_placed",
-        "dlc_necro_puzzle_done", "dlc_necro_puzzle_ready", "dlc_necro_outland_init", "dlc_necro_kog_init",
-        "dlc_necro_it4_init", "dlc_necro_duratyr_init", "dlc_necro_seal_1_done", "dlc_necro_seal_2_done",
-        "dlc_necro_seal_3_done", "dlc_necro_seal_4_done",
-    };
-
-    static readonly string[] s_StoryCounters =
-    {
-        "dd_secret01_counter", "puppet_counter", "nobles", "dlc_arc_chromaton_counter", "dlc_arc_lever_puzzle_index",
-        "dlc_necro_seal_counter",
-    };
-
-    // The steps (states with an entry for the journal and tracker) of the quests whose steps the
-    // story's scripts set; their texts are not part of the scripts (no text assigned).
-    static readonly Dictionary<string, int[]> s_StorySteps = new Dictionary<string, int[]>
-    {
-        { "main1_1", new[] { 2, 3, 4, 5, 6 } },
-    };
-
+    // The quest list (Resources "quests"): every quest and quest helper that the game's code names,
+    // a line each: "quest ID [STATE...]" (hidden; the states with an entry for the journal and
+    // tracker, no text assigned), "helper ID" (not reached), "counter ID" (from 0); "#" comments.
     static void StoryQuests(QuestManager quests)
     {
-        foreach (string id in s_StoryQuests)
+        foreach (string line in Resources.Load<TextAsset>("quests").text.Split('\n'))
         {
-            Quest q = new Quest();
-            q.id = id;
-            q.state = (int)QuestManager.STATE.HIDDEN;
-            q.stateText = new List<QuestStateInfo>();
-            q.stateCounters = new List<QuestStateCounterInfo>();
-            int[] steps;
-            if (s_StorySteps.TryGetValue(id, out steps))
+            string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length < 2 || words[0].StartsWith("#")) continue;
+            if (words[0] == "helper") quests._questsHelpers.Add(new QuestHelper { id = words[1], state = (int)Quest.QuestHelperState.NOT_STARTED });
+            else if (words[0] == "counter") quests._questsHelpers.Add(new QuestHelper { id = words[1], state = 0 });
+            else
             {
-                foreach (int step in steps)
+                Quest q = new Quest();
+                q.id = words[1];
+                q.state = (int)QuestManager.STATE.HIDDEN;
+                q.stateText = new List<QuestStateInfo>();
+                q.stateCounters = new List<QuestStateCounterInfo>();
+                for (int i = 2; i < words.Length; i++)
                 {
                     QuestStateInfo info = new QuestStateInfo();
-                    info.state = step;
+                    info.state = int.Parse(words[i]);
                     info.text._key = -1;
                     q.stateText.Add(info);
                 }
+                quests._quests.Add(q);
             }
-            quests._quests.Add(q);
         }
-        foreach (string id in s_StoryHelpers) quests._questsHelpers.Add(new QuestHelper { id = id, state = 1 });
-        foreach (string id in s_StoryCounters) quests._questsHelpers.Add(new QuestHelper { id = id, state = 0 });
     }
 
     // ---- journal, quest tracker, new-quest notificator (their objects come from the base step) ----

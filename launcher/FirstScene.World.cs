@@ -19,28 +19,6 @@ public static partial class FirstScene
             map.game.minimapObject.transform.localScale = new Vector3(120f, 1f, 120f);
         }
         BuildTombsWorldObjects(map);
-        WorldHelpers(map.quests);
-    }
-
-    // The quest helpers that travel, the cenotaphs and the world map read (state 1: not reached).
-    static readonly string[] s_WorldHelpers =
-    {
-        "cenotaph_bastion", "cenotaph_border", "cenotaph_brokenspear", "cenotaph_burial_ground",
-        "cenotaph_catacombs", "cenotaph_check", "cenotaph_damaged", "cenotaph_duratyr", "cenotaph_fallen",
-        "cenotaph_fallen_fef", "cenotaph_hermit", "cenotaph_icecaverns", "cenotaph_kyallisar",
-        "cenotaph_lowcatacombs", "cenotaph_oasis", "cenotaph_oracle", "cenotaph_outlands", "cenotaph_outlands2",
-        "cenotaph_sacred", "cenotaph_sewers1", "cenotaph_sewers2", "cenotaph_sura_camp", "cenotaph_sura_mountains",
-        "cenotaph_thole", "cenotaph_thole_house", "cenotaph_travel", "cenotaph_wastes", "cenotaph_wastes_north",
-        "cenotaph_wilds", "cenotaph_ziggurat", "travel_border", "travel_fallen", "travel_outlands", "travel_thole",
-        "travel_wastes", "tutorial_cenotaph",
-    };
-
-    static void WorldHelpers(QuestManager quests)
-    {
-        foreach (string id in s_WorldHelpers)
-        {
-            if (!quests._questsHelpers.Exists(h => h.id == id)) quests._questsHelpers.Add(new QuestHelper { id = id, state = 1 });
-        }
     }
 
     // The world map (the cenotaphs' travel map; made by the base step, closed): its list of
