@@ -233,7 +233,7 @@ public partial class Game
     /// <summary>Puts the hero into the given party slot (0 is the main hero's slot).</summary>
     public void EnablePlayerAtPosition(string name, int position)
     {
-        if (string.IsNullOrEmpty(name) || position < 0)
+        if (string.IsNullOrEmpty(name) || position < 0 || !HasHero(name))
         {
             return;
         }
@@ -254,7 +254,7 @@ public partial class Game
     /// </summary>
     public void EnablePlayer(string name, bool force)
     {
-        if (string.IsNullOrEmpty(name))
+        if (string.IsNullOrEmpty(name) || !HasHero(name))
         {
             return;
         }
@@ -310,6 +310,12 @@ public partial class Game
             yield return StartCoroutine(PlayerManager.LoadPlayerPrefabAsync(name));
         }
         EnablePlayerAtPosition(name, slot);
+    }
+
+    /// <summary>Whether a hero of the name is in the map or has a prefab to be made from.</summary>
+    private bool HasHero(string name)
+    {
+        return GetUsablePlayer(name) != null || PlayerManager.LoadPlayerPrefabSync(name) != null;
     }
 
     private void OnUsablePlayerChanged(int index, string name)
