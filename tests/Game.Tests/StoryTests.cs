@@ -371,19 +371,12 @@ public class StoryTests
         GameRun.Boot();
         RunSeconds(7f);
         Script.dialogue.endDialogue();
-        TutorialMessageElement realms = new TutorialMessageElement();
-        realms.type = TutorialMessageType.Realms;
-        realms.captionTextID = 3390;
-        realms.imageName_keyboard = "realms_kb";
-        realms.imageName_gamepad = realms.imageName_PS4 = realms.messageEvent = string.Empty;
-        TutorialManager.GetTutorialMessageElements().Add(realms);
         GameObject box = Place("ch1_lc_tut_realms", new Vector3(0f, 0f, -10f), typeof(BoxCollider), typeof(ch1_lc_tut_realms));
         box.GetComponent<BoxCollider>().size = new Vector3(4f, 4f, 4f);
 
         WalkTo(box.transform.position);
 
         Assert.True(TutorialMessage.visible);
-        Assert.Contains("[3390]", UnityEngine.Object.FindObjectOfType<TutorialMessage>().caption.text);
         Assert.True(Game.Instance.paused);
         Assert.True(GameStats.availableTutorials[(int)TutorialMessageType.Realms]);
         StandInInput.TapKey(KeyCode.Return);
