@@ -184,7 +184,16 @@ public static partial class FirstScene
         Map map = Current;
         GameObject holder = map.script.gameObject;
         UnityEngine.Object.DestroyImmediate(map.script);
-        map.script = script != null ? (MapScript)holder.AddComponent(script) : null;
+        // A map whose script reads its own objects at its start holds them in its data (Resources
+        // maps/<map>): the map script with its fields, and those objects under it.
+        GameObject content = Resources.Load<GameObject>("maps/" + name);
+        if (content != null)
+        {
+            UnityEngine.Object.DestroyImmediate(holder);
+            map.script = UnityEngine.Object.Instantiate(content).GetComponent<MapScript>();
+            map.script.name = name + "_mapscript";
+        }
+        else map.script = script != null ? (MapScript)holder.AddComponent(script) : null;
         map.game.mapScript = map.script;
 
         // The flag that the travel named (each map holds the flags of its ways in).

@@ -1,0 +1,73 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using Xunit;
+
+// What the game's code names by name, as the data files hold it: the quests and helpers, the items,
+// the heroes, the skills, the tutorials and the other maps.
+public class ContentTests
+{
+    // ---- helpers ----
+
+    static GuiConsole Console { get { return FirstScene.Current.console; } }
+
+    // A line typed into the console (opened with the ` key unless open) and sent with Enter.
+    static void Enter(string line)
+    {
+        if (!Console.isVisible) Play.Tap(KeyCode.BackQuote);
+        StandInInput.TypeText(line);
+        Engine.Step();
+        Play.Tap(KeyCode.Return);
+    }
+
+    // The map's opening played, then the console's game type (in which the console opens).
+    static void Opening()
+    {
+        Play.Opening();
+        Game.gameType = Game.GAME_TYPE.RECORD;
+    }
+
+    // What the game logs (standard output) while `run` runs.
+    static string Logged(Action run)
+    {
+        StringWriter output = new StringWriter();
+        TextWriter stdout = System.Console.Out;
+        System.Console.SetOut(output);
+        try { run(); }
+        finally { System.Console.SetOut(stdout); }
+        return output.ToString();
+    }
+
+    // ---- other maps ----
+
+    // Each map that the start registers, reached by the console's `map` (the game's travel through
+    // the loading screen), starts its map script without an exception. The add-ons' maps are owned
+    // (the test's own call); the demo's map, which switches the game into its demo mode (where no
+    // add-on is owned), comes last.
+    [Fact]
+    public void EveryRegisteredMapStartsItsScriptWithoutAnException()
+    {
+        Opening();
+        Steamworks.SteamAPI.SetSteamRunningForTests(true);
+        Steamworks.SteamApps.SetDlcOwnedForTests(new Steamworks.AppId_t(0), true);
+        var maps = ((string scene, Type script)[])typeof(FirstScene).GetField("s_TravelMaps", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        string failed = string.Empty;
+        foreach ((string scene, Type script) in maps.OrderBy(m => m.scene == "ch1_lower_crypts_demo"))
+        {
+            string log = Logged(() =>
+            {
+                Enter("map " + scene);
+                for (int i = 0; i < 1200 && SceneManager.GetActiveScene().name != scene; i++) Engine.Step();
+                Play.RunSeconds(2f);
+            });
+            int at = log.IndexOf("Exception");
+            if (SceneManager.GetActiveScene().name != scene) failed += scene + ": not reached (" + SceneManager.GetActiveScene().name + ")\n";
+            else if (at >= 0) failed += scene + ": " + log.Substring(at, Math.Min(400, log.Length - at)) + "\n";
+        }
+        Assert.True(failed.Length == 0, failed);
+    }
+}
