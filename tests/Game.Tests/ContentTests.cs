@@ -42,6 +42,90 @@ public class ContentTests
         return output.ToString();
     }
 
+    // ---- quests and helpers ----
+
+    // The karma commands count on the helpers of the quest list: mercy and charity move the karma
+    // up, cruelty and greed take it down.
+    [Fact]
+    public void TheKarmaCommandsMoveTheKarma()
+    {
+        Opening();
+        Enter("mercy");
+        Enter("mercy");
+        Enter("charity");
+        Assert.Equal(2, Script.karma.getMercy());
+        Assert.True(GameStats.ComputeKarma() > 0f);
+
+        for (int i = 0; i < 3; i++)
+        {
+            Enter("cruelty");
+            Enter("greed");
+        }
+        Assert.Equal(3, Script.karma.getGreed());
+        Assert.True(GameStats.ComputeKarma() < 0f);
+    }
+
+    // A cheat script finds the quests and helpers it sets.
+    [Fact]
+    public void ACheatScriptSetsItsQuestsAndHelpers()
+    {
+        Opening();
+        string log = Logged(() => Enter("run cheat kirifreech2"));
+
+        Assert.DoesNotContain("Exception", log);
+        Assert.Equal(11, Script.quest.getQuestState("main2_12"));
+        Assert.True(QuestManager.Instance.GetQuest("main2_12").Completed);
+        Assert.Equal(2, Script.quest.getQuestHelperState("ch3kirihome"));
+    }
+
+    // ---- items ----
+
+    // The console's item commands give what they name: keys to the inventory, books to the books.
+    [Fact]
+    public void TheKeysAndBooksCommandsGiveTheirItems()
+    {
+        Opening();
+        Enter("keys");
+        Enter("books");
+
+        Assert.True(Script.actor.isItemInInventory("special_prologuekey"));
+        Assert.True(Script.actor.isItemInInventory("key07"));
+        Assert.Equal(15, GameStats.books.Count);
+    }
+
+    // A killed enemy that drops a rune drops one of the runes of its roll's category (the first
+    // category at the first levels).
+    [Fact]
+    public void AKilledEnemyCanDropARune()
+    {
+        Opening();
+        AIController enemy = GameObject.Find("skeleton").GetComponent<AIController>();
+        enemy.dropRuneNum = 1;
+        enemy.dropRuneChance = 100;
+        UnityEngine.Random.seed = 1;
+
+        Script.actor.kill(enemy);
+        Engine.Run(60);
+
+        Assert.Contains(Game.Instance.droppedItems, item => item is Gem);
+    }
+
+    // ---- heroes ----
+
+    // `add_kalig` brings Kalig into the party, made from his prefab; a name with no hero behind it
+    // is not added.
+    [Fact]
+    public void AddKaligBringsKaligIntoThePartyAndANameWithNoHeroIsNotAdded()
+    {
+        Opening();
+        Enter("add_kalig");
+        Game.Instance.EnablePlayerOnNextFreePosition("nobody_meta");
+
+        Assert.Contains("kalig_meta", Game.usableActors);
+        Assert.NotNull(Game.Instance.GetUsablePlayer("kalig_meta"));
+        Assert.DoesNotContain("nobody_meta", Game.usableActors);
+    }
+
     // ---- other maps ----
 
     // Each map that the start registers, reached by the console's `map` (the game's travel through
