@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
@@ -124,6 +125,59 @@ public class ContentTests
         Assert.Contains("kalig_meta", Game.usableActors);
         Assert.NotNull(Game.Instance.GetUsablePlayer("kalig_meta"));
         Assert.DoesNotContain("nobody_meta", Game.usableActors);
+    }
+
+    // ---- skills ----
+
+    // A left-button drag from a UI object over another one, let go there.
+    static void Drag(GameObject from, GameObject to)
+    {
+        PointerEventData e = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
+        ExecuteEvents.Execute<IBeginDragHandler>(from, e, (h, d) => h.OnBeginDrag((PointerEventData)d));
+        Engine.Step();
+        ExecuteEvents.Execute(to, e, ExecuteEvents.pointerEnterHandler);
+        Engine.Step();
+        ExecuteEvents.Execute<IEndDragHandler>(from, e, (h, d) => h.OnEndDrag((PointerEventData)d));
+        Engine.Step();
+    }
+
+    // Each kind of player skill in the heroes' trees (Kalig's, Zaar's, Ishkai's) is learned with a
+    // point in the skill tree (T), dragged onto its first slot and cast with that slot's key (Q): it
+    // goes on its cooldown, and nothing throws.
+    [Fact]
+    public void EachKindOfSkillIsLearnedInTheTreeAndCastFromAKey()
+    {
+        Opening();
+        Enter("add_kalig");
+        Enter("add_zaar");
+        Enter("add_ishkai");
+        Enter("level 14");
+        string failed = string.Empty;
+        foreach (GuiGift.characterSlot hero in new[] { GuiGift.characterSlot.Kalig, GuiGift.characterSlot.Zaar, GuiGift.characterSlot.Urshak })
+        {
+            Enter("char " + Array.IndexOf(Game.usableActors, GuiGift.GetPlayerNameFromCharacterSlot(hero)));
+            PlayerController player = Game.player;
+            Assert.Equal(GuiGift.GetPlayerNameFromCharacterSlot(hero), player.uniqueName);
+            foreach (GiftNode gift in Game.Instance.gifts.GetValues(hero, true))
+            {
+                string log = Logged(() =>
+                {
+                    Play.Tap(KeyCode.T);
+                    GuiSkillTree tree = GuiMain.Instance.skillTree;
+                    tree.AssignSkillPoint(gift);
+                    Play.ClickUi(MessageBox.Current().yesButton.gameObject);
+                    GameObject row = Array.Find(tree.GetComponentsInChildren<Gui.Windows.SkillElement>(), r => r.HolderContent == (object)gift).gameObject;
+                    Drag(row, tree.transform.Find("slots/Slot1").gameObject);
+                    Play.Tap(KeyCode.T);
+                    Play.Tap(KeyCode.Q);
+                    Play.RunSeconds(0.5f);
+                });
+                int at = Math.Max(0, log.IndexOf("Exception"));
+                if (!player.IsOnCooldown(gift.skills[0]) || log.Contains("Exception"))
+                    failed += gift.skills[0].name + ": " + log.Substring(at, Math.Min(400, log.Length - at)) + "\n";
+            }
+        }
+        Assert.True(failed.Length == 0, failed);
     }
 
     // ---- other maps ----
