@@ -1,15 +1,13 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
 
 // What the game's code names by name, as the data files hold it: the quests and helpers, the items,
-// the heroes, the skills, the tutorials and the other maps.
+// the heroes, the skills and the other maps.
 public class ContentTests
 {
     // ---- helpers ----
@@ -30,17 +28,6 @@ public class ContentTests
     {
         Play.Opening();
         Game.gameType = Game.GAME_TYPE.RECORD;
-    }
-
-    // What the game logs (standard output) while `run` runs.
-    static string Logged(Action run)
-    {
-        StringWriter output = new StringWriter();
-        TextWriter stdout = System.Console.Out;
-        System.Console.SetOut(output);
-        try { run(); }
-        finally { System.Console.SetOut(stdout); }
-        return output.ToString();
     }
 
     // ---- quests and helpers ----
@@ -71,7 +58,7 @@ public class ContentTests
     public void ACheatScriptSetsItsQuestsAndHelpers()
     {
         Opening();
-        string log = Logged(() => Enter("run cheat kirifreech2"));
+        string log = MetaTests.Logged(() => Enter("run cheat kirifreech2"));
 
         Assert.DoesNotContain("Exception", log);
         Assert.Equal(11, Script.quest.getQuestState("main2_12"));
@@ -129,18 +116,6 @@ public class ContentTests
 
     // ---- skills ----
 
-    // A left-button drag from a UI object over another one, let go there.
-    static void Drag(GameObject from, GameObject to)
-    {
-        PointerEventData e = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
-        ExecuteEvents.Execute<IBeginDragHandler>(from, e, (h, d) => h.OnBeginDrag((PointerEventData)d));
-        Engine.Step();
-        ExecuteEvents.Execute(to, e, ExecuteEvents.pointerEnterHandler);
-        Engine.Step();
-        ExecuteEvents.Execute<IEndDragHandler>(from, e, (h, d) => h.OnEndDrag((PointerEventData)d));
-        Engine.Step();
-    }
-
     // Each kind of player skill in the heroes' trees (Kalig's, Zaar's, Ishkai's) is learned with a
     // point in the skill tree (T), dragged onto its first slot and cast with that slot's key (Q): it
     // goes on its cooldown, and nothing throws.
@@ -160,14 +135,14 @@ public class ContentTests
             Assert.Equal(GuiGift.GetPlayerNameFromCharacterSlot(hero), player.uniqueName);
             foreach (GiftNode gift in Game.Instance.gifts.GetValues(hero, true))
             {
-                string log = Logged(() =>
+                string log = MetaTests.Logged(() =>
                 {
                     Play.Tap(KeyCode.T);
                     GuiSkillTree tree = GuiMain.Instance.skillTree;
                     tree.AssignSkillPoint(gift);
                     Play.ClickUi(MessageBox.Current().yesButton.gameObject);
                     GameObject row = Array.Find(tree.GetComponentsInChildren<Gui.Windows.SkillElement>(), r => r.HolderContent == (object)gift).gameObject;
-                    Drag(row, tree.transform.Find("slots/Slot1").gameObject);
+                    HeroesTests.Drag(row, tree.transform.Find("slots/Slot1").gameObject);
                     Play.Tap(KeyCode.T);
                     Play.Tap(KeyCode.Q);
                     Play.RunSeconds(0.5f);
@@ -196,7 +171,7 @@ public class ContentTests
         string failed = string.Empty;
         foreach ((string scene, Type script) in maps.OrderBy(m => m.scene == "ch1_lower_crypts_demo"))
         {
-            string log = Logged(() =>
+            string log = MetaTests.Logged(() =>
             {
                 Enter("map " + scene);
                 for (int i = 0; i < 1200 && SceneManager.GetActiveScene().name != scene; i++) Engine.Step();

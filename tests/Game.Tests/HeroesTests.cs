@@ -64,7 +64,7 @@ public class HeroesTests
     }
 
     // A left-button drag from a UI object over another one, let go there.
-    static void Drag(GameObject from, GameObject to)
+    internal static void Drag(GameObject from, GameObject to)
     {
         PointerEventData e = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
         ExecuteEvents.Execute<IBeginDragHandler>(from, e, (h, d) => h.OnBeginDrag((PointerEventData)d));

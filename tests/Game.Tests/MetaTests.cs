@@ -65,7 +65,7 @@ public class MetaTests
     }
 
     // What the game logs (standard output) while `run` runs.
-    static string Logged(Action run)
+    internal static string Logged(Action run)
     {
         var output = new StringWriter();
         TextWriter stdout = System.Console.Out;
