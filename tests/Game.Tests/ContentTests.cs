@@ -68,17 +68,23 @@ public class ContentTests
 
     // ---- items ----
 
-    // The console's item commands give what they name: keys to the inventory, books to the books.
+    // The console's item commands give what they name: keys, quest items and gear to the inventory,
+    // books to the books.
     [Fact]
-    public void TheKeysAndBooksCommandsGiveTheirItems()
+    public void TheConsolesItemCommandsGiveTheirItems()
     {
         Opening();
-        Enter("keys");
-        Enter("books");
+        string log = MetaTests.Logged(() =>
+        {
+            foreach (string command in new[] { "keys", "sigils", "stones", "moontotems", "items", "books" }) Enter(command);
+        });
 
+        Assert.DoesNotContain("Exception", log);
+        Assert.True(Script.actor.isItemInInventory("special_sigilfire"));
+        Assert.True(Script.actor.isItemInInventory("light_blade_10"));
         Assert.True(Script.actor.isItemInInventory("special_prologuekey"));
         Assert.True(Script.actor.isItemInInventory("key07"));
-        Assert.Equal(15, GameStats.books.Count);
+        Assert.Equal(15, GameStats.books.Count(b => b.type == GameStats.BookInfo.BookType.Book));
     }
 
     // A killed enemy that drops a rune drops one of the runes of its roll's category (the first
