@@ -1,0 +1,192 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using Xunit;
+
+// What the game's code names by name, as the data files hold it: the quests and helpers, the items,
+// the heroes, the skills and the other maps.
+public class ContentTests
+{
+    // ---- helpers ----
+
+    static GuiConsole Console { get { return FirstScene.Current.console; } }
+
+    // A line typed into the console (opened with the ` key unless open) and sent with Enter.
+    static void Enter(string line)
+    {
+        if (!Console.isVisible) Play.Tap(KeyCode.BackQuote);
+        StandInInput.TypeText(line);
+        Engine.Step();
+        Play.Tap(KeyCode.Return);
+    }
+
+    // The map's opening played, then the console's game type (in which the console opens).
+    static void Opening()
+    {
+        Play.Opening();
+        Game.gameType = Game.GAME_TYPE.RECORD;
+    }
+
+    // ---- quests and helpers ----
+
+    // The karma commands count on the helpers of the quest list: mercy and charity move the karma
+    // up, cruelty and greed take it down.
+    [Fact]
+    public void TheKarmaCommandsMoveTheKarma()
+    {
+        Opening();
+        Enter("mercy");
+        Enter("mercy");
+        Enter("charity");
+        Assert.Equal(2, Script.karma.getMercy());
+        Assert.True(GameStats.ComputeKarma() > 0f);
+
+        for (int i = 0; i < 3; i++)
+        {
+            Enter("cruelty");
+            Enter("greed");
+        }
+        Assert.Equal(3, Script.karma.getGreed());
+        Assert.True(GameStats.ComputeKarma() < 0f);
+    }
+
+    // A cheat script finds the quests and helpers it sets.
+    [Fact]
+    public void ACheatScriptSetsItsQuestsAndHelpers()
+    {
+        Opening();
+        string log = MetaTests.Logged(() => Enter("run cheat kirifreech2"));
+
+        Assert.DoesNotContain("Exception", log);
+        Assert.Equal(11, Script.quest.getQuestState("main2_12"));
+        Assert.True(QuestManager.Instance.GetQuest("main2_12").Completed);
+        Assert.Equal(2, Script.quest.getQuestHelperState("ch3kirihome"));
+    }
+
+    // ---- items ----
+
+    // The console's item commands give what they name: keys, quest items and gear to the inventory,
+    // books to the books.
+    [Fact]
+    public void TheConsolesItemCommandsGiveTheirItems()
+    {
+        Opening();
+        string log = MetaTests.Logged(() =>
+        {
+            foreach (string command in new[] { "keys", "sigils", "stones", "moontotems", "items", "books" }) Enter(command);
+        });
+
+        Assert.DoesNotContain("Exception", log);
+        Assert.True(Script.actor.isItemInInventory("special_sigilfire"));
+        Assert.True(Script.actor.isItemInInventory("light_blade_10"));
+        Assert.True(Script.actor.isItemInInventory("special_prologuekey"));
+        Assert.True(Script.actor.isItemInInventory("key07"));
+        Assert.Equal(15, GameStats.books.Count(b => b.type == GameStats.BookInfo.BookType.Book));
+    }
+
+    // A killed enemy that drops a rune drops one of the runes of its roll's category (the first
+    // category at the first levels).
+    [Fact]
+    public void AKilledEnemyCanDropARune()
+    {
+        Opening();
+        AIController enemy = GameObject.Find("skeleton").GetComponent<AIController>();
+        enemy.dropRuneNum = 1;
+        enemy.dropRuneChance = 100;
+        UnityEngine.Random.seed = 1;
+
+        Script.actor.kill(enemy);
+        Engine.Run(60);
+
+        Assert.Contains(Game.Instance.droppedItems, item => item is Gem);
+    }
+
+    // ---- heroes ----
+
+    // `add_kalig` brings Kalig into the party, made from his prefab; a name with no hero behind it
+    // is not added.
+    [Fact]
+    public void AddKaligBringsKaligIntoThePartyAndANameWithNoHeroIsNotAdded()
+    {
+        Opening();
+        Enter("add_kalig");
+        Game.Instance.EnablePlayerOnNextFreePosition("nobody_meta");
+
+        Assert.Contains("kalig_meta", Game.usableActors);
+        Assert.NotNull(Game.Instance.GetUsablePlayer("kalig_meta"));
+        Assert.DoesNotContain("nobody_meta", Game.usableActors);
+    }
+
+    // ---- skills ----
+
+    // Each kind of player skill in the heroes' trees (Kalig's, Zaar's, Ishkai's) is learned with a
+    // point in the skill tree (T), dragged onto its first slot and cast with that slot's key (Q): it
+    // goes on its cooldown, and nothing throws.
+    [Fact]
+    public void EachKindOfSkillIsLearnedInTheTreeAndCastFromAKey()
+    {
+        Opening();
+        Enter("add_kalig");
+        Enter("add_zaar");
+        Enter("add_ishkai");
+        Enter("level 14");
+        string failed = string.Empty;
+        foreach (GuiGift.characterSlot hero in new[] { GuiGift.characterSlot.Kalig, GuiGift.characterSlot.Zaar, GuiGift.characterSlot.Urshak })
+        {
+            Enter("char " + Array.IndexOf(Game.usableActors, GuiGift.GetPlayerNameFromCharacterSlot(hero)));
+            PlayerController player = Game.player;
+            Assert.Equal(GuiGift.GetPlayerNameFromCharacterSlot(hero), player.uniqueName);
+            foreach (GiftNode gift in Game.Instance.gifts.GetValues(hero, true))
+            {
+                string log = MetaTests.Logged(() =>
+                {
+                    Play.Tap(KeyCode.T);
+                    GuiSkillTree tree = GuiMain.Instance.skillTree;
+                    tree.AssignSkillPoint(gift);
+                    Play.ClickUi(MessageBox.Current().yesButton.gameObject);
+                    GameObject row = Array.Find(tree.GetComponentsInChildren<Gui.Windows.SkillElement>(), r => r.HolderContent == (object)gift).gameObject;
+                    HeroesTests.Drag(row, tree.transform.Find("slots/Slot1").gameObject);
+                    Play.Tap(KeyCode.T);
+                    Play.Tap(KeyCode.Q);
+                    Play.RunSeconds(0.5f);
+                });
+                int at = Math.Max(0, log.IndexOf("Exception"));
+                if (!player.IsOnCooldown(gift.skills[0]) || log.Contains("Exception"))
+                    failed += gift.skills[0].name + ": " + log.Substring(at, Math.Min(400, log.Length - at)) + "\n";
+            }
+        }
+        Assert.True(failed.Length == 0, failed);
+    }
+
+    // ---- other maps ----
+
+    // Each map that the start registers, reached by the console's `map` (the game's travel through
+    // the loading screen), starts its map script without an exception. The add-ons' maps are owned
+    // (the test's own call); the demo's map, which switches the game into its demo mode (where no
+    // add-on is owned), comes last.
+    [Fact]
+    public void EveryRegisteredMapStartsItsScriptWithoutAnException()
+    {
+        Opening();
+        Steamworks.SteamAPI.SetSteamRunningForTests(true);
+        Steamworks.SteamApps.SetDlcOwnedForTests(new Steamworks.AppId_t(0), true);
+        var maps = ((string scene, Type script)[])typeof(FirstScene).GetField("s_TravelMaps", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        string failed = string.Empty;
+        foreach ((string scene, Type script) in maps.OrderBy(m => m.scene == "ch1_lower_crypts_demo"))
+        {
+            string log = MetaTests.Logged(() =>
+            {
+                Enter("map " + scene);
+                for (int i = 0; i < 1200 && SceneManager.GetActiveScene().name != scene; i++) Engine.Step();
+                Play.RunSeconds(2f);
+            });
+            int at = log.IndexOf("Exception");
+            if (SceneManager.GetActiveScene().name != scene) failed += scene + ": not reached (" + SceneManager.GetActiveScene().name + ")\n";
+            else if (at >= 0) failed += scene + ": " + log.Substring(at, Math.Min(400, log.Length - at)) + "\n";
+        }
+        Assert.True(failed.Length == 0, failed);
+    }
+}
