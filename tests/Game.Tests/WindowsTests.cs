@@ -231,7 +231,10 @@ public class WindowsTests
     {
         Play.Opening();
         Play.ClickWorld(Find("enchant_place").transform.position);
-        Play.StepUntil(() => GuiMain.Instance.runes.open, 20f);
+        // The window's tutorial shows first; Esc closes it.
+        Play.StepUntil(() => GuiMain.Instance.runes.open && TutorialMessage.visible, 20f);
+        Play.Tap(KeyCode.Escape);
+        Assert.False(TutorialMessage.visible);
         Press(GuiSlots.Instance.firstSlot.gameObject);
 
         Play.Tap(KeyCode.Escape);
