@@ -1,11 +1,19 @@
 // Stand-in of the Unity engine: Animator. Keeps its parameters (by name or hash), layers and weights, and the
-// state each layer was last put in by Play / CrossFadeInFixedTime, whose normalized time advances with the
-// game time; no animation is evaluated and there are no transitions. StateMachineBehaviours added with
-// StandInAddBehaviour get OnStateExit / OnStateEnter when a layer changes state, and OnStateUpdate every
-// frame (its Update, called by the player loop) while the base layer is in a state.
+// state each layer is in, whose normalized time advances with the game time and the animator's speed; no
+// animation is evaluated. With a controller (RuntimeAnimatorController, read from its data file) the base
+// layer runs it as the engine does, in its plainest form, once a frame after the scripts' Update: it starts
+// in the controller's first state; takes the first transition whose conditions hold (from any state first,
+// then from the current one; a trigger is consumed by the transition that uses it; an exit time waits for the
+// state's normalized time), at once with no blending, at most one a frame; sends the object's scripts the
+// events of the state's clip whose time has come (the function by name, with the AnimationEvent if it takes
+// one); and calls OnStateEnter / OnStateUpdate / OnStateExit of the behaviours that sit on the current
+// state, each animator with its own instances. Play / CrossFadeInFixedTime put a layer in a state by name
+// (with a controller, a state that it has).
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Text;
+using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
@@ -53,6 +61,7 @@ namespace UnityEngine
             public string state;      // short name of the current state, or null
             public int shortHash, fullHash;
             public float startTime, startNormalized;
+            public float eventsFrom;  // the normalized time from which the clip's events are due
         }
 
         sealed class Param
@@ -65,7 +74,11 @@ namespace UnityEngine
 
         [NonSerialized] List<Layer> m_Layers;
         [NonSerialized] List<Param> m_Params;
-        [NonSerialized] List<StateMachineBehaviour> m_Behaviours;
+        // The behaviours made for the controller's states, and the animator they were made for: a copy made
+        // by Instantiate makes its own and starts over in the first state, as a new animator does.
+        [NonSerialized] Dictionary<RuntimeAnimatorController.State, StateMachineBehaviour[]> m_StateBehaviours;
+        [NonSerialized] int m_StateBehavioursOf;
+        RuntimeAnimatorController m_Controller;
         float m_Speed = 1f;
 
         List<Layer> Layers
@@ -79,7 +92,19 @@ namespace UnityEngine
 
         List<Param> Params { get { return m_Params ?? (m_Params = new List<Param>()); } }
 
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+        // Another controller starts over in its first state.
+        public RuntimeAnimatorController runtimeAnimatorController
+        {
+            get { return m_Controller; }
+            set
+            {
+                if (ReferenceEquals(m_Controller, value)) return;
+                m_Controller = value;
+                m_StateBehaviours = null;
+                Layers[0].state = null;
+            }
+        }
+
         public Avatar avatar { get; set; }
         public AnimatorCullingMode cullingMode { get; set; }
         public bool logWarnings { get; set; } = true;
@@ -236,6 +261,7 @@ namespace UnityEngine
             return ValidLayer(layerIndex) ? Info(Layers[layerIndex]) : default(AnimatorStateInfo);
         }
 
+        // Transitions are taken at once, so there is never a next state.
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return default(AnimatorStateInfo); }
 
         public bool IsInTransition(int layerIndex) { return false; }
@@ -251,7 +277,8 @@ namespace UnityEngine
         public AnimatorClipInfo[] GetNextAnimatorClipInfo(int layerIndex) { return new AnimatorClipInfo[0]; }
 
         // Puts the layer (-1: the base layer) in the named state ("State" or "Layer.State") at normalizedTime;
-        // the default (negative infinity) restarts only a different state.
+        // the default (negative infinity) restarts only a different state. With a controller, the base layer
+        // goes only to a state of the controller (another name is ignored, as the engine does).
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
             int index = layer < 0 ? 0 : layer;
@@ -259,25 +286,28 @@ namespace UnityEngine
             Layer l = Layers[index];
             int dot = stateName.LastIndexOf('.');
             string shortName = dot >= 0 ? stateName.Substring(dot + 1) : stateName;
-            string fullName = dot >= 0 ? stateName : l.name + "." + stateName;
-            int shortHash = StringToHash(shortName);
-            bool same = l.state != null && l.shortHash == shortHash;
+            if (index == 0 && m_Controller != null)
+            {
+                if (m_Controller.FindState(shortName) == null) return;
+                OwnBehaviours();
+            }
+            bool same = l.state != null && l.shortHash == StringToHash(shortName);
             if (same && float.IsNegativeInfinity(normalizedTime)) return;
-
-            AnimatorStateInfo old = Info(l);
-            l.state = shortName;
-            l.shortHash = shortHash;
-            l.fullHash = StringToHash(fullName);
-            l.startTime = Time.time;
-            l.startNormalized = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
-            if (!same) Notify(old, Info(l), index);
+            float start = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
+            if (same)
+            {
+                l.startTime = Time.time;
+                l.startNormalized = l.eventsFrom = start;
+                return;
+            }
+            Switch(index, shortName, dot >= 0 ? stateName : l.name + "." + stateName, start);
         }
 
         public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = 0f)
         {
             Play(stateName, layer, 0f);
             int index = layer < 0 ? 0 : layer;
-            if (ValidLayer(index)) Layers[index].startNormalized = fixedTimeOffset / Length(Layers[index]);
+            if (ValidLayer(index)) Layers[index].startNormalized = Layers[index].eventsFrom = fixedTimeOffset / Length(Layers[index]);
         }
 
         // Steps the animator by deltaTime on top of the game time: every layer's state moves on.
@@ -287,53 +317,172 @@ namespace UnityEngine
                 if (l.state != null) l.startNormalized += deltaTime * m_Speed / Length(l);
         }
 
-        // Back to no state in every layer and every parameter at its default.
+        // Back to no state in every layer (a controller starts over in its first state) and every parameter
+        // at its default.
         public void Rebind()
         {
             foreach (Layer l in Layers) { l.state = null; l.shortHash = 0; l.fullHash = 0; }
             foreach (Param p in Params) { p.f = p.info.defaultFloat; p.i = p.info.defaultInt; p.b = p.info.defaultBool; }
         }
 
-        // ---- state machine behaviours ----
+        // ---- the controller ----
 
-        /// <summary>Stand-in control: attaches a StateMachineBehaviour that gets the state messages.</summary>
-        public void StandInAddBehaviour(StateMachineBehaviour behaviour)
+        RuntimeAnimatorController.State StateOf(Layer l)
         {
-            if (m_Behaviours == null) m_Behaviours = new List<StateMachineBehaviour>();
-            m_Behaviours.Add(behaviour);
+            return l.state != null && m_Controller != null ? m_Controller.FindState(l.state) : null;
         }
 
-        // Player loop message: the behaviours' OnStateUpdate for the base layer's state.
-        void Update()
+        void OwnBehaviours()
         {
-            if (m_Behaviours == null || Layers[0].state == null) return;
-            foreach (StateMachineBehaviour b in m_Behaviours.ToArray())
+            if (m_StateBehaviours != null && m_StateBehavioursOf == GetInstanceID()) return;
+            if (m_StateBehaviours != null) Layers[0].state = null;
+            m_StateBehaviours = new Dictionary<RuntimeAnimatorController.State, StateMachineBehaviour[]>();
+            m_StateBehavioursOf = GetInstanceID();
+        }
+
+        static readonly MethodInfo s_CreateInstance = typeof(ScriptableObject).GetMethod("CreateInstance", Type.EmptyTypes);
+
+        StateMachineBehaviour[] BehavioursOf(RuntimeAnimatorController.State s)
+        {
+            if (s == null) return new StateMachineBehaviour[0];
+            StateMachineBehaviour[] made;
+            if (!m_StateBehaviours.TryGetValue(s, out made))
             {
-                try
+                made = new StateMachineBehaviour[s.behaviours.Length];
+                for (int i = 0; i < made.Length; i++)
+                    made[i] = (StateMachineBehaviour)s_CreateInstance.MakeGenericMethod(s.behaviours[i]).Invoke(null, null);
+                m_StateBehaviours[s] = made;
+            }
+            return made;
+        }
+
+        // Puts the layer in the state; the base layer's behaviours of a controller are told: the old state's
+        // OnStateExit, then the new one's OnStateEnter.
+        void Switch(int index, string shortName, string fullName, float normalizedTime)
+        {
+            Layer l = Layers[index];
+            AnimatorStateInfo old = Info(l);
+            RuntimeAnimatorController.State from = index == 0 ? StateOf(l) : null;
+            l.state = shortName;
+            l.shortHash = StringToHash(shortName);
+            l.fullHash = StringToHash(fullName);
+            l.startTime = Time.time;
+            l.startNormalized = l.eventsFrom = normalizedTime;
+            RuntimeAnimatorController.State to = index == 0 ? StateOf(l) : null;
+            if (to == null) return;
+            AnimatorStateInfo now = Info(l);
+            foreach (StateMachineBehaviour b in BehavioursOf(from)) Safely(() => b.OnStateExit(this, old, 0));
+            foreach (StateMachineBehaviour b in BehavioursOf(to)) Safely(() => b.OnStateEnter(this, now, 0));
+        }
+
+        // Player loop message, after the scripts' Update: the controller's step on the base layer.
+        void LateUpdate()
+        {
+            if (m_Controller == null || m_Controller.m_States.Count == 0) return;
+            OwnBehaviours();
+            Layer l = Layers[0];
+            RuntimeAnimatorController.State current = StateOf(l);
+            if (current == null)
+            {
+                Switch(0, m_Controller.m_States[0].name, l.name + "." + m_Controller.m_States[0].name, 0f);
+                return;
+            }
+            float now = NormalizedTime(l);
+            SendEvents(l, current, now);
+            if (StateOf(l) != current) return;
+            RuntimeAnimatorController.Transition next = NextTransition(current, now);
+            if (next != null)
+            {
+                foreach (RuntimeAnimatorController.Condition c in next.when)
                 {
-                    b.OnStateUpdate(this, Info(Layers[0]), 0);
+                    Param p = Find(c.parameter);
+                    if (p != null && p.info.type == AnimatorControllerParameterType.Trigger) p.b = false;
                 }
-                catch (Exception e)
-                {
-                    Debug.LogError(e.ToString());
-                }
+                Switch(0, next.to.name, l.name + "." + next.to.name, 0f);
+                return;
+            }
+            AnimatorStateInfo info = Info(l);
+            foreach (StateMachineBehaviour b in BehavioursOf(current))
+            {
+                if (StateOf(l) != current) break;
+                Safely(() => b.OnStateUpdate(this, info, 0));
             }
         }
 
-        void Notify(AnimatorStateInfo old, AnimatorStateInfo now, int layer)
+        RuntimeAnimatorController.Transition NextTransition(RuntimeAnimatorController.State current, float now)
         {
-            if (m_Behaviours == null) return;
-            foreach (StateMachineBehaviour b in m_Behaviours.ToArray())
+            foreach (RuntimeAnimatorController.Transition t in m_Controller.m_Transitions)
+                if (t.from == null && Holds(t, now)) return t;
+            foreach (RuntimeAnimatorController.Transition t in m_Controller.m_Transitions)
+                if (t.from != null && t.from.Contains(current) && Holds(t, now)) return t;
+            return null;
+        }
+
+        bool Holds(RuntimeAnimatorController.Transition t, float now)
+        {
+            if (t.to == null || (t.exit >= 0f && now < t.exit)) return false;
+            foreach (RuntimeAnimatorController.Condition c in t.when)
             {
-                try
+                Param p = Find(c.parameter);
+                if (c.op == "" || c.op == "!")
                 {
-                    if (old.shortNameHash != 0) b.OnStateExit(this, old, layer);
-                    b.OnStateEnter(this, now, layer);
+                    if ((p != null && p.b) != (c.op == "")) return false;
+                    continue;
                 }
-                catch (Exception e)
+                float v = p == null ? 0f : p.info.type == AnimatorControllerParameterType.Int ? p.i : p.f;
+                bool holds = c.op == ">" ? v > c.value : c.op == "<" ? v < c.value : c.op == "==" ? v == c.value : v != c.value;
+                if (!holds) return false;
+            }
+            return true;
+        }
+
+        // The events of the state's clip from the last frame's time up to now.
+        void SendEvents(Layer l, RuntimeAnimatorController.State s, float now)
+        {
+            float from = l.eventsFrom;
+            l.eventsFrom = now;
+            foreach (AnimationEvent e in s.clip.events)
+            {
+                float at = e.time / Length(l);
+                if (at < from || at >= now) continue;
+                Send(new AnimationEvent {
+                    time = e.time, functionName = e.functionName, stringParameter = e.stringParameter,
+                    intParameter = e.intParameter, floatParameter = e.floatParameter, animatorStateInfo = Info(l) });
+                if (StateOf(l) != s) return;
+            }
+        }
+
+        // Calls the event's function on every script of the object that has it, with the event if it takes one.
+        void Send(AnimationEvent e)
+        {
+            bool received = false;
+            foreach (Component c in gameObject.m_Components.ToArray())
+            {
+                MonoBehaviour mb = c as MonoBehaviour;
+                if (mb == null || mb.m_Destroyed) continue;
+                MethodInfo m = Messages.FindMethod(mb.GetType(), e.functionName, 1);
+                object[] args = { e };
+                if (m == null || m.GetParameters()[0].ParameterType != typeof(AnimationEvent))
                 {
-                    Debug.LogError(e.ToString());
+                    m = Messages.FindMethod(mb.GetType(), e.functionName, 0);
+                    args = null;
                 }
+                if (m == null) continue;
+                received = true;
+                Messages.Call(mb, m, args);
+            }
+            if (!received) Debug.LogError("AnimationEvent '" + e.functionName + "' on " + name + " has no receiver!");
+        }
+
+        static void Safely(Action call)
+        {
+            try
+            {
+                call();
+            }
+            catch (Exception e)
+            {
+                Debug.LogError(e.ToString());
             }
         }
     }

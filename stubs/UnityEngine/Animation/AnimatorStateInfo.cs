@@ -25,7 +25,7 @@ namespace UnityEngine
         }
     }
 
-    // No transitions are simulated, so a transition info is always the empty one.
+    // Transitions are taken at once, so a transition info is always the empty one.
     public struct AnimatorTransitionInfo
     {
         public float normalizedTime { get; }

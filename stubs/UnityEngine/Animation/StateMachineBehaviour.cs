@@ -1,5 +1,5 @@
-// Stand-in of the Unity engine: StateMachineBehaviour, the base of the scripts attached to animator states;
-// an Animator calls these for the behaviours added to it with Animator.StandInAddBehaviour.
+// Stand-in of the Unity engine: StateMachineBehaviour, the base of the scripts that sit on animator states;
+// an Animator running its controller calls these for the behaviours of its current state.
 namespace UnityEngine
 {
     public abstract class StateMachineBehaviour : ScriptableObject

@@ -6,6 +6,7 @@
 //   .prefab                     -> a template GameObject: in no scene, never runs; Instantiate makes
 //                                  the live copy. Load<SomeComponent> answers that component of the root.
 //   .mixer                      -> an AudioMixer (its exposed parameters start unset; the file's text is not read)
+//   .controller                 -> a RuntimeAnimatorController (its format: see Animation/RuntimeAnimatorController.cs)
 // Prefab format (JSON; comments and trailing commas allowed; every key optional):
 //   { "name": "Panel" (children only: the root is named after the file), "active": true, "tag": "Untagged", "layer": 0,
 //     "position": [0,0,0], "rotation": [0,0,0] (euler degrees), "scale": [1,1,1],   (all local)
@@ -105,6 +106,7 @@ namespace UnityEngine
         {
             yield return ".prefab";
             yield return ".mixer";
+            yield return ".controller";
             foreach (string e in s_TextExtensions) yield return e;
         }
 
@@ -118,6 +120,7 @@ namespace UnityEngine
             string name = Path.GetFileName(rel);
             if (ext == ".prefab") asset = PrefabReader.Read(File.ReadAllText(file), name);
             else if (ext == ".mixer") asset = new Audio.AudioMixer();
+            else if (ext == ".controller") asset = RuntimeAnimatorController.StandInRead(File.ReadAllText(file));
             else if (Array.IndexOf(s_TextExtensions, ext) >= 0) asset = new TextAsset(File.ReadAllBytes(file));
             else return null;
             asset.name = name;
