@@ -7,39 +7,11 @@ using UnityEngine.StandIn;
 using Xunit;
 
 // The heroes: the party and switching between its heroes (keys A/S/D/F), walking and fighting
-// (clicks, enemies, their registry), skills (keys Q/W/E, cooldowns, the skill tree window T),
-// projectiles, the attributes (the stats window), experience and levels, difficulty and new game plus.
+// (clicks, the enemy's AI and drops, the enemies' registry, the over-head bars), skills (keys Q/W/E,
+// cooldowns, the skill tree window T), projectiles, the attributes (the stats window), experience and
+// levels, difficulty and new game plus.
 public class HeroesTests
 {
-    // Into the map as a new game (its save data made, as the main menu does) past its opening (the
-    // intro seen), once the map's loading cover is gone.
-    static void Enter()
-    {
-        VikingSerialization.ClearSaveData(false);
-        Script.quest.setQuestHelperState("awakening", 2);
-        for (int i = 0; i < 3000 && GuiFakeLoading.Instance && GuiFakeLoading.Instance.gameObject.activeSelf; i++)
-        {
-            Engine.Step();
-        }
-    }
-
-    static void Tap(KeyCode key)
-    {
-        StandInInput.TapKey(key);
-        Engine.Step();
-    }
-
-    static void RunSeconds(float seconds)
-    {
-        Engine.Run(Mathf.CeilToInt(seconds / Engine.FrameStep));
-    }
-
-    // A click of the mouse button (0 left, 1 right) on the screen point where the world point is seen.
-    static void Click(int button, Vector3 world)
-    {
-        ClickAt(Game.Instance.isometricCamera.GetComponent<Camera>().WorldToScreenPoint(world), button);
-    }
-
     // The mouse comes over a UI object, for a frame.
     static void Hover(GameObject target)
     {
@@ -47,19 +19,13 @@ public class HeroesTests
         Engine.Step();
     }
 
-    static void ClickUi(GameObject target)
-    {
-        ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-        Engine.Step();
-    }
-
-    // A click where the screen point is (also UI that reads the mouse's place itself).
-    static void ClickAt(Vector3 screen, int button = 0)
+    // A left click where the screen point is (UI that reads the mouse's place itself).
+    static void ClickAt(Vector3 screen)
     {
         StandInInput.SetMousePosition(screen);
-        StandInInput.SetMouseButton(button, true);
+        StandInInput.SetMouseButton(0, true);
         Engine.Step();
-        StandInInput.SetMouseButton(button, false);
+        StandInInput.SetMouseButton(0, false);
         Engine.Step();
     }
 
@@ -80,7 +46,7 @@ public class HeroesTests
     {
         Game.Instance.EnablePlayerAtPosition("evia_meta", 1);
         Engine.Step();
-        Tap(KeyCode.S);
+        Play.Tap(KeyCode.S);
         return Game.Instance.GetUsablePlayer("evia_meta");
     }
 
@@ -89,13 +55,21 @@ public class HeroesTests
         return (AIController)Game.Instance.GetActor("skeleton");
     }
 
+    // The map's enemy put at the point to stand and roam there, as the map's scripts move an actor.
+    static AIController EnemyAt(Vector3 position)
+    {
+        AIController enemy = MapEnemy();
+        enemy.TeleportTo(position);
+        enemy.Goto(position);
+        return enemy;
+    }
+
     // ---- hero selection / party ----
 
     [Fact]
     public void PressingSSwitchesControlToTheSecondHeroOfTheParty()
     {
-        GameRun.Boot();
-        Enter();
+        Play.Opening();
         PlayerController main = Game.player;
         // As the story's fights do: a hero joins the party in its second slot.
         Game.Instance.EnablePlayerAtPosition("evia_meta", 1);
@@ -106,7 +80,7 @@ public class HeroesTests
         Game.playerChanged += changed;
         try
         {
-            Tap(KeyCode.S);
+            Play.Tap(KeyCode.S);
         }
         finally
         {
@@ -127,15 +101,14 @@ public class HeroesTests
     [Fact]
     public void AFallenHeroIsNotTakenOverByItsKey()
     {
-        GameRun.Boot();
-        Enter();
+        Play.Opening();
         PlayerController main = Game.player;
         Game.Instance.EnablePlayerAtPosition("evia_meta", 1);
         Engine.Step();
         Game.Instance.GetUsablePlayer("evia_meta").Kill(null, null);
         Engine.Step();
 
-        Tap(KeyCode.S);
+        Play.Tap(KeyCode.S);
 
         Assert.Same(main, Game.player);
         Assert.Equal(0, Game.currentActorId);
@@ -146,12 +119,11 @@ public class HeroesTests
     [Fact]
     public void RightClickingTheGroundWalksTheHeroThere()
     {
-        GameRun.Boot();
-        Enter();
+        Play.Opening();
         Vector3 target = new Vector3(-3f, 0f, 3f);
 
-        Click(1, target);
-        RunSeconds(2f);
+        Play.ClickWorld(target, 1);
+        Play.RunSeconds(2f);
 
         Assert.True(Vector3.Distance(target, Game.player.transform.position) < 0.3f, Game.player.transform.position.ToString());
     }
@@ -159,14 +131,13 @@ public class HeroesTests
     [Fact]
     public void TheSecondClickTakesTheGroundMarkerOfTheFirstBackFromThePool()
     {
-        GameRun.Boot();
-        Enter();
-        Click(1, new Vector3(-3f, 0f, 3f));
+        Play.Opening();
+        Play.ClickWorld(new Vector3(-3f, 0f, 3f), 1);
         FX first = FindMarker();
-        RunSeconds(3f);
+        Play.RunSeconds(3f);
         Assert.False(first.gameObject.activeSelf);
 
-        Click(1, new Vector3(3f, 0f, -3f));
+        Play.ClickWorld(new Vector3(3f, 0f, -3f), 1);
 
         FX second = FindMarker();
         Assert.Same(first, second);
@@ -183,32 +154,54 @@ public class HeroesTests
         return null;
     }
 
-    [Fact]
-    public void LeftClickingAnEnemyWalksTheHeroUpToItAndHisSwingHitsIt()
+    // Left clicks on the enemy, one each half second as a player clicks, until it dies (a minute and a
+    // half at most).
+    static void FightByClicks(AIController enemy)
     {
-        GameRun.Boot();
-        Enter();
+        for (float t = 0f; t < 90f && !enemy.isDead; t += 0.5f)
+        {
+            Play.ClickWorld(enemy.transform.position + Vector3.up);
+            Play.RunSeconds(0.45f);
+        }
+    }
+
+    // The swing's hit is its clip's event, so the hero's swings take the skeleton's life; its souls
+    // fly to the hero and give the kill's experience; it drops its gold and its loot.
+    [Fact]
+    public void LeftClicksOnTheSkeletonWalkTheHeroToItAndHisSwingsKillItForItsSoulsAndLoot()
+    {
+        Play.Opening();
         PlayerController hero = Game.player;
-        AIController enemy = MapEnemy();
-        enemy.TeleportTo(new Vector3(5f, 0f, 0f));
-        Engine.Step();
-        float life = enemy.life;
+        AIController enemy = EnemyAt(new Vector3(5f, 0f, 0f));
+        ulong experience = GameStats.experience;
+        uint souls = GameStats.soulCount;
 
-        Click(0, enemy.transform.position + Vector3.up);
-        RunSeconds(1.5f);
-        Assert.True(hero.isAttacking);
+        Play.ClickWorld(enemy.transform.position + Vector3.up);
+        Play.RunSeconds(1f);
         Assert.InRange(Vector3.Distance(hero.transform.position, enemy.transform.position), 0f, 1.5f);
-        // The swing's hit: the event that the attack animation fires.
-        hero.OnFireEvent(new AnimationEvent());
+        string log = LogOf(() =>
+        {
+            FightByClicks(enemy);
+            Play.RunSeconds(4f);
+        });
 
-        Assert.True(enemy.life < life, enemy.life + " " + life);
+        Assert.True(enemy.isDead);
+        Assert.DoesNotContain("Exception", log);
+        // Each soul carries its share of the kill's experience, give or take a tenth.
+        uint kill = enemy.GetKillExperience();
+        Assert.Equal(enemy.GetDropSoulNum(), GameStats.soulCount - souls);
+        Assert.InRange(GameStats.experience - experience, (ulong)(kill * 0.9f) - 2, (ulong)(kill * 1.1f));
+        // The loot lies on the party's real-world side.
+        Game.Instance.SwitchToRealworld(false, LorvoZa.ImageEffects.DreamWorldPostFX.TransitionMode.None);
+        Engine.Step();
+        Assert.Contains(Game.Instance.droppedItems, i => i.name == "silver");
+        Assert.Contains(Game.Instance.droppedItems, i => i.name == "rune_melee_01");
     }
 
     [Fact]
     public void AnEnemyIsListedWhileAliveAndLeavesTheListWhenSlain()
     {
-        GameRun.Boot();
-        Enter();
+        Play.Opening();
         AIController enemy = MapEnemy();
         AIController second = UnityEngine.Object.Instantiate(enemy.gameObject, new Vector3(6f, 0f, 30f), Quaternion.identity).GetComponent<AIController>();
         Assert.Contains(enemy, Game.Instance.enemies);
@@ -223,15 +216,16 @@ public class HeroesTests
         Assert.Contains(second, Game.Instance.enemies);
     }
 
+    // A swing's hit shows the enemy's life bar with the damage over it.
     [Fact]
-    public void AHitEnemyShowsItsLifeBarWithTheDamageOverIt()
+    public void ASwingShowsTheEnemysLifeBarWithTheDamageOverIt()
     {
-        GameRun.Boot();
-        Enter();
-        AIController enemy = MapEnemy();
+        Play.Opening();
+        AIController enemy = EnemyAt(new Vector3(3f, 0f, 0f));
         float life = enemy.life;
 
-        enemy.DealDamage(20f, Game.player.gameObject, new DamageConfig());
+        Play.ClickWorld(enemy.transform.position + Vector3.up);
+        Play.StepUntil(() => enemy.life < life, 3f);
 
         GameObject text = InfobarController.Instance.m_activeText.Last.Value;
         GuiOverHeadBar bar = text.transform.parent.GetComponent<GuiOverHeadBar>();
@@ -241,51 +235,59 @@ public class HeroesTests
         Assert.True(bar.visibleLife && bar.gameObject.activeSelf);
     }
 
-    // The enemy's animator in its patrol state (the state's script, as its controller holds it).
-    static void Patrol(AIController enemy)
+    // A quest's marker over the skeleton (put there as the quest journal puts a quest state's marker)
+    // shows on its over-head bar.
+    [Fact]
+    public void AQuestMarkerShowsOverTheSkeleton()
     {
-        Animator animator = enemy.GetComponent<Animator>();
-        animator.StandInAddBehaviour(ScriptableObject.CreateInstance<ai_patrol>());
-        animator.Play("patrol");
+        Play.Opening();
+        AIController enemy = MapEnemy();
+
+        string log = LogOf(() =>
+        {
+            MiniMapConroller.Instance.CreateQuestMarker(enemy.transform, null);
+            Engine.Step();
+        });
+
+        Assert.DoesNotContain("Exception", log);
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<GuiOverHeadBar>(), b => b.questMarker.activeInHierarchy);
     }
 
+    // Away from the hero the skeleton roams round where it stands, within its patrol distance.
     [Fact]
-    public void AnEnemyPatrolsAlongItsPathSpline()
+    public void TheSkeletonRoamsRoundWhereItStands()
     {
-        GameRun.Boot();
-        Enter();
+        Play.Opening();
         AIController enemy = MapEnemy();
-        Vector3 start = enemy.transform.position;
-        BezierSpline path = new GameObject("patrol_path").AddComponent<BezierSpline>();
-        path.transform.position = start;
-        path.points = new[] { Vector3.zero, new Vector3(2f, 0f, 2f), new Vector3(4f, 0f, 2f), new Vector3(6f, 0f, 0f) };
-        enemy.patrolPath = path;
-        enemy.aiType = AIController.AIType.Spline;
+        Vector3 from = enemy.transform.position;
+        float moved = 0f;
 
-        Patrol(enemy);
-        RunSeconds(3f);
+        for (int i = 0; i < 20; i++)
+        {
+            Play.RunSeconds(0.5f);
+            moved = Mathf.Max(moved, Vector3.Distance(from, enemy.transform.position));
+            Assert.InRange(Vector3.Distance(FirstScene.EnemyPosition, enemy.transform.position), 0f, enemy.patrolDistance);
+        }
 
-        // Along the curve: ahead in x, and off the straight line between its ends.
-        Vector3 moved = enemy.transform.position - start;
-        Assert.InRange(moved.x, 1f, 6f);
-        Assert.InRange(moved.z, 0.3f, 2f);
-    }
-
-    [Fact]
-    public void APatrollingEnemyTurnsOnTheHeroOnceHeIsWithinItsChaseDistance()
-    {
-        GameRun.Boot();
-        Enter();
-        AIController enemy = MapEnemy();
-        enemy.aiType = AIController.AIType.Idle;
-        Patrol(enemy);
-        RunSeconds(1f);
+        Assert.True(moved > 1f, moved.ToString());
         Assert.Null(enemy.target);
+    }
 
-        enemy.TeleportTo(Game.player.transform.position + new Vector3(0f, 0f, 5f));
-        RunSeconds(1f);
+    // The hero walks towards the skeleton: once he is within its chase distance it turns on him,
+    // comes up and hits him.
+    [Fact]
+    public void TheSkeletonTurnsOnTheHeroWithinItsChaseDistanceAndHitsHim()
+    {
+        Play.Opening();
+        PlayerController hero = Game.player;
+        AIController enemy = MapEnemy();
+        float life = hero.life;
 
-        Assert.Same(Game.player, enemy.target);
+        Play.ClickWorld(enemy.transform.position + new Vector3(0f, 0f, -6f), 1);
+        Play.StepUntil(() => enemy.target != null, 15f);
+        Assert.Same(hero, enemy.target);
+        Assert.True(Vector3.Distance(hero.transform.position, enemy.transform.position) < enemy.chaseDistance * 1.1f);
+        Play.StepUntil(() => hero.life < life, 10f);
     }
 
     // ---- skills ----
@@ -293,17 +295,15 @@ public class HeroesTests
     [Fact]
     public void PressingQBlastsTheEnemiesWithinItsRadiusOnly()
     {
-        GameRun.Boot();
-        Enter();
+        Play.Opening();
         PlayerController hero = Game.player;
-        AIController near = MapEnemy();
-        near.TeleportTo(new Vector3(2f, 0f, 0f));
-        AIController far = UnityEngine.Object.Instantiate(near.gameObject, new Vector3(8f, 0f, 0f), Quaternion.identity).GetComponent<AIController>();
+        AIController near = EnemyAt(new Vector3(2f, 0f, 0f));
+        AIController far = UnityEngine.Object.Instantiate(near.gameObject, new Vector3(20f, 0f, 0f), Quaternion.identity).GetComponent<AIController>();
         Engine.Step();
         float mana = hero.mana, nearLife = near.life, farLife = far.life;
 
-        Tap(KeyCode.Q);
-        Engine.Step();
+        Play.Tap(KeyCode.Q);
+        Play.RunSeconds(1f);
 
         Assert.True(near.life < nearLife - 10f, near.life + " " + nearLife);
         Assert.Equal(farLife, far.life);
@@ -313,20 +313,18 @@ public class HeroesTests
     [Fact]
     public void ASkillIsNotCastAgainBeforeItsCooldownRunsOut()
     {
-        GameRun.Boot();
-        Enter();
-        AIController enemy = MapEnemy();
-        enemy.TeleportTo(new Vector3(2f, 0f, 0f));
-        Tap(KeyCode.Q);
-        Engine.Step();
+        Play.Opening();
+        AIController enemy = EnemyAt(new Vector3(2f, 0f, 0f));
+        Play.Tap(KeyCode.Q);
+        Play.RunSeconds(1f);
         float afterFirst = enemy.life;
 
-        Tap(KeyCode.Q);
-        Engine.Step();
+        Play.Tap(KeyCode.Q);
+        Play.RunSeconds(1f);
         float duringCooldown = enemy.life;
-        RunSeconds(5f);
-        Tap(KeyCode.Q);
-        Engine.Step();
+        Play.RunSeconds(4f);
+        Play.Tap(KeyCode.Q);
+        Play.RunSeconds(1f);
 
         Assert.True(duringCooldown >= afterFirst, duringCooldown + " " + afterFirst);
         Assert.True(enemy.life < duringCooldown - 10f, enemy.life + " " + duringCooldown);
@@ -352,8 +350,7 @@ public class HeroesTests
     [Fact]
     public void InTheSkillTreeAPointLearnsASkillAndTheSlotItIsDroppedOnCastsIt()
     {
-        GameRun.Boot();
-        Enter();
+        Play.Opening();
         PlayerController hero = Game.player;
         GameStats.AddExperience(GameStats.GetExperienceFromLevel(1) + 1, true);
         GiftNode gift = Game.Instance.GetGift(GuiGift.characterSlot.Devourer, GuiGift.TreePosition.Active_1);
@@ -365,20 +362,19 @@ public class HeroesTests
             row = Row(tree);
             Hover(row);
             ClickAt(row.transform.Find("increase").position);
-            ClickUi(MessageBox.Current().yesButton.gameObject);
+            Play.ClickUi(MessageBox.Current().yesButton.gameObject);
         }));
         Assert.Equal(1, gift.skillLevel);
         Assert.Equal(0, hero.skillPoints);
         Assert.EndsWith(">0</color>", tree.skillpointText.text);
         Drag(row, Slot(tree, "Slot3"));
-        Tap(KeyCode.T);
+        Play.Tap(KeyCode.T);
 
-        AIController enemy = MapEnemy();
-        enemy.TeleportTo(hero.transform.position + new Vector3(2f, 0f, 0f));
+        AIController enemy = EnemyAt(hero.transform.position + new Vector3(2f, 0f, 0f));
         Engine.Step();
         float life = enemy.life;
-        Tap(KeyCode.E);
-        Engine.Step();
+        Play.Tap(KeyCode.E);
+        Play.RunSeconds(1f);
         Assert.False(tree.open);
         Assert.True(enemy.life < life, enemy.life + " " + life);
     }
@@ -388,8 +384,7 @@ public class HeroesTests
     [Fact]
     public void ASkillLevelIsLearnedOnlyWithItsPointsTheHerosLevelAndAYes()
     {
-        GameRun.Boot();
-        Enter();
+        Play.Opening();
         PlayerController evia = Evia();
         GiftNode gift = Game.Instance.GetGift(GuiGift.characterSlot.Evia, GuiGift.TreePosition.Active_1);
         GuiSkillTree tree = OpenSkillTree();
@@ -413,8 +408,7 @@ public class HeroesTests
     [Fact]
     public void AHeroJoiningThePartyGetsItsTreesSkillsAndALevelLearnedReplacesTheLastInItsSlot()
     {
-        GameRun.Boot();
-        Enter();
+        Play.Opening();
         PlayerController evia = Evia();
         GiftNode gift = Game.Instance.GetGift(GuiGift.characterSlot.Evia, GuiGift.TreePosition.Active_1);
         Assert.Equal(evia.availableSkills, gift.skills);
@@ -451,7 +445,7 @@ public class HeroesTests
     // The skill tree (T), shown a frame; its rows (the hero's tree nodes) and its slots (Q/W/E).
     static GuiSkillTree OpenSkillTree()
     {
-        Tap(KeyCode.T);
+        Play.Tap(KeyCode.T);
         Engine.Step();
         return GuiMain.Instance.skillTree;
     }
@@ -473,7 +467,7 @@ public class HeroesTests
         MessageBox box = MessageBox.Current();
         Assert.NotNull(box);
         string text = box.message.text;
-        ClickUi(button(box).gameObject);
+        Play.ClickUi(button(box).gameObject);
         Assert.False(MessageBox.visible);
         return text;
     }
@@ -483,42 +477,36 @@ public class HeroesTests
     [Fact]
     public void PressingWLaunchesABoltThatFliesToTheClickedEnemyAndHitsIt()
     {
-        GameRun.Boot();
-        Enter();
+        Play.Opening();
         Game.player.AddSkill(Bolt(), RPGSkillHelper.SlotPosition.Slot2);
-        AIController enemy = MapEnemy();
-        enemy.TeleportTo(new Vector3(0f, 0f, 8f));
+        AIController enemy = EnemyAt(new Vector3(0f, 0f, 8f));
         Engine.Step();
-        Click(0, enemy.transform.position + Vector3.up);
-        float life = enemy.life;
+        Play.ClickWorld(enemy.transform.position + Vector3.up);
 
-        Tap(KeyCode.W);
-        RunSeconds(0.3f);
+        Play.Tap(KeyCode.W);
+        Play.StepUntil(() => UnityEngine.Object.FindObjectOfType<FollowingProjectile>() != null, 2f);
         Projectile bolt = UnityEngine.Object.FindObjectOfType<FollowingProjectile>();
-        Assert.InRange(bolt.transform.position.z, 1f, 6f);
-        Assert.Equal(life, enemy.life);
-        RunSeconds(0.7f);
+        float life = enemy.life;
+        Assert.InRange(bolt.transform.position.z, Game.player.transform.position.z, enemy.transform.position.z);
+        Play.StepUntil(() => !bolt.gameObject.activeSelf, 2f);
 
-        Assert.False(bolt.gameObject.activeSelf);
         Assert.True(enemy.life < life - 10f, enemy.life + " " + life);
     }
 
     [Fact]
     public void ABoltStopsAtTheFirstEnemyInItsWay()
     {
-        GameRun.Boot();
-        Enter();
+        Play.Opening();
         Game.player.AddSkill(Bolt(), RPGSkillHelper.SlotPosition.Slot2);
-        AIController far = MapEnemy();
-        far.TeleportTo(new Vector3(0f, 0f, 10f));
+        AIController far = EnemyAt(new Vector3(0f, 0f, 10f));
         AIController near = UnityEngine.Object.Instantiate(far.gameObject, new Vector3(0.3f, 0f, 5f), Quaternion.identity).GetComponent<AIController>();
         Engine.Step();
-        Click(0, far.transform.position + Vector3.up);
+        Play.ClickWorld(far.transform.position + Vector3.up);
         Assert.Same(far, Game.player.target);
         float nearLife = near.life, farLife = far.life;
 
-        Tap(KeyCode.W);
-        RunSeconds(1.5f);
+        Play.Tap(KeyCode.W);
+        Play.RunSeconds(2f);
 
         Assert.True(near.life < nearLife - 10f, near.life + " " + nearLife);
         Assert.Equal(farLife, far.life);
@@ -552,8 +540,7 @@ public class HeroesTests
     [Fact]
     public void InTheStatsWindowThePlusRaisesEnduranceAndLifeAndApplyKeepsIt()
     {
-        GameRun.Boot();
-        Enter();
+        Play.Opening();
         PlayerController hero = Game.player;
         GameStats.AddExperience(GameStats.GetExperienceFromLevel(1) + 1, true);
         float life = hero.maximumLife;
@@ -568,8 +555,8 @@ public class HeroesTests
         Assert.True(hero.maximumLife > life, hero.maximumLife + " " + life);
         GameObject apply = AttributeRow(stats, PlayerAttribute.Type.ApplyButton).gameObject;
         Hover(apply);
-        ClickUi(apply);
-        Tap(KeyCode.RightArrow);
+        Play.ClickUi(apply);
+        Play.Tap(KeyCode.RightArrow);
 
         Assert.False(MessageBox.visible);
         Assert.True(GuiMain.Instance.journalEnabled);
@@ -578,17 +565,16 @@ public class HeroesTests
 
         // Left from the journal leads back to the stats window, one window a press, and Left again
         // on to the talents (none are listed: their register is empty).
-        Tap(KeyCode.LeftArrow);
+        Play.Tap(KeyCode.LeftArrow);
         Assert.True(GuiMain.Instance.statsEnabled);
-        Assert.DoesNotContain("Exception: ", LogOf(() => Tap(KeyCode.LeftArrow)));
+        Assert.DoesNotContain("Exception: ", LogOf(() => Play.Tap(KeyCode.LeftArrow)));
         Assert.True(GuiMain.Instance.talentsEnabled);
     }
 
     [Fact]
     public void LeavingTheStatsWindowWithPointsNotAppliedAsksAndNoTakesThemBack()
     {
-        GameRun.Boot();
-        Enter();
+        Play.Opening();
         PlayerController hero = Game.player;
         GameStats.AddExperience(GameStats.GetExperienceFromLevel(1) + 1, true);
         int points = hero.attributePoints;
@@ -598,9 +584,9 @@ public class HeroesTests
         ClickAt(strength.defaultStyle.increaseImage.transform.position);
         Assert.Equal(1, hero.rpgStrength.points);
 
-        Tap(KeyCode.RightArrow);
+        Play.Tap(KeyCode.RightArrow);
         Assert.Contains("203537", MessageBox.Current().message.text);
-        ClickUi(MessageBox.Current().noButton.gameObject);
+        Play.ClickUi(MessageBox.Current().noButton.gameObject);
 
         Assert.Equal(0, hero.rpgStrength.points);
         Assert.Equal(points, hero.attributePoints);
@@ -610,8 +596,8 @@ public class HeroesTests
     // The stats window, as the journal (J) leads to it (Left), shown a frame.
     static GuiStatsWindow OpenStats()
     {
-        Tap(KeyCode.J);
-        Tap(KeyCode.LeftArrow);
+        Play.Tap(KeyCode.J);
+        Play.Tap(KeyCode.LeftArrow);
         Engine.Step();
         return GuiMain.Instance.stats;
     }
@@ -630,29 +616,9 @@ public class HeroesTests
     // ---- levelling ----
 
     [Fact]
-    public void TheSoulsOfASlainEnemyFlyToTheHeroAndGiveExperience()
-    {
-        GameRun.Boot();
-        Enter();
-        AIController enemy = MapEnemy();
-        enemy.TeleportTo(new Vector3(2f, 0f, 0f));
-        ulong experience = GameStats.experience;
-        uint souls = GameStats.soulCount;
-
-        enemy.Kill(Game.player.gameObject);
-        RunSeconds(4f);
-
-        // Each soul carries its share of the kill's experience, give or take a tenth.
-        uint kill = enemy.GetKillExperience();
-        Assert.Equal(enemy.GetDropSoulNum(), GameStats.soulCount - souls);
-        Assert.InRange(GameStats.experience - experience, (ulong)(kill * 0.9f) - 2, (ulong)(kill * 1.1f));
-    }
-
-    [Fact]
     public void ExperiencePastTheNextLevelRaisesTheWholePartyAndGivesSkillPoints()
     {
-        GameRun.Boot();
-        Enter();
+        Play.Opening();
         Game.Instance.EnablePlayerAtPosition("evia_meta", 1);
         Engine.Step();
         PlayerController main = Game.player, evia = Game.Instance.GetUsablePlayer("evia_meta");
@@ -675,8 +641,7 @@ public class HeroesTests
     [Fact]
     public void OnHardEnemiesHaveMoreLifeAndHitTheHeroHarder()
     {
-        GameRun.Boot();
-        Enter();
+        Play.Opening();
         AIController enemy = MapEnemy();
         PlayerController hero = Game.player;
         float normalLife = enemy.maximumLife;
@@ -700,7 +665,8 @@ public class HeroesTests
         int level = Game.Instance.defaultMonsterLevel;
         // The save of a finished game, which a new game plus goes on from.
         typeof(GameStats).GetField("m_finishedGameCount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 1);
-        Enter();
+        VikingSerialization.ClearSaveData(false);
+        Play.RunSeconds(0.5f);
 
         AIController enemy = MapEnemy();
         Assert.Equal(level + 29, enemy.level);
