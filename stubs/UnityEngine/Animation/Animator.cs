@@ -332,6 +332,7 @@ namespace UnityEngine
             return l.state != null && m_Controller != null ? m_Controller.FindState(l.state) : null;
         }
 
+        // Behaviours of this animator's own (see m_StateBehaviours).
         void OwnBehaviours()
         {
             if (m_StateBehaviours != null && m_StateBehavioursOf == GetInstanceID()) return;
@@ -342,6 +343,7 @@ namespace UnityEngine
 
         static readonly MethodInfo s_CreateInstance = typeof(ScriptableObject).GetMethod("CreateInstance", Type.EmptyTypes);
 
+        // The state's behaviours, made (as ScriptableObject.CreateInstance makes them) when it is first entered.
         StateMachineBehaviour[] BehavioursOf(RuntimeAnimatorController.State s)
         {
             if (s == null) return new StateMachineBehaviour[0];
