@@ -6,6 +6,7 @@
 //   .prefab                     -> a template GameObject: in no scene, never runs; Instantiate makes
 //                                  the live copy. Load<SomeComponent> answers that component of the root.
 //   .mixer                      -> an AudioMixer (its exposed parameters start unset; the file's text is not read)
+//   .controller                 -> a RuntimeAnimatorController (its format: see Animation/RuntimeAnimatorController.cs)
 // A prefab that the start builds in code (UnityEngine.StandIn.Engine.RegisterPrefab) answers its path
 // before any file: a template whose every Instantiate runs the start's builder.
 // Prefab format (JSON; comments and trailing commas allowed; every key optional):
@@ -127,6 +128,7 @@ namespace UnityEngine
         {
             yield return ".prefab";
             yield return ".mixer";
+            yield return ".controller";
             foreach (string e in s_TextExtensions) yield return e;
         }
 
@@ -140,6 +142,7 @@ namespace UnityEngine
             string name = Path.GetFileName(rel);
             if (ext == ".prefab") asset = PrefabReader.Read(File.ReadAllText(file), name);
             else if (ext == ".mixer") asset = new Audio.AudioMixer();
+            else if (ext == ".controller") asset = RuntimeAnimatorController.StandInRead(File.ReadAllText(file));
             else if (Array.IndexOf(s_TextExtensions, ext) >= 0) asset = new TextAsset(File.ReadAllBytes(file));
             else return null;
             asset.name = name;
