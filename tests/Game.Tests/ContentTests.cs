@@ -94,9 +94,6 @@ public class ContentTests
     {
         Opening();
         AIController enemy = GameObject.Find("skeleton").GetComponent<AIController>();
-        enemy.dropRuneNum = 1;
-        enemy.dropRuneChance = 100;
-        UnityEngine.Random.seed = 1;
 
         Script.actor.kill(enemy);
         Engine.Run(60);

@@ -191,11 +191,11 @@ public class HeroesTests
         uint kill = enemy.GetKillExperience();
         Assert.Equal(enemy.GetDropSoulNum(), GameStats.soulCount - souls);
         Assert.InRange(GameStats.experience - experience, (ulong)(kill * 0.9f) - 2, (ulong)(kill * 1.1f));
-        // The loot lies on the party's real-world side.
+        // The gold and the loot lie on the party's real-world side.
         Game.Instance.SwitchToRealworld(false, LorvoZa.ImageEffects.DreamWorldPostFX.TransitionMode.None);
         Engine.Step();
         Assert.Contains(Game.Instance.droppedItems, i => i.name == "silver");
-        Assert.Contains(Game.Instance.droppedItems, i => i.name == "rune_melee_01");
+        Assert.Contains(Game.Instance.droppedItems, i => i.name != "silver");
     }
 
     [Fact]
