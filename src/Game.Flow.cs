@@ -407,12 +407,14 @@ public partial class Game
     /// </summary>
     public const string IngameGuiPrefab = "gui/GuiMain";
 
+    /// <summary>The in-game GUI of the map, kept (hidden) after it until the next map shows its own.</summary>
+    private static GameObject s_ingameGui;
     /// <summary>The in-game GUI that the main menu loaded for the map that the game goes into.</summary>
     private static GameObject s_loadedIngameGui;
 
     /// <summary>
-    /// The main menu's preparation of the in-game GUI for the map that the game goes into; it is kept
-    /// through the loading screen.
+    /// The main menu's preparation of the in-game GUI for the map that the game goes into. The last
+    /// map's stays until then (a save loaded from the menu puts its quests into that journal).
     /// </summary>
     public static IEnumerator LoadIngameGUIAsync()
     {
@@ -420,21 +422,30 @@ public partial class Game
         {
             ResourceRequest request = Resources.LoadAsync<GameObject>(IngameGuiPrefab);
             yield return request;
-            s_loadedIngameGui = Instantiate(request.asset as GameObject);
-            DontDestroyOnLoad(s_loadedIngameGui);
+            s_loadedIngameGui = InstantiateKept(request.asset as GameObject);
         }
     }
 
     /// <summary>
-    /// Shows the in-game GUI in the map that starts, as a part of the map that goes with it: the one
-    /// the menu loaded, else (a map reached from another map, or a run started in the map) a new one.
+    /// Shows the in-game GUI in the map that starts, in the last one's place: the one the menu
+    /// loaded, else (a map reached from another map, or a run started in the map) a new one.
     /// </summary>
     private static void ShowIngameGUI()
     {
-        GameObject gui = s_loadedIngameGui != null ? s_loadedIngameGui : Instantiate(Resources.Load<GameObject>(IngameGuiPrefab));
+        if (s_ingameGui != null)
+        {
+            DestroyImmediate(s_ingameGui);
+        }
+        s_ingameGui = s_loadedIngameGui != null ? s_loadedIngameGui : InstantiateKept(Resources.Load<GameObject>(IngameGuiPrefab));
         s_loadedIngameGui = null;
-        SceneManager.MoveGameObjectToScene(gui, SceneManager.GetActiveScene());
-        gui.SetActive(true);
+        s_ingameGui.SetActive(true);
+    }
+
+    private static GameObject InstantiateKept(GameObject prefab)
+    {
+        GameObject gui = Instantiate(prefab);
+        DontDestroyOnLoad(gui);
+        return gui;
     }
 
     #endregion

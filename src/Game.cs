@@ -340,6 +340,12 @@ public partial class Game : MonoBehaviour
             return;
         }
 
+        // The in-game GUI is kept, hidden, until the next map shows its own.
+        if (s_ingameGui != null)
+        {
+            s_ingameGui.SetActive(false);
+        }
+
         PlayerManager.onUsablePlayerChanged -= OnUsablePlayerChanged;
 
         for (int i = 0; i < s_instantiatedMaterials.Count; i++)

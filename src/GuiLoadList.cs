@@ -114,13 +114,13 @@ public class GuiLoadList : AScroller
 		string filename = string.Empty;
 		// In-game and main menu may both exist; the main menu filename wins, and deletion is only
 		// offered when one is found.
-		if ((bool)GuiIngameMenu.Instance)
-		{
-			filename = GuiIngameMenu.Instance.GetSnapshotFilename(loadSlotInfo.snapShotIndex);
-		}
 		if ((bool)GuiMainMenu.Instance)
 		{
 			filename = GuiMainMenu.Instance.GetSnapshotFilename(loadSlotInfo.snapShotIndex);
+		}
+		else if ((bool)GuiIngameMenu.Instance)
+		{
+			filename = GuiIngameMenu.Instance.GetSnapshotFilename(loadSlotInfo.snapShotIndex);
 		}
 		if (!(filename == string.Empty))
 		{

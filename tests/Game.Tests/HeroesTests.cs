@@ -307,7 +307,8 @@ public class HeroesTests
 
         Assert.True(near.life < nearLife - 10f, near.life + " " + nearLife);
         Assert.Equal(farLife, far.life);
-        Assert.Equal(mana - 20f, hero.mana, 0);
+        // Its cost, less what a second gives back.
+        Assert.InRange(hero.mana, mana - 20f, mana - 19f);
     }
 
     [Fact]

@@ -19,10 +19,12 @@ public static class Play
         Assert.True(done());
     }
 
-    // A key tapped for a frame.
+    // A key held down for a frame, then let go.
     public static void Tap(KeyCode key)
     {
-        StandInInput.TapKey(key);
+        StandInInput.SetKey(key, true);
+        Engine.Step();
+        StandInInput.SetKey(key, false);
         Engine.Step();
     }
 

@@ -200,7 +200,7 @@ public class ProgressTests
         {
             Play.Tap(KeyCode.F6);
             Texture2D shot = new Texture2D(1, 1);
-            Assert.True(shot.LoadImage(File.ReadAllBytes("Screenshot " + Time.frameCount + ".png")));
+            Assert.True(shot.LoadImage(File.ReadAllBytes(Assert.Single(Directory.GetFiles(".", "Screenshot *.png")))));
             Assert.Equal(Screen.width, shot.width);
             Assert.Equal(Screen.height, shot.height);
         }

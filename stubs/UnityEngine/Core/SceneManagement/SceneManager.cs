@@ -22,10 +22,5 @@ namespace UnityEngine.SceneManagement
             return PlayerLoop.RequestSceneLoadAsync(sceneName);
         }
 
-        // A root object (one kept by DontDestroyOnLoad too) becomes part of the scene, and goes with it.
-        public static void MoveGameObjectToScene(GameObject go, Scene scene)
-        {
-            if (go.transform.parent == null) go.m_Scene = scene.m_Data;
-        }
     }
 }
