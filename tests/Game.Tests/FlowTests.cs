@@ -154,13 +154,27 @@ public class FlowTests
     }
 
     [Fact]
-    public void TheFirstMapPlaysItsOpeningVideoInItsOwnVideoPlayer()
+    public void TheFirstMapsOpeningVideoPlaysForItsLengthWithItsSubtitlesThenTheOpeningGoesOn()
     {
-        Play.Opening();
+        GameRun.Boot();
+        Play.StepUntil(() => GuiResources.Instance.videoInstance != null && GuiResources.Instance.videoInstance.activeSelf, 5f);
+        SubtitleVideoPlayer video = GuiResources.Instance.videoInstance.GetComponent<SubtitleVideoPlayer>();
+        Assert.EndsWith("/videos/travel_catacombs.mp4", video.GetComponentInChildren<VideoPlayer>().url);
 
-        VideoPlayer video = GuiResources.Instance.videoInstance.GetComponentInChildren<VideoPlayer>(true);
-        Assert.EndsWith("/videos/travel_catacombs.mp4", video.url);
-        Assert.False(video.gameObject.activeInHierarchy);
+        // The subtitle file's lines at their times (their texts missing: the language file's marking).
+        Play.RunSeconds(0.25f);
+        Assert.True(video.isPlaying && video.textBg.activeSelf);
+        Assert.Equal("<ik> [1]", video.subtitleText.text);
+        Play.RunSeconds(0.6f);
+        Assert.True(video.isPlaying);
+        Assert.Equal("<ik> [2]", video.subtitleText.text);
+        // Its second over, the video and its subtitle strip are gone.
+        Play.RunSeconds(0.2f);
+        Assert.False(video.gameObject.activeSelf || video.textBg.activeSelf || video.subtitleText.enabled);
+
+        // The opening goes on: its cutscene, then the guide's first line.
+        Play.StepUntil(() => DialogueController.Instance.visible, 10f);
+        Assert.Equal(3303, DialogueController.Instance.currentQuestionId);
     }
 
     [Fact]

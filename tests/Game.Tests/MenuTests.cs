@@ -368,7 +368,7 @@ public class MenuTests
 
         Assert.NotNull(menu.m_videoPlayer);
         Assert.EndsWith("/videos/credits.mp4", menu.m_videoPlayer.GetComponentInChildren<UnityEngine.Video.VideoPlayer>(true).url);
-        // The video (with no clip here) has ended: back to the options.
+        // The video (no length is written beside it here) has ended: back to the options.
         Engine.Run(2);
         Assert.False(menu.m_videoPlayer.gameObject.activeSelf);
         Assert.True(Shown(GuiMainMenu.OptionsScreenName));

@@ -1,11 +1,9 @@
 using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
-using UnityEngine.Video;
 using Xunit;
 
 // Quests, dialogues, barks, cutscenes, tutorials and the maps' scripts, driven as the game drives
@@ -76,37 +74,6 @@ public class StoryTests
             if (bark.barkActor == actor && bark.gameObject.activeInHierarchy)
                 return bark.GetComponentInChildren<Text>().text;
         return null;
-    }
-
-    // The program's resources with the test's own files added (a copy in a temp folder), read by the
-    // engine until disposed.
-    sealed class OwnResources : IDisposable
-    {
-        readonly string m_old = Engine.ResourcesRoot;
-        readonly string m_dir = Path.Combine(Path.GetTempPath(), "story_" + Guid.NewGuid().ToString("N"));
-
-        public OwnResources(params string[] pathsAndTexts)
-        {
-            foreach (string file in Directory.GetFiles(m_old, "*", SearchOption.AllDirectories))
-            {
-                string to = Path.Combine(m_dir, Path.GetRelativePath(m_old, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(to));
-                File.Copy(file, to);
-            }
-            for (int i = 0; i < pathsAndTexts.Length; i += 2)
-            {
-                string to = Path.Combine(m_dir, pathsAndTexts[i]);
-                Directory.CreateDirectory(Path.GetDirectoryName(to));
-                File.WriteAllText(to, pathsAndTexts[i + 1]);
-            }
-            Engine.ResourcesRoot = m_dir;
-        }
-
-        public void Dispose()
-        {
-            Engine.ResourcesRoot = m_old;
-            Directory.Delete(m_dir, true);
-        }
     }
 
     [Fact]
@@ -289,36 +256,23 @@ public class StoryTests
     }
 
     [Fact]
-    public void TheOpeningVideoShowsItsSubtitlesAndASkipHandsOverToTheCutscene()
+    public void ASkipOfTheOpeningVideoHandsOverToTheCutscene()
     {
-        using (new OwnResources("videos/eng/travel_catacombs_sub.csv", "3390,00:00:000,00:02:000\n3391,00:02:000,00:04:000\n\n"))
-        {
-            GameRun.Boot();
-            FirstScene.Current.console.SubmitCommand("end_game prepare");
-            SubtitleVideoPlayer video = GuiResources.Instance.videoInstance.GetComponent<SubtitleVideoPlayer>();
-            VideoPlayerController.VideoOverride clip = new VideoPlayerController.VideoOverride();
-            clip.name = "travel_catacombs";
-            clip.clip = new VideoClip();
-            clip.clip.length = 10.0;
-            video.videoOverrides = new[] { clip };
+        GameRun.Boot();
+        RunSeconds(0.5f);
+        SubtitleVideoPlayer video = GuiResources.Instance.videoInstance.GetComponent<SubtitleVideoPlayer>();
+        Assert.True(video.isPlaying);
 
-            RunSeconds(1f);
-            Assert.True(video.isPlaying);
-            Assert.Contains("[3390]", video.subtitleText.text);
-            RunSeconds(1.5f);
-            Assert.Contains("[3391]", video.subtitleText.text);
+        StandInInput.TapKey(KeyCode.Space);
+        Engine.Step();
+        Assert.True(Skipper.Instance.isActive);
+        StandInInput.TapKey(KeyCode.Return);
+        Engine.Step();
 
-            StandInInput.TapKey(KeyCode.Space);
-            Engine.Step();
-            Assert.True(Skipper.Instance.isActive);
-            StandInInput.TapKey(KeyCode.Return);
-            Engine.Step();
-
-            Assert.False(video.gameObject.activeSelf);
-            Assert.False(Skipper.Instance.isActive);
-            RunSeconds(6f);
-            Assert.Equal(3303, Dialogue.currentQuestionId);
-        }
+        Assert.False(video.gameObject.activeSelf);
+        Assert.False(Skipper.Instance.isActive);
+        RunSeconds(6f);
+        Assert.Equal(3303, Dialogue.currentQuestionId);
     }
 
     [Fact]

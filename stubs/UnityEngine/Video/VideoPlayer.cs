@@ -1,7 +1,12 @@
 // Stand-in of the Unity engine: VideoPlayer (nothing is decoded or shown). A played video runs on the
-// game's scaled time: after its clip's length (0 for a url, which has no clip to tell it) it stops, or
-// wraps when looping, and raises loopPointReached during the next frame's Update. Prepare makes it
-// prepared at once; prepareCompleted and started are raised in the next Update.
+// game's scaled time: after its clip's length it stops, or wraps when looping, and raises
+// loopPointReached during the next frame's Update. A url's video (no video file is read) has the
+// length in seconds written in the text file beside it, the url's path with ".length" added ('#' lines
+// are comments), at 30 frames a second; without that file its length is 0, so it ends at once.
+// Prepare makes it prepared at once; prepareCompleted and started are raised in the next Update.
+using System.Globalization;
+using System.IO;
+
 namespace UnityEngine.Video
 {
     public sealed class VideoPlayer : Behaviour
@@ -27,7 +32,28 @@ namespace UnityEngine.Video
         public RenderTexture targetTexture { get; set; }
         public bool isLooping { get; set; }
 
-        VideoClip CurrentClip { get { return source == VideoSource.VideoClip ? clip : null; } }
+        VideoClip _urlClip;
+
+        VideoClip CurrentClip
+        {
+            get
+            {
+                if (source == VideoSource.VideoClip) return clip;
+                if (_urlClip == null || _urlClip.name != url) _urlClip = new VideoClip { name = url, length = LengthBeside(url) };
+                return _urlClip;
+            }
+        }
+
+        static double LengthBeside(string url)
+        {
+            string file = (url.StartsWith("file://") ? url.Substring("file://".Length) : url) + ".length";
+            if (!File.Exists(file)) return 0.0;
+            foreach (string line in File.ReadAllLines(file))
+            {
+                if (line.Trim().Length > 0 && !line.StartsWith("#")) return double.Parse(line, CultureInfo.InvariantCulture);
+            }
+            return 0.0;
+        }
 
         public double length { get { return CurrentClip != null ? CurrentClip.length : 0.0; } }
         public ulong frameCount { get { return CurrentClip != null ? CurrentClip.frameCount : 0UL; } }
