@@ -179,7 +179,8 @@ public class SaveTests : IDisposable
     public void WalkingIntoAnAutosaveVolumeSavesOnceIntoTheAutosaveSlot()
     {
         Boot();
-        Engine.Run(3);
+        // Past the opening video (while a video covers the map, the physics steps wait).
+        Play.RunSeconds(1.5f);
         GameObject volume = GameObject.Find("autosave_trigger");
 
         Game.player.transform.position = FirstScene.AutosavePosition;
