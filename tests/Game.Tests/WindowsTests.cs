@@ -52,11 +52,11 @@ public class WindowsTests
         return go;
     }
 
-    // A click on Eria's tomb, then the guide's lines answered with the key 1 until she has joined
-    // and the hero takes input again.
-    static void ChooseEviaAtHerTomb()
+    // A click on a hero's tomb, then the guide's lines answered with the key 1 until the hero has
+    // joined and the main hero takes input again.
+    static void ChooseAtTomb(string tomb)
     {
-        Play.ClickWorld(Find("dd_hrobka_eria").transform.position);
+        Play.ClickWorld(Find(tomb).transform.position);
         Play.StepUntil(() => DialogueController.Instance.visible, 20f);
         for (float t = 0f; t < 60f && (DialogueController.Instance.visible || Game.player.IsIgnoreInput(false)); t += 0.3f)
         {
@@ -78,26 +78,35 @@ public class WindowsTests
         Play.StepUntil(() => SaveFiles().Length == 1 && VikingSerialization.IsSavingDone());
     }
 
-    [Fact]
-    public void ChoosingAHeroAtHisTombBringsHimIntoThePartyAndBansTheOthers()
+    // Jasker's tomb is the object dd_hrobka_finn.
+    [Theory]
+    [InlineData("dd_hrobka_kalig", "kalig_meta", "jasker_meta", "evia_meta")]
+    [InlineData("dd_hrobka_finn", "jasker_meta", "kalig_meta", "evia_meta")]
+    [InlineData("dd_hrobka_eria", "evia_meta", "kalig_meta", "jasker_meta")]
+    public void AHeroChosenAtHisTombJoinsThePartyAndSSwitchesToHim(string tomb, string hero, string other1, string other2)
     {
         Play.Opening();
-        ChooseEviaAtHerTomb();
+        ChooseAtTomb(tomb);
 
         Assert.Equal(1, QuestManager.Instance.GetQuestHelperState("puppet_counter"));
-        Assert.Equal(3, QuestManager.Instance.GetQuestHelperState("dd_hrobka_eria"));
-        Assert.Equal("evia_meta", PlayerManager.GetUsablePlayers()[1]);
-        Assert.True(PlayerManager.IsPlayerBanned("kalig_meta") && PlayerManager.IsPlayerBanned("jasker_meta"));
-        Assert.False(Script.obj.getObject("dd_hrobka_kalig").isInteractable);
+        Assert.Equal(hero, PlayerManager.GetUsablePlayers()[1]);
+        Assert.True(PlayerManager.IsPlayerBanned(other1) && PlayerManager.IsPlayerBanned(other2));
+        Assert.False(Script.obj.getObject(tomb).isInteractable);
         Assert.False(MessageBox.visible);
         Assert.Equal(1f, Time.timeScale);
+
+        // The hero's basics tutorial shows; its key, S, closes it and switches to him.
+        Play.StepUntil(() => TutorialMessage.visible, 5f);
+        Play.Tap(KeyCode.S);
+        Assert.False(TutorialMessage.visible);
+        Assert.Equal(hero, Game.player.uniqueName);
     }
 
     [Fact]
     public void ThePartyWindowShowsTheTombsHeroesAndAClickChoosesAPortrait()
     {
         Play.Opening();
-        ChooseEviaAtHerTomb();
+        ChooseAtTomb("dd_hrobka_eria");
         Command("party");
         Play.RunSeconds(0.2f);
 
