@@ -103,25 +103,23 @@ public class WindowsTests
     }
 
     [Fact]
-    public void ThePartyWindowShowsTheTombsHeroesAndAClickChoosesAPortrait()
+    public void AClickOnAPartyPortraitTakesTheHeroOutOfTheParty()
     {
         Play.Opening();
-        ChooseAtTomb("dd_hrobka_eria");
+        Command("add_kalig");
+        Command("add_evia");
         Command("party");
         Play.RunSeconds(0.2f);
 
         GuiPartyActor[] portraits = GuiMain.Instance.party.actorsArea.GetComponentsInChildren<GuiPartyActor>();
         // The add-ons' heroes are left out without their add-ons.
         Assert.Equal(new[] { "kalig_meta", "jasker_meta", "evia_meta" }, portraits.Select(p => p.info.actorUniqueName).ToArray());
-        GuiPartyActor evia = portraits[2];
-        Assert.True(evia.inpartyGraphic.activeSelf);
-        Assert.True(portraits[0].bannedGraphic.activeSelf && portraits[1].bannedGraphic.activeSelf);
-
-        Press(evia.selectable.gameObject);
-        Assert.True(evia.selectionGraphic.activeSelf);
-        Assert.False(portraits[0].selectionGraphic.activeSelf);
-        // She keeps her place: the party's first two slots are not changed here.
-        Assert.Equal("evia_meta", PlayerManager.GetUsablePlayers()[1]);
+        // Evia is in the third slot, which the window can free; Enter applies the new party.
+        Press(portraits[2].selectable.gameObject);
+        Play.Tap(KeyCode.Return);
+        Play.StepUntil(() => !GuiMain.Instance.party.open, 5f);
+        Assert.Equal(new[] { "devourer_meta", "kalig_meta" }, PlayerManager.GetUsablePlayers());
+        Assert.Null(GuiCharactersManager.Instance.charactersTopBar[2].GetActor());
     }
 
     [Fact]
