@@ -9,16 +9,12 @@ using Xunit;
 // game's scripts, keys and mouse drive them, on the start's map.
 public class ItemsTests
 {
-    // The map after its opening (the opening's helpers done, as a save made later holds them), once
-    // its fade-in is over; the mouse away from every window.
+    // The map with its opening played; the mouse away from every window.
     static void BootInMap()
     {
-        GameRun.Boot();
-        Script.quest.setQuestHelperState("awakening", 2);
-        Script.quest.setQuestHelperState("startcutscene_done", 2);
+        Play.Opening();
         StandInInput.SetMousePosition(new Vector3(-10000f, -10000f, 0f));
-        Engine.Run(2);
-        for (int i = 0; i < 600 && GuiFaderController.Instance != null && GuiFaderController.Instance.isActive; i++) Engine.Step();
+        Engine.Step();
     }
 
     // The level scripts' snake_case helpers (internal to the game).
