@@ -20,16 +20,6 @@ public class WorldTests
         Frames((int)Math.Ceiling(seconds / Engine.FrameStep) + 1);
     }
 
-    // Boots the map as a game past its opening (the states a save made after it holds) and waits
-    // for the intro cover to fade out (20 s).
-    static void ToFreePlay()
-    {
-        GameRun.Boot();
-        Script.quest.setQuestHelperState("awakening", 2);
-        Script.quest.setQuestHelperState("startcutscene_done", 2);
-        RunSeconds(21f);
-    }
-
     // A key goes down for a frame, then up.
     internal static void Press(KeyCode key)
     {
@@ -70,7 +60,7 @@ public class WorldTests
     [Fact]
     public void AWorldSwitchTellsTheSwitchableObjectsAndFlipsTheWorld()
     {
-        GameRun.Boot();
+        Play.Opening();
         Switcher real = new GameObject("real_wall").AddComponent<Switcher>();
         real.switcherType = WorldType.REALWORLD;
         Switcher dream = new GameObject("dream_wall").AddComponent<Switcher>();
@@ -89,7 +79,7 @@ public class WorldTests
     [Fact]
     public void SwitchingToARealWorldHeroTakesTheTombsIntoTheRealWorldAndBack()
     {
-        ToFreePlay();
+        Play.Opening();
         Script.quest.setQuestState("main1_2", 2);
         Game.Instance.EnablePlayerOnNextFreePosition("evia_meta");
         Frames(2);
@@ -116,7 +106,7 @@ public class WorldTests
     [Fact]
     public void InsideAWorldSwitchDisablerTheHeroKeepsToHisWorld()
     {
-        ToFreePlay();
+        Play.Opening();
         Game.Instance.EnablePlayerOnNextFreePosition("evia_meta");
         GameObject volume = FirstScene.Make("world_switch_disabler", typeof(BoxCollider), typeof(WorldSwitchDisabler));
         volume.transform.position = new Vector3(20f, 0f, 20f);
@@ -139,7 +129,7 @@ public class WorldTests
     [Fact]
     public void TheDevourersRealFormTakesHimIntoTheRealWorldForItsDuration()
     {
-        ToFreePlay();
+        Play.Opening();
         GameObject go = new GameObject("devourer_real_form");
         go.SetActive(false);
         ScriptedRPGSkill skill = go.AddComponent<ScriptedRPGSkill>();
@@ -163,7 +153,7 @@ public class WorldTests
     [Fact]
     public void TheTombsDoorLeadsThroughTheLoadingScreenToTheBurialGroundsFlag()
     {
-        ToFreePlay();
+        Play.Opening();
         GameObject door = FirstScene.Make("dd_travel_door_thole", typeof(ObjectController), typeof(dd_travel_door_thole));
         Frames(2);
 
@@ -201,7 +191,7 @@ public class WorldTests
     [Fact]
     public void TheTombsCenotaphOpensTheTravelMapWhoseUnlockedDestinationTakesTheHeroThere()
     {
-        ToFreePlay();
+        Play.Opening();
         Script.quest.setQuestHelperState("cenotaph_sacred", 2);
         Script.quest.setQuestHelperState("tutorial_cenotaph", 2);
         Script.quest.setQuestHelperState("travel_thole", 2);
@@ -228,7 +218,7 @@ public class WorldTests
     [Fact]
     public void WithoutACompanionTheTravelMapKeepsTheDevourerWhereHeIs()
     {
-        ToFreePlay();
+        Play.Opening();
         Script.quest.setQuestHelperState("cenotaph_sacred", 2);
         Script.quest.setQuestHelperState("tutorial_cenotaph", 2);
         Script.quest.setQuestHelperState("travel_thole", 2);
@@ -248,7 +238,7 @@ public class WorldTests
     [Fact]
     public void MOpensTheBigMapAndPausesAndEscapeClosesItWithoutOpeningTheMenu()
     {
-        ToFreePlay();
+        Play.Opening();
 
         Press(KeyCode.M);
         Assert.True(MiniMapConroller.Instance.visibleBigMap);
@@ -265,7 +255,7 @@ public class WorldTests
     [Fact]
     public void AMapMarkerShowsOnTheMinimapOnlyOnceItsFogIsLifted()
     {
-        ToFreePlay();
+        Play.Opening();
         GameObject chest = FirstScene.Make("marked_chest", typeof(MiniMapMarker));
         chest.transform.position = new Vector3(30f, 0f, 30f);
         Frames(2);
@@ -281,26 +271,16 @@ public class WorldTests
     // ---- pause and death ----
 
     [Fact]
-    public void PausingStopsGameTime()
-    {
-        GameRun.Boot();
-        Frames(2);
-        float before = Time.time;
-
-        Game.Instance.SetPaused(true);
-        Frames(10);
-
-        Assert.Equal(before, Time.time);
-    }
-
-    [Fact]
     public void EscapeOpensTheMenuAndPausesAndEscapeAgainResumes()
     {
-        ToFreePlay();
+        Play.Opening();
 
         Press(KeyCode.Escape);
         Assert.True(GuiMain.Instance.menuEnabled);
         Assert.True(Game.Instance.paused);
+        float before = Time.time;
+        Frames(10);
+        Assert.Equal(before, Time.time);
 
         Press(KeyCode.Escape);
         Assert.False(GuiMain.Instance.menuEnabled);
@@ -310,7 +290,7 @@ public class WorldTests
     [Fact]
     public void TheMenusTutorialsButtonListsTheSeenTutorialsAndEscapeGoesBack()
     {
-        ToFreePlay();
+        Play.Opening();
         GameStats.availableTutorials[(int)TutorialMessageType.Realms] = true;
         Press(KeyCode.Escape);
 
@@ -326,7 +306,7 @@ public class WorldTests
     [Fact]
     public void ExitingFromTheMenuAsksAndOnYesGoesToTheMainMenu()
     {
-        ToFreePlay();
+        Play.Opening();
         Press(KeyCode.Escape);
 
         Click(MapObject("GuiMain/menu/scr_main/exit"));
@@ -341,7 +321,7 @@ public class WorldTests
     [Fact]
     public void QuittingFromTheMenuAsksAndOnYesEndsTheProgram()
     {
-        ToFreePlay();
+        Play.Opening();
         Press(KeyCode.Escape);
 
         Click(MapObject("GuiMain/menu/scr_main/quit"));
@@ -354,7 +334,7 @@ public class WorldTests
     [Fact]
     public void WhenTheMainHeroDiesTheMenuOpensOnItsDeathScreenAndEscapeKeepsIt()
     {
-        ToFreePlay();
+        Play.Opening();
 
         Game.player.Kill(null);
         RunSeconds(2f);
@@ -371,10 +351,12 @@ public class WorldTests
     [Fact]
     public void WhileTheArrivalCoverIsUpEscapeDoesNotOpenTheMenu()
     {
-        GameRun.Boot();
-        Script.quest.setQuestHelperState("awakening", 2);
-        Script.quest.setQuestHelperState("startcutscene_done", 2);
-        RunSeconds(1f);
+        Play.Opening();
+        Press(KeyCode.F5);
+        SaveTests.StepUntil(VikingSerialization.IsSavingDone);
+        Press(KeyCode.F9);
+        RunUntilScene("loading");
+        RunUntilScene(FirstScene.MapName);
         Assert.True(GuiMain.Instance.fakeLoading.activeSelf);
 
         Press(KeyCode.Escape);
@@ -385,7 +367,7 @@ public class WorldTests
     [Fact]
     public void AFailedGameBringsTheHeroBackAtTheLastCheckpointHeWalkedThrough()
     {
-        ToFreePlay();
+        Play.Opening();
         GameObject checkpoint = FirstScene.Make("checkpoint", typeof(BoxCollider), typeof(PlayerRespawner));
         checkpoint.transform.position = new Vector3(15f, 0f, 0f);
         checkpoint.GetComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
