@@ -30,9 +30,9 @@ public class SaveTests : IDisposable
         GameRun.Boot(m_dir);
     }
 
-    string[] SaveFiles(string pattern)
+    static string[] SaveFiles(string pattern)
     {
-        string dir = Path.Combine(m_dir, "saves");
+        string dir = Path.Combine(Engine.PersistentDataPath, "saves");
         return Directory.Exists(dir) ? Directory.GetFiles(dir, pattern) : new string[0];
     }
 
@@ -48,21 +48,11 @@ public class SaveTests : IDisposable
         Assert.True(done(), "timed out");
     }
 
-    // Boots the map as a game past its opening (the states a save made after it holds).
-    void BootPastTheOpening()
+    // The map's opening played to its end: the guide gone, the map's autosave written.
+    static void Opening()
     {
-        Boot();
-        Script.quest.setQuestHelperState("awakening", 2);
-        Script.quest.setQuestHelperState("startcutscene_done", 2);
-        Engine.Run(3);
-    }
-
-    // ...and waits for the map's intro cover to fade out (the hero takes no input before).
-    void ToFreePlay()
-    {
-        BootPastTheOpening();
-        for (int i = 0; i < 3000 && GuiFakeLoading.Instance.gameObject.activeSelf; i++) Engine.Step();
-        Assert.False(Game.player.IsIgnoreInput(true));
+        Play.Opening();
+        StepUntil(() => SaveFiles("save_p0_s0_*.sav").Length == 1);
     }
 
     // Steps until the map is entered again through the loading screen and has started.
@@ -123,7 +113,7 @@ public class SaveTests : IDisposable
     [Fact]
     public void PressingF5QuickSavesWithTheSavingIconAndTheQuickSlotKeepsOnlyTheNewest()
     {
-        ToFreePlay();
+        Opening();
 
         StandInInput.TapKey(KeyCode.F5);
         Engine.Step();
@@ -139,20 +129,20 @@ public class SaveTests : IDisposable
         Engine.Run(120);
         Assert.False(GameObject.Find("SerializationGUI/save_icon").GetComponent<Image>().enabled);
         Assert.NotEqual(first, second);
-        Assert.Single(SaveFiles("*.meta"));
+        Assert.Single(SaveFiles("save_p0_s1_*.meta"));
     }
 
     [Fact]
     public void PressingF9LoadsTheQuickSaveBackThroughTheLoadingScreen()
     {
-        ToFreePlay();
+        Opening();
         GameStats.AddGold(120);
         uint gold = GameStats.gold;
         QuestManager.Instance.SetQuestState("main1_1", 3);
         QuestManager.Instance.SetQuestHelperState("travel_check", 2);
         // The map's autosave volume, used up (it switches itself off).
-        Game.player.transform.position = FirstScene.AutosavePosition;
-        Engine.Step();
+        Play.ClickWorld(FirstScene.AutosavePosition);
+        Play.StepUntil(() => !Resources.FindObjectsOfTypeAll<AutosaveTrigger>().Single().gameObject.activeSelf);
         StepUntil(VikingSerialization.IsSavingDone);
         StandInInput.TapKey(KeyCode.F5);
         Engine.Step();
@@ -178,40 +168,39 @@ public class SaveTests : IDisposable
     [Fact]
     public void WalkingIntoAnAutosaveVolumeSavesOnceIntoTheAutosaveSlot()
     {
-        Boot();
-        // Past the opening video (while a video covers the map, the physics steps wait).
-        Play.RunSeconds(1.5f);
+        Opening();
         GameObject volume = GameObject.Find("autosave_trigger");
+        string opening = SaveFiles("save_p0_s0_*.sav").Single();
 
-        Game.player.transform.position = FirstScene.AutosavePosition;
-        Engine.Step();
+        Play.ClickWorld(FirstScene.AutosavePosition);
+        Play.StepUntil(() => !volume.activeSelf);
         StepUntil(VikingSerialization.IsSavingDone);
 
-        Assert.Single(SaveFiles("save_p0_s0_*.sav"));
-        Assert.False(volume.activeSelf);
+        Assert.NotEqual(opening, SaveFiles("save_p0_s0_*.sav").Single());
     }
 
     [Fact]
     public void WhileAScriptDisablesSavingOnlyAForcedAutosaveWrites()
     {
-        Boot();
-        Engine.Run(3);
+        Opening();
+        string[] saves = SaveFiles("*.sav");
         Game.savingEnabled = false;
 
         Script.quicksave();
         ScriptShadows.autosave(false);
         StepUntil(VikingSerialization.IsSavingDone);
-        Assert.Empty(SaveFiles("*.sav"));
+        Assert.Equal(saves, SaveFiles("*.sav"));
 
         ScriptShadows.autosave(true);
         StepUntil(VikingSerialization.IsSavingDone);
+        Assert.NotEqual(saves, SaveFiles("*.sav"));
         Assert.Single(SaveFiles("save_p0_s0_*.sav"));
     }
 
     [Fact]
     public void TheInGameMenuSavesANamedGameIntoAFreeSlotAndListsItForLoading()
     {
-        BootPastTheOpening();
+        Opening();
         GuiMain.Instance.SetMenuEnabled(true);
         Engine.Step();
         GuiIngameMenu menu = GuiIngameMenu.Instance;
@@ -236,13 +225,13 @@ public class SaveTests : IDisposable
         Engine.Step();
         menu.SetLoadGameScreen();
         Engine.Step();
-        Assert.Equal(new[] { "mine" }, Rows(menu.guiLoadList));
+        Assert.Equal("mine", Rows(menu.guiLoadList)[0]);
     }
 
     [Fact]
     public void SavingOverAListedSaveAsksFirstAndThenReplacesIt()
     {
-        BootPastTheOpening();
+        Opening();
         VikingSerialization.SaveGame(2, VikingSerialization.SerializeMode.SerializeEverything, false, null, null, null, "mine");
         StepUntil(VikingSerialization.IsSavingDone);
         string old = SaveFiles("save_p0_s2_*.sav").Single();
@@ -268,9 +257,9 @@ public class SaveTests : IDisposable
     [Fact]
     public void ADamagedSaveChosenInTheLoadListIsReportedAsCorruptedAndDeleted()
     {
-        BootPastTheOpening();
+        Opening();
         string name = Save(5);
-        File.WriteAllBytes(Path.Combine(m_dir, "saves", name + ".sav"), Encoding.ASCII.GetBytes("GFS1this is not a save"));
+        File.WriteAllBytes(Path.Combine(Engine.PersistentDataPath, "saves", name + ".sav"), Encoding.ASCII.GetBytes("GFS1this is not a save"));
         GuiMain.Instance.SetMenuEnabled(true);
         Engine.Step();
         GuiIngameMenu menu = GuiIngameMenu.Instance;
@@ -284,13 +273,13 @@ public class SaveTests : IDisposable
         Assert.Equal(FirstScene.MapName, SceneManager.GetActiveScene().name);
         Assert.True(MessageBox.visible);
         Click("MessageBox_0/background/buttons/ok");
-        Assert.Empty(SaveFiles("*"));
+        Assert.Empty(SaveFiles(name + ".*"));
     }
 
     [Fact]
     public void ContinueInTheMainMenuGoesBackIntoTheSavedMapAsSaved()
     {
-        BootPastTheOpening();
+        Opening();
         GameStats.AddGold(120);
         uint gold = GameStats.gold;
         QuestManager.Instance.SetQuestState("main1_1", 3);
