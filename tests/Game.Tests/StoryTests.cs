@@ -26,13 +26,20 @@ public class StoryTests
         Engine.Step();
     }
 
-    // Boots the map and plays its opening (intro cover, 3 s + 2.5 s of delayed steps) up to the
-    // guide's first line.
+    // Boots the map and plays its opening (intro cover, video, 3 s + 2.5 s of delayed steps) up to
+    // the guide's first line.
     static void ToKrenzesFirstLine()
     {
         GameRun.Boot();
-        RunSeconds(7f);
-        Assert.Equal(3303, Dialogue.currentQuestionId);
+        Play.StepUntil(() => Dialogue.currentQuestionId == 3303);
+    }
+
+    // The map's opening played to its end: the guide gone (he fades for 2 s once the hero takes
+    // input) and the first quest on.
+    static void Opening()
+    {
+        Play.Opening();
+        Play.StepUntil(() => QuestManager.activeQuest != null);
     }
 
     // Answers the line on screen with the key 1 once the answers have been up for a moment.
@@ -87,7 +94,7 @@ public class StoryTests
         Assert.True(Game.player.IsIgnoreInput(false));
         Assert.False(Dialogue.visible);
 
-        RunSeconds(6f);
+        Play.StepUntil(() => Dialogue.visible);
 
         Assert.Equal(2, Quests.GetQuestHelperState("startcutscene_done"));
         Assert.False(GuiMain.Instance.GuiHide);
@@ -127,6 +134,11 @@ public class StoryTests
         Assert.False(Dialogue.visible);
         Assert.Equal(5, Quests.GetQuestState("main1_1"));
         Assert.False(Game.player.IsIgnoreInput(false));
+
+        // The chamber's volume speaks only while the first quest is at its start.
+        WalkTo(Vector3.zero);
+        WalkTo(FirstScene.ChamberPosition);
+        Assert.False(Game.player.IsIgnoreInput(false));
     }
 
     [Fact]
@@ -154,8 +166,12 @@ public class StoryTests
     [Fact]
     public void InteractingWithKrenzeStartsHisRemarkWhichItsLastAnswerCloses()
     {
-        GameRun.Boot();
-        Engine.Run(2);
+        // The guide stays in the chamber once he has spoken there.
+        Opening();
+        WalkTo(FirstScene.ChamberPosition);
+        Play.StepUntil(() => Dialogue.visible);
+        Answer();
+        Answer();
 
         Game.Instance.GetActor("ch1_st_krenze").OnInteract(Game.player);
 
@@ -168,29 +184,9 @@ public class StoryTests
     }
 
     [Fact]
-    public void TheChamberVolumeWaitsForTheFirstQuest()
-    {
-        GameRun.Boot();
-        RunSeconds(7f);
-        Script.dialogue.endDialogue();
-
-        WalkTo(FirstScene.ChamberPosition);
-        Assert.NotEqual("dialogue_krenze_chamber", Dialogue.dialogueClass);
-        WalkTo(Vector3.zero);
-        Script.quest.setQuestState("main1_1", 2);
-        WalkTo(FirstScene.ChamberPosition);
-
-        Assert.Equal("dialogue_krenze_chamber", Dialogue.dialogueClass);
-    }
-
-    [Fact]
     public void PressingJOpensTheJournalOnTheStartedQuest()
     {
-        GameRun.Boot();
-        RunSeconds(7f);
-        Script.dialogue.endDialogue();
-        Script.quest.setQuestState("main1_1", 2);
-        Quests.SetQuestActive("main1_1", true);
+        Opening();
 
         StandInInput.TapKey(KeyCode.J);
         Engine.Run(2);
@@ -203,15 +199,17 @@ public class StoryTests
     [Fact]
     public void ANobleAnswersAnInteractionWithHisRemarkButNotOverADialogue()
     {
-        GameRun.Boot();
-        RunSeconds(7f);
+        Opening();
         GameObject noble = Place("noble1", new Vector3(2f, 0f, 0f),
             typeof(CapsuleCollider), typeof(NavMeshAgent), typeof(Animator), typeof(AIController), typeof(noble1));
         Actor actor = noble.GetComponent<Actor>();
+        WalkTo(FirstScene.ChamberPosition);
+        Play.StepUntil(() => Dialogue.visible);
         actor.OnInteract(Game.player);
         Engine.Step();
         Assert.Null(BarkOver(actor));
-        Script.dialogue.endDialogue();
+        Answer();
+        Answer();
 
         actor.OnInteract(Game.player);
         Engine.Step();
@@ -224,9 +222,7 @@ public class StoryTests
     [Fact]
     public void TheLockedBossDoorMakesTheHeroSayItIsLocked()
     {
-        GameRun.Boot();
-        RunSeconds(7f);
-        Script.dialogue.endDialogue();
+        Opening();
 
         Script.obj.getObject("dd_bossfight_door_click").OnInteract(Game.player);
         Engine.Step();
@@ -238,9 +234,7 @@ public class StoryTests
     [Fact]
     public void TheLastNoblesDoorBarksItsChainAndMovesTheQuestOn()
     {
-        GameRun.Boot();
-        RunSeconds(7f);
-        Script.dialogue.endDialogue();
+        Opening();
         Script.quest.setQuestHelperState("nobles", 3);
         GameObject door = Place("ch4_kya_zoftigbox", new Vector3(0f, 0f, -10f), typeof(BoxCollider), typeof(ch4_kya_zoftigbox));
         door.GetComponent<BoxCollider>().size = new Vector3(4f, 4f, 4f);
@@ -271,16 +265,14 @@ public class StoryTests
 
         Assert.False(video.gameObject.activeSelf);
         Assert.False(Skipper.Instance.isActive);
-        RunSeconds(6f);
+        Play.StepUntil(() => Dialogue.visible);
         Assert.Equal(3303, Dialogue.currentQuestionId);
     }
 
     [Fact]
     public void PullingTheTrapLeverStopsItsTrapsOnce()
     {
-        GameRun.Boot();
-        RunSeconds(7f);
-        Script.dialogue.endDialogue();
+        Opening();
         ObjectController lever = Script.obj.getObject("dd_firetraplever_01");
         TrapController trap = (TrapController)Script.getHelper("dd_trap03");
         Assert.True(trap.isActive);
@@ -301,11 +293,8 @@ public class StoryTests
     [Fact]
     public void FinishingTheTrackedQuestTakesItOffTheTracker()
     {
-        GameRun.Boot();
-        RunSeconds(7f);
-        Script.dialogue.endDialogue();
+        Opening();
         Script.quest.setQuestState("main1_1", 5);
-        Quests.SetQuestActive("main1_1", true);
         Assert.NotNull(GuiMain.Instance.quickQuest.RecordFor("main1_1"));
 
         Script.dialogue.startDialogue("dialogue_krenze_souljasker");
@@ -322,9 +311,7 @@ public class StoryTests
     [Fact]
     public void ATutorialVolumeShowsItsTutorialWhichPausesTheGameUntilClosed()
     {
-        GameRun.Boot();
-        RunSeconds(7f);
-        Script.dialogue.endDialogue();
+        Opening();
         GameObject box = Place("ch1_lc_tut_realms", new Vector3(0f, 0f, -10f), typeof(BoxCollider), typeof(ch1_lc_tut_realms));
         box.GetComponent<BoxCollider>().size = new Vector3(4f, 4f, 4f);
 
@@ -342,9 +329,7 @@ public class StoryTests
     [Fact]
     public void TheTombsBookGoesToTheBooksWindowReachedFromTheJournal()
     {
-        GameRun.Boot();
-        RunSeconds(7f);
-        Script.dialogue.endDialogue();
+        Opening();
         ObjectController book = Script.obj.getObject("ch1_st_book01");
 
         book.OnInteract(Game.player);
@@ -388,9 +373,7 @@ public class StoryTests
     [Fact]
     public void AnUnsolvedRuneRingTurnsAgainOnceItsTurnIsOver()
     {
-        GameRun.Boot();
-        RunSeconds(7f);
-        Script.dialogue.endDialogue();
+        Opening();
         ch2_bsp_rotate_puzzle up = Ring("ring_up", rotating_circle_puzzle.MainCirclePosition.UP, new Vector3(0f, 0f, -8f));
         ch2_bsp_rotate_puzzle left = Ring("ring_left", rotating_circle_puzzle.MainCirclePosition.LEFT, new Vector3(-2f, 0f, -10f));
         ch2_bsp_rotate_puzzle right = Ring("ring_right", rotating_circle_puzzle.MainCirclePosition.RIGHT, new Vector3(2f, 0f, -10f));
@@ -421,9 +404,7 @@ public class StoryTests
     [Fact]
     public void ACutsceneHidesTheHudShowsItsSubtitlesAndKeepsTheJournalShut()
     {
-        GameRun.Boot();
-        RunSeconds(7f);
-        Script.dialogue.endDialogue();
+        Opening();
         CutsceneSubtitlesController subtitles = CutsceneSubtitlesController.Instance;
 
         Script.cutscene.startCutscene();
