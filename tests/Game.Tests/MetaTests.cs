@@ -15,11 +15,10 @@ public class MetaTests
 
     static GuiConsole Console { get { return FirstScene.Current.console; } }
 
-    // The game type in which the console opens; a few frames for the map to start.
+    // The game type in which the console opens.
     static void Recording()
     {
         Game.gameType = Game.GAME_TYPE.RECORD;
-        Engine.Run(3);
     }
 
     static void Type(string text)
@@ -93,8 +92,7 @@ public class MetaTests
     [Fact]
     public void TheConsoleOpensOnlyInTheRecordingGameTypeAndPausesTheGame()
     {
-        GameRun.Boot();
-        Engine.Run(3);
+        Play.Opening();
         Press(KeyCode.BackQuote);
         Assert.False(Console.isVisible);
 
@@ -103,7 +101,7 @@ public class MetaTests
         Assert.True(Console.isVisible);
         Assert.True(Game.Instance.paused);
 
-        Press(KeyCode.Escape);
+        Press(KeyCode.BackQuote);
         Assert.False(Console.isVisible);
         Assert.False(Game.Instance.paused);
     }
@@ -111,7 +109,7 @@ public class MetaTests
     [Fact]
     public void ATypedLineRunsEachCommandAndReportsUnknownOnesAtTheSide()
     {
-        GameRun.Boot();
+        Play.Opening();
         Recording();
         uint gold = GameStats.gold;
 
@@ -126,7 +124,7 @@ public class MetaTests
     [Fact]
     public void TabAcceptsTheCompletionSoTypingGoesOnAndUpRecallsTheLastLine()
     {
-        GameRun.Boot();
+        Play.Opening();
         Recording();
         uint gold = GameStats.gold;
 
@@ -147,7 +145,7 @@ public class MetaTests
     [Fact]
     public void AScriptRunsOtherScriptsAndBindsKeysThatWorkWhileTheConsoleIsOpen()
     {
-        GameRun.Boot();
+        Play.Opening();
         Recording();
         uint gold = GameStats.gold;
 
@@ -168,7 +166,7 @@ public class MetaTests
     [Fact]
     public void TheQuestsAndConsoleCommandsRunAndTheLineGoesOn()
     {
-        GameRun.Boot();
+        Play.Opening();
         Recording();
         uint gold = GameStats.gold;
 
@@ -185,7 +183,7 @@ public class MetaTests
     [Fact]
     public void RunStartsACheatScriptOrPutsOneScriptObjectUnderTheDebugRoot()
     {
-        GameRun.Boot();
+        Play.Opening();
         Recording();
 
         Enter("run cheat_wind, run ScreenshotManager, run ScreenshotManager");
@@ -200,7 +198,7 @@ public class MetaTests
     [Fact]
     public void CheatFlagsGiveTheHeroHugeDamageAndFreeStamina()
     {
-        GameRun.Boot();
+        Play.Opening();
         Recording();
         PlayerController hero = Game.player;
         float normal = hero.GetDamage(true);
@@ -281,7 +279,7 @@ public class MetaTests
     [Fact]
     public void TheTrophyCommandSendsAnEventWithItsOperation()
     {
-        GameRun.Boot();
+        Play.Opening();
         Recording();
 
         Enter("trophy 38 1 2, trophy 38 1 6");
@@ -294,7 +292,7 @@ public class MetaTests
     [Fact]
     public void DlcIsNotOwnedAndTheConsoleCannotMakeItAvailable()
     {
-        GameRun.Boot();
+        Play.Opening();
         Recording();
 
         Enter("dlc dlc_arcanum, dlc dlc_unknown");
@@ -343,7 +341,7 @@ public class MetaTests
     [Fact]
     public void ALevelUpIsRecordedButNotWhileTheConsoleIsOrWasJustOpen()
     {
-        GameRun.Boot();
+        Play.Opening();
         Recording();
         Engine.Run(60);
         AnalyticsLog.Clear();
@@ -361,8 +359,7 @@ public class MetaTests
     [Fact]
     public void AStunOfTheHeroIsOneHeatmapEventAtItsPlace()
     {
-        GameRun.Boot();
-        Engine.Run(63);
+        Play.Opening();
         UnityAnalyticsHeatmap.HeatmapEvent.LastEvents.Clear();
         Game.player.transform.position = new Vector3(3f, 0f, 4f);
 
@@ -420,8 +417,7 @@ public class MetaTests
     [Fact]
     public void TheTrailerRecorderCapturesEachFrameIntoItsFolderFromPToS()
     {
-        GameRun.Boot();
-        Engine.Run(3);
+        Play.Opening();
         TravelogScript rec = TravelogRig();
         Engine.Step();
         string folder = Path.Combine(Application.persistentDataPath, "trailer_" + Guid.NewGuid().ToString("N"));
