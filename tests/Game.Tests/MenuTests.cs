@@ -40,6 +40,18 @@ public class MenuTests
         return GuiMainMenu.Instance;
     }
 
+    // A new game's opening played (its autosave gives the profile progress), then out to the main
+    // menu by the in-game menu's exit.
+    static void OpeningThenMainMenu()
+    {
+        Play.Opening();
+        StepUntil(() => VikingSerialization.currentProfile.hasProgress && VikingSerialization.IsSavingDone());
+        Press(KeyCode.Escape);
+        Click("GuiMain/menu/scr_main/exit");
+        Click("MessageBox_0/background/buttons/yes");
+        StepUntil(() => GuiMainMenu.Instance != null && VikingSerialization.IsLoadingDone() && Shown(GuiMainMenu.MainScreenName), 600);
+    }
+
     static GameObject Find(string path)
     {
         GameObject go = GameObject.Find(path);
@@ -157,15 +169,7 @@ public class MenuTests
     [Fact]
     public void ANewGameOverAProfileWithProgressAsksThenClearsItAndOffersTheDifficulties()
     {
-        // Progress comes from a save made in a map; then back to the menu.
-        GameRun.Boot();
-        Engine.Run(3);
-        Game.SaveOnSlot(VikingSerialization.SaveSlot.AutoSave, false);
-        StepUntil(VikingSerialization.IsSavingDone);
-        Assert.True(VikingSerialization.currentProfile.hasProgress);
-        Game.numStarts = 1;
-        Game.Instance.ExitToMainMenu();
-        StepUntil(() => GuiMainMenu.Instance != null && VikingSerialization.IsLoadingDone() && Shown(GuiMainMenu.MainScreenName), 600);
+        OpeningThenMainMenu();
         Assert.True(GuiMainMenu.Instance.continueGameButton.activeSelf);
 
         Click("GuiMainMenu/scr_main/new_game");
@@ -180,13 +184,7 @@ public class MenuTests
     [Fact]
     public void TheDeleteButtonOfALoadListRowAsksThenDeletesItsSave()
     {
-        GameRun.Boot();
-        Engine.Run(3);
-        Game.SaveOnSlot(VikingSerialization.SaveSlot.AutoSave, false);
-        StepUntil(VikingSerialization.IsSavingDone);
-        Game.numStarts = 1;
-        Game.Instance.ExitToMainMenu();
-        StepUntil(() => GuiMainMenu.Instance != null && VikingSerialization.IsLoadingDone() && Shown(GuiMainMenu.MainScreenName), 600);
+        OpeningThenMainMenu();
         string saves = Path.Combine(Engine.PersistentDataPath, "saves");
         int files = Directory.GetFiles(saves, "*.sav").Length;
 
