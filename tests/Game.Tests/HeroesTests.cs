@@ -658,19 +658,4 @@ public class HeroesTests
         Assert.Equal(normalLife * 2.5f, enemy.maximumLife, 2);
         Assert.Equal(normalHit * 1.8f, hardHit, 2);
     }
-
-    [Fact]
-    public void InANewGamePlusTheMapsEnemiesAreTwentyNineLevelsHigher()
-    {
-        GameRun.Boot();
-        int level = Game.Instance.defaultMonsterLevel;
-        // The save of a finished game, which a new game plus goes on from.
-        typeof(GameStats).GetField("m_finishedGameCount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 1);
-        VikingSerialization.ClearSaveData(false);
-        Play.RunSeconds(0.5f);
-
-        AIController enemy = MapEnemy();
-        Assert.Equal(level + 29, enemy.level);
-        Assert.Equal(enemy.maximumLife, enemy.life);
-    }
 }

@@ -162,6 +162,8 @@ public class ProgressTests
 
         Assert.True(GameStats.isGamePlus);
         Assert.Equal(level + Game.GamePlusLevelAddition, SkeletonLevel());
+        AIController enemy = GameObject.Find("skeleton").GetComponent<AIController>();
+        Assert.Equal(enemy.maximumLife, enemy.life);
     }
 
     [Fact]
