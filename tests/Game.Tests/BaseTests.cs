@@ -28,7 +28,7 @@ public class BaseTests
         GameRun.NewProcess();
         string log = Logged(() =>
         {
-            GameRun.Boot();
+            Play.Opening();
             Engine.Run(600);
         });
 
