@@ -255,12 +255,11 @@ public class ItemsTests
     }
 
     // The inventory's enchant button: the first rune costs 5% of the item's price in gold, asked
-    // first; without the gold the rune is refused. (The enchanting tutorial was seen before.)
+    // first; without the gold the rune is refused. (The first enchant's tutorial is closed first.)
     [Fact]
     public void EnchantingFromTheInventoryCostsGold()
     {
         BootInMap();
-        Script.quest.setQuestHelperState("tutorial_enchant", 2);
         Script.actor.addPlayerItem("rune_melee_01", IItem.DropRarity.LOOTCOMMON);
         Script.actor.addRune(Gem.GemType.A2);
         Press(KeyCode.I);
@@ -268,6 +267,8 @@ public class ItemsTests
         GuiItem row = HoverRow(0);
         Item item = (Item)row.GetItem();
         ClickRowAction(row, "m_pcActionEnchant");
+        Assert.True(TutorialMessage.visible);
+        Press(KeyCode.Return);
         Hover(Rune(1));
 
         Click(Rune(1));
@@ -414,6 +415,8 @@ public class ItemsTests
 
         Interact("enchant_place");
         Assert.True(GuiMain.Instance.runesEnabled);
+        Assert.True(TutorialMessage.visible);
+        Press(KeyCode.Return);
         ClickSlot(GuiSlots.Instance.mainhand);
         Click(HoverRow(0).gameObject);
         Hover(Rune(0));
