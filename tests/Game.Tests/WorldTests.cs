@@ -193,7 +193,6 @@ public class WorldTests
     {
         Play.Opening();
         Script.quest.setQuestHelperState("cenotaph_sacred", 2);
-        Script.quest.setQuestHelperState("tutorial_cenotaph", 2);
         Script.quest.setQuestHelperState("travel_thole", 2);
         Script.quest.setQuestHelperState("cenotaph_thole", 2);
         // Travel takes a real-world companion along.
@@ -201,6 +200,8 @@ public class WorldTests
 
         MapObject("dd_travelpoint_cenothapstart").GetComponent<ObjectController>().OnInteract(Game.player);
         Frames(2);
+        // The travel map's tutorial, shown at its first opening, closed.
+        Press(KeyCode.Return);
         Assert.True(GuiMain.Instance.raidsEnabled);
         Assert.True(Game.Instance.paused);
         Assert.True(GuiMain.Instance.raids.GetCurrentLocation().isGrayedOut);
@@ -220,11 +221,12 @@ public class WorldTests
     {
         Play.Opening();
         Script.quest.setQuestHelperState("cenotaph_sacred", 2);
-        Script.quest.setQuestHelperState("tutorial_cenotaph", 2);
         Script.quest.setQuestHelperState("travel_thole", 2);
         Script.quest.setQuestHelperState("cenotaph_thole", 2);
         MapObject("dd_travelpoint_cenothapstart").GetComponent<ObjectController>().OnInteract(Game.player);
         Frames(2);
+        // The travel map's tutorial, shown at its first opening, closed.
+        Press(KeyCode.Return);
 
         ClickRow(LocationRow("ch1_thole"));
         RunSeconds(1f);
