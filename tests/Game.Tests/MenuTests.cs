@@ -44,8 +44,7 @@ public class MenuTests
     // menu by the in-game menu's exit.
     static void OpeningThenMainMenu()
     {
-        Play.Opening();
-        StepUntil(() => VikingSerialization.currentProfile.hasProgress && VikingSerialization.IsSavingDone());
+        SaveTests.Opening();
         Press(KeyCode.Escape);
         Click("GuiMain/menu/scr_main/exit");
         Click("MessageBox_0/background/buttons/yes");
@@ -170,6 +169,7 @@ public class MenuTests
     public void ANewGameOverAProfileWithProgressAsksThenClearsItAndOffersTheDifficulties()
     {
         OpeningThenMainMenu();
+        Assert.True(VikingSerialization.currentProfile.hasProgress);
         Assert.True(GuiMainMenu.Instance.continueGameButton.activeSelf);
 
         Click("GuiMainMenu/scr_main/new_game");

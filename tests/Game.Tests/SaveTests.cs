@@ -49,10 +49,10 @@ public class SaveTests : IDisposable
     }
 
     // The map's opening played to its end: the guide gone, the map's autosave written.
-    static void Opening()
+    internal static void Opening()
     {
         Play.Opening();
-        StepUntil(() => SaveFiles("save_p0_s0_*.sav").Length == 1);
+        StepUntil(() => SaveFiles("save_p0_s0_*.sav").Length == 1 && VikingSerialization.IsSavingDone());
     }
 
     // Steps until the map is entered again through the loading screen and has started.

@@ -353,7 +353,7 @@ public class WorldTests
     [Fact]
     public void WhileTheArrivalCoverIsUpEscapeDoesNotOpenTheMenu()
     {
-        Play.Opening();
+        SaveTests.Opening();
         Press(KeyCode.F5);
         SaveTests.StepUntil(VikingSerialization.IsSavingDone);
         Press(KeyCode.F9);
