@@ -9,16 +9,12 @@ using Xunit;
 // game's scripts, keys and mouse drive them, on the start's map.
 public class ItemsTests
 {
-    // The map after its opening (the opening's helpers done, as a save made later holds them), once
-    // its fade-in is over; the mouse away from every window.
+    // The map with its opening played; the mouse away from every window.
     static void BootInMap()
     {
-        GameRun.Boot();
-        Script.quest.setQuestHelperState("awakening", 2);
-        Script.quest.setQuestHelperState("startcutscene_done", 2);
+        Play.Opening();
         StandInInput.SetMousePosition(new Vector3(-10000f, -10000f, 0f));
-        Engine.Run(2);
-        for (int i = 0; i < 600 && GuiFaderController.Instance != null && GuiFaderController.Instance.isActive; i++) Engine.Step();
+        Engine.Step();
     }
 
     // The level scripts' snake_case helpers (internal to the game).
@@ -259,12 +255,11 @@ public class ItemsTests
     }
 
     // The inventory's enchant button: the first rune costs 5% of the item's price in gold, asked
-    // first; without the gold the rune is refused. (The enchanting tutorial was seen before.)
+    // first; without the gold the rune is refused. (The first enchant's tutorial is closed first.)
     [Fact]
     public void EnchantingFromTheInventoryCostsGold()
     {
         BootInMap();
-        Script.quest.setQuestHelperState("tutorial_enchant", 2);
         Script.actor.addPlayerItem("rune_melee_01", IItem.DropRarity.LOOTCOMMON);
         Script.actor.addRune(Gem.GemType.A2);
         Press(KeyCode.I);
@@ -272,6 +267,8 @@ public class ItemsTests
         GuiItem row = HoverRow(0);
         Item item = (Item)row.GetItem();
         ClickRowAction(row, "m_pcActionEnchant");
+        Assert.True(TutorialMessage.visible);
+        Press(KeyCode.Return);
         Hover(Rune(1));
 
         Click(Rune(1));
@@ -418,6 +415,8 @@ public class ItemsTests
 
         Interact("enchant_place");
         Assert.True(GuiMain.Instance.runesEnabled);
+        Assert.True(TutorialMessage.visible);
+        Press(KeyCode.Return);
         ClickSlot(GuiSlots.Instance.mainhand);
         Click(HoverRow(0).gameObject);
         Hover(Rune(0));
