@@ -167,8 +167,8 @@ public partial class Game : MonoBehaviour
 
     /// <summary>
     /// Per-category tables read by RPGActor.AutomatedRPGValues, indexed by RPGCategory - 1
-    /// (Minion .. Playable). They start at the values an actor has by default, so that an actor
-    /// keeps its usual numbers until the start or a test fills in the real balance.
+    /// (Minion .. Playable). They hold an actor's default numbers; the game's balance is content
+    /// that is absent.
     /// </summary>
     public static float[] HpAndManaBase = FilledTable(CategoryCount, 100f);
     public static float[] HpAndManaPerLevel = FilledTable(CategoryCount, 20f);
