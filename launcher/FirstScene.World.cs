@@ -71,6 +71,7 @@ public static partial class FirstScene
         if (GameObject.Find("dd_travelpoint_cenothapstart") != null) return;
         GameObject ceno = Make("dd_travelpoint_cenothapstart", typeof(BoxCollider), typeof(ObjectController));
         ceno.transform.position = TombsCenotaphPosition;
+        ceno.layer = LayerMask.NameToLayer("object");
         cenotaph c = ceno.AddComponent<cenotaph>();
         c.cenotaphHelper = "cenotaph_sacred";
         c.meshes = new cenotaph.MaterialCenoEntry[0];

@@ -198,8 +198,9 @@ public class WorldTests
         // Travel takes a real-world companion along.
         Game.Instance.EnablePlayerOnNextFreePosition("evia_meta");
 
-        MapObject("dd_travelpoint_cenothapstart").GetComponent<ObjectController>().OnInteract(Game.player);
-        Frames(2);
+        // The hero walks to the cenotaph that the mouse picks, and uses it.
+        Play.ClickWorld(FirstScene.TombsCenotaphPosition);
+        Play.StepUntil(() => GuiMain.Instance.raidsEnabled && TutorialMessage.visible, 20f);
         // The travel map's tutorial, shown at its first opening, closed.
         Press(KeyCode.Return);
         Assert.True(GuiMain.Instance.raidsEnabled);
