@@ -110,9 +110,9 @@ public static partial class FirstScene
         if (scroller == null)
         {
             scroller = Child(window.gameObject, "scroller", typeof(RectTransform)).AddComponent<TScroller>();
-            scroller.GetComponent<RectTransform>().sizeDelta = new Vector2(400f, 600f);
             StorySet(window, "scroller", scroller);
         }
+        scroller.GetComponent<RectTransform>().sizeDelta = new Vector2(400f, 600f);
         TElement row = (TElement)StoryGet(scroller, "m_elementPrefab");
         if (row == null)
         {

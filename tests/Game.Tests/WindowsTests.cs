@@ -123,6 +123,18 @@ public class WindowsTests
     }
 
     [Fact]
+    public void AClickOnTheSecondPortraitOfThePartyBarSwitchesToItsHero()
+    {
+        Play.Opening();
+        Command("add_kalig");
+        Play.RunSeconds(0.5f);
+
+        Play.ClickUi(GuiCharactersManager.Instance.charactersTopBar[1].gameObject);
+        Play.RunSeconds(0.2f);
+        Assert.Equal("kalig_meta", Game.player.uniqueName);
+    }
+
+    [Fact]
     public void ThePuzzleScreensButtonsShowAndTheirKeysRunTheirActions()
     {
         Play.Opening();
@@ -147,20 +159,22 @@ public class WindowsTests
     public void TheJournalsQuestRowIsInItsListAndAClickChoosesIt()
     {
         Play.Opening();
+        // The console's command fills the journal with 20+ quests.
+        Command("quests");
         Play.Tap(KeyCode.J);
         Engine.Step();
 
         RectTransform list = GuiMain.Instance.journal.transform.Find("scroller").GetComponent<RectTransform>();
+        Quest quest = QuestManager.Instance.GetQuest("main1_5C");
         GuiJournalElement row = GuiMain.Instance.journal.GetComponentsInChildren<GuiJournalElement>()
-            .Single(e => e.text.text == GFLanguageManager.GetTextValue(0) + " [0]");
+            .Single(e => e.HolderContent is JournalQuest j && j.quest == quest && j.type == JournalQuest.Type.QUEST);
         RectTransform rect = row.GetComponent<RectTransform>();
         Assert.True(-rect.anchoredPosition.y + rect.sizeDelta.y <= list.sizeDelta.y);
 
         Hover(row.gameObject);
         Play.ClickUi(row.gameObject);
-        Assert.Same(QuestManager.Instance.GetQuest("main1_1"), ((JournalQuest)row.HolderContent).quest);
-        Assert.True(row.IsSelected);
-        Assert.True(QuestManager.Instance.GetQuest("main1_1").Active);
+        Assert.True(quest.Active);
+        Assert.False(QuestManager.Instance.GetQuest("main1_1").Active);
     }
 
     [Fact]
