@@ -224,8 +224,8 @@ public class WorldTests
         Script.quest.setQuestHelperState("cenotaph_sacred", 2);
         Script.quest.setQuestHelperState("travel_thole", 2);
         Script.quest.setQuestHelperState("cenotaph_thole", 2);
-        MapObject("dd_travelpoint_cenothapstart").GetComponent<ObjectController>().OnInteract(Game.player);
-        Frames(2);
+        Play.ClickWorld(FirstScene.TombsCenotaphPosition);
+        Play.StepUntil(() => GuiMain.Instance.raidsEnabled && TutorialMessage.visible, 20f);
         // The travel map's tutorial, shown at its first opening, closed.
         Press(KeyCode.Return);
 
