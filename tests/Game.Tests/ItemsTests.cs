@@ -136,6 +136,28 @@ public class ItemsTests
         return GuiSlots.GetEquippedItemBySlot(slot);
     }
 
+    // A line typed into the game's console (opened with the ` key) and sent with Enter.
+    static void Enter(string line)
+    {
+        Game.gameType = Game.GAME_TYPE.RECORD;
+        if (!FirstScene.Current.console.isVisible) Press(KeyCode.BackQuote);
+        StandInInput.TypeText(line);
+        Engine.Step();
+        Press(KeyCode.Return);
+    }
+
+    // The hero in play is given the items (console `item`), each worn in a slot that the inventory
+    // shows for the hero; then every such slot is filled.
+    static void WearsEach(string items)
+    {
+        foreach (string name in items.Split(' '))
+        {
+            Enter("item " + name);
+            Assert.True(Game.player.usableItemSlot.Exists(s => Equipped(s) != null && Equipped(s).name == name), name);
+        }
+        Assert.All(Game.player.usableItemSlot, s => Assert.NotNull(Equipped(s)));
+    }
+
     // ---- inventory and equipment ----
 
     [Fact]
@@ -171,6 +193,31 @@ public class ItemsTests
 
         Assert.Equal("evia_meta", Game.player.uniqueName);
         Assert.True(GuiMain.Instance.inventoryEnabled);
+    }
+
+    // Issue 20: the devourer wears his rune kinds and Evia her heavy kinds and staff, both the shared
+    // ones, in every slot shown for them; a ring taken off the devourer is put on Evia in the inventory
+    // (which gives the devourer back when it closes; `char 1` then brings Evia into play).
+    [Fact]
+    public void EachHeroWearsItsKindsAndARingPassesFromTheDevourerToEvia()
+    {
+        BootInMap();
+        Enter("add_evia");
+        WearsEach("rune_helm_06 rune_body_01 rune_melee_01 cloak_01 belt_01 necklace_01 ring_04 ring_06");
+        Press(KeyCode.I);
+        ClickSlot(GuiSlots.Instance.ringL);
+        GuiItem row = HoverRow(0);
+        Item ring = (Item)row.GetItem();
+        ClickRowAction(row, "m_pcActionUnequip");
+        Click(GuiInventory.Instance.GetComponentsInChildren<CharacterSelectorInventory>()[1].gameObject);
+        ClickSlot(GuiSlots.Instance.ringL);
+        ClickRowAction(HoverRow(0), "m_pcActionEquip");
+
+        Assert.Equal("evia_meta", Game.player.uniqueName);
+        Assert.Same(ring, Equipped(Item.Slot.RingL));
+        Press(KeyCode.I);
+        Enter("char 1");
+        WearsEach("heavy_helm_01 heavy_armor_01 staff_01 heavy_gloves_01 heavy_boots_01 cloak_02 belt_02 necklace_02 ring_07");
     }
 
     [Fact]
