@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
@@ -424,6 +425,53 @@ public class HeroesTests
         Assert.Equal(2, gift.skillLevel);
         Assert.Same(gift.skills[1], evia.GetSkill(RPGActor.SkillSet.Set1, RPGSkillHelper.SlotPosition.Slot1));
         Assert.DoesNotContain(evia.skills.list, h => h.skill == gift.skills[0]);
+    }
+
+    // Kalig (`add_kalig`, `char` at the console, then back to the game type that spends mana; Esc closes
+    // the console, and again the game's menu that the same press opened) learns
+    // his nova, aura and cast on himself in the tree and casts each with Q, the map's enemy 2 m away:
+    // the nova's projectiles and the aura hurt it, the cast on himself puts its effect on him, and
+    // each costs its mana.
+    [Fact]
+    public void KaligsNovaAndAuraHurtTheEnemyHisCastOnSelfPutsItsEffectOnHimAndEachCostsMana()
+    {
+        Play.Opening();
+        Game.gameType = Game.GAME_TYPE.RECORD;
+        Enter("add_kalig");
+        Enter("level 14");
+        Enter("char " + Array.IndexOf(Game.usableActors, "kalig_meta"));
+        Enter("setGameType 0");
+        Play.Tap(KeyCode.Escape);
+        Play.Tap(KeyCode.Escape);
+        PlayerController kalig = Game.player;
+        AIController enemy = MapEnemy();
+        foreach (string name in new[] { "kalig_nova", "kalig_aura", "kalig_cast_on_self" })
+        {
+            GiftNode gift = Game.Instance.gifts.GetValues(GuiGift.characterSlot.Kalig, true).First(g => g.skills[0].name == name);
+            GuiSkillTree tree = OpenSkillTree();
+            Answer(() => tree.AssignSkillPoint(gift), b => b.yesButton);
+            Drag(Array.Find(tree.GetComponentsInChildren<Gui.Windows.SkillElement>(), r => r.HolderContent == (object)gift).gameObject, Slot(tree, "Slot1"));
+            Play.Tap(KeyCode.T);
+            EnemyAt(kalig.transform.position + new Vector3(2f, 0f, 0f));
+            Engine.Step();
+            float life = enemy.life, mana = kalig.mana;
+            int effects = kalig.effects.GetCount();
+
+            Play.Tap(KeyCode.Q);
+            Play.RunSeconds(1f);
+
+            Assert.True(name == "kalig_cast_on_self" ? kalig.effects.GetCount() > effects : enemy.life < life - 10f, name + ": " + life + " " + enemy.life);
+            Assert.True(kalig.mana < mana - 8f, name + ": " + mana + " " + kalig.mana);
+        }
+    }
+
+    // A line typed into the console (opened with the ` key unless open) and sent with Enter.
+    static void Enter(string line)
+    {
+        if (!GuiConsole.visible) Play.Tap(KeyCode.BackQuote);
+        StandInInput.TypeText(line);
+        Engine.Step();
+        Play.Tap(KeyCode.Return);
     }
 
     // What the game logs while the action runs.
