@@ -429,9 +429,9 @@ public class HeroesTests
 
     // Kalig (`add_kalig`, `char` at the console, then back to the game type that spends mana; Esc closes
     // the console, and again the game's menu that the same press opened) learns
-    // his nova, aura and cast on himself in the tree and casts each with Q, the map's enemy 2 m away:
-    // the nova's projectiles and the aura hurt it, the cast on himself puts its effect on him, and
-    // each costs its mana.
+    // his nova, aura, cast on target and cast on himself in the tree and casts each with Q, the map's
+    // enemy 2 m away under the mouse: the nova's projectiles, the aura and the cast on the enemy hurt it,
+    // the cast on himself puts its effect on him, and each costs its mana.
     [Fact]
     public void KaligsNovaAndAuraHurtTheEnemyHisCastOnSelfPutsItsEffectOnHimAndEachCostsMana()
     {
@@ -445,7 +445,7 @@ public class HeroesTests
         Play.Tap(KeyCode.Escape);
         PlayerController kalig = Game.player;
         AIController enemy = MapEnemy();
-        foreach (string name in new[] { "kalig_nova", "kalig_aura", "kalig_cast_on_self" })
+        foreach (string name in new[] { "kalig_nova", "kalig_aura", "kalig_cast_on_target", "kalig_cast_on_self" })
         {
             GiftNode gift = Game.Instance.gifts.GetValues(GuiGift.characterSlot.Kalig, true).First(g => g.skills[0].name == name);
             GuiSkillTree tree = OpenSkillTree();
@@ -456,6 +456,7 @@ public class HeroesTests
             Engine.Step();
             float life = enemy.life, mana = kalig.mana;
             int effects = kalig.effects.GetCount();
+            StandInInput.SetMousePosition(Game.Instance.isometricCamera.GetComponent<Camera>().WorldToScreenPoint(enemy.transform.position));
 
             Play.Tap(KeyCode.Q);
             Play.RunSeconds(1f);
