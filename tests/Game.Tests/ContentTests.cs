@@ -87,18 +87,36 @@ public class ContentTests
         Assert.Equal(15, GameStats.books.Count(b => b.type == GameStats.BookInfo.BookType.Book));
     }
 
-    // A killed enemy that drops a rune drops one of the runes of its roll's category (the first
-    // category at the first levels).
+    // A skeleton killed by the hero's swings drops the item of its roll and its rune (which the hero,
+    // beside it, picks up), and nothing throws. The map's skeleton rolls its item's category when the
+    // map makes it: the map entered again with the engine's random stream seeded 4, the roll picks B
+    // (the first levels roll A, B or C).
     [Fact]
-    public void AKilledEnemyCanDropARune()
+    public void ASkeletonKilledByTheHerosSwingsDropsTheItemOfItsRollAndARune()
     {
         Opening();
+        UnityEngine.Random.seed = 4;
+        Enter("map " + FirstScene.MapName);
+        Play.StepUntil(() => SceneManager.GetActiveScene().name != FirstScene.MapName);
+        Play.StepUntil(() => SceneManager.GetActiveScene().name == FirstScene.MapName && Game.player != null && !Game.player.IsIgnoreInput(false));
         AIController enemy = GameObject.Find("skeleton").GetComponent<AIController>();
+        string log = MetaTests.Logged(() =>
+        {
+            for (float t = 0f; t < 90f && !enemy.isDead; t += 0.5f)
+            {
+                Play.ClickWorld(enemy.transform.position + Vector3.up);
+                Play.RunSeconds(0.45f);
+            }
+            Play.RunSeconds(4f);
+        });
+        // The item lies on the party's real-world side.
+        Game.Instance.SwitchToRealworld(false, LorvoZa.ImageEffects.DreamWorldPostFX.TransitionMode.None);
+        Engine.Step();
 
-        Script.actor.kill(enemy);
-        Engine.Run(60);
-
-        Assert.Contains(Game.Instance.droppedItems, item => item is Gem);
+        Assert.True(enemy.isDead);
+        Assert.DoesNotContain("Exception", log);
+        Assert.Contains(Game.Instance.droppedItems, item => Items.Instance.GetItemNames(IItem.DropCategory.B).Contains(item.name));
+        Assert.Equal(1, GameStats.runes.Values.Sum());
     }
 
     // ---- heroes ----
