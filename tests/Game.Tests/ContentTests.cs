@@ -89,13 +89,13 @@ public class ContentTests
 
     // A skeleton killed by the hero's swings drops the item of its roll and its rune (which the hero,
     // beside it, picks up), and nothing throws. The map's skeleton rolls its item's category when the
-    // map makes it: the map entered again with the engine's random stream seeded 4, the roll picks B
-    // (the first levels roll A, B or C).
+    // map makes it, and its rune's when it dies: the map entered again with the engine's random stream
+    // seeded 25, the rolls pick B for the item and C for the rune (the first levels roll A, B or C).
     [Fact]
     public void ASkeletonKilledByTheHerosSwingsDropsTheItemOfItsRollAndARune()
     {
         Opening();
-        UnityEngine.Random.seed = 4;
+        UnityEngine.Random.seed = 25;
         Enter("map " + FirstScene.MapName);
         Play.StepUntil(() => SceneManager.GetActiveScene().name != FirstScene.MapName);
         Play.StepUntil(() => SceneManager.GetActiveScene().name == FirstScene.MapName && Game.player != null && !Game.player.IsIgnoreInput(false));
@@ -117,6 +117,7 @@ public class ContentTests
         Assert.DoesNotContain("Exception", log);
         Assert.Contains(Game.Instance.droppedItems, item => Items.Instance.GetItemNames(IItem.DropCategory.B).Contains(item.name));
         Assert.Equal(1, GameStats.runes.Values.Sum());
+        Assert.Equal(IItem.DropCategory.C, RuneManager.Instance.GetRune(GameStats.runes.Keys.Single()).dropCategory);
     }
 
     // ---- heroes ----

@@ -283,6 +283,8 @@ public class HeroesTests
         PlayerController hero = Game.player;
         AIController enemy = MapEnemy();
         float life = hero.life;
+        // The skeleton's roaming from here on repeats, whatever the map's loading drew.
+        UnityEngine.Random.seed = 0;
 
         Play.ClickWorld(enemy.transform.position + new Vector3(0f, 0f, -6f), 1);
         Play.StepUntil(() => enemy.target != null, 15f);
@@ -550,6 +552,8 @@ public class HeroesTests
         Game.player.AddSkill(Bolt(), RPGSkillHelper.SlotPosition.Slot2);
         AIController far = EnemyAt(new Vector3(0f, 0f, 10f));
         AIController near = UnityEngine.Object.Instantiate(far.gameObject, new Vector3(0.3f, 0f, 5f), Quaternion.identity).GetComponent<AIController>();
+        // The skeletons' moves from here on repeat, whatever the map's loading drew.
+        UnityEngine.Random.seed = 0;
         Engine.Step();
         Play.ClickWorld(far.transform.position + Vector3.up);
         Assert.Same(far, Game.player.target);
