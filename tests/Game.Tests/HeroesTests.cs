@@ -431,11 +431,11 @@ public class HeroesTests
 
     // Kalig (`add_kalig`, `char` at the console, then back to the game type that spends mana; Esc closes
     // the console, and again the game's menu that the same press opened) learns
-    // his nova, aura, cast on target and cast on himself in the tree and casts each with Q, the map's
-    // enemy 2 m away under the mouse: the nova's projectiles, the aura and the cast on the enemy hurt it,
-    // the cast on himself puts its effect on him, and each costs its mana.
+    // his nova, aura, cast on target, cast on himself and summon in the tree and casts each with Q, the
+    // map's enemy 2 m away under the mouse: the nova's projectiles, the aura, the cast on the enemy and the
+    // summoned ally hurt it, the cast on himself puts its effect on him, and each costs its mana.
     [Fact]
-    public void KaligsNovaAndAuraHurtTheEnemyHisCastOnSelfPutsItsEffectOnHimAndEachCostsMana()
+    public void EachOfKaligsSkillsHurtsTheEnemyOrPutsItsEffectOnHimAndCostsMana()
     {
         Play.Opening();
         Game.gameType = Game.GAME_TYPE.RECORD;
@@ -447,7 +447,7 @@ public class HeroesTests
         Play.Tap(KeyCode.Escape);
         PlayerController kalig = Game.player;
         AIController enemy = MapEnemy();
-        foreach (string name in new[] { "kalig_nova", "kalig_aura", "kalig_cast_on_target", "kalig_cast_on_self" })
+        foreach (string name in new[] { "kalig_nova", "kalig_aura", "kalig_cast_on_target", "kalig_cast_on_self", "kalig_summon" })
         {
             GiftNode gift = Game.Instance.gifts.GetValues(GuiGift.characterSlot.Kalig, true).First(g => g.skills[0].name == name);
             GuiSkillTree tree = OpenSkillTree();
@@ -462,9 +462,10 @@ public class HeroesTests
 
             Play.Tap(KeyCode.Q);
             Play.RunSeconds(1f);
+            Assert.True(kalig.mana < mana - 8f, name + ": " + mana + " " + kalig.mana);
+            Play.RunSeconds(1f);
 
             Assert.True(name == "kalig_cast_on_self" ? kalig.effects.GetCount() > effects : enemy.life < life - 10f, name + ": " + life + " " + enemy.life);
-            Assert.True(kalig.mana < mana - 8f, name + ": " + mana + " " + kalig.mana);
         }
     }
 
