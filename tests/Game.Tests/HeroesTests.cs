@@ -433,7 +433,7 @@ public class HeroesTests
     // the console, and again the game's menu that the same press opened) learns
     // his nova, aura, cast on target, cast on himself and summon in the tree and casts each with Q, the
     // map's enemy 2 m away under the mouse: the nova's projectiles, the aura, the cast on the enemy and the
-    // summoned ally hurt it, the cast on himself puts its effect on him, and each costs its mana.
+    // summoned ally hurt it, the cast on himself raises his damage for its 5 s, and each costs its mana.
     [Fact]
     public void EachOfKaligsSkillsHurtsTheEnemyOrPutsItsEffectOnHimAndCostsMana()
     {
@@ -457,7 +457,7 @@ public class HeroesTests
             EnemyAt(kalig.transform.position + new Vector3(2f, 0f, 0f));
             Engine.Step();
             float life = enemy.life, mana = kalig.mana;
-            int effects = kalig.effects.GetCount();
+            float damage = kalig.GetDamage(true);
             StandInInput.SetMousePosition(Game.Instance.isometricCamera.GetComponent<Camera>().WorldToScreenPoint(enemy.transform.position));
 
             Play.Tap(KeyCode.Q);
@@ -465,7 +465,12 @@ public class HeroesTests
             Assert.True(kalig.mana < mana - 8f, name + ": " + mana + " " + kalig.mana);
             Play.RunSeconds(1f);
 
-            Assert.True(name == "kalig_cast_on_self" ? kalig.effects.GetCount() > effects : enemy.life < life - 10f, name + ": " + life + " " + enemy.life);
+            Assert.True(name == "kalig_cast_on_self" ? kalig.GetDamage(true) > damage * 1.4f : enemy.life < life - 10f, name + ": " + life + " " + enemy.life + " " + damage + " " + kalig.GetDamage(true));
+            if (name == "kalig_cast_on_self")
+            {
+                Play.RunSeconds(4f);
+                Assert.Equal(damage, kalig.GetDamage(true));
+            }
         }
     }
 
