@@ -269,7 +269,7 @@ public abstract class AGuiScroller : MonoBehaviour {
 					bool canSelect = false;
 					// The scroller moves the list itself only when no interactable slot remains
 					// above the current one.
-					for(int i = m_selectedGuiElementIndex-1; i >= 0; i--){
+					for(int i = m_selectedGuiElementIndex-1; i >= 0 && m_selectedGuiElementIndex <= guiElementCount; i--){
 						if(m_guiElements[i].HasInteractable()){ canSelect =  true; break; }
 					}
 					if(!canSelect){ ManualSelectElementAbove(); }
@@ -284,7 +284,7 @@ public abstract class AGuiScroller : MonoBehaviour {
 					bool canSelect = false;
 					// Same rule going down: the list moves only when no interactable slot lies
 					// below the current one.
-					for(int i = m_selectedGuiElementIndex+1; i < guiElementCount; i++){
+					for(int i = m_selectedGuiElementIndex+1; i < guiElementCount && m_selectedGuiElementIndex >= -1; i++){
 						if(m_guiElements[i].HasInteractable()){ canSelect =  true; break; }
 					}
 					if(!canSelect){ ManualSelectElementBelow(); }
@@ -806,7 +806,9 @@ public abstract class AGuiScroller : MonoBehaviour {
 			}
 
 			// perform extra selection
-			m_guiElements[m_fakeMode.selectedGuiElementIndex].FakeSelect();
+			if(m_fakeMode.selectedGuiElementIndex>=0 && m_fakeMode.selectedGuiElementIndex < guiElementCount){
+				m_guiElements[m_fakeMode.selectedGuiElementIndex].FakeSelect();
+			}
 		}
 		else {
 			// not in fake state, retur past values
@@ -815,7 +817,9 @@ public abstract class AGuiScroller : MonoBehaviour {
 			}
 			
 			// get good position
-			m_guiElements[m_fakeMode.selectedGuiElementIndex].FakeDeselect();
+			if(m_fakeMode.selectedGuiElementIndex>=0 && m_fakeMode.selectedGuiElementIndex < guiElementCount){
+				m_guiElements[m_fakeMode.selectedGuiElementIndex].FakeDeselect();
+			}
 			// Both saved indexes are restored, so the list reappears at the same scroll position.
 			SelectElement(m_fakeMode.selectedElementIndex, m_fakeMode.selectedGuiElementIndex);
 		}
