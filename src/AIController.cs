@@ -2612,7 +2612,7 @@ public class AIController : PawnController {
 
 	public override bool isCastingInterruptable {
 		get {
-			return !isStampede || base.isCastingInterruptable;
+			return !isStampede && base.isCastingInterruptable;
 		}
 	}
 
