@@ -198,9 +198,9 @@ public abstract class ActiveRPGSkill : RPGSkill {
 			GameObject go = m_colliderHits[hit].gameObject;
 			// An angle of 0 or less disables the cone check.
 			if (explosionAngle > 0) {
-				Vector3 direction = point - go.transform.position;
-				// The direction runs from the body to the point, so the cone is measured against
-				// that vector, not point-to-body.
+				Vector3 direction = go.transform.position - point;
+				// The direction runs from the point to the body, so the cone is measured against
+				// that vector, not body-to-point.
 				float angle = Vector3.Angle(direction, m_caster.transform.forward);
 				if (angle > explosionAngle) {
 					continue;
