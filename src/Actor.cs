@@ -1611,7 +1611,8 @@ public abstract class Actor : UniqueMonoBehaviour, brireto.IPickable, brireto.IS
 
 				if(shield <= 0.0f)
 				{
-					m_shieldFx.FadeOut(FX.ComponentMask.All,3.0f);
+					if(m_shieldFx != null)
+						m_shieldFx.FadeOut(FX.ComponentMask.All,3.0f);
 					m_shieldFx = null;
 					
 					if(shieldEndFX)
@@ -2461,7 +2462,7 @@ public abstract class Actor : UniqueMonoBehaviour, brireto.IPickable, brireto.IS
 	{
 		Transform itemMarker = TryGetBodyMarker(marker);
 		// TryGetBodyMarker can return null. The actor's own transform is never reparented.
-		if(itemMarker != transform)
+		if(itemMarker != null && itemMarker != transform)
 			itemMarker.SetParent(parent, false);
 	}
 
