@@ -33,8 +33,8 @@ public class ActorCuller : MonoBehaviour
         m_sceneBounds = new Bounds();
         m_sceneBounds.min = min;
         m_sceneBounds.max = max;
-        // Depth is always 4, so each leaf is the scene box divided by 16 on every axis.
-        m_visTree = new VisTree(m_sceneBounds, 0, 4);
+        // Depth is maxDivs, so each leaf is the scene box divided by 2^maxDivs on every axis.
+        m_visTree = new VisTree(m_sceneBounds, 0, maxDivs);
     }
 
     void OnDrawGizmosSelected()
