@@ -347,9 +347,10 @@ public sealed class ActorSpawner : Helper
 	{
 		if (!CanSpawn) return null;
 
-		// The inner Spawn returns null when the world type blocks it or Game.Spawn fails, and act
-		// is used below without a check.
+		// The inner Spawn returns null when the world type blocks it or Game.Spawn fails, and that
+		// null is passed straight back.
 		Actor act = Spawn(lactor, baseT, spawnAnimation);
+		if (act == null) return null;
 		act.Rename(name);
 		if(act is RPGActor)
 		{
