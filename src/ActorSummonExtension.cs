@@ -150,6 +150,7 @@ public sealed class ActorSummonExtension : MonoBehaviour {
                 m_alpha = Mathf.Clamp01(m_alpha + alphaSpeed);
 
                 
+                if (!eventDriven)
                     for (int i = 0; i < m_toHideDesummon.Count; i++)
                     {
                         if (m_toKeep.Contains(m_toHideDesummon[i]))
@@ -174,10 +175,10 @@ public sealed class ActorSummonExtension : MonoBehaviour {
 
         if (renderer && renderer.sharedMaterial)
         {
-            var col = renderer.sharedMaterial.GetColor("_Color");
+            var col = renderer.material.GetColor("_Color");
             col.a = alpha;
-            // This writes to the shared material, so every renderer that uses it fades together.
-            renderer.sharedMaterial.SetColor("_Color", col);
+            // This writes to the renderer's own material instance, so each renderer fades on its own.
+            renderer.material.SetColor("_Color", col);
         }
     }
 }
