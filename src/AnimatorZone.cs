@@ -50,10 +50,10 @@ public class AnimatorZone : UniqueMonoBehaviour, brireto.ISerializable
 	// MONOBEHAVIOUR *************************************************************************
 
 	protected virtual void Awake () {
-		if (animators.Count == 0 && Camera.current)
+		if (animators.Count == 0 && Camera.main)
 		{
 			// load main animator
-			Animator anim = Camera.current.GetComponent<Animator>();
+			Animator anim = Camera.main.GetComponent<Animator>();
 			if (anim)
 			{
 				animators.Add(anim);
