@@ -82,7 +82,10 @@ public class AttackElementRandomizer : MonoBehaviour
 			DoAwake();
 		}
 
-		SetElement();
+		if (m_Loaded)
+			ApplyElement();
+		else
+			SetElement();
 		CheckSpawnedAttachedFx();
 	}
 
@@ -164,6 +167,9 @@ public class AttackElementRandomizer : MonoBehaviour
 	// Calling on ranged
 	void OnShoot(Projectile proj)
 	{
+		if(m_choosedElement == null)
+			return;
+
 		if(m_choosedElement.baseAttackFx)
 		{
 			proj.AttachBonusFX(m_choosedElement.baseAttackFx);
@@ -177,7 +183,7 @@ public class AttackElementRandomizer : MonoBehaviour
 	void OnAttack(DamageConfig cfg, Actor source, Actor target)
 	{
 		RPGActor hitted = target.GetComponent<RPGActor>();
-		if (hitted)
+		if (hitted && m_choosedElement != null)
 		{
 			hitted.AddRPGEffect(m_choosedElement.rpgEffect, source.gameObject, source.transform.position, null);
 		}
