@@ -82,8 +82,13 @@ public sealed class AuraRPGSkill : ActiveRPGSkill {
 		// cannot be modified while it is enumerated.
 		_PrepareVictimsForIteration();
 		for (int i = 0; i < m_victimsIteration.Length; ++i) {
-			if (m_victimsIteration[i] == null) {
+			if (ReferenceEquals(m_victimsIteration[i], null)) {
 				break;
+			}
+			// A destroyed victim cannot have effects removed, so only its entry is dropped.
+			if (!m_victimsIteration[i]) {
+				m_victims.Remove(m_victimsIteration[i]);
+				continue;
 			}
 			// A dead victim is removed, and the next check still runs on the same array slot,
 			// which keeps the reference.
@@ -153,10 +158,11 @@ public sealed class AuraRPGSkill : ActiveRPGSkill {
 	void RemoveAllVictims() {
 		_PrepareVictimsForIteration();
 		for (int i = 0; i < m_victimsIteration.Length; ++i) {
-			if (m_victimsIteration[i] == null) {
+			if (ReferenceEquals(m_victimsIteration[i], null)) {
 				break;
 			}
 			RemoveVictim(m_victimsIteration[i]);
+			m_victims.Remove(m_victimsIteration[i]);
 		}
 		_ClearVictimsForIteration();
 	}
