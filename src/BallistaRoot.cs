@@ -79,8 +79,8 @@ public class BallistaRoot : ObjectScript
 		if (projectile is BallisticProjectile)
 		{
 			BallisticProjectile ballisticProjectile = projectile as BallisticProjectile;
-			// The launch vector is tilted by angle degrees about world Z and scaled by power.
-			Vector3 velocity = Quaternion.Euler(0f, 0f, angle) * shootOrigin.forward * power;
+			// The launch vector is tilted upward by angle degrees about the horizontal axis across the aim and scaled by power.
+			Vector3 velocity = Quaternion.AngleAxis(angle, Vector3.Cross(shootOrigin.forward, Vector3.up)) * shootOrigin.forward * power;
 			ballisticProjectile.Throw(velocity);
 			ballisticProjectile.Launch();
 		}
