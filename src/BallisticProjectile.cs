@@ -122,7 +122,7 @@ public sealed class BallisticProjectile : Projectile
 			{
 				End( transform.position );
 			}
-			else if( explodeOnPass && distance.sqrMagnitude < explodeRadius )
+			else if( explodeOnPass && distance.sqrMagnitude < explodeRadius * explodeRadius )
 			{
 				End( transform.position );
 			}
