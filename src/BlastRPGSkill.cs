@@ -155,12 +155,13 @@ public sealed class BlastRPGSkill : ActiveRPGSkill {
 				if (maximumLevel != -1 && actor.level > maximumLevel) {
                     continue;
                 }
+				GameObject casterGO = m_caster ? m_caster.gameObject : gameObject;
 				if (effect) {
-					actor.AddRPGEffect(effect, m_caster.gameObject, results[i].transform.position, null);
+					actor.AddRPGEffect(effect, casterGO, results[i].transform.position, null);
 				}
 				if (effectBonus != null && effectBonus.Length > 0) {
 					for (int ef = 0; ef < effectBonus.Length; ef++) {
-						actor.AddRPGEffect(effectBonus[ef], m_caster.gameObject, results[i].transform.position, null);
+						actor.AddRPGEffect(effectBonus[ef], casterGO, results[i].transform.position, null);
 					}
 				}
 			}
