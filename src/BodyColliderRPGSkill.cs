@@ -189,7 +189,7 @@ public sealed class BodyColliderRPGSkill : ActiveRPGSkill {
 			// Restores player control whether or not move control was enabled, so removal always
 			// unlocks the player.
 			Game.canSwitchActors = true;
-			if (overrideTurnSpeed > 0) {
+			if (overrideTurnSpeed > 0 && playerMoveControll) {
 				playerCaster.turnSpeed = _originalTurnSpeed;
 			}
 		}
