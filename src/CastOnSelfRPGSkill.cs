@@ -268,6 +268,14 @@ public class CastOnSelfRPGSkill : ActiveRPGSkill
 			}
 		}
 
+		AIController aiCaster = m_caster as AIController;
+		if (aiCaster && applyOnAiOwner && aiCaster.owner) {
+			aiCaster.owner.RemoveRPGEffect(effect, m_caster.gameObject);
+			for (int i = 0; i < onAttackEffect.Count; i++) {
+				aiCaster.owner.RemoveOnAttackEffect(onAttackEffect[i]);
+			}
+		}
+
         // This mirrors the all-players spread in Cast. It uses the raw duration field instead of
         // GetRealDuration.
         if (m_caster is PlayerController && applyOnAllPlayers)
@@ -276,6 +284,9 @@ public class CastOnSelfRPGSkill : ActiveRPGSkill
             {
                 player.RemoveRPGEffect(effect, player.gameObject);
                 if (selfFX && effect.duration > 0f) {
+                    if (m_selfFX) {
+                        m_selfFX.FadeOut(FX.ComponentMask.All, 3f);
+                    }
                     m_selfFX = FX.Spawn(selfFX, player.GetBodyMarker(orbCenter), true, true).GetComponent<FX>();
 				}
                 for (int i = 0; i < onAttackEffect.Count; i++)
