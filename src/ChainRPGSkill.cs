@@ -86,9 +86,10 @@ public sealed class ChainRPGSkill : ActiveRPGSkill {
 		
 		if (chains < chainCount)
 		{
-			// The array is reused between hits and not cleared, so entries past the returned count
-			// can be colliders from an earlier query.
+			// The array is reused between hits, so entries past the returned count are cleared
+			// to drop colliders from an earlier query.
 			var hits = Physics.OverlapSphereNonAlloc(go.transform.position, chainRange, m_results, AttackMask(m_caster));
+			System.Array.Clear(m_results, hits, m_results.Length - hits);
 			switch (chainLogic)
 			{
 				case ChainLogic.Nearest: 
@@ -123,9 +124,8 @@ public sealed class ChainRPGSkill : ActiveRPGSkill {
 			
 			int fork = chainFork;
             
-            // m_currentChain is shared by all branches, so every hit raises the depth given to the
-            // next spawns, not just the depth of this branch.
-            m_currentChain++;
+            // The depth given to the next spawns is one more than the depth of this branch.
+            m_currentChain = chains + 1;
             // With onlyForkOnce, only the first hit may split; later hits launch a single
             // projectile.
             if (m_currentChain > 1 && onlyForkOnce) fork = 1;
@@ -275,8 +275,11 @@ public sealed class ChainRPGSkill : ActiveRPGSkill {
 
 	IEnumerator WaitupChain(Transform from, GameObject go, bool stacking) {
 		m_jobs++;
+		int depth = m_currentChain;
 		yield return new WaitForSeconds(chainWaitup);
-		ImmediateChain(from, go, stacking);
+		m_currentChain = depth;
+		if (from && go)
+			ImmediateChain(from, go, stacking);
 		m_jobs--;
 	}
 
