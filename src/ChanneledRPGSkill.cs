@@ -379,10 +379,9 @@ public sealed class ChanneledRPGSkill : ActiveRPGSkill
                             }
                         }
 
-                        // Unlike the projectile branch, there is no throwCount > 0 check here.
-                        // With a count of zero or less, this ends the channel on the first frame,
-                        // before any explosion.
-                        if (m_projectilesThrown >= throwCount)
+                        // As in the projectile branch, the channel ends only when the count is
+                        // limited. With a count of zero or less, explosions continue indefinitely.
+                        if (m_projectilesThrown >= throwCount && throwCount > 0)
                         {
                             RemoveFromScene();
                             return;
@@ -955,9 +954,8 @@ public sealed class ChanneledRPGSkill : ActiveRPGSkill
         m_projectiles.Remove(proj);
 
         // Once every tracked projectile has finished and the limit has been reached, the channel
-        // ends. With a throwCount of zero or less, this ends it whenever the tracked set empties,
-        // even between throws.
-        if (m_projectiles.Count == 0 && m_projectilesThrown >= throwCount)
+        // ends. With a throwCount of zero or less, there is no limit, so this never ends it.
+        if (m_projectiles.Count == 0 && m_projectilesThrown >= throwCount && throwCount > 0)
         {
             RemoveFromScene();
         }
