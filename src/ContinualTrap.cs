@@ -316,6 +316,11 @@ public sealed class ContinualTrap : TrapBase
 
         a.DealDamage(damage, gameObject, config);
 
+        if (onTrapHit != null)
+        {
+            onTrapHit(this, a);
+        }
+
     }
 
     #region Resistances
