@@ -346,7 +346,8 @@ public class CutsceneGraphicalController : MonoBehaviour
 		m_blocks = null;
 		foreach(var e in m_blockInstancesData)
 		{
-			UnityEngine.Object.Destroy(e.textUI);
+			UnityEngine.Object.Destroy(e.textUI.material);
+			UnityEngine.Object.Destroy(e.textUI.gameObject);
 		}
 		m_blockComputeQueue.Clear();
 		m_blockInstancesData.Clear();
