@@ -41,5 +41,11 @@ public class CutsceneWait : MonoBehaviour
 
     public static int refs { get { return m_refs; } }
 
+    // The waits run on this object and end with it, so none of them is left counted.
+    private void OnDestroy()
+    {
+        m_refs = 0;
+    }
+
     private static CutsceneWait m_instance = null;
 }
