@@ -43,9 +43,9 @@ public class devourer_demonstrike : SkillScript {
 		m_colliderHits = new Collider[Game.Instance.enemies.Count];
 		for (int i = 0; i < Game.Instance.enemies.Count; ++i)
 		{
-			// DistanceSq is compared against radius unsquared, so an enemy counts when its squared
-			// distance is at most radius; with radius 25 that reaches 5 units.
-			if (Utils.DistanceSq(Game.Instance.enemies[i].transform.position, Game.player.transform.position) <= radius)
+			// DistanceSq is compared against the squared radius, so an enemy counts when its distance
+			// is at most radius.
+			if (Utils.DistanceSq(Game.Instance.enemies[i].transform.position, Game.player.transform.position) <= radius * radius)
 			{
 				m_colliderHits[actorsHit] = Game.Instance.enemies[i].GetCollider();
 				++actorsHit;
