@@ -526,6 +526,7 @@ public sealed class DialogueController : MonoBehaviour
     {
         int returnValue = size;
         int currentWidth = 0;
+        int lineStart = 0;
 
         char[] chars = message.ToCharArray();
         for (int i = 0; i < chars.Length; i++)
@@ -553,14 +554,16 @@ public sealed class DialogueController : MonoBehaviour
             {
                 bool found_space = false;
                 // When the line overflows, the code goes back to the last space and restarts after
-                // it. The loop stops above index 0, so a space at index 0 is never a break point.
-                for (int a = i; a > 0; a--)
+                // it. The loop stops above the start of the current line, so a space there is never
+                // a break point.
+                for (int a = i; a > lineStart; a--)
                 {
                     if (chars[a] == ' ')
                     {
                         currentWidth = 0;
                         returnValue += size + 8;
-                        i = a + 1;
+                        i = a;
+                        lineStart = a + 1;
                         found_space = true;
                         break;
                     }
@@ -572,6 +575,7 @@ public sealed class DialogueController : MonoBehaviour
                     returnValue += size + 8;
                     // With no space to break at, the overflowing character starts the next line
                     // and is counted again.
+                    lineStart = i;
                     i--;
                 }
             }
