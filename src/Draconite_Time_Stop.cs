@@ -88,6 +88,8 @@ public class draconite_time_stop : SkillScript {
                 isTimeStopped = false;
                 for (var i = 0; i < Game.Instance.enemies.Count; ++i)
                 {
+                    if (Game.Instance.enemies[i] == null)
+                        continue;
                     var switchType = Game.Instance.enemies[i].switcherType;
                     // Dream-world enemies stay frozen when the game came from the dream world.
                     if (Game.Instance.PreviousWorld == WorldType.DREAMWORLD &&
