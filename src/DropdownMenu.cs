@@ -191,10 +191,11 @@ public class DropdownMenu : MonoBehaviour, IPointerClickHandler
 	{
 		if (m_action != null)
 		{
-			// -1 tells the caller the menu closed without a choice; clearing afterwards means it
+			// -1 tells the caller the menu closed without a choice; clearing before the call means it
 			// is reported only once.
-			m_action(-1);
+			Action<int> action = m_action;
 			m_action = null;
+			action(-1);
 		}
 	}
 
@@ -218,12 +219,12 @@ public class DropdownMenu : MonoBehaviour, IPointerClickHandler
 	{
 		// Closes without ActionNothing so the caller gets only the picked index, not -1 as well.
 		CloseLocal();
-		if (m_action != null)
-		{
-			m_action(index);
-		}
-
+		Action<int> action = m_action;
 		m_action = null;
+		if (action != null)
+		{
+			action(index);
+		}
 	}
 
 	//////////////////////////////////////////////////////////////////////////
