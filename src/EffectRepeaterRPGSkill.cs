@@ -394,9 +394,10 @@ public sealed class EffectRepeaterRPGSkill : CastOnTargetRPGSkill
             }
         }
 
-        // Each blast overwrites the flag, so a later blast with no hits can clear a cancel set by
-        // an earlier one in the same step.
-        _cancelNow = affected > 0 && removeAfterFirstHit;
+        // A blast only sets the flag, so a later blast with no hits keeps a cancel set by an
+        // earlier one in the same step.
+        if(affected > 0 && removeAfterFirstHit)
+            _cancelNow = true;
     }
 
     private IEnumerator _DelayAndReady(float delay)
