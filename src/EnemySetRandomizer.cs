@@ -292,7 +292,7 @@ public class EnemySetRandomizer : MonoBehaviour {
             // 50 passes on 51 of 101 values, and a chance of 0 still passes on a roll of 0.
             int randomChance = UnityEngine.Random.Range(0, 101);
 
-            if (randomChance <= oneHandedSet.randomShieldChance) {
+            if (randomChance <= oneHandedSet.randomShieldChance && oneHandedSet.offHand.Count > 0) {
               m_oneHandShieldRandomTrue = true;
               m_weaponOffHandIndex = UnityEngine.Random.Range(0, oneHandedSet.offHand.Count);
               m_AiController.blockChance = oneHandedSet.blockChance;
