@@ -82,10 +82,11 @@ public class FadeableObject : Helper
 			return;
 		}
 
-        // The instant path hides the renderers but does not set m_fadeType, so a later FadeOut
+        // The instant path hides the renderers and resets m_fadeType to None, so a later FadeOut
         // call with a duration will still fade.
         if (duration < 0.001f)
         {
+            m_fadeType = FadeType.None;
             SetMaterialFloat(Actor.Uniforms._CutFactor, 1.0f, true, materialNames);
             if(m_renderers != null)
             {
