@@ -37,6 +37,7 @@ public class FadeableObstacle : MonoBehaviour
 
     protected float m_startingAlpha = 1.0f;
 	protected float m_startingFade;
+    protected Vector4 m_startingTint = Vector4.one;
     protected float m_currentAlpha = 1.0f;
     protected float m_currentFade;
 
@@ -96,7 +97,8 @@ public class FadeableObstacle : MonoBehaviour
                     // If several do, the last one scanned wins.
                     if (material.HasProperty(Uniforms._TintColor) && material.HasProperty(Uniforms._InvFade))
                     {
-                        m_startingAlpha = material.GetVector(Uniforms._TintColor).w;
+                        m_startingTint = material.GetVector(Uniforms._TintColor);
+                        m_startingAlpha = m_startingTint.w;
                         m_startingFade = material.GetFloat(Uniforms._InvFade);
 
                         m_hasFadeAlpha = true;
@@ -280,9 +282,12 @@ public class FadeableObstacle : MonoBehaviour
         bool applyPropertyBlock = false;
         if (m_hasFadeAlpha)
         {
-            // Applies m_currentFade to _InvFade whenever the material has the tint and fade
-            // properties, even with fadeSoft off; m_currentAlpha is not written here.
+            // Applies m_currentFade to _InvFade and m_currentAlpha to the _TintColor alpha whenever
+            // the material has the tint and fade properties, even with fadeSoft off.
             SetSoftFactor(m_currentFade);
+            Vector4 tint = m_startingTint;
+            tint.w = m_currentAlpha;
+            m_propertyBlock.SetVector(Uniforms._TintColor, tint);
             applyPropertyBlock = true;
         }
 

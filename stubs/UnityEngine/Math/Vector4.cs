@@ -42,6 +42,7 @@ namespace UnityEngine
         }
 
         public static Vector4 zero => new Vector4(0f, 0f, 0f, 0f);
+        public static Vector4 one => new Vector4(1f, 1f, 1f, 1f);
 
         internal float sqrMagnitude => x * x + y * y + z * z + w * w;
 
