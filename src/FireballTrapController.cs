@@ -25,6 +25,7 @@ public class FireballTrapController : ObjectScript
 	/// </summary>
 	private FireballTrapController.State m_state;
 	public bool setDamagePure = true;
+	private RPGEffect m_pureEffect;
 
 	public override void OnEnable()
 	{
@@ -81,17 +82,23 @@ public class FireballTrapController : ObjectScript
 			RPGActor rpgactor = component as RPGActor;
 			if (this.onHitEffect != null && rpgactor != null && proj != null)
 			{
+				RPGEffect effect = this.onHitEffect;
 				if (this.setDamagePure)
 				{
-					// This changes the shared effect asset, so every later use of onHitEffect sees
-					// Pure damage too; it throws if attributes is empty.
-					RPGEffectAttribute rpgeffectAttribute = this.onHitEffect.attributes[0];
+					// This changes a private copy of the effect, so the shared asset keeps its
+					// damage type; it throws if attributes is empty.
+					if (this.m_pureEffect == null)
+					{
+						this.m_pureEffect = UnityEngine.Object.Instantiate<RPGEffect>(this.onHitEffect);
+					}
+					effect = this.m_pureEffect;
+					RPGEffectAttribute rpgeffectAttribute = effect.attributes[0];
 					if (rpgeffectAttribute != null)
 					{
 						rpgeffectAttribute.damageType = RPGActor.DamageType.Pure;
 					}
 				}
-				rpgactor.AddRPGEffect(this.onHitEffect, proj.gameObject);
+				rpgactor.AddRPGEffect(effect, proj.gameObject);
 			}
 		}
 	}
