@@ -96,6 +96,7 @@ public class FollowingProjectile : Projectile
 	public override void Launch()
 	{
 		base.Launch();
+		m_targetActor = null;
 		if( target && useTargetBodyMarker )
 		{
 			m_targetActor = target.GetComponent<Actor>();
