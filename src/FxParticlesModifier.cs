@@ -123,9 +123,13 @@ public sealed class FxParticlesModifier : FxExtension {
             }
         }
 
-		// Accumulates time across calls for gravity scaling; it is never reset, so reuse of a
-		// pooled FX continues from the previous total.
+		// Accumulates time across calls for gravity scaling; OnEnable resets it, so reuse of a
+		// pooled FX starts again from zero.
 		updateTimer += Time.deltaTime;
+    }
+
+    private void OnEnable() {
+        updateTimer = 0f;
     }
 
     private void ModifySystem(ParticleSystem ps) {
