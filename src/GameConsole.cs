@@ -79,6 +79,8 @@ public class GameConsole : MonoBehaviour
 	}
 	public void Refresh()
 	{
+		if (textComponent == null)
+			textComponent = textArea.GetComponent<Text>();
 		textComponent.text = string.Empty;
 		foreach(var row in rows)
 		{
