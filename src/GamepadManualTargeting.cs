@@ -527,10 +527,9 @@ public class GamepadManualTargeting : MonoBehaviour
 			}
 		}
 
-		// Reached only when the chosen actor equals currentTarget, which candidates never are, so
-		// the direction-enum overload runs just when nothing was picked and currentTarget came
-		// back through another path; it falls back to m_lastDirection set from the stick.
-		if (targets.Count > 1 && fillDeadZones && actor == currentTarget)
+		// Reached when no directional candidate was picked; the direction-enum overload then
+		// falls back to m_lastDirection set from the stick.
+		if (targets.Count > 1 && fillDeadZones && actor == null)
 		{
 			actor = TargetActorInDirection(_gamepadTargetables, m_lastDirection, currentTarget);
 		}
