@@ -59,7 +59,7 @@ public class GenericAreaSkillSpawner : SkillScript
 	}
 
 	/// <summary>
-	/// Each step spawns one shard and chains the next with remainingCasts - 1. When it reaches 0 it
+	/// Each step spawns one shard and chains the next with remainingCasts - 1. When it reaches 1 it
 	/// removes the parent skill, so the last shard closes the chain.
 	/// </summary>
 	IEnumerator _DelayedCastFromPool(float _delay, int remainingCasts, Actor caster, Transform target)
@@ -77,7 +77,7 @@ public class GenericAreaSkillSpawner : SkillScript
 		Spawn(caster, position);
 
 
-		if (remainingCasts > 0)
+		if (remainingCasts > 1)
 		{
 			float cachedDelay = RandomGenerator.Range(delay.x, delay.y,parent.randomGenerator);
 
@@ -103,7 +103,7 @@ public class GenericAreaSkillSpawner : SkillScript
 		Spawn(caster, position);
 
 
-		if (remainingCasts > 0)
+		if (remainingCasts > 1)
 		{
 			float cachedDelay = RandomGenerator.Range(delay.x, delay.y,parent.randomGenerator);
 
@@ -128,7 +128,7 @@ public class GenericAreaSkillSpawner : SkillScript
 
 		Spawn(caster, position);
 
-		if (remainingCasts > 0)
+		if (remainingCasts > 1)
 		{
 			float cachedDelay = RandomGenerator.Range(delay.x, delay.y,parent.randomGenerator);
 
@@ -200,13 +200,13 @@ public class GenericAreaSkillSpawner : SkillScript
 				switch (positionPickType)
 				{
 					case PositionPickType.AroundTargetOnNavMesh:
-						Game.DoCoroutine(_DelayedCastAroundTarget(cachedDelay, shardCount - 1, caster, target));
+						m_currentCoroutine = Game.DoCoroutine(_DelayedCastAroundTarget(cachedDelay, shardCount - 1, caster, target));
 						break;
 					case PositionPickType.SpecificNavMeshArea:
-						Game.DoCoroutine(_DelayedCastOnNavMeshArea(cachedDelay, shardCount - 1, caster, obstruction));
+						m_currentCoroutine = Game.DoCoroutine(_DelayedCastOnNavMeshArea(cachedDelay, shardCount - 1, caster, obstruction));
 						break;
 					case PositionPickType.DistanceNavAreaFromPool:
-						Game.DoCoroutine(_DelayedCastFromPool(cachedDelay, shardCount - 1, caster, target));
+						m_currentCoroutine = Game.DoCoroutine(_DelayedCastFromPool(cachedDelay, shardCount - 1, caster, target));
 						break;
 
 				}
