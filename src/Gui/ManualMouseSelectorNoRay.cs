@@ -85,7 +85,7 @@ namespace Gui
                 return;
 
             RefreshSelectorRect();
-            if (VInput.lastActiveDevice == VInput.InputDevice.KeyboardMouse && m_selectorRect.Contains(UnityEngine.Input.mousePosition))
+            if (!m_pointerOver && VInput.lastActiveDevice == VInput.InputDevice.KeyboardMouse && m_selectorRect.Contains(UnityEngine.Input.mousePosition))
                 PointerEnter();
         }
 
