@@ -1938,7 +1938,7 @@ namespace Gui.Scroll
                 // is still moving under a pointer that has not moved.
                 if (UnityUtils.FastApproximately(m_targetScrollPosition, ScrollPosition, element.holder ? element.holder.Size : 0.1f))
                 {
-                    ScrollToElement(m_selectedElementIndex, false);
+                    ScrollToElement(elementIndex, false);
                 }
             }
         }
