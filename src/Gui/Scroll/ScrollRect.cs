@@ -113,6 +113,12 @@ namespace Gui.Scroll
                 if (m_wasScrollable && OnIsScrollableChangedDelegate != null)
                     OnIsScrollableChangedDelegate(false);
                 m_wasScrollable = false;
+                if (m_canScrollByMouse)
+                {
+                    m_canScrollByMouse = false;
+                    if (m_pointerOverScrollNum > 0)
+                        m_pointerOverScrollNum--;
+                }
                 return;
             }
 
