@@ -246,7 +246,7 @@ namespace Gui.Scroll
         {
             if (m_stepsCount < 1)
             {
-                SetPosition(Mathf.Clamp(step, 0, 1));
+                SetPosition((float)Mathf.Clamp(step, 0, 1));
                 return;
             }
 
