@@ -86,6 +86,7 @@ public class GuiAnimatedText : MonoBehaviour
 			return;
 		}
 
+		if (m_active) m_targetText.text = m_targetString;
 		Reset();
 		m_targetText.text = string.Empty;
 		m_active = true;
