@@ -106,6 +106,7 @@ public class GuiBossBar : MonoBehaviour
 
 	private void OnDestroy()
 	{
+		Game.playerChanged -= _PlayerSwitchListener;
 		if (Game.Instance != null)
 		{
 			// Each player is unsubscribed so that no delegate keeps calling SetActor on this
