@@ -48,6 +48,9 @@ public class GuiCharacterCameraControl : MonoBehaviour
 
         m_rawImage = GetComponent<RawImage>();
         m_rawImage.texture = m_rt;
+
+        // The first OnEnable ran before Start and did nothing, so it is run now.
+        OnEnable();
     }
 
     /// <summary>
