@@ -421,8 +421,8 @@ public class GuiCharactersManager : MonoBehaviour
         {
             PlayerController usablePlayer = Game.Instance.GetUsablePlayer(i);
 
-            if (usablePlayer)
-                RegisterCharacter(usablePlayer);
+            if (usablePlayer && i < m_actors.Length)
+                RegisterCharacter(usablePlayer, "", i);
         }
 
         HighlightActor(Game.currentActorId);
