@@ -126,12 +126,15 @@ public class GuiControlsOptionsScreen : MonoBehaviour
 	    // Snapshot of the settings when the screen opens; SaveControls writes a save only if the
 	    // settings differ from it.
 	    _origSettings = new VikingSerialization.Current.Settings(VikingSerialization.settings);
+	    VInput.onInputDeviceChanged -= Open;
+	    VInput.onInputDeviceChanged += Open;
 	    Open(VInput.lastActiveDevice);
 		RefreshButtons();
 	}
 
 	public void OnDisable()
 	{
+		VInput.onInputDeviceChanged -= Open;
 		VInput.controlsOpened = false;
 		VInput.RefreshGameState();
 
@@ -176,6 +179,10 @@ public class GuiControlsOptionsScreen : MonoBehaviour
 			if (ps4Texts)
 			{
 				ps4Texts.SetActive(false);
+			}
+			if (switchTexts)
+			{
+				switchTexts.SetActive(false);
 			}
 
 			if (main_pcButtons)
