@@ -142,7 +142,7 @@ public class GuiFaderController : MonoBehaviour
 						m_isFadeIn = false;
 						gameObject.SetActive(false);
 						OnEndCallback callbackIsFadeOut = m_callbackIsFadeOut;
-						m_callbackIsFadeIn = null;
+						m_callbackIsFadeOut = null;
 						if (callbackIsFadeOut != null)
 						{
 							try
