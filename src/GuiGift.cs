@@ -196,8 +196,8 @@ public class GuiGift : MonoBehaviour
             for (int i = 0; i < GuiMain.Instance.panel.skills.m_skills.Count; i++)
             {
                 // A slot counts as holding this skill when its icon sprite is the same sprite as
-                // the node's first skill; this reads skills[0], so it expects at least one skill.
-                if (GuiMain.Instance.panel.skills.m_skills[i].icon.sprite == giftNode.skills[0].icon)
+                // the node's first skill; a node with no skills never counts as assigned.
+                if (giftNode.skills.Count > 0 && GuiMain.Instance.panel.skills.m_skills[i].icon.sprite == giftNode.skills[0].icon)
                 {
                     asssigned.SetActive(true);
                     break;
