@@ -505,8 +505,9 @@ public class GuiIngameMenu : MonoBehaviour
 			}
 			else
 			{
-				// With no quick save the progress box is hidden but no screen is restored.
+				// With no quick save the progress box is hidden and the main screen is restored.
 				_loadingMsgBox.HideImpl();
+				SetMainScreen();
 			}
 		});
 
