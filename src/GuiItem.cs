@@ -539,7 +539,7 @@ public class GuiItem : AScrollerElement
                 this.itemArmorImage.sprite = GuiResources.Instance.emptySprite;
                 this.itemHealthImage.sprite = GuiResources.Instance.emptySprite;
             }
-            else if (currentSlot != Item.Slot.Inventory || currentSlot != Item.Slot.Hands)
+            else if (currentSlot != Item.Slot.Inventory && currentSlot != Item.Slot.Hands)
 			{
 				if (item.itemParts.Count < 1 && !(runesIsEnabled) && !(isSlot))
 				{
@@ -1037,8 +1037,8 @@ public class GuiItem : AScrollerElement
 			return;
 		}
 
-		bool isGem =   itemAsIItem is Gem;
-		// Anything that is not a Gem is treated as an Item here.
+		bool isGem =   !(itemAsIItem is Item);
+		// Anything that is not an Item, such as a Gem or a Power, is treated like a Gem here.
 		bool isEquippedSlot = !isGem && (itemAsIItem as Item).equipped;
 
 		Item.Slot slotType = GuiSlots.Instance.lastSelectedItemSlot;
