@@ -670,8 +670,14 @@ public class GuiJournal : MonoBehaviour
                     }
                     else
                     {
-                        scroller.ReplaceQuest(new JournalQuest(quest, JournalQuest.Type.QUEST),
-                            m_scrollerElementIndexToReplace >= 0 ? m_scrollerElementIndexToReplace : scroller.SelectedRowElementIndex);
+                        if (m_scrollerElementIndexToReplace >= 0)
+                        {
+                            scroller.ReplaceQuest(new JournalQuest(quest, JournalQuest.Type.QUEST), m_scrollerElementIndexToReplace);
+                        }
+                        else if (open)
+                        {
+                            SetJournalElements();
+                        }
                     }
                     break;
                 }
