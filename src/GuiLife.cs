@@ -513,6 +513,11 @@ public class GuiLife : MonoBehaviour
 		}
 	}
 
+	private void OnDestroy()
+	{
+		Game.playerChanged -= _PlayerSwitchListener;
+	}
+
 	public void CallUpdate()
 	{
 		Update();
