@@ -179,14 +179,14 @@ public class GuiLoadList : AScroller
 
 	private void OnSubmitOrClick()
 	{
-		// Without a selection the save slot stored for the name dialog is used; it is cleared
+		// The save slot stored for the name dialog is used over the selection; it is cleared
 		// afterwards either way.
 		if (!(SelectedElementContent is LoadSlotInfo) && m_saveInfo == null)
 		{
 			return;
 		}
 		LoadSlotInfo loadSlotInfo = SelectedElementContent as LoadSlotInfo;
-		if (loadSlotInfo == null && m_saveInfo != null)
+		if (m_saveInfo != null)
 		{
 			loadSlotInfo = m_saveInfo;
 		}
