@@ -119,17 +119,34 @@ public class GuiLoading : MonoBehaviour
     {
         if (this.textPlace && this.hints.Length > 0)
         {
-            int randomItemIndex = UnityEngine.Random.Range(0, this.hints.Length);
-            // Retries with recursion until it finds an index that is nonzero, not the previous one
-            // and valid for the device; if no hint passes, this never returns.
-            if (this.hints[randomItemIndex] != 0 && randomItemIndex != GuiLoading.lastHintIndex && this.IsHintValid(this.hints[randomItemIndex]))
+            // Picks at random among indices that are nonzero, not the previous one and valid for
+            // the device; the previous one is reused only when it is the sole acceptable hint, and
+            // nothing is shown if no hint passes.
+            List<int> candidates = new List<int>();
+            int fallbackIndex = -1;
+            for (int i = 0; i < this.hints.Length; i++)
             {
+                if (this.hints[i] != 0 && this.IsHintValid(this.hints[i]))
+                {
+                    if (i != GuiLoading.lastHintIndex)
+                    {
+                        candidates.Add(i);
+                    }
+                    else
+                    {
+                        fallbackIndex = i;
+                    }
+                }
+            }
+            if (candidates.Count == 0 && fallbackIndex >= 0)
+            {
+                candidates.Add(fallbackIndex);
+            }
+            if (candidates.Count > 0)
+            {
+                int randomItemIndex = candidates[UnityEngine.Random.Range(0, candidates.Count)];
                 this.textPlace.text = GFLanguageManager.GetTextValue(this.hints[randomItemIndex]);
                 GuiLoading.lastHintIndex = randomItemIndex;
-            }
-            else
-            {
-                this.ShowHint();
             }
         }
     }
