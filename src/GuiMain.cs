@@ -894,6 +894,8 @@ public class GuiMain : MonoBehaviour {
 		}
 		// Every window is closed before the menu toggles. A window whose OnClose refuses has
 		// already stopped this method at CanCloseCurrentWindow above.
+		bool mapWasEnabled = mapEnabled;
+		bool inventoryWasEnabled = inventoryEnabled;
 		CloseAllWindow ();
 		SetVisibleMainPanel (true);
         bool prevState = menuEnabled;
@@ -906,10 +908,10 @@ public class GuiMain : MonoBehaviour {
         if( prevState != enabled ) {
             if( enabled ) {
                 m_gameIsPaused = false;
-                m_mapEnable = mapEnabled;
+                m_mapEnable = mapWasEnabled;
                 // Remembers whether the inventory was open so that closing the menu can reopen it.
                 // The map state is saved the same way in m_mapEnable.
-                m_inventoryEnabledOnMenu = inventoryEnabled; 
+                m_inventoryEnabledOnMenu = inventoryWasEnabled; 
                 SetAllGuiWindowsState( false );
 				NotifyFullscreenMenu (false);
                 m_gameIsPaused = TutorialMessage.visible;
