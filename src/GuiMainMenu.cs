@@ -1255,9 +1255,8 @@ public class GuiMainMenu : MonoBehaviour {
             m_currentPanel = null;
         }
 
-        // Toggles loadGamePanel rather than testChaptersPanel, while focus is tracked on
-        // testChaptersPanel.
-        loadGamePanel.SetActive(enable);
+        // Toggles testChaptersPanel, the same panel focus is tracked on.
+        testChaptersPanel.SetActive(enable);
         if (enable) {
             m_currentScreenName = ChaptersScreenName;
         }
