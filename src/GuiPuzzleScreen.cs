@@ -183,8 +183,10 @@ public class GuiPuzzleScreen : MonoBehaviour
         if (_buttonActions.ContainsKey(inputAction))
         {
             InputActionConfig cfg = _buttonActions[inputAction];
-            // Reuse path: only the text and icon change; the press, hold and release callbacks
-            // passed in are not stored here.
+            // Reuse path: the text, icon and the press, hold and release callbacks are replaced.
+            cfg.pressAction = pressAction;
+            cfg.holdAction = holdAction;
+            cfg.releaseAction = releaseAction;
             cfg.gamepadBtn.mainText.text = GFLanguageManager.GetText(actionDescription);
 
             foreach (BindingSource binding in inputAction.Bindings)
