@@ -67,6 +67,17 @@ public class GuiRPGEffects : MonoBehaviour
     {
     }
 
+    void OnDestroy()
+    {
+        Game.playerChanged -= OnPlayerChanged;
+        if (actor != null)
+        {
+            actor.addRPGEffect -= AddRPGEffect;
+            actor.removeRPGEffect -= RemoveRPGEffect;
+            actor.clearRPGEffect -= ClearRpgEffects;
+        }
+    }
+
     public void Initialize()
     {
         if (m_initialized)
@@ -259,6 +270,12 @@ public class GuiRPGEffects : MonoBehaviour
         for (int i = 0; i < stacks.Count; i++)
         {
             m_effetsIcons[i].SetActive(true);
+            if (isVertical)
+            {
+                m_effetsIcons[i].gameObject.GetComponent<Image>().sprite = stacks[i].rpgStatus.effect.icon;
+                m_effetsIcons[i].gameObject.GetComponentInChildren<Text>().text = stacks[i].rpgStatus.effect.effectName.text;
+                m_effetsIcons[i].transform.parent.gameObject.SetActive(true);
+            }
             var statusObject = m_effetsIcons[i].gameObject.GetComponent<GuiRPGEffectObject>();
             if (statusObject)
             {
@@ -292,6 +309,7 @@ public class GuiRPGEffects : MonoBehaviour
     void RefreshActorRpgEffect()
     {
         m_effectsControler.Clear();
+        effectsDescriptions.Clear();
 
         foreach (GameObject obj in m_effetsIcons)
         {
