@@ -205,8 +205,8 @@ public class GuiRowButton : MonoBehaviour
     protected IEnumerator ResetPressArrow()
     {
         yield return new WaitForRealSeconds(0.1f);
-        arrowLeftImage.sprite = arrowOff;
-        arrowRightImage.sprite = arrowOff;
+        if (arrowLeftImage != null) arrowLeftImage.sprite = arrowOff;
+        if (arrowRightImage != null) arrowRightImage.sprite = arrowOff;
     }
 
 #endregion
