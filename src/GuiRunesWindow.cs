@@ -219,7 +219,7 @@ public class GuiRunesWindow : MonoBehaviour
             }
             else
             {
-                GuiPopUpManager.ShowPopUpSlotDefault(m_slots.lastSelectedItemSlot, m_slots.lastSelectedItem.foregroundImage.sprite);
+                GuiPopUpManager.ShowPopUpSlotDefault(m_slots.lastSelectedItemSlot, lastSelectedItem == null ? null : lastSelectedItem.foregroundImage.sprite);
             }
 
             // Cleared first so an empty slot cannot be submitted with a handler left from a
@@ -288,9 +288,9 @@ public class GuiRunesWindow : MonoBehaviour
         // Taken from the slot before SubmitSlot so the equipped item is the one being enchanted.
         m_selectedItem = m_slots.lastSelectedItem.GetItem() as Item;
         SubmitSlot(m_slots.lastSelectedItem);
-        // SubmitBackpackItem overwrites m_selectedItem with the backpack selection and returns
-        // early when that is empty, leaving the backpack step active.
-        SubmitBackpackItem();
+        // Enters the rune step with the equipped item, as SubmitBackpackItem does for a backpack
+        // selection.
+        EnterRunesStep();
     }
 
     private void BackToSlotsButton()
@@ -367,7 +367,15 @@ public class GuiRunesWindow : MonoBehaviour
             {
                 return;
             }
+        }
 
+        EnterRunesStep();
+    }
+
+    private void EnterRunesStep()
+    {
+        if (m_backpack)
+        {
             // The backpack is frozen while a rune is chosen, and the rune list becomes active in
             // exchange.
             m_backpack.SetFakeModeActive(true, true);
