@@ -426,11 +426,11 @@ public class GuiShopSell : MonoBehaviour
 		IItem itemObject = GuiBackpack.Instance ? GuiBackpack.Instance.GetSelectedIItem() : null;
 
 		bool isGem = itemObject is Gem;
-		// These casts assume the selected element is an Item; a null selection or a non-Item
-		// element throws here.
-		bool isEquipped = ((itemObject as Item).equipped);
-		bool isJunked = ((itemObject as Item).junked);
-		bool isQuest = ((itemObject as Item).itemRarity == IItem.ItemRarity.QUEST);
+		// These flags stay false when the selection is null or the selected element is not an
+		// Item.
+		bool isEquipped = itemObject is Item && ((itemObject as Item).equipped);
+		bool isJunked = itemObject is Item && ((itemObject as Item).junked);
+		bool isQuest = itemObject is Item && ((itemObject as Item).itemRarity == IItem.ItemRarity.QUEST);
 
 		Item.Slot slot = GuiSlots.Instance.lastSelectedItemSlot;
 		Item equippedItem = GuiSlots.GetEquippedItemBySlot(slot);
