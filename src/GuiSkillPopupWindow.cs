@@ -37,8 +37,10 @@ public class GuiSkillPopupWindow : MonoBehaviour {
     }
     if (m_Skill) {
       _skill = m_Skill;
-      // A previous timer is not stopped here. Its reference is overwritten, and that timer can
-      // only be stopped when it calls Reset itself.
+      // A previous timer is stopped here before its reference is overwritten.
+      if (_showSkillPopupTimerCo != null && Game.Instance != null) {
+        Game.Instance.StopCoroutine(_showSkillPopupTimerCo);
+      }
       _showSkillPopupTimerCo = ShowPopupWindow();
       Game.Instance.StartCoroutine(_showSkillPopupTimerCo);
     }
