@@ -25,6 +25,11 @@ public class GuiSkills : MonoBehaviour {
             new Game.PlayerChangedDelegate(_PlayerSwitchListener);
         GameStats.addLevel -=
             new GameStats.AddLevelDelegate(UpdateSkills);
+        if (this.m_player) {
+            this.m_player.skillRefresh -=
+                new RPGActor.SkillRefreshDelegate(this.UpdateSkills);
+            this.m_player.onCastStart -= new PawnController.OnCastStart(this.CastStart);
+        }
     }
 
     private void _PlayerSwitchListener(PlayerController old, PlayerController newP) {
