@@ -354,7 +354,7 @@ public class GuiStashTake : MonoBehaviour
 		{
 			item = GuiBackpack.Instance.GetSelectedItem();
 		}
-		if (item != null && (bool)GuiSlots.Instance)
+		if (item != null && (bool)GuiSlots.Instance && item.itemRarity != IItem.ItemRarity.QUEST)
 		{
 			GameStats.DestroyStashItem(item);
 			SetBackpackItems();
