@@ -25,9 +25,8 @@ public class GuiStatsText : MonoBehaviour
 	{
 		m_text = GetComponent<Text> ();
 		m_timeleft = updateInterval;
-		// With consolesOnly set, the object is destroyed on every platform here. No platform check
-		// is made.
-		if (consolesOnly)
+		// With consolesOnly set, the object is destroyed on every platform other than PS4/XONE.
+		if (consolesOnly && Application.platform != RuntimePlatform.PS4 && Application.platform != RuntimePlatform.XboxOne)
 		{
 			Destroy(gameObject);
 		}

@@ -12,6 +12,7 @@ namespace UnityEngine
 
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
+        public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
 
         public static int targetFrameRate
         {
@@ -46,4 +47,6 @@ namespace UnityEngine
         // A scene can be loaded when the start (or a test) registered it.
         public static bool CanStreamedLevelBeLoaded(string levelName) { return PlayerLoop.FindRegisteredScene(levelName) >= 0; }
     }
+
+    public enum RuntimePlatform { WindowsPlayer, PS4, XboxOne }
 }
