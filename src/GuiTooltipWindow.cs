@@ -24,6 +24,8 @@ public class GuiTooltipWindow : MonoBehaviour
 
     private int m_lastIndex = -1;
 
+    private Transform m_rectParent = null;
+
     /// <summary>
     /// The clamp coroutine runs on Game or GuiMainMenu rather than on this object, so it must be
     /// stopped on those owners explicitly.
@@ -49,6 +51,9 @@ public class GuiTooltipWindow : MonoBehaviour
 
         if( rect )
         {
+            if( m_rectParent != null )
+                rect.SetParent( m_rectParent );
+
             rect.anchoredPosition = Vector2.zero;
             rect.transform.rotation = Quaternion.identity;
         }
@@ -92,6 +97,9 @@ public class GuiTooltipWindow : MonoBehaviour
 
             // We make the tooltip a child of the object - the tooltip will move relative to the object.
             // The tooltip will also retain the same scale, keeping the canvas proportions
+            if( m_rectParent == null )
+                m_rectParent = rect.parent;
+
             rect.SetParent( rt );
 
             rect.anchoredPosition = offset;
@@ -141,10 +149,10 @@ public class GuiTooltipWindow : MonoBehaviour
         // are measured.
         yield return new WaitForEndOfFrame();
 
-        // Shifts the tooltip left or down by the overflow plus a 5-pixel margin. Example: width
+        // Shifts the tooltip left or up by the overflow plus a 5-pixel margin. Example: width
         // 300 at x 1700 on a 1920 screen gives 1920 - 2005 = -85.
         float x_offset = Screen.width < rect.sizeDelta.x + rect.transform.position.x ? Screen.width - ( rect.sizeDelta.x + rect.transform.position.x + m_clampForceOffset_x ) : 0.0f;
-        float y_offset = Screen.height < rect.sizeDelta.y + rect.transform.position.y ? Screen.height - ( rect.sizeDelta.y + rect.transform.position.y + m_clampForceOffset_y ) : 0.0f;
+        float y_offset = rect.transform.position.y - rect.sizeDelta.y < 0.0f ? rect.sizeDelta.y - rect.transform.position.y + m_clampForceOffset_y : 0.0f;
         
         rect.anchoredPosition += new Vector2( x_offset, y_offset );
 
