@@ -312,14 +312,14 @@ public class GuiVideoOptionsButton : GuiRowButton
 			if (num != 0)
 			{
 				Application.targetFrameRate = VideoOptions.framerateTable[num - 1];
-				// The stored index is the one before the step, not the index of the new target.
-				VikingSerialization.currentProfile.settings.framerateIndex = num;
+				// The stored index is the index of the new target.
+				VikingSerialization.currentProfile.settings.framerateIndex = num - 1;
 			}
 		}
 		else if (num < VideoOptions.framerateTable.Length - 1)
 		{
 			Application.targetFrameRate = VideoOptions.framerateTable[num + 1];
-			VikingSerialization.currentProfile.settings.framerateIndex = num;
+			VikingSerialization.currentProfile.settings.framerateIndex = num + 1;
 		}
 	}
 	
@@ -328,6 +328,24 @@ public class GuiVideoOptionsButton : GuiRowButton
 		if (!VideoOptions.Instance)
 		{
 			return;
+		}
+		// The list may have been reloaded for another monitor, so locate the current entry again.
+		int found = -1;
+		for (int i = 0; m_currentResolution != null && i < VideoOptions.Instance.availableResolutions.Count; i++)
+		{
+			if (VideoOptions.Instance.availableResolutions[i].width == m_currentResolution.width && VideoOptions.Instance.availableResolutions[i].height == m_currentResolution.height)
+			{
+				found = i;
+				break;
+			}
+		}
+		if (found >= 0)
+		{
+			m_currentResolutionIndex = found;
+		}
+		else if (VideoOptions.Instance.availableResolutions.Count > 0)
+		{
+			m_currentResolution = GetCurrentResolution(out m_currentResolutionIndex);
 		}
 		if (dir == 0)
 		{
