@@ -142,6 +142,7 @@ public class HitCountLimiter : MonoBehaviour
 				// the initial one.
 				_OnSpawn();
 				m_currentLimitIndex = num;
+				m_actor.minimumLifePercent = limits[m_currentLimitIndex];
 			}
 			if (stor.contains("hcl.curHit"))
 			{
