@@ -372,6 +372,11 @@ public abstract class IItem : UniqueMonoBehaviour, brireto.IPickable
                 guid = save.get<string>("spawn_guid");
             }
 
+            if (save.contains("inventory_id"))
+            {
+                inventoryUniqueId = save.get<string>("inventory_id");
+            }
+
 			// Falls back to false for saves written without this key.
 			itemIsGamePlus = save.get<bool>("item_game_plus", false);
 
