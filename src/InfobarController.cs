@@ -478,7 +478,7 @@ public class InfobarController : MonoBehaviour
 			return;
 
 		// unregister actor
-		if (instance_ != null && !instance_.owerHeadBar.visibleLife)
+		if (instance_ != null && !instance_.owerHeadBar.visibleLife && !instance_.IsSetVisibilityState(InfobarObject.InfobarState.HealtVisible))
 			return;
 		if (instance_.owerHeadBar.visibleLife)
 			actor.UnregisterGuiElement();
@@ -1123,6 +1123,8 @@ public class InfobarController : MonoBehaviour
 		m_activeBar.Remove (instance_);
 		m_deactiveBar.AddLast (instance_);
 		m_objects_novySystem.Remove(go);
+		instance_.owerHeadBar.activeText.Clear();
+		instance_.owner.SetActive(false);
 	}
 	
 	/// <summary>
@@ -1252,6 +1254,12 @@ public class InfobarController : MonoBehaviour
         }
         else
         {
+            foreach (KeyValuePair<IItem, CachedItem> pair in m_cachedItems)
+            {
+                if ((Object)pair.Key != null)
+                    HideName(((Component)pair.Key).gameObject);
+            }
+            m_cachedItems.Clear();
             HideAllActiveNames();
         }
     }
@@ -1413,7 +1421,10 @@ public class InfobarController : MonoBehaviour
 			{
 				if (actorDelayQueue[i].hideInitTime + m_actorHealthBarHideDelay <= Time.timeSinceLevelLoad)
 				{
-					HideOwnerBar(actorDelayQueue[i].actor);
+					GameObject delayedActor = actorDelayQueue[i].actor;
+					actorDelayQueue.RemoveAt(i);
+					i--;
+					HideOwnerBar(delayedActor);
 				}
 			}
 		}
