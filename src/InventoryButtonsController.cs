@@ -295,7 +295,7 @@ public class InventoryButtonsController : MonoBehaviour
 		// snaps back to the startup position.
 		if (m_offset != default(Vector2))
 		{
-			buttonsParentLayout.anchoredPosition += m_offset;
+			buttonsParentLayout.anchoredPosition = m_startupOffset + m_offset;
 			m_offset = default(Vector2);
 		}
 		else
