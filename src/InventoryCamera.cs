@@ -241,7 +241,7 @@ public class InventoryCamera : MonoBehaviour
 		{
 			// Baked lights, lights under actors and the inventory lights are left untouched by the
 			// swap.
-			if (!light2.isBaked && !(light2.GetComponentInParent<Actor>() != null) && !m_inventoryLights.Contains(light2))
+			if (light2.enabled && !light2.isBaked && !(light2.GetComponentInParent<Actor>() != null) && !m_inventoryLights.Contains(light2))
 			{
 				m_sceneLights.Add(light2);
 			}
