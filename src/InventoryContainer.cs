@@ -131,12 +131,13 @@ public class InventoryContainer
                 m_indexer[item] = (uint)items.Count - 1; // indexer starting at 0!
                 retVal = true;
             }
+            if (onInventoryContainerAddItem != null)
+                onInventoryContainerAddItem(item);
             return retVal;
         }
         else { m_container[slot] = items; }
 
-        // Reached only for items already present, so the add callback fires for duplicates and not
-        // for new items.
+        // Reached only for items already present; the add callback fires for duplicates as well.
         if (onInventoryContainerAddItem != null)
             onInventoryContainerAddItem(item);
 
@@ -169,13 +170,13 @@ public class InventoryContainer
 
         if (m_indexer.ContainsKey(item))
         {
-            // A stackable item with a positive count loses one from its stack and stays in the
-            // list; only then does the index entry remain.
+            // A stackable item with a positive count loses one from its stack; it leaves the list
+            // and the index when none is left, as any other item does.
             if (items[(int)m_indexer[item]].stackable && items[(int)m_indexer[item]].count > 0)
             {
                 items[(int)m_indexer[item]].count--;
             }
-            else
+            if (!item.stackable || item.count == 0)
             {
                 items.Remove(item);
                 m_indexer.Remove(item);
