@@ -502,9 +502,8 @@ public class IsometricCamera : MonoBehaviour
 					
 					m_splineTimer += Time.deltaTime * m_animationSpeed;
 
-					// m_skipped is cleared every frame before the skip check. It can only be true
-					// below if SkipCutscene ran within this same frame.
-					m_skipped = false;
+					// m_skipped is set by SkipCutscene and stays set until the end check below
+					// reads and clears it.
 					if (VInput.CheckForSkip())
 					{
 						Skipper.Instance.Show(SkipCutscene);
@@ -515,6 +514,8 @@ public class IsometricCamera : MonoBehaviour
 					if (m_splineTimer >= m_splineCallbackTime)
 					{
 						m_splineCallbackTime = 0.0f;
+						bool skipped = m_skipped;
+						m_skipped = false;
 
 						if (m_onEnd != null)
 						{
@@ -522,7 +523,7 @@ public class IsometricCamera : MonoBehaviour
 							// once even if it starts another curve.
 							var onEndCallback = m_onEnd;
 							m_onEnd = null;
-							if (m_skipped)
+							if (skipped)
 							{
 								// restore cutscene state here instantly
 								Script.cutscene.isCutscene = false;
