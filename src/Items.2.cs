@@ -236,7 +236,7 @@ public sealed class Items : MonoBehaviour {
         var resourceScript = droppedItem.GetComponent<ItemResource>();
         if (resourceScript != null) {
             resourceScript.count = itemParam.count;
-            resourceScript.resourceName = this.name;
+            resourceScript.resourceName = itemParam.name;
         }
         
         IItem newItem = droppedItem.GetComponent<IItem>();
