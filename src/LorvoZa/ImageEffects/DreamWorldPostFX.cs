@@ -216,6 +216,7 @@ namespace LorvoZa.ImageEffects
                     m_transitionMode = TransitionMode.None;
 
                     m_material.DisableKeyword(_TransitionReal);
+                    m_material.DisableKeyword(_TransitionDream);
                     m_material.DisableKeyword(_TransitionCurrent);
                     m_material.DisableKeyword(_TransitionCurrentDream);
                     m_material.DisableKeyword(_TransitionRealAlt);
