@@ -374,8 +374,7 @@ public class MessageBox : MonoBehaviour
 	// Returns visible message box (if any)
 	public static MessageBox Current()
 	{
-		// Searches from the highest index down because higher instances have a higher canvas
-		// sorting order and draw on top.
+		// Searches from the highest index down, as boxes are normally opened in index order.
 		for (int idx = MaxInstances - 1; idx >= 0; --idx)
 		{
 			if (m_instances[idx].IsVisible())
@@ -614,7 +613,17 @@ public class MessageBox : MonoBehaviour
 		// Make sure we are the last in sorting order withing box level
 		Canvas canvas = this.GetComponent<Canvas>();
 		if (canvas)
-			canvas.sortingOrder = canvas.sortingOrder; // Cause a save
+		{
+			foreach (MessageBox other in m_instances)
+			{
+				if (other != this && other.m_canvas.sortingOrder > canvas.sortingOrder)
+				{
+					int order = other.m_canvas.sortingOrder;
+					other.m_canvas.sortingOrder = canvas.sortingOrder;
+					canvas.sortingOrder = order;
+				}
+			}
+		}
 
 		RefreshLayouts();
 	}
@@ -701,9 +710,13 @@ public class MessageBox : MonoBehaviour
 		// Pause
 		if (!IsStyle(buttons, Style.NoPause))
 		{
-			// The scale is saved before pausing; if the game was already paused it saves 0, and
-			// Close restores 0.
-			m_prevTimeScale = Game.timeScale;
+			// The scale is saved before pausing; a box opened over a pausing box takes that box's
+			// saved scale, otherwise an already paused game saves 0 and Close restores 0.
+			MessageBox other = m_topLevelMessageBox;
+			if (other && other != this && other.IsVisible() && !IsStyle(other.m_style, Style.NoPause))
+				m_prevTimeScale = other.m_prevTimeScale;
+			else
+				m_prevTimeScale = Game.timeScale;
 			PauseGame();
 		}
 
