@@ -229,9 +229,11 @@ public class MiniMap : MonoBehaviour
                 playerMinimapY = (playerMinimapY - (MiniMapConroller.Instance.minimapBounds.center.z - MiniMapConroller.Instance.minimapBounds.extents.z)) / MiniMapConroller.Instance.minimapBounds.size.z;
             }
 
-            // Index is (x*16) times (y*16); at x = y = 0.5 that is 8 * 8 = 64, giving byte 8, bit
-            // 0.
-            SetByte(Mathf.RoundToInt(playerMinimapX * fogOffWarByteSize * (playerMinimapY * fogOffWarByteSize)));
+            // Index is row-major: row (y*16) times 16 plus column (x*16); at x = y = 0.5 that is
+            // 8 * 16 + 8 = 136, giving byte 17, bit 0.
+            int cellX = Mathf.Clamp(Mathf.FloorToInt(playerMinimapX * fogOffWarByteSize), 0, fogOffWarByteSize - 1);
+            int cellY = Mathf.Clamp(Mathf.FloorToInt(playerMinimapY * fogOffWarByteSize), 0, fogOffWarByteSize - 1);
+            SetByte(cellY * fogOffWarByteSize + cellX);
         }
     }
     /// <summary>
