@@ -1000,7 +1000,10 @@ public sealed class MousePlayerInput : PlayerInput
             }
         }
 
-        DisplayPointClick(newWayHere);
+        if (newWayHere != Vector3.zero || !canShowPointClick)
+        {
+            DisplayPointClick(newWayHere);
+        }
     }
 
     protected override void _UpdateMovement()
