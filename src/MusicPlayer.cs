@@ -99,6 +99,7 @@ public class MusicPlayer : MonoBehaviour
             m_currentIdx++;
             switch (world)
             {
+                case WorldTypeMusicState.None:
                 case WorldTypeMusicState.Real:
                     if (m_currentIdx >= sourceReal.Length)
                     {
@@ -117,12 +118,12 @@ public class MusicPlayer : MonoBehaviour
             switch (playMode)
             {
                 case PlayMode.InOrder:
-                    result = world == WorldTypeMusicState.Real ? sourceReal[m_currentIdx] : sourceShadow[m_currentIdx];
+                    result = world != WorldTypeMusicState.Shadows ? sourceReal[m_currentIdx] : sourceShadow[m_currentIdx];
                     break;
                 case PlayMode.Shuffle:
                     // The shuffle table was built from musicReal's length, so shadow lookups
                     // assume musicShadow is no longer than musicReal.
-                    result = world == WorldTypeMusicState.Real ? sourceReal[m_shuffleIdxReal[m_currentIdx]] : sourceShadow[m_shuffleIdxShadow[m_currentIdx]];
+                    result = world != WorldTypeMusicState.Shadows ? sourceReal[m_shuffleIdxReal[m_currentIdx]] : sourceShadow[m_shuffleIdxShadow[m_currentIdx]];
                     break;
             }
 
