@@ -477,8 +477,8 @@ public abstract class NetworkManager : MonoBehaviour
 	public void _Store(out Storage stor)
 	{
 		stor = new Storage();
-		// Arrays are sized for all events, but PerRun ones are skipped, so trailing slots stay 0
-		// with index 0.
+		// Arrays are sized for all events, but PerRun ones are skipped, so they are trimmed to the
+		// stored count afterwards.
 		stor.eventIndices = new int[m_events.Count];
 		stor.eventValues = new int[m_events.Count];
 		int num = 0;
@@ -496,6 +496,8 @@ public abstract class NetworkManager : MonoBehaviour
 				}
 			}
 		}
+		System.Array.Resize(ref stor.eventIndices, num);
+		System.Array.Resize(ref stor.eventValues, num);
 		// Uploads immediately even if stats have not loaded yet.
 		platform.UploadStats(true);
 	}
