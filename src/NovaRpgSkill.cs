@@ -50,6 +50,8 @@ public sealed class NovaRPGSkill : ActiveRPGSkill
 
     private void OnRemove(Projectile proj)
     {
+        proj.hitDelegate -= OnHit;
+        proj.finishedDelegate -= OnRemove;
         m_projectiles.Remove(proj);
     }
 
