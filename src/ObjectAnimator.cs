@@ -177,8 +177,8 @@ public class ObjectAnimator : UniqueMonoBehaviour
 			return;
 		}
 
-		// This check only returns early if m_currentAnimName was set, and nothing shown assigns a
-		// non-empty value.
+		// This check only returns early if m_currentAnimName was set by a named clip that started
+		// playing.
 		if (name == m_currentAnimName && this.m_state == AnimationState.Playing )
 			return;
 
@@ -198,6 +198,7 @@ public class ObjectAnimator : UniqueMonoBehaviour
 				m_destProgress = kfDst.time;
 				progress = m_srcProgress;
 				m_state = AnimationState.Playing;
+				m_currentAnimName = name;
 				break;
 			}
 		}
@@ -269,7 +270,7 @@ public class ObjectAnimator : UniqueMonoBehaviour
 				if (before > progress || (before < m_destProgress && progress >= m_destProgress))
 				{
 					if (loop)
-						progress += m_srcProgress - m_destProgress;
+						progress += (before > progress ? maxDuration : 0) + m_srcProgress - m_destProgress;
 					else
 					{
 						progress = m_destProgress;
