@@ -1084,7 +1084,7 @@ public sealed class ObjectController : Actor
     private void SetAlive()
     {
         MeshFilter meshFilter = GetComponent<MeshFilter>();
-        if (meshFilter)
+        if (meshFilter && m_originalMesh)
         {
             meshFilter.mesh = m_originalMesh;
         }
