@@ -430,6 +430,8 @@ public abstract class PawnController : RPGActor
 				UpdateHitEffect();
 			}
 
+			_UpdateSink();
+
 			if (isDead && !wasOnWater)
 			{
 				if (m_onWater && onWaterSplashEffect != null)
@@ -438,8 +440,6 @@ public abstract class PawnController : RPGActor
 					fx.name = string.Format("Watersplash ({0}) [by: {1}]", onWaterSplashEffect.name, uniqueName);
 				}
 			}
-			
-			_UpdateSink();
 
 			for (int i = 0; i < actorEffects.list.Count; i++)
 			{
@@ -4399,13 +4399,24 @@ public abstract class PawnController : RPGActor
 	{
 		if (m_originalRendererMaterials != null)
 		{
-			for (int i = 0; i < m_originalRendererMaterials.Count; ++i)
+			int k = 0;
+			for (int i = 0; i < m_renderers.Length && k < m_originalRendererMaterials.Count; ++i)
 			{
-				// Indexes by material over renderer count, so this lines up only with one material
-				// per renderer.
-				if (i < m_renderers.Length && m_renderers[i] != null)
+				// Walks the stored list in the same order it was filled: every slot of each
+				// renderer, or one entry for a missing renderer.
+				Renderer r = m_renderers[i];
+				if (r != null)
 				{
-					m_renderers[i].sharedMaterial = m_originalRendererMaterials[i];
+					Material[] materials = r.sharedMaterials;
+					for (int j = 0; j < materials.Length && k < m_originalRendererMaterials.Count; ++j)
+					{
+						materials[j] = m_originalRendererMaterials[k++];
+					}
+					r.sharedMaterials = materials;
+				}
+				else
+				{
+					++k;
 				}
 			}
 		}
