@@ -85,6 +85,7 @@ public sealed class PhaseFollowingProjectile : FollowingProjectile {
 
     bool m_updateFollowingMovement;
     bool m_waitInitialized;
+    bool m_originHooked;
 
     float m_oscilationTimer;
     float m_currentForward;
@@ -148,6 +149,12 @@ public sealed class PhaseFollowingProjectile : FollowingProjectile {
 
         UpdateLifeTime();
 
+        if (!m_originHooked && m_origin) {
+            m_origin.onDeathDelegate -= _OnParentDeath;
+            m_origin.onDeathDelegate += _OnParentDeath;
+            m_originHooked = true;
+        }
+
         if (endOnCutscene) {
             if (Game.Instance.isometricCamera.isCutsceneMode || Script.cutscene.isCutscene) {
                 // The flag makes End run once per spawn while the cutscene lasts; OnSpawn clears
@@ -187,7 +194,7 @@ public sealed class PhaseFollowingProjectile : FollowingProjectile {
                 // The delay counts down once, and the coroutine is started only once per spawn,
                 // guarded by m_waitInitialized.
                 if (m_initialDelayTimer <= 0f) {
-                    Game.DoCoroutine(WaitAndEnableFollowingMovement());
+                    StartCoroutine(WaitAndEnableFollowingMovement());
                     m_waitInitialized = true;
                     m_initialDelayTimer = 0f;
                 }
@@ -223,6 +230,7 @@ public sealed class PhaseFollowingProjectile : FollowingProjectile {
         m_alive = true;
         m_updateFollowingMovement = false;
         m_waitInitialized = false;
+        m_originHooked = false;
         m_initialDelayTimer = initialDelay;
 
         if (displace) {
