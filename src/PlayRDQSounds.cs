@@ -61,6 +61,8 @@ public class PlayRDQSounds : MonoBehaviour
 	IEnumerator PlayNext ()
 	{
 		yield return new WaitForSeconds (interval.Randomize ());
+		if (this == null)
+			yield break;
 		if (m_freeToPlaySounds.Count == 0) {
 			FillFreeToPlayList ();
 			if (m_freeToPlaySounds.Count == 0) {
