@@ -17,10 +17,9 @@ public sealed class PlaySoundsDelayed : MonoBehaviour {
 					entry.source.playOnAwake = false;
 					if (entry.source.isPlaying)
 						entry.source.Stop();
-					// Playback starts delay seconds into the clip rather than after a delay.
-					entry.source.time = entry.delay;
+					// Playback starts from the beginning of the clip after delay seconds.
 					entry.source.enabled = true;
-					entry.source.Play();
+					entry.source.PlayDelayed(entry.delay);
 				}
 			}
 		}
