@@ -84,6 +84,7 @@ public sealed partial class PlayerController : PawnController, ISerializationCal
                                 // which compare them with the snapshot taken on the last equip or
                                 // unequip.
                                 Game.player.CalculateStatsForItems(new HashSet<Item>() { item }, new List<Item.Slot>() { item.slotType }, true);
+                                item.eqiuppedSlot = old;
                                 
                                 if (GuiSlots.Instance)
                                 {
@@ -142,8 +143,8 @@ public sealed partial class PlayerController : PawnController, ISerializationCal
 
 
         // Picked runs before base.Take, and both run even when no caption screen exists.
-        item.Picked(this, true);
-        base.Take(item, true, false);
+        item.Picked(this, callRPC);
+        base.Take(item, callRPC, silent);
         // The pickup bark plays only for gear. Currency, consumables, keys, readables and crafting
         // items stay quiet.
         if (item.itemType != Item.ItemType.GOLD && item.itemType != Item.ItemType.GOODS && item.itemType != Item.ItemType.INGREDIENT && item.itemType != Item.ItemType.KEY
@@ -1032,7 +1033,7 @@ public sealed partial class PlayerController : PawnController, ISerializationCal
                         {
                             for (int i = 0; i < item.slotFxs.Count; i++)
                             {
-                                ApplyDefaultFx(item.slotFxs[i], item.slotFxs[i].marker, Item.Slot.Mainhand);
+                                ApplyDefaultFx(item.slotFxs[i], item.slotFxs[i].marker, Item.Slot.Offhand);
                             }
                         }
                         else
