@@ -53,14 +53,14 @@ public sealed partial class PlayerController
 						}
 						break;
 				}
-				headTransform = headBase.transform;
-				// When nothing has matched so far, the "_default" head is shown and becomes
-				// headTransform.
-				if (!canEnable && defaultHeadObj)
-				{
-					defaultHeadObj.gameObject.SetActive(true);
-					headTransform = defaultHeadObj.transform;
-				}
+			}
+			headTransform = headBase.transform;
+			// When nothing has matched, the "_default" head is shown and becomes
+			// headTransform.
+			if (!canEnable && defaultHeadObj)
+			{
+				defaultHeadObj.gameObject.SetActive(true);
+				headTransform = defaultHeadObj.transform;
 			}
 		}
 	}
@@ -121,9 +121,8 @@ public sealed partial class PlayerController
 				float pathDist = 0f;
 				for (int i = 1; i < navPath.corners.Length; i++)
 				{
-					pathDist += Utils.DistanceSq(navPath.corners[i - 1], navPath.corners[i]);
+					pathDist += Vector3.Distance(navPath.corners[i - 1], navPath.corners[i]);
 				}
-				pathDist = Mathf.Sqrt(pathDist);
 				return pathDist;
 			}
 		}
