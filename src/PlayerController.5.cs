@@ -802,7 +802,7 @@ public sealed partial class PlayerController : PawnController, ISerializationCal
     protected void InitLowHP()
     {
         //Only create one instance of the sound (per player class...)
-        if (Game.Instance && Game.Instance.lowHpSound || m_lowHpSound)
+        if (Game.Instance && Game.Instance.lowHpSound && !m_lowHpSound)
         {
             m_lowHpSound = Instantiate(Game.Instance.lowHpSound);
             m_lowHpSound.transform.SetParent(gameObject.transform);
