@@ -230,13 +230,14 @@ public sealed partial class PlayerController : PawnController, ISerializationCal
 	}
 
 	/// <summary>
-	/// This iterates the mainhand list whatever equipedSlot is passed in.
+	/// This iterates the offhand list for Offhand and the mainhand list otherwise.
 	/// </summary>
 	private void RemoveDefaultFx(Item.Slot equipedSlot) {
 		List<SlotFx> itemsToRemove = new List<SlotFx>();
-		for (int i = 0; i < defaultMainhandSlotFxs.Count; i++) {
-			var body = defaultMainhandSlotFxs[i].marker;
-			itemsToRemove.AddRange(RemoveFx(defaultMainhandSlotFxs[i], body, true));
+		List<SlotFx> defaultSlotFxs = equipedSlot == Item.Slot.Offhand ? defaultOffhandSlotFxs : defaultMainhandSlotFxs;
+		for (int i = 0; i < defaultSlotFxs.Count; i++) {
+			var body = defaultSlotFxs[i].marker;
+			itemsToRemove.AddRange(RemoveFx(defaultSlotFxs[i], body, true));
 		}
 
 		foreach (var item in itemsToRemove) {
