@@ -272,17 +272,18 @@ public static class PlayerManager {
 		removedIndex = _usablePlayers.Remove(name);
 		if(removedIndex >= 0) {
 			UnassignedPlayerSkill(name);
-			// The instance is read before the index check on the next line, so a removed slot with
-			// no matching instance entry throws here; the null check in RemoveSourceRpgEffects
-			// covers only a destroyed instance.
-			RemoveSourceRpgEffects(_playerInstances[removedIndex]);
+			// The instance is read only after the index check, so a removed slot with no matching
+			// instance entry is skipped.
 			if(removedIndex < _playerInstances.Count && _playerInstances[removedIndex] != null) {
+				RemoveSourceRpgEffects(_playerInstances[removedIndex]);
 				_destroyPrefabAfterInstance.Add(_playerInstances[removedIndex].uniqueName);
 				GameObject.Destroy(_playerInstances[removedIndex].gameObject);
 			}
 			// Removing rather than nulling keeps _playerInstances aligned with _usablePlayers,
 			// whose Remove also shifts later slots down by one.
-			_playerInstances.RemoveAt(removedIndex);
+			if(removedIndex < _playerInstances.Count) {
+				_playerInstances.RemoveAt(removedIndex);
+			}
 			return true;
 		}
 		return false;
@@ -587,8 +588,10 @@ public static class PlayerManager {
 
 
 		if (allowedCharacters == null) {
-			// Maps absent from the table leave the list null, and the loop below then throws.
-			_disabledPlayerPerMap.TryGetValue(mapName, out incompatibleCharactersList);
+			// Maps absent from the table disable no hero, matching IsEnabledPlayerPerMap.
+			if (!_disabledPlayerPerMap.TryGetValue(mapName, out incompatibleCharactersList) || incompatibleCharactersList == null) {
+				incompatibleCharactersList = new List<string>();
+			}
 		} else {
 			incompatibleCharactersList = new List<string>(winchesters);
 				
