@@ -73,7 +73,7 @@ public sealed class player_attack : StateMachineBehaviour
 
                 // Distances are compared squared, so maxJumpToDistanceSq must hold a squared
                 // range.
-                if (distance < m_player.maxJumpToDistanceSq)
+                if (distance > criticalSq && distance < m_player.maxJumpToDistanceSq)
                 {
                     m_player.DoJumpAttack();
                 }
