@@ -674,6 +674,7 @@ public abstract class Projectile : MonoBehaviour
 			base.transform.SetParent(m_lastHitTransform, worldPositionStays: true);
 			MakeStuckIn();
 			Invoke("RemoveFromScene", stuckInTime);
+			Game.RemoveProjectile(this);
 		}
 		else
 		{
