@@ -211,9 +211,9 @@ public class PushableObstacle : UniqueMonoBehaviour {
     }
 
 
-    void LateUpdate() {
-        // Cleared after every frame. OnTriggerStay runs in the physics step and sets it again
-        // while an enemy is still inside, so the flag only holds for the current frame.
+    void FixedUpdate() {
+        // Cleared at the start of every physics step. OnTriggerStay runs later in the same step and
+        // sets it again while an enemy is still inside, so the flag holds until the next physics step.
         m_enemiesAreInTrigger = false;
     }
 
