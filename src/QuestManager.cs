@@ -74,6 +74,14 @@ public class QuestManager : MonoBehaviour, brireto.ISerializable
         if (m_instance.FindQuestHelper(helper.id) == null)
         {
           m_instance.AddQuestHelper(helper);
+          foreach (QuestHelperRaidMarker id in helper.mapId)
+          {
+            m_instance.m_raidQuestHelperMarker.Add(id.mapIdentificator, new raidQuestMarkerStruct { id = helper.id, state = id.state });
+          }
+          SerializableQuest helperDefault = new SerializableQuest();
+          helperDefault.state = helper.state;
+          helperDefault.id = helper.id;
+          m_instance.m_questHelperDefault = m_instance.m_questHelperDefault.Concat(new SerializableQuest[] { helperDefault }).ToArray();
         }
       }
       GameObject.Destroy(this.gameObject);
@@ -483,6 +491,7 @@ public class QuestManager : MonoBehaviour, brireto.ISerializable
 
   public void ClearQuestManager()
   {
+    DeactivateAllQuests();
     foreach (Quest quest in m_quests.Values)
     {
       foreach(SerializableQuest qefault in m_questDefault)
