@@ -5046,12 +5046,11 @@ public abstract class RPGActor : Actor
 	public bool HasActiveSkill( string compareName, bool equalNames = false) {
 		bool ret = false;
 		
-        if (!m_skills.ContainsKey(SkillSet.Set1)) {
+        if (!m_skills.ContainsKey(skillSet)) {
             return false;
 		}
 		
-		// The Set1 check guards the lookup, but the values are read from the current skillSet
-		// field, which throws when that set is absent.
+		// The check guards the lookup of the current skillSet field, whose values are read below.
 		HashSet<RPGSkillHelper> skillSetValues = m_skills[skillSet];
         foreach (RPGSkillHelper rpgSkill in skillSetValues) {
             if (rpgSkill.slotPosition == RPGSkillHelper.SlotPosition.Slot1 ||
