@@ -768,9 +768,8 @@ public abstract class RPGSkill : MonoBehaviour {
 					float totalDistance = 0;
 					for(int i = 1; i < path.corners.Length; ++i)
 					{
-						totalDistance += Utils.DistanceSq(path.corners[i-1], path.corners[i]);
+						totalDistance += Vector3.Distance(path.corners[i-1], path.corners[i]);
 					}
-					totalDistance = Mathf.Sqrt(totalDistance);
 
 					return IsInRange(totalDistance);
 				}
@@ -802,9 +801,8 @@ public abstract class RPGSkill : MonoBehaviour {
                         // Compute total distance
                         float totalDistance = 0;
                         for (int i = 1; i < path.corners.Length; ++i) {
-                            totalDistance += Utils.DistanceSq(path.corners[i - 1], path.corners[i]);
+                            totalDistance += Vector3.Distance(path.corners[i - 1], path.corners[i]);
                         }
-                        totalDistance = Mathf.Sqrt(totalDistance);
 
                         return IsInRange(totalDistance);
                     }
