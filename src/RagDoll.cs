@@ -465,6 +465,7 @@ public class RagDoll : MonoBehaviour
                 Vector3 normal = Vector3.Cross(Vector3.up, direction);
 
                 r.maxAngularVelocity = 120f;
+                initalVelocity = direction * throwForceScalar;
                 RagDollBone bone = r.gameObject.GetComponent<RagDollBone>();
                 if (bone)
                 {
@@ -1189,7 +1190,7 @@ public class RagDoll : MonoBehaviour
             {
                 // Bones whose connected body was never stored, or was not found, keep a joint with
                 // no connected body.
-                if (helperJointMap.ContainsKey(bone.name) && helperBodyMap.ContainsKey(bone.jointConnectedBody))
+                if (bone.jointConnectedBody != null && helperJointMap.ContainsKey(bone.name) && helperBodyMap.ContainsKey(bone.jointConnectedBody))
                 {
                     helperJointMap[bone.name].connectedBody = helperBodyMap[bone.jointConnectedBody];
                 }
