@@ -238,8 +238,8 @@ public static class Script
                 q.Failed = true;
                 q.Completed = true;
             }
-            // This is reached even when q is null, and ShowQuestNotifications reads q.id, so the
-            // quest must exist.
+            // This is reached even when q is null, and ShowQuestNotifications then returns without
+            // showing anything.
             ShowQuestNotifications(q);
         }
 
@@ -265,6 +265,10 @@ public static class Script
         /// </summary>
         private static void ShowQuestNotifications(Quest q, bool noMessage = false)
         {
+            if (q == null)
+            {
+                return;
+            }
             GuiQuestRecord guiRecord = GuiMain.Instance.quickQuest.RecordFor(q.id);
             if (guiRecord)
             {
@@ -3920,7 +3924,7 @@ public static class Script
 
             public static Actor spawn(string spawner, string name, int levelModifier = 0, int spawnAnimation = -1)
             {
-                return spawn(spawner, name, spawner, levelModifier, spawnAnimation);
+                return spawn(spawner, spawner, name, levelModifier, spawnAnimation);
             }
 
             public static Actor spawn(string spawner, GameObject actor, string name, Transform position)
