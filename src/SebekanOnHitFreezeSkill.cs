@@ -28,12 +28,13 @@ public class SebekanOnHitFreezeSkill : SkillScript
 
     IEnumerator RemoveDelegate()
     {
-        // The handler is removed when the root expires; m_target refers to the latest cast, so an
-        // earlier timer can unhook it early.
+        // The handler is removed from this cast's target when the root expires; an earlier timer on
+        // the same target can unhook it early.
+        PawnController target = m_target;
         yield return new WaitForSeconds(effectRoot.duration);
-        if (m_target)
+        if (target)
         { 
-            m_target.onDamageDelegateSource -= OnDamage;
+            target.onDamageDelegateSource -= OnDamage;
         }
     }
 
