@@ -119,7 +119,9 @@ public class ShopsManager : MonoBehaviour, brireto.ISerializable {
 				}
 			}
 			// Count is added to the first live key whose name matches the sold item's name.
-			shop.items [itemIn] += count;
+			if (itemIn != null) {
+				shop.items [itemIn] += count;
+			}
 			shop.savedItems [item.gameObject.name] += count;
 		} else {
 			AddItemToShop (shop, item, count);
@@ -225,7 +227,10 @@ public class ShopsManager : MonoBehaviour, brireto.ISerializable {
 		foreach (var item in shop.savedItems) {
 			AddItemToShop (shop, item.Key, item.Value);
 		}
-		foreach (var item in shop.savedBuybackItems) {
+		Dictionary<string, int> savedBuyback = new Dictionary<string, int>(shop.savedBuybackItems);
+		shop.buybackItems.Clear ();
+		shop.savedBuybackItems.Clear ();
+		foreach (var item in savedBuyback) {
 			AddItemToBuyback (shop, item.Key, item.Value);
 		}
 
@@ -267,6 +272,9 @@ public class ShopsManager : MonoBehaviour, brireto.ISerializable {
 	/// </summary>
 	void AddItemToBuyback(Shop shop, string itemName, int count) {
 		IItem item = Items.Instance.GetIItem(itemName);
+		if ((Object)item == null) {
+			return;
+		}
 		item.count = (uint)count;
 		AddItemToBuyback (shop, item, count);
 	}
@@ -350,7 +358,7 @@ public class ShopsManager : MonoBehaviour, brireto.ISerializable {
 	}
 
 	/// <summary>
-	/// Essence ratios are not written, so on load they take the SerializableShop default of 1.0.
+	/// Writes every shop's ratios, stock and buyback counts.
 	/// </summary>
 	public virtual bool Serialize(ref SaveList data) {
 		var save = new SerializeStorage ();
@@ -368,6 +376,8 @@ public class ShopsManager : MonoBehaviour, brireto.ISerializable {
 			storedShop.sellJewelryRatio = m_shops[i].sellJewelryRatio;
 			storedShop.buyClothesRatio = m_shops[i].buyClothesRatio;
 			storedShop.sellClothesRatio = m_shops[i].sellClothesRatio;
+			storedShop.buyEssenceRatio = m_shops[i].buyEssenceRatio;
+			storedShop.sellEssenceRatio = m_shops[i].sellEssenceRatio;
 
 			// Stock is saved from names, which works whether or not the shop was ever opened.
 			foreach (var recipe in m_shops[i].savedItems) {
@@ -375,10 +385,9 @@ public class ShopsManager : MonoBehaviour, brireto.ISerializable {
 				storedShop.shopItemCounts.Add (recipe.Value);
 			}
 
-			// Buyback is saved from live items, so buyback that was never restored into live
-			// objects is lost.
-			foreach (var bback in m_shops[i].buybackItems) {
-				storedShop.buybackItemNames.Add (((Component)bback.Key).gameObject.name);
+			// Buyback is saved from names as well, so it is kept even if the shop was never opened.
+			foreach (var bback in m_shops[i].savedBuybackItems) {
+				storedShop.buybackItemNames.Add (bback.Key);
 				storedShop.buybackItemCounts.Add (bback.Value);
 			}
 
