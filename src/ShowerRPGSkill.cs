@@ -91,7 +91,7 @@ public sealed class ShowerRPGSkill : CastOnTargetRPGSkill
 		// Effects are not applied on cast; they are applied per projectile hit in OnHit.
 		m_doApplyEffects = false;
 		
-		if (!base.Cast(caster, transform))
+		if (!base.Cast(caster, target))
 			return false;
 
 		// Starting the interval timer full makes the first batch fire on the first Update.
@@ -129,6 +129,8 @@ public sealed class ShowerRPGSkill : CastOnTargetRPGSkill
 	
 	private void OnShowerProjectileFinished(Projectile p)
 	{
+		p.hitDelegate -= OnHit;
+		p.finishedDelegate -= OnShowerProjectileFinished;
 		m_showerProjectiles.Remove(p);
 	}
 }
