@@ -245,6 +245,7 @@ public class SimpleParticleTrail : MonoBehaviour
     {
         fadeState = FadeState.FADING_IN;
         m_fadeInTrailTimer = 0f;
+        m_fadeOutTrailTimer = trailFadeOutDuration;
         m_trailDurationTimer = 0f;
 
         if (m_startFX)
@@ -289,22 +290,22 @@ public class SimpleParticleTrail : MonoBehaviour
         fadeState = FadeState.FADING_OUT;
         m_fadeOutTrailTimer = 0f;
 
-        if (m_startFX)
+        if (m_startFX && !onStartPointFX)
         {
             m_startFX.FadeOut(FX.ComponentMask.All, 3f);
         }
 
-        if (m_endFX)
+        if (m_endFX && !onEndPointFX)
         {
             m_endFX.FadeOut(FX.ComponentMask.All, 3f);
         }
 
-        if (onStartPointFX)
+        if (onStartPointFX && m_startFX)
         {
             m_startFX.FadeOut(FX.ComponentMask.All, 3f);
         }
 
-        if (onEndPointFX)
+        if (onEndPointFX && m_endFX)
         {
             m_endFX.FadeOut(FX.ComponentMask.All, 3f);
         }
