@@ -84,8 +84,9 @@ public class SteamAchievements : AchievementsPlatform
 #endif
             }
 
+            bool api_return = false;
 #if !UNITY_STANDALONE_LINUX && !NO_STEAMWORKS
-            bool api_return = SteamUserStats.SetAchievement(achievement.key_steamAndGalaxy);
+            api_return = SteamUserStats.SetAchievement(achievement.key_steamAndGalaxy);
 #endif
             if (!api_return)
             {
@@ -124,8 +125,9 @@ public class SteamAchievements : AchievementsPlatform
                 SteamUserStats.ClearAchievement(kvp.Value.key_steamAndGalaxy);
 #endif
             }
+            bool api_return = false;
 #if !UNITY_STANDALONE_LINUX && !NO_STEAMWORKS
-            bool api_return = SteamUserStats.StoreStats();
+            api_return = SteamUserStats.StoreStats();
 #endif
             if (!api_return)
             {
