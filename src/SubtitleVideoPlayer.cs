@@ -148,7 +148,9 @@ public class SubtitleVideoPlayer : VideoPlayerController {
     protected void _Reset() {
         m_currentVoice = null;
         m_voiceoverQueue.Clear();
-        subtitleText.enabled = false;
+        if(subtitleText != null) {
+            subtitleText.enabled = false;
+        }
         m_currentID = -1;
         if(textBg) {
             textBg.SetActive(false);
