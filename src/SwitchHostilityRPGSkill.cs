@@ -16,6 +16,7 @@ public sealed class SwitchHostilityRPGSkill:CastOnTargetRPGSkill
 	float m_currentTime;
 	LayerMask m_originalAttackMask;
 	AIController ai;
+	GameObject m_casterObject;
 
 	override public bool Cast(Actor caster, Transform target)
 	{
@@ -57,6 +58,7 @@ public sealed class SwitchHostilityRPGSkill:CastOnTargetRPGSkill
 			// Saved before overwriting so Update can restore it.
 			m_originalAttackMask = ai.attackMask;
 			ai.SetAttackMask(attackMask);
+			m_casterObject = m_caster.gameObject;
 			if(effectsOnSuccess != null)
 			{
 				for(int i = 0; i < effectsOnSuccess.Length; ++i)
@@ -126,7 +128,7 @@ public sealed class SwitchHostilityRPGSkill:CastOnTargetRPGSkill
 				{
 					for(int i = 0; i < effectsOnSuccess.Length; ++i)
 					{
-						ai.RemoveRPGEffect(effectsOnSuccess[i], m_caster.gameObject);
+						ai.RemoveRPGEffect(effectsOnSuccess[i], m_casterObject);
 					}
 				}
 			}
