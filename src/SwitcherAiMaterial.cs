@@ -71,9 +71,8 @@ public class SwitcherAiMaterial : MonoBehaviour, brireto.ISwitchable
 				}
 			}
 
-			// Records the instanced copies so the next switch or OnDestroy can destroy them; this
-			// reads the renderer even when the check above failed.
-			entry[ i ].materialInstances = entry[ i ].renderer.materials;
+			// Records the instanced copies so the next switch or OnDestroy can destroy them.
+			if( entry[ i ].renderer ) entry[ i ].materialInstances = entry[ i ].renderer.materials;
 		}
 	}
 	public void SwitchToDreamworld()
@@ -89,7 +88,7 @@ public class SwitcherAiMaterial : MonoBehaviour, brireto.ISwitchable
 				entry[ i ].renderer.materials = entry[ i ].dreamMaterails;
 			}
 
-			entry[ i ].materialInstances = entry[ i ].renderer.materials;
+			if( entry[ i ].renderer ) entry[ i ].materialInstances = entry[ i ].renderer.materials;
 		}
 	}
 
