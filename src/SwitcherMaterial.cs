@@ -84,9 +84,8 @@ public class SwitcherMaterial : MonoBehaviour, brireto.ISwitchable
 			if (entry[i].renderer)
 			{
 				entry[i].renderer.materials = entry[i].originalMaterials;
+				entry[ i ].materialInstances = entry[ i ].renderer.materials;
 			}
-
-			entry[ i ].materialInstances = entry[ i ].renderer.materials;
 		}
 	}
 	public void SwitchToDreamworld()
@@ -101,7 +100,8 @@ public class SwitcherMaterial : MonoBehaviour, brireto.ISwitchable
 			}
 
 			// The instanced copies are kept so the next switch or OnDestroy destroys them.
-			entry[i].materialInstances = entry[i].renderer.materials;
+			if (entry[i].renderer)
+				entry[i].materialInstances = entry[i].renderer.materials;
 		}
 	}
 
