@@ -28,9 +28,9 @@ public class TRAVELOG_ch3_dur_cs_01 : Trigger
 
     void Update()
     {
-        // The k and p keys restart the cutscene regardless of m_entered, so each press starts
-        // another overlapping coroutine that repeats every call below.
-        if (Input.GetKeyDown("k") || Input.GetKeyDown("p"))
+        // The k and p keys also start the cutscene, but only while m_entered is unset, so it
+        // still runs at most once.
+        if ((Input.GetKeyDown("k") || Input.GetKeyDown("p")) && !m_entered)
         {
             m_entered = true;
             if (Game.isDreamworld)
