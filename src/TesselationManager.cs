@@ -191,8 +191,11 @@ public sealed class TesselationManager : MonoBehaviour
 
             // The tesselation layer is stripped from the main camera every frame, so mask quads
             // are seen only by the mask camera.
-            var mainCam = Game.Instance.isometricCamera.GetCamera();
-            mainCam.cullingMask &= ~(1 << LayerMask.NameToLayer("tesselation"));
+            if (Game.Instance != null)
+            {
+                var mainCam = Game.Instance.isometricCamera.GetCamera();
+                mainCam.cullingMask &= ~(1 << LayerMask.NameToLayer("tesselation"));
+            }
         }
     }
 
