@@ -213,7 +213,7 @@ public class TowerController : RPGActor
 
 		// Length of the parabola from launch up to the apex, in radians; undefined at θ=90°, where
 		// cos is zero.
-		return squared * (sinus + cosinus * Mathf.Log ((1 + sinus) / cosinus)) / Physics.gravity.magnitude;
+		return squared * (sinus + cosinus * cosinus * Mathf.Log ((1 + sinus) / cosinus)) / Physics.gravity.magnitude;
 	}
 
 	protected override void OnDrawGizmos ()
