@@ -52,7 +52,7 @@ public class Track : MonoBehaviour
 				keyframe.time = keyframes[i - 1].time + (keyframes[i + 1].time - keyframes[i - 1].time) / 2;
 			}
 			else
-				keyframe.time = keyframes[i].time + 1;
+				keyframe.time = keyframes[i - 1].time + 1;
 		}
 		return keyframe;
 	}
