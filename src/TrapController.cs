@@ -107,7 +107,13 @@ public class TrapController : Helper, brireto.ISwitchable
 		{
 			// The buffer is null-terminated by _PrepareVictimsForIteration, so the first null
 			// marks the end.
-			if( m_actorIteration[ i ] == null ) break;
+			if( ReferenceEquals( m_actorIteration[ i ], null ) ) break;
+
+			if( m_actorIteration[ i ] == null )
+			{
+				m_actorsInRange.Remove( m_actorIteration[ i ] );
+				continue;
+			}
 
 			if( m_actorIteration[ i ].isDead )
 			{
@@ -247,7 +253,7 @@ public class TrapController : Helper, brireto.ISwitchable
 		
 		for( int i = 0; i < m_actorIteration.Length; i++ )
 		{
-			if( m_actorIteration[ i ] == null ) break;
+			if( ReferenceEquals( m_actorIteration[ i ], null ) ) break;
 			RemoveActor( m_actorIteration[ i ] );
 		}
 
@@ -263,9 +269,8 @@ public class TrapController : Helper, brireto.ISwitchable
 
 		foreach (RPGEffect effect in effects)
 		{
-			// Removes effects by this object as source, so effects applied with
-			// overrideSourceObject as source may not match.
-			actor.RemoveRPGEffect( effect, gameObject );
+			// Removes effects by the same source object used when they were added.
+			actor.RemoveRPGEffect( effect, overrideSourceObject == null ? gameObject : overrideSourceObject );
 		}
 		
 		m_actorsInRange.Remove( actor );
