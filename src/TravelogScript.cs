@@ -116,7 +116,7 @@ public class TravelogScript : MonoBehaviour
 
             if (m_spline && Input.GetKeyDown(KeyCode.K))
             {
-                cameraMain.FollowCurve(m_spline, null, 1.0f, null);
+                cameraMain.FollowCurve(m_spline, null, 1.0f, skipped => { _cameraMoving = false; });
                 ProcessActorsControllers();
                 _cameraMoving = true;
             }
