@@ -295,14 +295,14 @@ public class TutorialMessage : MonoBehaviour
         return m_instances.ShowImpl(GFLanguageManager.GetText(captionTextID), GFLanguageManager.GetText(messageTextID_gamepad), GFLanguageManager.GetText(messageTextId_keyboard), imageName, GFLanguageManager.GetText(buttonTextID), keyType, buttonAction, command, previewMode, mapTutorial);
     }
     /// <summary>
-    /// Rebuilds an open popup for the new device. The command is passed as empty, so after a device
-    /// change confirming no longer runs the method named by the command.
+    /// Rebuilds an open popup for the new device. The stored command is passed on, so after a device
+    /// change confirming still runs the method named by the command.
     /// </summary>
     public void ChangeDevice(VInput.InputDevice newDevice)
     {
         if(gameObject.activeSelf)
         {
-            this.ShowImpl(m_captionDefault, m_messageGamepadDefault, m_messageKeyboardDefault, m_imgNameDefault, m_buttonTextDefault, m_confirmKey, m_comfirmAction, string.Empty, m_previewMode, m_mapTutorial);
+            this.ShowImpl(m_captionDefault, m_messageGamepadDefault, m_messageKeyboardDefault, m_imgNameDefault, m_buttonTextDefault, m_confirmKey, m_comfirmAction, m_command, m_previewMode, m_mapTutorial);
         }
     }
     public static bool visiblePreviewMod
