@@ -310,7 +310,7 @@ public static class UnityUtils {
 			if (onlyActive && !child.gameObject.activeSelf)
 				continue;
 
-			var result = Search(target.GetChild(i), name);
+			var result = Search(target.GetChild(i), name, onlyActive);
 			if (result != null) 
 				return result;
 		}
@@ -328,7 +328,7 @@ public static class UnityUtils {
 		int mapX = (int) (((worldPos.x - terrainPos.x) / terrainData.size.x) * terrainData.alphamapWidth);
 		int mapZ = (int) (((worldPos.z - terrainPos.z) / terrainData.size.z) * terrainData.alphamapHeight);
 		// Points past the far edges return null.
-		if(mapX + 1 > terrainData.alphamapWidth || mapZ + 1 > terrainData.alphamapHeight)
+		if(mapX < 0 || mapZ < 0 || mapX + 1 > terrainData.alphamapWidth || mapZ + 1 > terrainData.alphamapHeight)
 		{
 			return null;
 		}
@@ -587,7 +587,7 @@ public static class UnityUtils {
 			transforms = GameObject.FindObjectsOfType(typeof(GameObject));
 		}
 		foreach (UnityEngine.Object obj in transforms) {
-			var t = ((GameObject)obj).transform;
+			var t = obj is GameObject ? ((GameObject)obj).transform : ((Component)obj).transform;
 			if (UnityUtils.IsInLayer(t.gameObject.layer, mask)) {
 				retObjects.Add(t.gameObject);
 			}
@@ -827,7 +827,7 @@ public static class UnityUtils {
 		int n = array.Length;
 		for (int i = 0; i < n; i++)
 		{
-			int r = UnityEngine.Random.Range(i, n);
+			int r = RandomGenerator.Range(i, n, rg);
 			T t = array[r];
 			array[r] = array[i];
 			array[i] = t;
