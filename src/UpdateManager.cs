@@ -170,6 +170,9 @@ public class UpdateManager : MonoBehaviour
         {
             for (int i = 0; i < m_toRegister.Count; ++i)
             {
+                // Already in the table with a pending unregister: cancel that instead of adding again.
+                if (m_indexer.ContainsKey(m_toRegister[i]) && m_toUnregister.Remove(m_toRegister[i]))
+                    continue;
                 m_indexer[m_toRegister[i]] = m_table.Count;
                 m_table.Add(m_toRegister[i]);
             }
