@@ -89,9 +89,9 @@ public static class UtilsGui
 
 	    csvEffectIDs.Clear();
 
-	    // The split count minus one is the number of newline characters. With a trailing newline,
-	    // this matches the number of lines in the file.
-	    int numberOfLines = fileContents.Split('\n').Length - 1;
+	    // Trailing line breaks are trimmed first, so the split count minus one is the number of
+	    // lines after the header.
+	    int numberOfLines = fileContents.TrimEnd('\r', '\n').Split('\n').Length - 1;
 
 	    for (int i = 0; i < numberOfLines; i++)
 	    {
@@ -836,9 +836,9 @@ public static class UtilsGui
 				}
 				else
 				{
-					// The negative branch shows the absolute value under the second text, still
-					// prefixed '+'.
-					result.Add(SFormatPlus(TText(rpgParam.valueId[1])))
+					// The negative branch shows the absolute value under the second text,
+					// prefixed '-'.
+					result.Add(SFormatMinus(TText(rpgParam.valueId[1])))
 						.Param(SFormatPercent(Math.Abs(Mathf.Round(value))));
 				}
 				break;
