@@ -150,10 +150,10 @@ public class VisibilityCuller {
             Type type = Type.Mesh;
             bool radius = false;
 
-            if (light && fx == null && renderers == null) {
+            if (light && fx == null && (renderers == null || renderers.Length == 0)) {
                 type = Type.Light;
                 radius = true;
-            } else if (fx && light == null && renderers == null) {
+            } else if (fx && light == null && (renderers == null || renderers.Length == 0)) {
                 type = Type.FX;
                 radius = true;
             } else if (light == null && fx == null && particleSystem != null) {
