@@ -308,11 +308,12 @@ public class VisualEffect
 	/// </summary>
 	protected void UpdateVisualEffects()
 	{
-		// Raging, Invisible and Ghost do nothing here, so they also never auto-hide through this
+		// Invisible and Ghost do nothing here, so they also never auto-hide through this
 		// path.
 		switch ( type )
 		{
 			case VisualEffectType.Raging:
+				UpdateRage();
 				break;
 			case VisualEffectType.Stunned:
 				UpdateStunned();
