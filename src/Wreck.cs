@@ -149,6 +149,7 @@ public class Wreck : MonoBehaviour
 
     protected Vector3 m_initialLocalPosition;
     protected Quaternion m_initialLocalRotation;
+    protected Vector3 m_initialLocalScale;
     protected Transform m_initialParent;
     
     // Active and Spawn FXs
@@ -410,11 +411,12 @@ public class Wreck : MonoBehaviour
         m_componentsDeactivated = false;
         m_disablingTimer = 0.0f;
 
-        // The scale added by scaleAdjust in ActivateImpl is not restored here, so each
-        // reactivation adds to it.
+        // The scale added by scaleAdjust in ActivateImpl is restored here, so each
+        // reactivation starts from the initial scale.
         transform.parent = m_initialParent;
         transform.localPosition = m_initialLocalPosition;
         transform.localRotation = m_initialLocalRotation;
+        transform.localScale = m_initialLocalScale;
 
         SetCollidersEnabled(true);
     }
@@ -741,6 +743,7 @@ public class Wreck : MonoBehaviour
 
         m_initialLocalPosition = transform.localPosition;
         m_initialLocalRotation = transform.localRotation;
+        m_initialLocalScale = transform.localScale;
 
         m_initialParent = transform.parent;
         // Fix up positions and stuff
