@@ -72,11 +72,11 @@ public sealed class ai_attack : ai_base
             m_birdAngleVel = 0.0f;
             m_birdStateTime = 0.0f;
 
-            // A bird that cannot move but has no target falls through to the next line and throws
-            // on the null target.
-            if (!m_pawn.target && m_pawn.canMove)
+            // A bird without a target leaves the state here, patrolling if it can move and idling
+            // otherwise.
+            if (!m_pawn.target)
             {
-                m_pawn.SetAnimatorTrigger("patrol");
+                m_pawn.SetAnimatorTrigger(m_pawn.canMove ? "patrol" : "idle");
                 return;
             }
 
