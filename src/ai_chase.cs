@@ -69,6 +69,7 @@ public sealed class ai_chase : ai_base
             _birdDetourTimer = 0;
             m_birdReturnToZone = false;
             m_birdStartedAttacking = false;
+            m_birdChaseTarget = null;
             // A random side offset between -45 and 45 degrees, used for the opening swerve and for
             // later detours.
             _birdDetourAngle = -45f + 90f * Random.value;
