@@ -13,8 +13,9 @@ public class bg_broken_wall : ObjectScript
 		this.m_object.minimumLifePercent = 100f;
 		if (Script.quest.getQuestHelperState("bg_broken_wall") > 1)
 		{
-			// Restores the open state on load; unlike OnHit, it leaves the NavMeshObstacle alone.
+			// Restores the open state on load, including the NavMeshObstacle, as OnHit does.
 			base.GetComponentInChildren<Animator>().SetTrigger("open");
+			base.GetComponent<NavMeshObstacle>().enabled = false;
 			Script.obj.makeInteractable(this.m_object, false);
 			Script.obj.makeAttackable(this.m_object.uniqueName, false);
 		}
