@@ -50,8 +50,8 @@ public class bg_firetrap_trigger : Trigger
 		{
 			return;
 		}
-		// triggerInside stops repeated enters from replaying animations; the exit path clears it.
-		if (this.isEnterTrigger && !this.triggerInside)
+		// triggerInside (or, for split triggers, the coordinators' state) stops repeated enters from replaying animations; the exit path clears it.
+		if (this.isEnterTrigger && !(this.isExitTrigger ? this.triggerInside : this.TrapsActive()))
 		{
 			if (!this.skipAnimations)
 			{
@@ -78,7 +78,7 @@ public class bg_firetrap_trigger : Trigger
 		{
 			return;
 		}
-		if (this.isExitTrigger && this.triggerInside)
+		if (this.isExitTrigger && (this.isEnterTrigger ? this.triggerInside : this.TrapsActive()))
 		{
 			if (!this.skipAnimations)
 			{
@@ -97,5 +97,17 @@ public class bg_firetrap_trigger : Trigger
 			}
 			this.triggerInside = false;
 		}
+	}
+
+	private bool TrapsActive()
+	{
+		foreach (FireballTrapCoordinator fireballTrapCoordinator in this.coordinators)
+		{
+			if (fireballTrapCoordinator.enabled)
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 }
