@@ -90,7 +90,7 @@ public class bg_statue_head : ObjectScript
     public override void OnHit( float damage )
     {
        // The demo build keys on the quest state (2..3) and blocks saving. The normal build keys on
-       // a helper flag, and its path never disables saving.
+       // a helper flag, and its path also disables saving.
        if( Game.demo_mode == Game.GAME_MODE.DEMO_GAMESCON ) 
        {
             // The range 2..3 together with the immediate set to 4 makes repeated hits start the
@@ -112,6 +112,7 @@ public class bg_statue_head : ObjectScript
                 Script.quest.setQuestHelperState("bg_statue_head", 2);
                 Script.obj.makeAttackable("bg_statue_head", false);
                 Script.obj.makeInteractable("bg_statue_head", false);
+                ScriptShadows.disable_save();
             
 		        Game.DoCoroutine(budhaHeadFall(0));
 	        }
