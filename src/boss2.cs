@@ -22,7 +22,7 @@ public class boss2
 				aicontroller.FullHeal();
 			}
 			// Tops the player up to the experience needed for level 29, plus one point.
-			if (Game.player.level < 30)
+			if (Game.player.level < 30 && GameStats.experience <= GameStats.GetExperienceFromLevel(29))
 			{
 				// Example: if level 29 needs 50000 and the player has 42000, num is 8000 before
 				// the modifier.
