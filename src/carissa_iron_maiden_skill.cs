@@ -114,10 +114,10 @@ public class carissa_iron_maiden_skill : SkillScript
 
 			// The aura FX follows whichever of the summon or its owner is currently active, so it
 			// stays visible when one of them is disabled.
-			if (_casterAi && _casterAi.owner)
+			if (_casterAi && _casterAi.owner && _aiFx)
 				_aiFx.followTransform = _casterAi.gameObject.activeSelf ? _casterAi.transform : _casterAi.owner.transform;
 
-			if (_casterAi && _casterAi.owner)
+			if (_casterAi && _casterAi.owner && _aiFx)
 				_aiFx.transform.forward = _casterAi.gameObject.activeSelf ? _casterAi.transform.forward : _casterAi.owner.transform.forward;
 
 			if (m_blastTimer > 0)
