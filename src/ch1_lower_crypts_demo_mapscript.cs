@@ -117,9 +117,9 @@ public class ch1_lower_crypts_demo_mapscript : MapScript
 	{
 		base.OnPlayersReady();
 
-		// After the first run the devourer flag is set, so later player-ready events replay the
-		// fade and video as well.
-		if (ch1_lower_crypts_demo_mapscript.newGame || m_switchToDevourer)
+		// After the first run newGame is cleared, so later player-ready events skip the fade and
+		// video.
+		if (ch1_lower_crypts_demo_mapscript.newGame)
 		{
 			// Video starts only once the fade finishes; input stays off until SetupMap turns it
 			// back on.
@@ -465,8 +465,7 @@ public class ch1_lower_crypts_demo_mapscript : MapScript
 		Game.player.SetIgnoreInput(false);
 		Game.Instance.SetPaused(false);
 		ch1_lower_crypts_demo_mapscript.newGame = false;
-		// Makes later player-ready events replay the fade and video even though newGame is now
-		// false.
+		// Marks that the intro has finished for this map script.
 		m_switchToDevourer = true;
 		AudioManager.Restore(0.5f);
 		TutorialManager.Show(TutorialMessageType.Basics, false);
@@ -508,6 +507,8 @@ public class ch1_lower_crypts_demo_mapscript : MapScript
 		Game.Instance.EnableReverbZones(false);
 		// Throws if no video player is in the scene.
 		m_videoPlayer = FindObjectOfType<SubtitleVideoPlayer>();
+		m_videoPlayer.onFinish.RemoveListener(new UnityEngine.Events.UnityAction(this.OnVideoFinished));
+		m_videoPlayer.onSkip.RemoveListener(new UnityEngine.Events.UnityAction(this.OnVideoSkipped));
 		m_videoPlayer.onFinish.AddListener(new UnityEngine.Events.UnityAction(this.OnVideoFinished));
 		m_videoPlayer.onSkip.AddListener(new UnityEngine.Events.UnityAction(this.OnVideoSkipped));
 		m_videoPlayer.Play();
