@@ -22,7 +22,7 @@ public class ch1_thole_hc_blinddemonbox : Trigger {
           return;
 
         // States 1 and 4 take the same steps; the coroutine chooses which dialogue to start.
-        if (Script.quest.getQuestState("demon_side_101") == 1) {
+        if (Script.quest.getQuestState("demon_side_101") == 1 && Script.quest.getQuestHelperState("currentchapter") < 4) {
 
             Game.DoCoroutine(SpawnBlindDemon());
 
