@@ -195,9 +195,10 @@ public class ch1_thole_mapstart : MapScript
             Game.player.SetIgnoreInput (false);
             GuiMain.Instance.ShowGuiCutscene ();
             GuiMain.Instance.disableMenuOpening = false;
-			// Only onFinish listeners are removed, so onSkip keeps a VideoFinish listener after
-			// each playback.
+			// onFinish listeners are removed, and the VideoFinish listener is removed from onSkip,
+			// so no listener is left after each playback.
 			m_videoPlayer.onFinish.RemoveAllListeners ();
+			m_videoPlayer.onSkip.RemoveListener (VideoFinish);
         }
         AudioManager.TransitionToAudioMixerSnapshot ("main", 0.5f, -80f);
         MusicPlayer.Resume(0.5f);
