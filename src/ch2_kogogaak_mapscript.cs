@@ -77,9 +77,9 @@ public class ch2_kogogaak_mapscript : MapScript
 			{
 				Script.quest.setQuestHelperState("sales_kogogaak", 2);
 				
-				// Tops experience up to the level 8 amount; players already at level 9 or above
-				// are left alone, so the subtraction here cannot go negative.
-				if (Game.player.level < 9)
+				// Tops experience up to the level 8 amount; players already at level 9 or above,
+				// or already past that amount, are left alone, so the subtraction here cannot go negative.
+				if (Game.player.level < 9 && GameStats.experience < GameStats.GetExperienceFromLevel(8))
 				{
 					ulong earned_exp = GameStats.GetExperienceFromLevel(8);
 					earned_exp -= GameStats.experience;
