@@ -6,16 +6,19 @@ using UnityEngine;
 /// </summary>
 public class ch2_und_startbox : Trigger
 {
+	private bool cutsceneStarted;
+
 	public void OnTriggerEnter(Collider col)
 	{
 		if (!base.IsPlayerTag(col))
 		{
 			return;
 		}
-		// The state is set to 3 only at the end of the coroutine, so entering again mid-cutscene
-		// can start a second run.
-		if (Script.quest.getQuestState("main2_11") < 3)
+		// The state is set to 3 only at the end of the coroutine, so a flag keeps entering again
+		// mid-cutscene from starting a second run.
+		if (Script.quest.getQuestState("main2_11") < 3 && !this.cutsceneStarted)
 		{
+			this.cutsceneStarted = true;
 			Game.DoCoroutine(this.CutsceneBfStart());
 		}
 	}
