@@ -13,8 +13,7 @@ public class ch3_bc_zaarentrance : Trigger
 
     public void OnTriggerEnter(Collider col)
     {
-        // On any later entry the branches below run for every collider, not only the player's, and
-        // switch the active character.
+        // On any later entry by the player the branches below switch the active character.
         if (IsPlayerTag(col) && !m_entered && Script.quest.getQuestState("main3_1") < 2)
         {
             m_entered = true;
@@ -31,12 +30,12 @@ public class ch3_bc_zaarentrance : Trigger
 
             Game.DoCoroutine(WhaitWhileFadingFakeLoadingStartVideo());
         }
-        else if (Game.Instance.IsPlayerEnabled("zaar_meta") && Game.player.uniqueName != "devourer_meta")
+        else if (IsPlayerTag(col) && Game.Instance.IsPlayerEnabled("zaar_meta") && Game.player.uniqueName != "devourer_meta")
         {
             Game.Instance.SwitchPlayer("zaar_meta", false, false, true, false);
             ScriptShadows.enable_controls();
         }
-        else
+        else if (IsPlayerTag(col))
         {
             Game.Instance.SwitchPlayer("devourer_meta", false, false, true, false);
             ScriptShadows.enable_controls();
@@ -105,8 +104,9 @@ public class ch3_bc_zaarentrance : Trigger
             Game.player.SetIgnoreInput(false);
             GuiMain.Instance.ShowGuiCutscene();
             GuiMain.Instance.disableMenuOpening = false;
-            // Only the onFinish listeners are removed here; the onSkip listener stays attached.
+            // The onFinish listeners and this trigger's onSkip listener are removed here.
             m_videoPlayer.onFinish.RemoveAllListeners();
+            m_videoPlayer.onSkip.RemoveListener(VideoFinish);
         }
 
         AudioManager.TransitionToAudioMixerSnapshot("main", 0.5f);
