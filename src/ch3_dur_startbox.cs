@@ -81,9 +81,10 @@ public class ch3_dur_startbox : Trigger
 			Game.player.SetIgnoreInput( false );
 			GuiMain.Instance.ShowGuiCutscene();
 			GuiMain.Instance.disableMenuOpening = false;
-			// Both skip and finish call this method. Only the finish listeners are removed, so the
-			// skip listener stays attached.
+			// Both skip and finish call this method, so the finish listeners and the skip
+			// listener are removed here.
 			m_videoPlayer.onFinish.RemoveAllListeners();
+			m_videoPlayer.onSkip.RemoveListener( VideoFinish );
 		}
 		AudioManager.TransitionToAudioMixerSnapshot( "main", 0.5f, -80.0f );
 		MusicPlayer.Resume( 0.5f );
