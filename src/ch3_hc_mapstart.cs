@@ -30,9 +30,9 @@ public class ch3_hc_mapstart : MapScript
         // Records this map in the shared travel_check helper.
         Script.quest.setQuestHelperState("travel_check", 6);
 
-        // The fireball traps stay active once the third staff door has opened (state 3), which
+        // The fireball traps stay active once the third staff door has opened (state 4), which
         // matches what the lever cutscene enables.
-        Script.enableHelper("fireball_traps_helper", Script.quest.getQuestHelperState("ch3_hc_staff_puzzle") == 3);
+        Script.enableHelper("fireball_traps_helper", Script.quest.getQuestHelperState("ch3_hc_staff_puzzle") >= 4);
 
         // Boss arena obstacles start disabled on every entry; the queen's death clears them again.
         Script.actor.setNavMeshObstacleEnabled("bossfight_obstacle_1", false);
