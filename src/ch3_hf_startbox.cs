@@ -36,9 +36,8 @@ public class ch3_hf_startbox : Trigger
     public static void Bark2()
     {
         ScriptShadows.add_player_popup("#11565", 3f, VoiceoverManager.Priority.High, null, true);
-        // The check reads main_3_9 while the write targets main3_9; these are two distinct quest
-        // keys.
-        if (Script.quest.getQuestState("main_3_9") < 4)
+        // The check and the write both use the main3_9 quest key.
+        if (Script.quest.getQuestState("main3_9") < 4)
             Script.quest.setQuestState("main3_9", 4);
 
         // The demon barks, and the quest flags they set, are skipped when the player is Zaar.
