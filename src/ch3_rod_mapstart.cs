@@ -47,8 +47,8 @@ public class ch3_rod_mapstart : MapScript
 
             // Clearing the whole event stops any other subscriber from firing after this one.
             GuiFakeLoading.Instance.onGuiFakeLoadingFadeTriggered = null;
-            // Skip and finish both lead to VideoFinish, which only clears onFinish listeners, so
-            // onSkip ones remain.
+            // Skip and finish both lead to VideoFinish, which removes its onSkip listener and
+            // clears the onFinish listeners.
             m_videoPlayer.onSkip.AddListener(VideoFinish);
             m_videoPlayer.onFinish.AddListener(VideoFinish);
             AudioManager.TransitionToAudioMixerSnapshot("video", 0.5f);
@@ -81,6 +81,7 @@ public class ch3_rod_mapstart : MapScript
             GuiMain.Instance.ShowGuiCutscene();
             GuiMain.Instance.disableMenuOpening = false;
             m_videoPlayer.onFinish.RemoveAllListeners();
+            m_videoPlayer.onSkip.RemoveListener(VideoFinish);
         }
         MusicPlayer.Resume(0.5f);
         AudioManager.Restore(0.5f);
