@@ -202,6 +202,7 @@ public class ch3_ta_travelpoint_ziggurat : ObjectScript
 
 public class guard_lich_new_boss_fire : ActorScript
 {
+	private bool m_failRunning = false;
 	public void Start()
 	{
 		base.Start();
@@ -225,6 +226,8 @@ public class guard_lich_new_boss_fire : ActorScript
 	/// </summary>
 	public override void OnHit(float damage)
 	{
+		if (m_failRunning) return;
+		m_failRunning = true;
 		Script.actor.makeHostile("guard_lich_new_boss_fire", false);
 		Game.DoCoroutine(HitCo(1f));
 	}
@@ -275,5 +278,6 @@ public class guard_lich_new_boss_fire : ActorScript
 			ScriptShadows.add_player_popup("#10985", 3f);
 		}
 		Script.quest.setQuestState("main3_13_1", 3);
+		m_failRunning = false;
 	}
 }
