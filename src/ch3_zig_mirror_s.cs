@@ -133,9 +133,9 @@ public class ch3_zig_mirror_s : ObjectScript
             ScriptShadows.disable_actor("ch3_zig_travelpoint_doubt");
             ScriptShadows.stop_particle("534 O_Deavour_DemonicVortex01");
             ScriptShadows.stop_particle("533 O_Deavour_DemonBlastInit5");
-            // This guard is copied from Mirror_E_Disable; when south is 3 its "not 2" test passes
-            // and only the west and north checks matter.
-            if (Script.quest.getQuestHelperState("ch3_ziggurat_mirror_w") != 2 && Script.quest.getQuestHelperState("ch3_ziggurat_mirror_n") != 2 && Script.quest.getQuestHelperState("ch3_ziggurat_mirror_w") != 3 && Script.quest.getQuestHelperState("ch3_ziggurat_mirror_s") != 2)
+            // This guard is copied from Mirror_E_Disable; anger counts as open only when south is
+            // 2 and west is 3 together.
+            if (Script.quest.getQuestHelperState("ch3_ziggurat_mirror_w") != 2 && Script.quest.getQuestHelperState("ch3_ziggurat_mirror_n") != 2 && !(Script.quest.getQuestHelperState("ch3_ziggurat_mirror_w") == 3 && Script.quest.getQuestHelperState("ch3_ziggurat_mirror_s") == 2))
             {
                 if (Script.quest.getQuestState("main3_13") == 5) Script.quest.setQuestState("main3_13", 4);
                 else if (Script.quest.getQuestState("main3_13") == 7) Script.quest.setQuestState("main3_13", 6);
