@@ -16,8 +16,8 @@ public class ch4_fep_barkbox_inter : Trigger
 		{
 			return;
 		}
-		// Per-instance guard. Each placed instance advances the state at most once, so three
-		// separate instances are needed to reach state 4.
+		// Per-entry guard. Each entry advances the state at most once; leaving the zone re-arms it
+		// for the next activation.
 		m_triggered = true;
 		if (Script.quest.getQuestHelperState("ch4_fep_interbarks") == 1)
 		{
@@ -39,6 +39,14 @@ public class ch4_fep_barkbox_inter : Trigger
 		{
 			Script.quest.setQuestHelperState("ch4_fep_interbarks", 4);
 			Game.DoCoroutine(InterBarks03());
+		}
+	}
+
+	public void OnTriggerExit(Collider col)
+	{
+		if (IsPlayerTag(col))
+		{
+			m_triggered = false;
 		}
 	}
 
