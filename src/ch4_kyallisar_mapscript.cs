@@ -145,8 +145,8 @@ public class ch4_kyallisar_mapscript : MapScript {
 	}
 	
 	/// <summary>
-	/// If none of these three characters is enabled, the chain stops here and the effect stays at
-	/// full strength with saving off.
+	/// If none of these three characters is enabled, the barks are skipped and the effect fades out
+	/// directly, which turns saving back on.
 	/// </summary>
 	public static void DrinkinBark01(){
 		if(is_enabled_player("Kalig")){
@@ -155,6 +155,8 @@ public class ch4_kyallisar_mapscript : MapScript {
 			wait(add_player_popup("#11701",2.0f,VoiceoverManager.Priority.High),"ch4_kyallisar_mapscript", "DrinkinBark02");
 		}else if(is_enabled_player("archer")){
 			wait(add_player_popup("#11702",2.0f,VoiceoverManager.Priority.High),"ch4_kyallisar_mapscript", "DrinkinBark02");
+		}else{
+			Game.DoCoroutine(FadeOutDrunkenPostEffect(5f,DRUNKEN_FX_STRENGTH));
 		}
 	}
 	
