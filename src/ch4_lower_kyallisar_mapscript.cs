@@ -104,8 +104,7 @@ public class ch4_lower_kyallisar_mapscript : MapScript
             // later fade.
             GuiFakeLoading.Instance.onGuiFakeLoadingFadeTriggered = null;
             m_videoPlayer.onSkip.AddListener(VideoFinish);
-            // Skip and finish both end in VideoFinish, but only onFinish listeners are removed
-            // there.
+            // Skip and finish both end in VideoFinish, which removes both listeners there.
             m_videoPlayer.onFinish.AddListener(VideoFinish);
 
             MusicPlayer.Pause(0.5f);
@@ -131,6 +130,7 @@ public class ch4_lower_kyallisar_mapscript : MapScript
             GuiMain.Instance.ShowGuiCutscene();
             GuiMain.Instance.disableMenuOpening = false;
             m_videoPlayer.onFinish.RemoveAllListeners();
+            m_videoPlayer.onSkip.RemoveListener(VideoFinish);
         }
         MusicPlayer.Resume(0.5f);
         AudioManager.Restore(0.5f);
@@ -292,6 +292,10 @@ public class ch4_lower_kyallisar_mapscript : MapScript
         else if (ScriptShadows.is_enabled_player("archer"))
         {
 			ScriptShadows.wait( ScriptShadows.add_player_popup( "#11717", 2f, VoiceoverManager.Priority.High ), "ch4_lower_kyallisar_mapscript", "DrinkinBark02" );
+        }
+        else
+        {
+            Game.DoCoroutine( FadeOutDrunkenPostEffect( 5.0f, 5.0f ) );
         }
     }
 
