@@ -76,7 +76,7 @@ public class ch4_sw2_boulder_switch : Trigger
 
             yield return new WaitForSeconds(2f);
             ScriptShadows.enable_controls();
-            ScriptShadows.disable_cutscene_skip();
+            ScriptShadows.enable_cutscene_skip();
         }
         else
         {
@@ -109,7 +109,7 @@ public class ch4_sw2_boulder_switch : Trigger
 
             yield return new WaitForSeconds(2f);
             ScriptShadows.enable_controls();
-            ScriptShadows.disable_cutscene_skip();
+            ScriptShadows.enable_cutscene_skip();
         }
         else
         {
