@@ -48,10 +48,9 @@ public class evia_void_barrier : SkillScript {
 					continue;
 				}
 				
-				// This compares a squared distance with an unsquared radius, so the effective
-				// radius is sqrt(radius); with radius 2 projectiles slow inside about 1.41 units,
-				// while actors use the full 2.
-				if (Utils.DistanceSq(p.Key.transform.position, transform.position) < radius) {
+				// The squared distance is compared with the squared radius, so projectiles slow
+				// inside the full radius, as actors do.
+				if (Utils.DistanceSq(p.Key.transform.position, transform.position) < radius * radius) {
 					if (!m_hitProjectiles.Contains(p.Key)) {
 						m_hitProjectiles.Add(p.Key);
 
