@@ -587,6 +587,30 @@ public class ItemsTests
         Assert.Same(worn, Equipped(Item.Slot.Mainhand));
     }
 
+    // Issue 27: in the shop's selling list a right click on a rune is taken as on an item (its menu
+    // offers Sell), without an exception.
+    [Fact]
+    public void ARightClickOnARuneInTheSellListLogsNoException()
+    {
+        BootInMap();
+        Script.actor.addRune(Gem.GemType.A1);
+        Shadows("start_shop", "akram", "merch_akram");
+        Engine.Step();
+        Press(KeyCode.RightArrow);
+        Assert.True(GuiMain.Instance.shopSellEnabled);
+        ClickSlot(GuiSlots.Instance.gems);
+        GuiItem row = HoverRow(0);
+        Assert.IsType<Gem>(row.GetItem());
+
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        System.IO.TextWriter stdout = Console.Out;
+        Console.SetOut(log);
+        try { ExecuteEvents.Execute(row.gameObject, new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Right }, ExecuteEvents.pointerClickHandler); }
+        finally { Console.SetOut(stdout); }
+
+        Assert.DoesNotContain("Exception", log.ToString());
+    }
+
     // The merchant's "junk" answer sells every junked item and nothing else.
     [Fact]
     public void AMerchantBuysAllTheJunkAtOnce()
