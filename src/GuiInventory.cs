@@ -576,7 +576,7 @@ public class GuiInventory : MonoBehaviour {
 			if(slotEquipped){
 				GuiPopUpManager.ShowPopUpItem(slotEquipped, null);
 			}else{
-				GuiPopUpManager.ShowPopUpSlotDefault(GuiSlots.Instance.lastSelectedItemSlot, GuiSlots.Instance.lastSelectedItem.foregroundImage.sprite);
+				GuiPopUpManager.ShowPopUpSlotDefault(GuiSlots.Instance.lastSelectedItemSlot, slot == null ? null : slot.foregroundImage.sprite);
 			}
 		}
 	}
