@@ -435,7 +435,7 @@ public class GuiStashGive : MonoBehaviour {
 				GuiPopUpManager.ShowPopUpItem(currentItem);
             }
             else {
-                GuiPopUpManager.ShowPopUpSlotDefault(GuiSlots.Instance.lastSelectedItemSlot, GuiSlots.Instance.lastSelectedItem.foregroundImage.sprite);
+                GuiPopUpManager.ShowPopUpSlotDefault(GuiSlots.Instance.lastSelectedItemSlot, selectItem == null ? null : selectItem.foregroundImage.sprite);
             }
         }
     }
