@@ -43,7 +43,7 @@ public sealed class player_attack_start : StateMachineBehaviour
                 float attackRange = m_player.attackRange * 0.5f;
                 float criticalSq = Mathf.Max(attackRange * attackRange, targetAiController.GetInnerSphere() * targetAiController.GetInnerSphere());
 
-                if (distance < m_player.maxJumpToDistanceSq)
+                if (distance > criticalSq && distance < m_player.maxJumpToDistanceSq)
                 {
                     m_player.DoJumpAttack();
                 }
