@@ -181,6 +181,23 @@ public class MenuTests
         Assert.False(VikingSerialization.currentProfile.hasProgress);
     }
 
+    // The quest that the earlier run had active is not active in the new game's map.
+    [Fact]
+    public void ANewGameOverAProfileWithProgressStartsWithNoQuestActive()
+    {
+        OpeningThenMainMenu();
+        Assert.True(QuestManager.Instance.GetQuest("main1_1").Active);
+
+        Click("GuiMainMenu/scr_main/new_game");
+        Click("MessageBox_0/background/buttons/yes");
+        StepUntil(() => Shown(GuiMainMenu.DifficultyScreenName));
+        Click("GuiMainMenu/scr_difficulty/normal");
+        StepUntil(() => SceneManager.GetActiveScene().name == FirstScene.MapName && Game.Instance != null && Game.player != null, 600);
+
+        Assert.Null(QuestManager.activeQuest);
+        Assert.False(QuestManager.Instance.GetQuest("main1_1").Active);
+    }
+
     [Fact]
     public void TheDeleteButtonOfALoadListRowAsksThenDeletesItsSave()
     {
