@@ -146,7 +146,7 @@ public class ch1_sacred_tombs_mapscript : MapScript, brireto.ISwitchable
             // Clears every handler so the video cannot start a second time.
             GuiFakeLoading.Instance.onGuiFakeLoadingFadeTriggered = null;
 
-            // Skip and finish both run VideoFinish; only onFinish listeners are removed there.
+            // Skip and finish both run VideoFinish, which removes both listeners there.
             m_videoPlayer.onSkip.AddListener(VideoFinish);
             m_videoPlayer.onFinish.AddListener(VideoFinish);
 
@@ -169,6 +169,7 @@ public class ch1_sacred_tombs_mapscript : MapScript, brireto.ISwitchable
             GuiMain.Instance.ShowGuiCutscene();
             GuiMain.Instance.disableMenuOpening = false;
             m_videoPlayer.onFinish.RemoveAllListeners();
+            m_videoPlayer.onSkip.RemoveListener(VideoFinish);
         }
 
 
