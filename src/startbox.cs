@@ -84,8 +84,9 @@ public class startbox : Trigger
 			Game.player.SetIgnoreInput(false);
 			GuiMain.Instance.ShowGuiCutscene();
 			GuiMain.Instance.disableMenuOpening = false;
-			// Only onFinish listeners are removed here; onSkip keeps its listener.
+			// The onFinish listeners and the onSkip listener are removed here.
 			m_videoPlayer.onFinish.RemoveAllListeners();
+			m_videoPlayer.onSkip.RemoveListener(VideoFinish);
 		}
 		AudioManager.TransitionToAudioMixerSnapshot("main", 0.5f, -80f);
 		MusicPlayer.Resume(0.5f);
