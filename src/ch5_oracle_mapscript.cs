@@ -128,9 +128,10 @@ public class ch5_oracle_mapscript : MapScript
             Game.player.SetIgnoreInput(false);
             GuiMain.Instance.ShowGuiCutscene();
             GuiMain.Instance.disableMenuOpening = false;
-            // Only the onFinish listeners are removed; the onSkip listener stays, so running this
-            // again adds another VideoFinish call on skip.
+            // The onFinish listeners and the onSkip listener are removed, so a later skip does not
+            // call VideoFinish again.
             m_videoPlayer.onFinish.RemoveAllListeners();
+            m_videoPlayer.onSkip.RemoveListener(VideoFinish);
         }
 
 		AudioManager.TransitionToAudioMixerSnapshot("main", 0.5f, -80f);
