@@ -171,9 +171,9 @@ public static class dialogue_fallen_barkbox
             GuiMain.Instance.ShowGuiCutscene();
             GuiMain.Instance.disableMenuOpening = false;
 
-            // Only onFinish listeners are removed. The onSkip listener added in StartVideo stays
-            // attached.
+            // The onFinish listeners and the onSkip listener added in StartVideo are removed.
             m_videoPlayer.onFinish.RemoveAllListeners();
+            m_videoPlayer.onSkip.RemoveListener(VideoFinish);
             m_videoPlayer = null;
         }
 
