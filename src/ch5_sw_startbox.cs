@@ -80,7 +80,7 @@ public class ch5_sw_startbox : Trigger
     }
 
     /// <summary>
-    /// Called by both onSkip and onFinish; only the onFinish listeners are removed here.
+    /// Called by both onSkip and onFinish; both listeners are removed here.
     /// </summary>
     public void VideoFinish()
     { 
@@ -93,6 +93,7 @@ public class ch5_sw_startbox : Trigger
             GuiMain.Instance.disableMenuOpening = false;
 
             _videoPlayer.onFinish.RemoveAllListeners();
+            _videoPlayer.onSkip.RemoveListener(VideoFinish);
         }
 
         MusicPlayer.Resume(0.5f);
