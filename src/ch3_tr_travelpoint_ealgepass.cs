@@ -90,6 +90,7 @@ public class ch3_tr_travelpoint_ealgepass : ObjectScript
             GuiMain.Instance.ShowGuiCutscene();
             GuiMain.Instance.disableMenuOpening = false;
             m_videoPlayer.onFinish.RemoveAllListeners();
+            m_videoPlayer.onSkip.RemoveListener(VideoFinish);
         }
         AudioManager.TransitionToAudioMixerSnapshot("main", 0.5f);
         MusicPlayer.Resume(0.5f);
