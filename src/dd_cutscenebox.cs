@@ -83,7 +83,7 @@ public class dd_cutscenebox : Trigger
 	}
 
 	/// <summary>
-	/// Skip and finish both land here; only onFinish listeners are removed.
+	/// Skip and finish both land here; both listeners are removed.
 	/// </summary>
 	public void VideoFinish()
 	{
@@ -94,6 +94,7 @@ public class dd_cutscenebox : Trigger
 			GuiMain.Instance.ShowGuiCutscene();
 			GuiMain.Instance.disableMenuOpening = false;
 			m_videoPlayer.onFinish.RemoveAllListeners();
+			m_videoPlayer.onSkip.RemoveListener(VideoFinish);
 		}
 		MusicPlayer.Resume(0.5f);
 		AudioManager.Restore(0.5f);
