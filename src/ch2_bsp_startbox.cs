@@ -67,7 +67,7 @@ public class ch2_bsp_startbox : Trigger
 			// firing it later.
 			GuiFakeLoading.Instance.onGuiFakeLoadingFadeTriggered = null;
 			
-			// Skip and finish both go to VideoFinish; only onFinish listeners are removed there.
+			// Skip and finish both go to VideoFinish, which removes both listeners there.
 			m_videoPlayer.onSkip.AddListener(VideoFinish);
 			
 			m_videoPlayer.onFinish.AddListener(VideoFinish);
@@ -101,6 +101,7 @@ public class ch2_bsp_startbox : Trigger
 			GuiMain.Instance.disableMenuOpening = false;
 			
 			m_videoPlayer.onFinish.RemoveAllListeners();
+			m_videoPlayer.onSkip.RemoveListener(VideoFinish);
 		}
 
 		// Undoes the audio changes made on entry: mixer snapshot, music, reverb zones.
