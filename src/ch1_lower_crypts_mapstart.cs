@@ -66,8 +66,9 @@ public class ch1_lower_crypts_mapstart : MapScript
 			Game.player.SetIgnoreInput(false);
 			GuiMain.Instance.ShowGuiCutscene();
 			GuiMain.Instance.disableMenuOpening = false;
-			// Only the finish listeners are removed here. The skip listener remains registered.
+			// The finish listeners and the skip listener are removed here.
 			m_videoPlayer.onFinish.RemoveAllListeners();
+			m_videoPlayer.onSkip.RemoveListener(new UnityAction(VideoFinish));
 		}
 	}
 
