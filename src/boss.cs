@@ -367,7 +367,7 @@ public class boss
 			Script.quest.setQuestState("main2_11", 2);
 			Script.quest.setQuestActive("main2_11", true);
 			Script.actor.actorTeleport(Game.player, "bf_barrier_helper_01");
-			if (Game.player.level < 9)
+			if (Game.player.level < 9 && GameStats.experience < GameStats.GetExperienceFromLevel(8))
 			{
 				ulong num9 = GameStats.GetExperienceFromLevel(8);
 				num9 -= GameStats.experience;
@@ -1403,7 +1403,7 @@ public class boss
 			{
 				ScriptShadows.add_item("special_moonchalice");
 			}
-			if (Game.player.level < 30)
+			if (Game.player.level < 30 && GameStats.experience <= GameStats.GetExperienceFromLevel(29))
 			{
 				ulong num29 = GameStats.GetExperienceFromLevel(29);
 				num29 -= GameStats.experience;
