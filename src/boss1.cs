@@ -373,7 +373,7 @@ public class boss1
             }
         
             // Level 30 is the top gate used in this script.
-            if (Game.player.level < 30) {
+            if (Game.player.level < 30 && GameStats.experience <= GameStats.GetExperienceFromLevel (29)) {
                 ulong tolvl = GameStats.GetExperienceFromLevel (29);
                 tolvl -= GameStats.experience;        
                 
@@ -439,7 +439,7 @@ public class boss1
         
             // The gate and the gear tier are the same as the roots dream branch, so both scenes
             // give an identical party.
-            if (Game.player.level < 30) {
+            if (Game.player.level < 30 && GameStats.experience <= GameStats.GetExperienceFromLevel (29)) {
                 ulong tolvl = GameStats.GetExperienceFromLevel (29);
                 tolvl -= GameStats.experience;        
                 
