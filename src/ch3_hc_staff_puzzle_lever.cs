@@ -72,8 +72,7 @@ public class ch3_hc_staff_puzzle_lever : ObjectScript
 
             yield return new WaitForSeconds(3f);
 
-            // Matches the map start, which turns these traps on when the state is 3 or above...
-            // only exactly 3 there.
+            // Matches the map start, which turns these traps on once the state is 4.
             Script.enableHelper("fireball_traps_helper", true);
         }
     }
