@@ -113,7 +113,7 @@ public class ch3_zig_mirror_e : ObjectScript
             ScriptShadows.stop_particle("533 O_Deavour_DemonBlastInit5");
             // The odd-to-even rollback applies only when neither of the other portal pairs is
             // satisfied.
-            if (Script.quest.getQuestHelperState("ch3_ziggurat_mirror_w") != 2 && Script.quest.getQuestHelperState("ch3_ziggurat_mirror_n") != 2 && Script.quest.getQuestHelperState("ch3_ziggurat_mirror_w") != 3 && Script.quest.getQuestHelperState("ch3_ziggurat_mirror_s") != 2)
+            if (Script.quest.getQuestHelperState("ch3_ziggurat_mirror_w") != 2 && Script.quest.getQuestHelperState("ch3_ziggurat_mirror_n") != 2 && !(Script.quest.getQuestHelperState("ch3_ziggurat_mirror_w") == 3 && Script.quest.getQuestHelperState("ch3_ziggurat_mirror_s") == 2))
             {
                 if (Script.quest.getQuestState("main3_13") == 5) Script.quest.setQuestState("main3_13", 4);
                 else if (Script.quest.getQuestState("main3_13") == 7) Script.quest.setQuestState("main3_13", 6);
