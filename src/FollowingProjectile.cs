@@ -57,9 +57,9 @@ public class FollowingProjectile : Projectile
 			transform.position += transform.forward * Time.deltaTime * speed;
 			break;
 		case FollowType.Distance:
-			// minDistance is compared with a squared distance. A value of 3 stops steering at
-			// about 1.73 units, after which the projectile flies straight.
-			if( sqrMagnitude > minDistance )
+			// Steering stops within minDistance of the target, after which the projectile flies
+			// straight.
+			if( sqrMagnitude > minDistance * minDistance )
 			{
 				if( !m_distanceReached )
 				{
