@@ -120,6 +120,7 @@ public class MiniMap : MonoBehaviour
 
     private void OnDestroy()
     {
+        Game.playerChanged -= _PlayerSwitchListener;
         if (m_instantiatedMaterial != null)
         {
             Destroy(m_instantiatedMaterial);
