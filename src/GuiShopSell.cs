@@ -531,7 +531,7 @@ public class GuiShopSell : MonoBehaviour
 			if(selectedItem) {
 				GuiPopUpManager.ShowPopUpItem(selectedItem);
 			} else {
-				GuiPopUpManager.ShowPopUpSlotDefault(GuiSlots.Instance.lastSelectedItemSlot, GuiSlots.Instance.lastSelectedItem.foregroundImage.sprite);
+				GuiPopUpManager.ShowPopUpSlotDefault(GuiSlots.Instance.lastSelectedItemSlot, itemObject == null ? null : itemObject.foregroundImage.sprite);
 			}
 		}
 	}
