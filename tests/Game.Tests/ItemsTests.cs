@@ -564,11 +564,13 @@ public class ItemsTests
     }
 
     // Switching the shop to selling (arrow keys): a click on a row sells the item at the shop's
-    // sell price (price x sell ratio x rarity, rounded up).
+    // sell price (price x sell ratio x rarity, rounded up); a right click on a rune's row logs no
+    // exception.
     [Fact]
     public void SellingToAMerchantPaysTheShopsSellPrice()
     {
         BootInMap();
+        Script.actor.addRune(Gem.GemType.A1);
         Script.actor.addPlayerItem("rune_melee_01", IItem.DropRarity.LOOTCOMMON);
         Script.actor.addPlayerItem("rune_melee_01", IItem.DropRarity.LOOTCOMMON);
         Item worn = Equipped(Item.Slot.Mainhand);
@@ -585,29 +587,15 @@ public class ItemsTests
         Assert.Equal(10u, GameStats.gold);
         Assert.False((bool)Shadows("has_item", "rune_melee_01"));
         Assert.Same(worn, Equipped(Item.Slot.Mainhand));
-    }
 
-    // Issue 27: in the shop's selling list a right click on a rune is taken as on an item (its menu
-    // offers Sell), without an exception.
-    [Fact]
-    public void ARightClickOnARuneInTheSellListLogsNoException()
-    {
-        BootInMap();
-        Script.actor.addRune(Gem.GemType.A1);
-        Shadows("start_shop", "akram", "merch_akram");
-        Engine.Step();
-        Press(KeyCode.RightArrow);
-        Assert.True(GuiMain.Instance.shopSellEnabled);
         ClickSlot(GuiSlots.Instance.gems);
-        GuiItem row = HoverRow(0);
-        Assert.IsType<Gem>(row.GetItem());
-
+        GuiItem rune = HoverRow(0);
+        Assert.IsType<Gem>(rune.GetItem());
         System.IO.StringWriter log = new System.IO.StringWriter();
         System.IO.TextWriter stdout = Console.Out;
         Console.SetOut(log);
-        try { ExecuteEvents.Execute(row.gameObject, new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Right }, ExecuteEvents.pointerClickHandler); }
+        try { ExecuteEvents.Execute(rune.gameObject, new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Right }, ExecuteEvents.pointerClickHandler); }
         finally { Console.SetOut(stdout); }
-
         Assert.DoesNotContain("Exception", log.ToString());
     }
 
