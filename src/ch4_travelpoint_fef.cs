@@ -47,8 +47,8 @@ public class ch4_travelpoint_fef : ObjectScript {
 				return;
 			}
 
-			// Both checks can pass in turn, in which case carissa is switched in last and two
-			// OpenGate01 waits are scheduled.
+			// Only one speaker is chosen, with the archer taking precedence over carissa, so a
+			// single OpenGate01 wait is scheduled.
 			if(ScriptShadows.is_player_enabled_alive("archer")) {
 				ScriptShadows.switch_to_player("archer", false);
 				// The wait length is the popup's duration, so the level loads one second after the
@@ -57,8 +57,7 @@ public class ch4_travelpoint_fef : ObjectScript {
 				Script.actor.stopPlayer();
 				ScriptShadows.disable_controls();
 				ScriptShadows.disable_cutscene_skip();
-			}
-			if(ScriptShadows.is_player_enabled_alive("carissa")) {
+			} else if(ScriptShadows.is_player_enabled_alive("carissa")) {
 				ScriptShadows.switch_to_player("carissa", false);
 				Script.actor.stopPlayer();
 				ScriptShadows.disable_controls();
