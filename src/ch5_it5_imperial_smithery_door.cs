@@ -31,6 +31,7 @@ public class ch5_it5_imperial_smithery_door : ObjectScript
 
             doorA.PlayAnimation("open", true);
             doorB.PlayAnimation("open", true);
+            StartCoroutine(removeObstacle(0f));
             Script.fx.spawnFX("sfx_double_door_open_2s", "it5_imperial_smithery_door", false);
         }
         else {
