@@ -5,6 +5,8 @@ using UnityEngine;
 /// </summary>
 public class ch5_it6_shadowhand : ActorScript
 {
+    private bool m_handedOver;
+
     public override void Start()
     {
         base.Start();
@@ -18,10 +20,10 @@ public class ch5_it6_shadowhand : ActorScript
     
     public override void OnHit(float damage)
     {
-        // This fires on every hit below 10%, so the obstacles and the dialogue can be triggered
-        // more than once.
-        if (m_actor.lifePercent < 0.1f)
+        // The first hit below 10% unblocks the obstacles and starts the dialogue, once only.
+        if (!m_handedOver && m_actor.lifePercent < 0.1f)
         {
+            m_handedOver = true;
             Script.actor.setNavMeshObstacleEnabled("it6_bf_area_entrance_obstacle", false);
             Script.actor.setNavMeshObstacleEnabled("it6_bf_area_exit_obstacle", false);
 
