@@ -14,6 +14,7 @@ public class ch5_valkarin : ActorScript
     /// </summary>
     private float _cooldownTimer = 0;
     private int _phase = 0;
+    private bool _deathStarted = false;
 
     /// <summary>
     /// Spots run 1 to 4, so starting at 4 means the first teleport picks among spots 1 to 3.
@@ -114,8 +115,12 @@ public class ch5_valkarin : ActorScript
     public override void OnHit(float damage)
     {
         // Life is floored at 1 by minimumLife, so below 2 is the scripted point of defeat.
-        if (m_actor.life < 2)
+        if (m_actor.life < 2 && !_deathStarted)
         {
+            _deathStarted = true;
+            // The partner is the form left to hit after the world switch, so it must not start
+            // the death again.
+            AiActor.owner.gameObject.GetComponent<ch5_valkarin>()._deathStarted = true;
             Game.DoCoroutine(ValkarinDeath());
         }
 
