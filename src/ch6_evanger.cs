@@ -4,6 +4,8 @@ using UnityEngine;
 
 public class ch6_evanger : ActorScript
 {
+	private bool m_deathStarted;
+
 	public override void Awake()
 	{
 		base.Awake();
@@ -35,10 +37,11 @@ public class ch6_evanger : ActorScript
 
 	public override void OnHit(float damage)
 	{
-		// With minimum life 1, life under 2 means the actor is at its floor. Every hit below that
-		// starts another coroutine.
-		if (m_actor.life < 2f)
+		// With minimum life 1, life under 2 means the actor is at its floor. The first hit below
+		// that starts the death coroutine; later hits do not.
+		if (m_actor.life < 2f && !m_deathStarted)
 		{
+			m_deathStarted = true;
 			Game.DoCoroutine(EvangerDeath());
 		}
 	}
