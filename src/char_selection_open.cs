@@ -101,6 +101,15 @@ public class char_selection_open : ObjectScript
 		}
 	}
 
+	private void OnDestroy()
+	{
+		// The handler stays while the shrine is disabled, as it fades the shrine back in for its
+		// world; a destroyed shrine drops it.
+		if(Game.Instance != null) {
+			Game.Instance.worldChangeStarted -= this.OnWorldChanged;
+		}
+	}
+
     public override void OnHit (float damage) {
 
     }
