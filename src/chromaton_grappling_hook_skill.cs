@@ -55,6 +55,8 @@ public class chromaton_grappling_hook_skill : SkillScript
 		if (Game.player != m_caster)
 		{
 			OnFinish(m_proj);
+			_active = false;
+			return;
 		}
 
 		if (m_spt)
