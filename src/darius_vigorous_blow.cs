@@ -38,11 +38,13 @@ public class darius_vigorous_blow : SkillScript
 		// timeout arrive in the same frame.
 		if (!m_destroyed)
 		{
-			// These unsubscribes run before the null check on m_casterPawn below, so a
-			// non-PawnController caster throws here.
-			m_casterPawn.onAttackDelegate -= OnCasterAttack;
-			m_casterPawn.onBeforeCast -= OnBeforeCasterCast;
-			m_casterPawn.onDeathDelegate -= OnCasterDeath;
+			// These unsubscribes only apply when the caster is a PawnController.
+			if (m_casterPawn != null)
+			{
+				m_casterPawn.onAttackDelegate -= OnCasterAttack;
+				m_casterPawn.onBeforeCast -= OnBeforeCasterCast;
+				m_casterPawn.onDeathDelegate -= OnCasterDeath;
+			}
 
 			if (rpgEffectForNextAttack && m_casterPawn)
 			{
@@ -67,14 +69,17 @@ public class darius_vigorous_blow : SkillScript
 		}
 
 		// Removing each handler before adding it keeps a repeated cast from subscribing twice.
-		m_casterPawn.onAttackDelegate -= OnCasterAttack;
-		m_casterPawn.onAttackDelegate += OnCasterAttack;
+		if (m_casterPawn != null)
+		{
+			m_casterPawn.onAttackDelegate -= OnCasterAttack;
+			m_casterPawn.onAttackDelegate += OnCasterAttack;
 
-		m_casterPawn.onBeforeCast -= OnBeforeCasterCast;
-		m_casterPawn.onBeforeCast += OnBeforeCasterCast;
+			m_casterPawn.onBeforeCast -= OnBeforeCasterCast;
+			m_casterPawn.onBeforeCast += OnBeforeCasterCast;
 
-		m_casterPawn.onDeathDelegate -= OnCasterDeath;
-		m_casterPawn.onDeathDelegate += OnCasterDeath;
+			m_casterPawn.onDeathDelegate -= OnCasterDeath;
+			m_casterPawn.onDeathDelegate += OnCasterDeath;
+		}
 
 		m_activated = true;
 		m_timer = 0.0f;
