@@ -79,7 +79,7 @@ public class devourer_real_freeze_chain : SkillScript
 
                         // Each hit draws a line to the next actor only, so the last one in the
                         // list draws none.
-                        if (line != null && m_currentChain < m_actorsToHit.Count - 1)
+                        if (line != null && m_currentChain < m_actorsToHit.Count - 1 && m_actorsToHit[m_currentChain + 1])
                         {
                             var trail = Instantiate(line,
                                 ai.GetBodyMarker(Actor.BodyMarker.BodyCenter).position, Quaternion.identity);
