@@ -88,6 +88,7 @@ public class dialogue_zaar_startzaarbattlethole {
         // Controls are re-enabled at End, after the dialogue closes, rather than when the dialogue
         // reopens.
         ScriptShadows.enable_controls();
+        ScriptShadows.enable_cutscene_skip();
         Script.actor.actorTeleport("zaar_npc", "ch1_nc_arenabox_fight_elite02");
         Script.actor.makeHostile("zaar_npc", true);
         // A helper state of 2 on ch2emptythole selects main2_6 step 5. Any other value advances
