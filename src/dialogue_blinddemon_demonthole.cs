@@ -2,7 +2,7 @@ public static class dialogue_blinddemon_demonthole {
     public static void Start() {
         ScriptShadows.follow_player();
 		Script.actor.playerLookatActor("ch6_blind_demon");
-        ScriptShadows.dialogue_init_add_question("#100027", "#61136", "#111", Start00);
+        ScriptShadows.dialogue_init_add_question("#100027", "#61136", "#111", BlindDemonSpawn);
     }
 	
 	/// <summary>
