@@ -48,7 +48,7 @@ public static class dialogue_fallen_lowkyaenter
         ScriptShadows.follow_player();
 
         ScriptShadows.dialogue_init("#100043", "#11590");
-        ScriptShadows.dialogue_add_question("#111", "Main04");
+        ScriptShadows.dialogue_add_question("#111", "Main03");
     }
 
     public static void Main03()
