@@ -45,14 +45,14 @@ public static class dialogue_fotress_personal
         ScriptShadows.follow_player();
         ScriptShadows.dialogue_init("#100043", "#12519");
         // The ch3demon helper at 2 adds one extra line, then rejoins the shared path. Without it
-        // the script skips straight to 07.
+        // the script goes straight to 05.
         if (Script.quest.getQuestHelperState("ch3demon") == 2)
         {
             ScriptShadows.dialogue_add_question("#111", "Main_Jasker_05A");
         }
         else
         {
-            ScriptShadows.dialogue_add_question("#111", "Main_Jasker_07");
+            ScriptShadows.dialogue_add_question("#111", "Main_Jasker_05");
         }
     }
 
