@@ -425,9 +425,9 @@ public static class dialogue_graabak_ch6
 	public static void FightWonUltimate04()
 	{
 		ScriptShadows.follow_player();
-		// This rejoins the normal path at FightWon06, so FightWonUltimate05 is never reached from
-		// this chain.
-		ScriptShadows.dialogue_init_add_question("#100000", "#18543", "#111", FightWon06);
+		// This continues the rescue path at FightWonUltimate05, which then rejoins the normal
+		// path at Krenze01.
+		ScriptShadows.dialogue_init_add_question("#100000", "#18543", "#111", FightWonUltimate05);
 	}
 
 	public static void FightWonUltimate05()
