@@ -41,7 +41,7 @@ public class dialogue_it5_entrance {
     
     public static void Other02() {
         ScriptShadows.follow_player();
-        ScriptShadows.dialogue_init("#100043", "#13106");
+        ScriptShadows.dialogue_init("#100043", "#13105");
         ScriptShadows.dialogue_add_question("#111", "Other03");
     }
     
