@@ -971,9 +971,9 @@ public class dialogue_kiri_demo
     {
         ScriptShadows.follow_actor("ch2_un_kiri");
         ScriptShadows.dialogue_init("#100055", "#14604");
-        // Carissa goes through the same rescue sequence as the other heroes, so her path also ends
-        // in the shared outro.
-        ScriptShadows.dialogue_add_question("#111", "FreeingKiri01");
+        // Carissa's path continues to her own closing line, which leads to her teleport and quest
+        // stage.
+        ScriptShadows.dialogue_add_question("#111", "OutroCarissaA03");
     }
 
     public static void OutroCarissaA03()
