@@ -10,9 +10,9 @@ public class dialogue_korshak
 	public static void Start()
 	{
 		// Runs on every conversation start, not only the first. While all seven helpers stay at 1
-		// the sympathy event is sent and "ch5surasympathy" is set to 2 again each time, so the Add
-		// is repeated per visit unless other code moves one of these helpers off 1.
-		if (Script.quest.getQuestHelperState("ch5oldoneeye") == 1 && Script.quest.getQuestHelperState("ch5arukai") == 1 && Script.quest.getQuestHelperState("ch5raq") == 1 && Script.quest.getQuestHelperState("ch5kangshak") == 1 && Script.quest.getQuestHelperState("ch5hror") == 1 && Script.quest.getQuestHelperState("ch5angaak") == 1 && Script.quest.getQuestHelperState("ch5golg") == 1)
+		// and "ch5surasympathy" is not yet 2, the sympathy event is sent and "ch5surasympathy" is
+		// set to 2, so the Add happens only once.
+		if (Script.quest.getQuestHelperState("ch5surasympathy") != 2 && Script.quest.getQuestHelperState("ch5oldoneeye") == 1 && Script.quest.getQuestHelperState("ch5arukai") == 1 && Script.quest.getQuestHelperState("ch5raq") == 1 && Script.quest.getQuestHelperState("ch5kangshak") == 1 && Script.quest.getQuestHelperState("ch5hror") == 1 && Script.quest.getQuestHelperState("ch5angaak") == 1 && Script.quest.getQuestHelperState("ch5golg") == 1)
 		{
 			ShadowNetwork.SendEvent(ShadowNetwork.EventType.SYMPATHY_FOR_THE_SURA, NetworkManager.EventValueOp.Add);
 			Script.quest.setQuestHelperState("ch5surasympathy", 2);
