@@ -450,7 +450,7 @@ public class dialogue_krenze_oracle
 	{
 		ScriptShadows.follow_actor("ch6_krenze");
 		// Bonekey and Shadowhand both end in the shared LychCrag chain.
-		ScriptShadows.dialogue_init_add_question("#100042", "#61036", "#111", LychCrag01);
+		ScriptShadows.dialogue_init_add_question("#100042", "#61037", "#111", LychCrag01);
 	}
 
 	public static void Shadowhand01()
