@@ -592,6 +592,7 @@ public class dialogue_kyallisar_jebel
 	
 	public static void JebMausReturn49_02()
 	{
+		Script.dialogue.showDialogue();
 		ScriptShadows.follow_actor("ch4_jebel");
 		{
 			ScriptShadows.dialogue_init("#100085", "#12461");
