@@ -842,7 +842,7 @@ public static class dialogue_kyallisar_torture
 		ScriptShadows.follow_actor("ch4_mara");
 
         ScriptShadows.dialogue_init("#100092", "#14888");
-        ScriptShadows.dialogue_add_question("#111", "Carissa_Torture_03");
+        ScriptShadows.dialogue_add_question("#111", "CarissaTortureFx");
 	}
 
 	/// <summary>
