@@ -165,8 +165,8 @@ public class dialogue_saleen
     }
 
     /// <summary>
-    /// The next step depends on the hero. Kalig returns to the menu, eria loops back to Intro12_02,
-    /// and archer goes on to Intro12_05. Because these are separate ifs, several questions are
+    /// The next step depends on the hero. Kalig returns to the menu, while eria and archer go on
+    /// to Intro12_05. Because these are separate ifs, several questions are
     /// added when more than one hero is enabled.
     /// </summary>
     public static void Intro12_04()
@@ -180,7 +180,7 @@ public class dialogue_saleen
         if (ScriptShadows.is_enabled_player("eria"))
         {
             ScriptShadows.dialogue_init("#100051", "#5432");
-            ScriptShadows.dialogue_add_question("#111", "Intro12_02");
+            ScriptShadows.dialogue_add_question("#111", "Intro12_05");
         }
         if (ScriptShadows.is_enabled_player("archer"))
         {
