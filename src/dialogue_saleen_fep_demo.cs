@@ -135,15 +135,15 @@ public class dialogue_saleen_fep_demo
 		ScriptShadows.follow_actor("ch2_o_saleen");
 		if (ScriptShadows.is_enabled_player("Kalig"))
 		{
-			// Each hero follows a different route from here: Kalig returns to the menu, eria loops
-			// back to Intro12_02, and archer continues to Intro12_05.
+			// From here Kalig returns to the menu, while eria and archer continue to
+			// Intro12_05.
 			ScriptShadows.dialogue_init("#100051", "#5431");
 			ScriptShadows.dialogue_add_question("#111", "MainChoice");
 		}
 		if (ScriptShadows.is_enabled_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100051", "#5432");
-			ScriptShadows.dialogue_add_question("#111", "Intro12_02");
+			ScriptShadows.dialogue_add_question("#111", "Intro12_05");
 		}
 		if (ScriptShadows.is_enabled_player("archer"))
 		{
