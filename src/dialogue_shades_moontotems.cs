@@ -554,39 +554,9 @@ public class dialogue_shades_moontotems {
 	public static System.Collections.IEnumerator FinalTotem_03_Co(float delay)
 	{
 		yield return new WaitForSeconds (delay);
-		bool shade_new_active = Game.Instance.GetActor ("shade_new").gameObject.activeInHierarchy;
+		bool shade_new_active = Game.Instance.GetActor ("shade_waxing").gameObject.activeInHierarchy;
 		
 		if(shade_new_active == false)
-		{
-			yield return new WaitForSeconds(0.5f);
-			Script.fx.spawnFXOnActor("fx_shade_show","shade_new",false);
-			yield return new WaitForSeconds(0.5f);
-			
-			Script.actor.fadeIn ("shade_new", 1.0f);
-			
-			yield return new WaitForSeconds(1.0f);
-			
-			Script.actor.enableActor (true, "shade_new");		
-		}
-
-		ScriptShadows.look_at_player ("shade_new");
-		ScriptShadows.player_look_at ("shade_new");
-		ScriptShadows.follow_actor ("shade_new");
-		ScriptShadows.dialogue_init ("#100090", "#11063");	
-		ScriptShadows.dialogue_add_question ("#111", FinalTotem_04);
-	}
-	
-	public static void FinalTotem_04()
-	{
-		Game.DoCoroutine(FinalTotem_04_Co(0.0f));
-	}
-	
-	public static System.Collections.IEnumerator FinalTotem_04_Co(float delay)
-	{
-		yield return new WaitForSeconds (delay);
-		bool shade_waxing_active = Game.Instance.GetActor ("shade_waxing").gameObject.activeInHierarchy;
-		
-		if(shade_waxing_active == false)
 		{
 			yield return new WaitForSeconds(0.5f);
 			Script.fx.spawnFXOnActor("fx_shade_show","shade_waxing",false);
@@ -602,6 +572,36 @@ public class dialogue_shades_moontotems {
 		ScriptShadows.look_at_player ("shade_waxing");
 		ScriptShadows.player_look_at ("shade_waxing");
 		ScriptShadows.follow_actor ("shade_waxing");
+		ScriptShadows.dialogue_init ("#100090", "#11063");	
+		ScriptShadows.dialogue_add_question ("#111", FinalTotem_04);
+	}
+	
+	public static void FinalTotem_04()
+	{
+		Game.DoCoroutine(FinalTotem_04_Co(0.0f));
+	}
+	
+	public static System.Collections.IEnumerator FinalTotem_04_Co(float delay)
+	{
+		yield return new WaitForSeconds (delay);
+		bool shade_waxing_active = Game.Instance.GetActor ("shade_full").gameObject.activeInHierarchy;
+		
+		if(shade_waxing_active == false)
+		{
+			yield return new WaitForSeconds(0.5f);
+			Script.fx.spawnFXOnActor("fx_shade_show","shade_full",false);
+			yield return new WaitForSeconds(0.5f);
+			
+			Script.actor.fadeIn ("shade_full", 1.0f);
+			
+			yield return new WaitForSeconds(1.0f);
+			
+			Script.actor.enableActor (true, "shade_full");		
+		}
+
+		ScriptShadows.look_at_player ("shade_full");
+		ScriptShadows.player_look_at ("shade_full");
+		ScriptShadows.follow_actor ("shade_full");
 		ScriptShadows.dialogue_init ("#100090", "#11064");	
 		ScriptShadows.dialogue_add_question ("#111", FinalTotem_05);
 	}
