@@ -123,8 +123,7 @@ public class dialogue_zaar_inter_eviakalig
             ScriptShadows.dialogue_init("#100001", "#4362");
         } // end if
         // The Dumb branch has five nodes and then goes straight to Choice02, skipping Main07 to
-        // Main10; Choice01_Dumb05 and Main10 show the same text id, #4366, so both branches close
-        // on the same line.
+        // Main10; Choice01_Dumb05 closes on #4366 and Main10 closes on #4360.
         ScriptShadows.dialogue_add_question("#111", "Choice01_Dumb02");
     }
 
@@ -184,9 +183,8 @@ public class dialogue_zaar_inter_eviakalig
     public static void Main10()
     {
         ScriptShadows.follow_actor("ch1_h_krenze_real");
-        // This reuses #4366 from Choice01_Dumb05, so both routes lead into Choice02 with the same
-        // closing line.
-        ScriptShadows.dialogue_init("#100042", "#4366");
+        // Both routes lead into Choice02, each with its own closing line.
+        ScriptShadows.dialogue_init("#100042", "#4360");
         ScriptShadows.dialogue_add_question("#111", "Choice02");
     }
 
