@@ -105,6 +105,9 @@ public class dlc_necromancer_enemy : ActorScript
 	private bool _canUpdateTeleport = true;
 
 	[NonSerialized]
+	private int _teleportId;
+
+	[NonSerialized]
 	public string[] spawnPlaces = new string[4] { "bf_teleport_A", "bf_teleport_B", "bf_teleport_C", "bf_teleport_D" };
 
 	public void Update()
@@ -408,8 +411,9 @@ public class dlc_necromancer_enemy : ActorScript
 	/// </summary>
 	private IEnumerator SafeCheckTeleport(Helper teleportDestinationHelper, string teleportPoint)
 	{
+		int teleportId = _teleportId;
 		yield return new WaitForSeconds(5f);
-		if (_teleporting)
+		if (_teleporting && teleportId == _teleportId)
 		{
 			_ai.targettable = true;
 			_ai.canTurn = true;
@@ -434,6 +438,7 @@ public class dlc_necromancer_enemy : ActorScript
 	private IEnumerator DoTeleport(string teleportPoint)
 	{
 		Helper teleportDestinationHelper = Script.getHelper(teleportPoint);
+		int teleportId = ++_teleportId;
 		Game.DoCoroutine(SafeCheckTeleport(teleportDestinationHelper, teleportPoint));
 		_teleporting = true;
 		m_actor.canAttack = false;
@@ -457,15 +462,15 @@ public class dlc_necromancer_enemy : ActorScript
 		m_actor.agent.enabled = false;
 		// The stop threshold is one frame's step, 16 * deltaTime. A larger threshold would end
 		// short of the point, and a smaller one could overshoot back and forth.
-		while (Vector3.Distance(_ai.transform.position, teleportDestinationHelper.transform.position) > 16f * Time.deltaTime)
+		while (teleportId == _teleportId && Vector3.Distance(_ai.transform.position, teleportDestinationHelper.transform.position) > 16f * Time.deltaTime)
 		{
 			_ai.LookAt(teleportDestinationHelper.transform.position);
 			_ai.transform.position += _ai.transform.forward * 16f * Time.deltaTime;
 			yield return null;
 		}
-		// The watchdog already finished this teleport, so the restore steps are skipped to avoid
-		// running them twice.
-		if (!_teleporting)
+		// The watchdog already finished this teleport, or a newer teleport took over, so the
+		// restore steps are skipped to avoid running them twice or for the wrong destination.
+		if (!_teleporting || teleportId != _teleportId)
 		{
 			yield break;
 		}
