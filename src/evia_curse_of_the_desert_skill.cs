@@ -33,6 +33,7 @@ public class evia_curse_of_the_desert_skill : SkillScript {
     private bool m_enabled;
     private float m_timer;
     private int m_killedSpawnsCount;
+    private int m_launchedSpawnsCount;
 
     protected void Start()
     {
@@ -58,6 +59,9 @@ public class evia_curse_of_the_desert_skill : SkillScript {
                         m_affectedPawns[i].onDeathDelegateSource -= OnDeath;
                     }
                 }
+
+                if (m_killedSpawnsCount >= m_launchedSpawnsCount)
+                    Destroy(gameObject);
             }
         }
     }
@@ -66,6 +70,7 @@ public class evia_curse_of_the_desert_skill : SkillScript {
     {
         m_caster = caster;
         m_killedSpawnsCount = 0;
+        m_launchedSpawnsCount = 0;
         m_affectedPawns.Clear();
 
         var position = target ? target.position : transform.position;
@@ -168,6 +173,7 @@ public class evia_curse_of_the_desert_skill : SkillScript {
 
             // The slot is reserved at launch, before the minion exists.
             spawnsCount++;
+            m_launchedSpawnsCount++;
 
             proj.Launch();
         }
@@ -199,7 +205,7 @@ public class evia_curse_of_the_desert_skill : SkillScript {
         m_killedSpawnsCount++;
 
         // The object is destroyed once every affected pawn's expected minions have expired, e.g. 3
-        // pawns * 2 = 6 kills. If the cap cut spawns short, this is never reached.
+        // pawns * 2 = 6 kills. If fewer were launched, Update destroys it after the duration.
         if(m_killedSpawnsCount >= m_affectedPawns.Count * spawnCountOnDeath)
         {
             DestroyImmediate(gameObject);
