@@ -198,6 +198,9 @@ public class falon_hunters_net : SkillScript {
 
 			// Deregister projectile hit event
 			spawnedProjectile.finishedDelegate -= ProjectileFinished;
+			if (spawn) {
+				spawnedProjectile.finishedDelegate -= spawn.ProjectileFinished;
+			}
 			spawnedProjectile.End(spawnedProjectile.transform.position);
 			spawnedProjectile = null;
 
