@@ -68,10 +68,10 @@ public class falon_hunters_net_projectile_controller : MonoBehaviour
 
     if (_incresing)
     {
-      // The iterations-squared test equals bounces only on particular counts (for example 2*2 ==
-      // 4), so those rises reach full maxY and the others are scaled by
+      // Only the first rise, while _iterations still equals bounces, reaches full maxY; later
+      // rises are scaled by
       // nextBounceHeightMultiplier.
-      if (_value > (maxY * ((_iterations * _iterations == bounces) ? 1 : nextBounceHeightMultiplier)))
+      if (_value > (maxY * ((_iterations == bounces) ? 1 : nextBounceHeightMultiplier)))
       {
         _incresing = false;
         _decreasing = true;
