@@ -206,6 +206,7 @@ public class fractura : ActorScript
     {
         if(m_currentWave >= waves.Length) return;
         
+        _shielded = true;
         Script.actor.addImunity(m_actor.uniqueName, Actor.ImmunityType.Damage);
         
         if(m_shieldFx == null)
