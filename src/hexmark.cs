@@ -137,7 +137,7 @@ public class hexmark : ObjectScript
 			gem = RuneManager.Instance.GetRandomRune(itemTier, ref random);
 			// The drop roll uses Unity's global random, not the seeded generator, so whether a gem
 			// drops is not repeatable.
-			if (UnityEngine.Random.Range(0, 100) < randomEssences[i].dropChance)
+			if (!(gem == null) && UnityEngine.Random.Range(0, 100) < randomEssences[i].dropChance)
 			{
 				Script.spawn.spawnEssence(gem.name, 1u, m_object.transform.position);
 			}
