@@ -103,6 +103,7 @@ public class ironclad_roll_skill : SkillScript
                 }
                 else if (m_hitActors.Contains(actor))
                 {
+                    actor.RemoveRPGEffect(effect, m_caster.gameObject);
                     m_hitActors.Remove(actor);
                 }
             }
@@ -169,8 +170,11 @@ public class ironclad_roll_skill : SkillScript
         }
         m_hitActors.Clear();
 
-        m_caster.turnSpeed = m_origTurnSpeed;
-        m_caster.moveSpeed = m_origMoveSpeed;
+        if (m_caster)
+        {
+            m_caster.turnSpeed = m_origTurnSpeed;
+            m_caster.moveSpeed = m_origMoveSpeed;
+        }
 
         ScriptedRPGSkill ss = parent as ScriptedRPGSkill;
         ss.HardRemoveFromScene();
