@@ -54,13 +54,12 @@ public class kalig_pain_erruption_skill : SkillScript
                             config.noMiss = true;
                             if (m_totalDamageTaken > 0)
                             {
-                                // The total is scaled in place inside the loop, so with a
-                                // percentage other than 100 every later enemy sees it scaled
-                                // again; at 50% the second enemy gets a quarter of the base.
-                                m_totalDamageTaken *= explosionDamageFromTakenDamagePercentual * 0.01f;
+                                // The total is scaled into a local value, so every enemy sees
+                                // the same scaled total.
+                                float scaledTotal = m_totalDamageTaken * explosionDamageFromTakenDamagePercentual * 0.01f;
                                 // The total is split by the number of Actor hits counted; damage
                                 // from non-Actor sources raises the total but not the count.
-                                float damage = m_totalDamageTaken / _damagersCount;
+                                float damage = scaledTotal / Mathf.Max(1, _damagersCount);
                                 // Each hit is capped at maxDamage, 500 by default.
                                 damage = Mathf.Min(maxDamage, damage);
                                 ai.DealDamage(damage, m_caster.gameObject, config);
