@@ -32,7 +32,7 @@ public class necromancer_enemy_ritual_skill : SkillScript
             {
                 if (_invertDirection)
                 {
-                    if (_currentIndex > 0)
+                    if (_currentIndex >= 0)
                     {
                         for (int c = 0; c < _currentSidePoints[_currentIndex].entities.Length; c++)
                         {
@@ -50,9 +50,9 @@ public class necromancer_enemy_ritual_skill : SkillScript
                 }
                 else
                 {
-                    // The forward walk stops at Length - 1, so the last row is never exploded; the
-                    // reverse walk likewise never reaches index 0.
-                    if (_currentIndex < _currentSidePoints.Length - 1)
+                    // The forward walk explodes every row up to and including the last; the
+                    // reverse walk likewise reaches index 0.
+                    if (_currentIndex < _currentSidePoints.Length)
                     {
                         for (int c = 0; c < _currentSidePoints[_currentIndex].entities.Length; c++)
                         {
