@@ -55,6 +55,12 @@ public class shadowhand_cursed_ground : SkillScript
             }
             else
             {
+                PawnController pawn = m_caster as PawnController;
+                if (pawn)
+                {
+                    pawn.SetAnimationSpeedFor(pawn.GetSkill(parent.originalName), baseAnimationSpeed);
+                    pawn.SetSkillManaCost(parent.originalName, manaCost);
+                }
                 Destroy(rootSpawn.gameObject);
             }
         }
