@@ -216,7 +216,7 @@ public class taymurian_shaman_greyclaw : ActorScript
                 }
             case GreyclawPhase.Phase2:
                 {
-                    Game.DoCoroutine(SpawnStormFuryElite());
+                    Game.DoCoroutine(SpawnStormFury());
 
                     break;
                 }
