@@ -7,6 +7,8 @@ using UnityEngine;
 /// </summary>
 public class ti_trap_axe_paka : ObjectScript
 {
+    private bool trapDisabled = false;
+
     public void Awake()
     {
         base.Awake();
@@ -33,6 +35,7 @@ public class ti_trap_axe_paka : ObjectScript
           
         // The trap state changes only after the 1 s pull animation.
         Script.quest.setQuestHelperState("gos_axetrap", 2);
+        trapDisabled = true;
         
         Script.helper.setLoopAnimation("AxeTrap", false);
         Script.fx.enableFX(false, "sfx_axe_trap_rotate");
@@ -59,6 +62,6 @@ public class ti_trap_axe_paka : ObjectScript
 
     public virtual void OnWorldChange(WorldType worldType)
     {
-        Script.fx.enableFX((worldType == WorldType.REALWORLD), "sfx_axe_trap_rotate");
+        Script.fx.enableFX(!trapDisabled && (worldType == WorldType.REALWORLD), "sfx_axe_trap_rotate");
     }
 }
