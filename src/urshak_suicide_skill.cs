@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -23,6 +24,7 @@ public class urshak_suicide_skill : SkillScript
 		int count = Physics.OverlapSphereNonAlloc(caster.GetBodyMarker(Actor.BodyMarker.BodyCenter).position, radius, parent.colliderHits, parent.AttackMask(m_caster));
 		Actor actor = null;
 		AIController pawn = null;
+		HashSet<Actor> hitActors = new HashSet<Actor>();
 
 		for (int i = 0; i < count; ++i)
 		{
@@ -33,6 +35,9 @@ public class urshak_suicide_skill : SkillScript
 			if (actor == null)
 				actor = parent.colliderHits[i].GetComponentInParent<Actor>();
 			if (actor == null)
+				continue;
+
+			if (!hitActors.Add(actor))
 				continue;
 
 			if (actor.isDead)
