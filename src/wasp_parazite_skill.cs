@@ -134,6 +134,8 @@ public class wasp_parazite_skill : SkillScript
                     // it.
                     m_origin = m_target;
                     m_target = ai;
+                    m_paraziting = false;
+                    m_damageIntervalTimer = 0;
 
                     ShootProjectile(m_caster, m_target.transform);
 
