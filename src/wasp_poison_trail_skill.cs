@@ -264,7 +264,7 @@ public class wasp_poison_trail_skill : SkillScript
 
     /// <summary>
     /// Removes the effect from enemies near an expiring node, even if another node still covers
-    /// them. ProccessRPGEffects does not re-add them while they stay in m_actorsToHit.
+    /// them. They are dropped from m_actorsToHit so ProccessRPGEffects re-adds them if still covered.
     /// </summary>
     void RemoveRPGEffectsFromNode(Transform center, float range)
     {
@@ -284,6 +284,7 @@ public class wasp_poison_trail_skill : SkillScript
             if (!tPawn.isDead)
             {
                 tPawn.RemoveRPGEffect(effect, m_caster.gameObject);
+                m_actorsToHit.Remove(tPawn);
             }
         }
     }
