@@ -54,7 +54,11 @@ public class werewolf_graa_wolf : ActorScript
         for (int i = 0; i < shades.Length; i++)
         {
             // Shades are activated before being killed, so inactive ones are killed too; a null
-            // slot here would throw.
+            // slot is skipped.
+            if (shades[i] == null)
+            {
+                continue;
+            }
             shades[i].gameObject.SetActive(true);
             actors.Add(shades[i].GetComponent<Actor>());
         }
