@@ -148,9 +148,8 @@ public class woodman_roots_skill : SkillScript
 
 				AIController trg = objectHit as AIController;
 
-				// objectHit is already non-null here, so this condition is always true and the
-				// later checks never decide anything.
-				if (objectHit || (trg && !trg.isDead && (!trg.summons || (trg.summons && trg.summonState == AIController.SummonState.Summoned)) && effect))
+				// Only live targets that are not unsummoned AI receive the effect, and only when one is set.
+				if (effect && !objectHit.isDead && (!trg || !trg.summons || (trg.summons && trg.summonState == AIController.SummonState.Summoned)))
 				{
 					objectHit.AddRPGEffect(effect, m_caster.gameObject);
 
