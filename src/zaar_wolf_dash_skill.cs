@@ -111,8 +111,8 @@ public class zaar_wolf_dash_skill : SkillScript
 
 		if (pawn)
 		{
-			// Faces away from the target, from target toward caster.
-			pawn.Face2DInstantly(caster.transform.position - target.position);
+			// Faces the target, from caster toward target.
+			pawn.Face2DInstantly(target.position - caster.transform.position);
 		}
 
 		m_fadedOut = false;
