@@ -90,15 +90,15 @@ public class CastBeforeCasterRPGSkill : ActiveRPGSkill
 			// The number of hits is capped by the size of m_colliderHits; any overlaps beyond that
 			// are left out.
 			var hits = Physics.OverlapSphereNonAlloc(position, radius, m_colliderHits, AttackMask(m_caster));
+			var hitActors = new HashSet<Actor>();
 			for (int i = 0; i < hits; i++)
 			{
 				var collider = m_colliderHits[i];
 				if (collider.gameObject)
 				{
-					// Several colliders on one actor each apply the effect, so the actor can
-					// receive it more than once.
+					// An actor with several colliders in the sphere receives the effect only once.
 					var actor = collider.gameObject.GetComponentInParent<Actor>();
-					if (actor)
+					if (actor && hitActors.Add(actor))
 					{
 						actor.AddRPGEffect(effect, m_caster.gameObject);
 					}
