@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -27,6 +28,7 @@ public class AreaEffectApplier:SkillScript
 		Helper hitHelper = Script.getHelper(helper);
 		if(hitHelper)
 		{
+			HashSet<Actor> hitActors = new HashSet<Actor>();
 			switch(areaType)
 			{
 			case AreaType.Box:
@@ -46,10 +48,9 @@ public class AreaEffectApplier:SkillScript
 					for(int i = 0; i < hits; ++i)
 					{
 						Collider hit = m_colliders[i];
-						// An actor with several overlapping colliders gets the effect once per
-						// collider.
+						// An actor with several overlapping colliders gets the effect only once.
 						Actor hittedActor = hit.GetComponentInParent<Actor>();
-						if(hittedActor)
+						if(hittedActor && hitActors.Add(hittedActor))
 						{
 							hittedActor.AddRPGEffect(effect, caster.gameObject, parent.transform.position, null);
 						}
@@ -68,7 +69,7 @@ public class AreaEffectApplier:SkillScript
 					{
 						Collider hit = m_colliders[i];
 						Actor hittedActor = hit.GetComponentInParent<Actor>();
-						if(hittedActor)
+						if(hittedActor && hitActors.Add(hittedActor))
 						{
 							hittedActor.AddRPGEffect(effect, caster.gameObject, parent.transform.position, null);
 						}
