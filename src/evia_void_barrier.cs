@@ -65,14 +65,14 @@ public class evia_void_barrier : SkillScript {
 						}
 					}
 				} else {
+					m_hitProjectiles.Remove(p.Key);
 					p.Key.speed = p.Value.startSpeed;
 					p.Key.infinite = false;
 				}
 			}
 			
-			// Second pass restores start speed for every hostile projectile not slowed this frame.
-			// Since m_hitProjectiles is cleared afterwards, the hit FX respawns on each slowed
-			// projectile every frame.
+			// Second pass restores start speed for every hostile projectile outside the barrier.
+			// m_hitProjectiles keeps projectiles still inside, so the hit FX spawns once on entry.
 			List<Projectile> finalDelayedProjectiles = new List<Projectile>();
 			foreach (var p in Game.Instance.projectiles) {
 				if (!UnityUtils.IsInLayer(Game.player.gameObject.layer, p.Value.targetMask)) {
@@ -91,7 +91,7 @@ public class evia_void_barrier : SkillScript {
 				finalDelayedProjectiles[i].infinite = false;
 			}
 			
-			m_hitProjectiles.Clear();
+			m_hitProjectiles.RemoveAll(hp => hp == null || !Game.Instance.projectiles.ContainsKey(hp));
 			
 			
 			// enemy effects
