@@ -21,6 +21,13 @@ public class skill_shrine_script : ObjectScript, brireto.ISerializable {
         }
     }
 
+    private void OnDestroy() {
+        // The handler stays while the shrine is disabled; a destroyed shrine drops it.
+        if (Game.Instance != null) {
+            Game.Instance.worldChangeStarted -= OnWorldChanged;
+        }
+    }
+
     public override void OnHit(float damage) { }
     public override void OnDeath() { }
 
