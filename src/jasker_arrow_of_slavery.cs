@@ -101,7 +101,7 @@ public class jasker_arrow_of_slavery : SkillScript
                         if (line != null)
                         {
                             // The last target has no successor, so no beam starts from it.
-                            if (m_currentChain < m_actorsToHit.Count - 1)
+                            if (m_currentChain < m_actorsToHit.Count - 1 && m_actorsToHit[m_currentChain + 1])
                             {
                                 var temp_line = Instantiate<GameObject>(line, ai.GetBodyMarker(Actor.BodyMarker.BodyCenter).position, Quaternion.identity);
                                 
