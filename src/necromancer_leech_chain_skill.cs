@@ -78,7 +78,7 @@ public class necromancer_leech_chain_skill : SkillScript
 
                         // Draws the next link from this target to the following one; the last
                         // target draws no outgoing line.
-                        if (line != null && m_currentChain < m_actorsToHit.Count - 1)
+                        if (line != null && m_currentChain < m_actorsToHit.Count - 1 && m_actorsToHit[m_currentChain + 1])
                         {
                             GameObject go = GameObject.Instantiate(line, aiToHit.GetBodyMarker(Actor.BodyMarker.BodyCenter).position, Quaternion.identity);
                             SimpleParticleTrail trail = go.GetComponent<SimpleParticleTrail>();
