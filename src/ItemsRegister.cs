@@ -43,7 +43,7 @@ public sealed class Items : MonoBehaviour {
     }
 
     private void Awake () {
-        if (_instance == (UnityEngine.Object)null) {
+        if (_instance == null) {
             _instance = this;
             foreach (ItemInfo info in allItems) {
                 if (info == null)
