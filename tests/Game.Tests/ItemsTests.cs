@@ -195,7 +195,7 @@ public class ItemsTests
         Assert.True(GuiMain.Instance.inventoryEnabled);
     }
 
-    // Issue 20: the devourer wears his rune kinds and Evia her heavy kinds and staff, both the shared
+    // The devourer wears his rune kinds and Evia her heavy kinds and staff, both the shared
     // ones, in every slot shown for them; a ring taken off the devourer is put on Evia in the inventory
     // (which gives the devourer back when it closes; `char 1` then brings Evia into play).
     [Fact]
@@ -331,7 +331,7 @@ public class ItemsTests
         Assert.Equal(0u, GameStats.gold);
     }
 
-    // Issue 8: the backpack row shows the item's name coloured by its rarity (Utils.Color).
+    // The backpack row shows the item's name coloured by its rarity (Utils.Color).
     [Fact]
     public void ABackpackRowShowsTheNameInTheRarityColour()
     {

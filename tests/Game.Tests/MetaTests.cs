@@ -287,7 +287,7 @@ public class MetaTests
         Assert.Equal(6, ShadowNetwork.GetEventValue(ShadowNetwork.EventType.DARIUS_AND_FALON));
     }
 
-    // ---- DLC (issue 5) ----
+    // ---- DLC ----
 
     [Fact]
     public void DlcIsNotOwnedAndTheConsoleCannotMakeItAvailable()
@@ -371,7 +371,7 @@ public class MetaTests
         Assert.Equal(new Vector3(3f, 0f, 4f), e.position);
     }
 
-    // ---- screen caption (issue 8) ----
+    // ---- screen caption ----
 
     [Fact]
     public void CaptionsShowOneAfterAnotherHigherPriorityFirstThenInTheOrderTheyCame()
