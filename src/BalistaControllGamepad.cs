@@ -193,7 +193,7 @@ public class BalistaControllGamepad : ObjectScript
 			}
 		}
 		// Fades the turn FX out while a pause is in effect.
-		if (m_paused && (bool)m_ballistaTurnFx && !m_ballistaTurnFx.IsFadedOut())
+		if (m_paused && m_ballistaTurnFx && !m_ballistaTurnFx.IsFadedOut())
 		{
 			m_ballistaTurnFx.FadeOut(FX.ComponentMask.All, 3f);
 		}
@@ -222,7 +222,7 @@ public class BalistaControllGamepad : ObjectScript
 		m_fireTimer = fireTimeout;
 		// The fire timer resets even without a BallistaRoot, so a missing root still imposes the
 		// cooldown.
-		if ((bool)balista)
+		if (balista)
 		{
 			ObjectController component = balista.GetComponent<ObjectController>();
 			// The root is made interactable only for the duration of this call and is turned back
@@ -250,7 +250,7 @@ public class BalistaControllGamepad : ObjectScript
 			Script.camera.cameraFollowPlayerInstantly();
 		}
 		InfobarController.Instance.HideRotationButton();
-		if ((bool)m_ballistaTurnFx)
+		if (m_ballistaTurnFx)
 		{
 			m_ballistaTurnFx.RemoveFromScene(true, true);
 			m_ballistaTurnFx = null;

@@ -18,7 +18,7 @@ public class BallistaControl : MonoBehaviour
 	public void Awake()
 	{
 		ObjectController component = GetComponent<ObjectController>();
-		if ((bool)component)
+		if (component)
 		{
 			// The handlers are never unsubscribed. Both the subscriber and the ObjectController
 			// live on the same object.
@@ -31,7 +31,7 @@ public class BallistaControl : MonoBehaviour
 	{
 		// Only turns in the positive direction. The wheel's z angle follows only when the root
 		// accepted the step.
-		if (m_rotating && root.RotateBy(speed) && (bool)wheel)
+		if (m_rotating && root.RotateBy(speed) && wheel)
 		{
 			Vector3 eulerAngles = wheel.transform.eulerAngles;
 			eulerAngles.z += speed;

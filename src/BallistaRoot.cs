@@ -98,7 +98,7 @@ public class BallistaRoot : ObjectScript
 		{
 			actor = go.GetComponentInParent<Actor>();
 		}
-		if ((bool)actor)
+		if (actor)
 		{
 			DamageConfig damageConfig = new DamageConfig();
 			damageConfig.hitAnimation = true;

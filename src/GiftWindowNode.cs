@@ -49,7 +49,7 @@ public class GiftWindowNode : ScriptableObject
 	{
 		this.id = id;
 		nodeRect = thisRect;
-		if ((bool)prevWindow)
+		if (prevWindow)
 		{
 			name = prevWindow.name;
 			// TranslatableText instances are shared by reference with the source node, not

@@ -47,7 +47,7 @@ public class GravityZone : MonoBehaviour
 			NavMeshAgent component = col.GetComponent<NavMeshAgent>();
 			// Agents on a navmesh move through the agent so they stay on the mesh; other objects
 			// are moved directly.
-			if ((bool)component && component.isOnNavMesh)
+			if (component && component.isOnNavMesh)
 			{
 				component.Move(translation);
 			}

@@ -114,11 +114,11 @@ public class GuiLoadList : AScroller
 		string filename = string.Empty;
 		// In-game and main menu may both exist; the main menu filename wins, and deletion is only
 		// offered when one is found.
-		if ((bool)GuiMainMenu.Instance)
+		if (GuiMainMenu.Instance)
 		{
 			filename = GuiMainMenu.Instance.GetSnapshotFilename(loadSlotInfo.snapShotIndex);
 		}
-		else if ((bool)GuiIngameMenu.Instance)
+		else if (GuiIngameMenu.Instance)
 		{
 			filename = GuiIngameMenu.Instance.GetSnapshotFilename(loadSlotInfo.snapShotIndex);
 		}
@@ -133,11 +133,11 @@ public class GuiLoadList : AScroller
 					{
 						if (fileResult == Serialization.DeleteResult.Success)
 						{
-							if ((bool)GuiMainMenu.Instance)
+							if (GuiMainMenu.Instance)
 							{
 								GuiMainMenu.Instance.SetLoadGameScreen();
 							}
-							if ((bool)GuiIngameMenu.Instance)
+							if (GuiIngameMenu.Instance)
 							{
 								GuiIngameMenu.Instance.SetLoadGameScreen();
 							}

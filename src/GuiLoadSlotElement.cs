@@ -27,19 +27,19 @@ public class GuiLoadSlotElement : AScrollerElement
 	protected override void Awake()
 	{
 		base.Awake();
-		if ((bool)selectorBg)
+		if (selectorBg)
 		{
 			selectorBg.SetActive(false);
 		}
-		if ((bool)title)
+		if (title)
 		{
 			title.gameObject.SetActive(true);
 		}
-		if ((bool)date)
+		if (date)
 		{
 			date.gameObject.SetActive(true);
 		}
-		if ((bool)deleteButton)
+		if (deleteButton)
 		{
 			deleteButton.SetActive(false);
 		}
@@ -50,31 +50,31 @@ public class GuiLoadSlotElement : AScrollerElement
 	/// </summary>
 	private void Reset()
 	{
-		if ((bool)selectorBg)
+		if (selectorBg)
 		{
 			selectorBg.SetActive(false);
 		}
-		if ((bool)title)
+		if (title)
 		{
 			title.text = string.Empty;
 		}
-		if ((bool)date)
+		if (date)
 		{
 			date.text = string.Empty;
 		}
-		if ((bool)deleteButton)
+		if (deleteButton)
 		{
 			deleteButton.SetActive(false);
 		}
-		if ((bool)puppet1)
+		if (puppet1)
 		{
 			puppet1.sprite = empty;
 		}
-		if ((bool)puppet2)
+		if (puppet2)
 		{
 			puppet2.sprite = empty;
 		}
-		if ((bool)puppet3)
+		if (puppet3)
 		{
 			puppet3.sprite = empty;
 		}
@@ -105,25 +105,25 @@ public class GuiLoadSlotElement : AScrollerElement
 			return;
 		}
 		GuiLoadList.LoadSlotInfo loadSlotInfo = HolderContent as GuiLoadList.LoadSlotInfo;
-		if ((bool)title && loadSlotInfo != null)
+		if (title && loadSlotInfo != null)
 		{
 			title.text = loadSlotInfo.name;
 		}
-		if ((bool)date)
+		if (date)
 		{
 			date.text = loadSlotInfo.date;
 		}
 		// Index 0 of the list from the mask is never shown; portraits use entries 1 to 3 only.
 		List<string> playersMetaFromMask = Utils.GetPlayersMetaFromMask(loadSlotInfo.mask);
-		if (playersMetaFromMask.Count > 1 && (bool)puppet1)
+		if (playersMetaFromMask.Count > 1 && puppet1)
 		{
 			puppet1.sprite = GetSprite(playersMetaFromMask[1]);
 		}
-		if (playersMetaFromMask.Count > 2 && (bool)puppet2)
+		if (playersMetaFromMask.Count > 2 && puppet2)
 		{
 			puppet2.sprite = GetSprite(playersMetaFromMask[2]);
 		}
-		if (playersMetaFromMask.Count > 3 && (bool)puppet3)
+		if (playersMetaFromMask.Count > 3 && puppet3)
 		{
 			puppet3.sprite = GetSprite(playersMetaFromMask[3]);
 		}
@@ -134,11 +134,11 @@ public class GuiLoadSlotElement : AScrollerElement
 		selectorBg.SetActive(true);
 		GuiAudio.PlaySFX(GuiAudio.SFX.SFX_INVENTORY_HOVER);
 		// The save screen never shows the delete button.
-		if ((bool)GuiIngameMenu.Instance && GuiIngameMenu.Instance.currentPanel == "scr_save")
+		if (GuiIngameMenu.Instance && GuiIngameMenu.Instance.currentPanel == "scr_save")
 		{
 			return;
 		}
-		if ((bool)deleteButton)
+		if (deleteButton)
 		{
 			// Delete is offered only for keyboard and mouse; with other devices it stays hidden.
 			if (VInput.lastActiveDevice == VInput.InputDevice.KeyboardMouse)
@@ -155,7 +155,7 @@ public class GuiLoadSlotElement : AScrollerElement
 	protected override void OnDeselect()
 	{
 		selectorBg.SetActive(false);
-		if ((bool)deleteButton)
+		if (deleteButton)
 		{
 			deleteButton.SetActive(false);
 		}

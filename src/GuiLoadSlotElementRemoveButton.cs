@@ -28,7 +28,7 @@ public class GuiLoadSlotElementRemoveButton : MonoBehaviour
 		m_selector = GetComponent<ManualMouseSelectorNoRay>();
 		m_icon = GetComponent<Image>();
 		m_tooltipObject = GetComponent<GuiToolTipObject>();
-		if ((bool)m_selector)
+		if (m_selector)
 		{
 			// Removing before adding keeps a second Awake from subscribing each handler twice.
 			m_selector.OnClick -= Clicked;
@@ -38,7 +38,7 @@ public class GuiLoadSlotElementRemoveButton : MonoBehaviour
 			m_selector.OnPointerExit -= Deselect;
 			m_selector.OnPointerExit += Deselect;
 		}
-		if ((bool)m_icon)
+		if (m_icon)
 		{
 			m_icon.sprite = m_defaultSprite;
 		}
@@ -46,11 +46,11 @@ public class GuiLoadSlotElementRemoveButton : MonoBehaviour
 
 	public void Select()
 	{
-		if ((bool)m_icon)
+		if (m_icon)
 		{
 			m_icon.sprite = m_selectedSprite;
 		}
-		if ((bool)m_tooltipObject)
+		if (m_tooltipObject)
 		{
 			m_tooltipObject.ShowTooltip();
 		}
@@ -58,11 +58,11 @@ public class GuiLoadSlotElementRemoveButton : MonoBehaviour
 
 	public void Deselect()
 	{
-		if ((bool)m_icon)
+		if (m_icon)
 		{
 			m_icon.sprite = m_defaultSprite;
 		}
-		if ((bool)m_tooltipObject)
+		if (m_tooltipObject)
 		{
 			m_tooltipObject.HideTootip();
 		}
@@ -76,11 +76,11 @@ public class GuiLoadSlotElementRemoveButton : MonoBehaviour
 			return;
 		}
 		// Calls both menus' lists if present; each shows its own confirmation before deleting.
-		if ((bool)GuiIngameMenu.Instance && (bool)GuiIngameMenu.Instance.guiLoadList)
+		if (GuiIngameMenu.Instance && GuiIngameMenu.Instance.guiLoadList)
 		{
 			GuiIngameMenu.Instance.guiLoadList.DeleteSave();
 		}
-		if ((bool)GuiMainMenu.Instance && (bool)GuiMainMenu.Instance.guiLoadList)
+		if (GuiMainMenu.Instance && GuiMainMenu.Instance.guiLoadList)
 		{
 			GuiMainMenu.Instance.guiLoadList.DeleteSave();
 		}
@@ -91,7 +91,7 @@ public class GuiLoadSlotElementRemoveButton : MonoBehaviour
 	/// </summary>
 	public void SetActive(bool active)
 	{
-		if ((bool)m_selector)
+		if (m_selector)
 		{
 			m_selector.Interactable = active;
 		}

@@ -168,7 +168,7 @@ public class GuiPopUp : MonoBehaviour
             // Set first popup as prefab
             m_popupList.Add(0, this);
             m_originalAnchoredPosition = ((transform as RectTransform).anchoredPosition);
-            m_originalBackgroundSprite = ((bool)m_defaultBackgroundImage ? m_defaultBackgroundImage.sprite : null);
+            m_originalBackgroundSprite = (m_defaultBackgroundImage ? m_defaultBackgroundImage.sprite : null);
         }
         // Panels start hidden; BeginDraw activates them.
         gameObject.SetActive(false);

@@ -26,7 +26,7 @@ public class GuiRotationElement : MonoBehaviour
 	{
 		base.gameObject.SetActive(false);
 		base.transform.SetParent(parent, false);
-		if ((bool)m_overHeadBar)
+		if (m_overHeadBar)
 		{
 			m_overHeadBar.visibleRotationElement = false;
 			m_overHeadBar = null;

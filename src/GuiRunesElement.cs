@@ -29,13 +29,13 @@ public class GuiRunesElement : AScrollerElement
 			return;
 		}
 		RunesElement runesElement = HolderContent as RunesElement;
-		if ((bool)categoryBackground)
+		if (categoryBackground)
 		{
 			// Reset to the unselected look because a reused element may still show a previous
 			// selection.
 			categoryBackground.sprite = defaultCategorySprite;
 		}
-		if ((bool)categoryText)
+		if (categoryText)
 		{
 			categoryText.text = runesElement.categoryName;
 			categoryText.color = defaultCategoryTextColor;
@@ -44,11 +44,11 @@ public class GuiRunesElement : AScrollerElement
 
 	protected override void OnSelect()
 	{
-		if ((bool)categoryBackground)
+		if (categoryBackground)
 		{
 			categoryBackground.sprite = selectedCategorySprite;
 		}
-		if ((bool)categoryText)
+		if (categoryText)
 		{
 			categoryText.color = selectedCategoryTextColor;
 		}
@@ -56,11 +56,11 @@ public class GuiRunesElement : AScrollerElement
 
 	protected override void OnDeselect()
 	{
-		if ((bool)categoryBackground)
+		if (categoryBackground)
 		{
 			categoryBackground.sprite = defaultCategorySprite;
 		}
-		if ((bool)categoryText)
+		if (categoryText)
 		{
 			categoryText.color = defaultCategoryTextColor;
 		}

@@ -35,16 +35,16 @@ public class GuiRunesRowElement : AScrollerRowElement
 		// Excluded holders are the slots with a count of zero or below, set by GuiRunesScroller.
 		if (!Holder.Excluded)
 		{
-			if ((bool)backgroundImage)
+			if (backgroundImage)
 			{
 				backgroundImage.sprite = defaultRuneBackground;
 				backgroundImage.material = null;
 			}
-			if ((bool)countText)
+			if (countText)
 			{
 				countText.text = asElement.count.ToString();
 			}
-			if ((bool)RuneManager.Instance && (bool)foregroundImage)
+			if (RuneManager.Instance && foregroundImage)
 			{
 				// When the item already holds this category, the lock sprite replaces the rune
 				// art.
@@ -52,15 +52,15 @@ public class GuiRunesRowElement : AScrollerRowElement
 			}
 			return;
 		}
-		if ((bool)backgroundImage)
+		if (backgroundImage)
 		{
 			backgroundImage.sprite = blankRuneBackground;
 		}
-		if ((bool)countText)
+		if (countText)
 		{
 			countText.text = string.Empty;
 		}
-		if ((bool)foregroundImage)
+		if (foregroundImage)
 		{
 			foregroundImage.sprite = emptySprite;
 		}
@@ -70,7 +70,7 @@ public class GuiRunesRowElement : AScrollerRowElement
 	{
 		if (HolderContent is Gem.AsElement)
 		{
-			if ((bool)backgroundImage)
+			if (backgroundImage)
 			{
 				backgroundImage.sprite = selectedRuneBackground;
 				// The selected look also needs this material; OnDeselect and OnSet put it back to
@@ -84,7 +84,7 @@ public class GuiRunesRowElement : AScrollerRowElement
 	{
 		if (HolderContent is Gem.AsElement)
 		{
-			if ((bool)backgroundImage)
+			if (backgroundImage)
 			{
 				backgroundImage.sprite = defaultRuneBackground;
 				backgroundImage.material = null;

@@ -460,7 +460,7 @@ public class GuiRunesWindow : MonoBehaviour
                         // On confirmation the rune is added, rarity goes up one step, and one rune
                         // of that type leaves stock. Going back to the backpack before refreshing
                         // makes the refreshed list show the new state.
-                        if ((bool)result)
+                        if (result)
                         {
                             GuiAudio.PlaySFX(GuiAudio.SFX.SFX_ENCHANTMENT_PROCESS);
                             m_selectedItem.AddGem(runeGem.runeType);

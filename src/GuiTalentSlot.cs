@@ -132,7 +132,7 @@ public class GuiTalentSlot : MonoBehaviour
 
 	public void StoreTalentToSlot(TalentRPGSkill talent, int slot)
 	{
-		if ((bool)Game.player)
+		if (Game.player)
 		{
 			// storedTalents is keyed by slot index; Add on a dictionary throws if the key is
 			// already present, so a slot must be stored only once.
@@ -204,12 +204,12 @@ public class GuiTalentSlot : MonoBehaviour
 				break;
 			}
 		}
-		if ((bool)foreground)
+		if (foreground)
 		{
 			// Icons are forced to 64 by 64 whatever their native size.
 			foreground.GetComponent<RectTransform>().sizeDelta = new Vector2(64f, 64f);
 		}
-		if ((bool)background)
+		if (background)
 		{
 			background.SetNativeSize();
 		}
@@ -275,7 +275,7 @@ public class GuiTalentSlot : MonoBehaviour
 
 	public void SelectSlot()
 	{
-		if ((bool)Game.player)
+		if (Game.player)
 		{
 			// Free reachable slots refresh the talent list; locked or used slots show it empty.
 			if (Game.player.level >= requiredLevel && GetTalentSlotState() != TalentStates.Used)

@@ -38,7 +38,7 @@ public class InputFieldNavigation : MonoBehaviour
 		float unscaledTime = Time.unscaledTime;
 		// Submit only takes effect while this object holds selection, so other fields ignore the
 		// same press.
-		if (system.currentSelectedGameObject == base.gameObject && Input.GetButtonDown(m_customInputModel.submitButton) && (bool)m_inputField)
+		if (system.currentSelectedGameObject == base.gameObject && Input.GetButtonDown(m_customInputModel.submitButton) && m_inputField)
 		{
 			// The field is deactivated before selection moves to the selector, so typing ends
 			// before focus leaves.

@@ -64,7 +64,7 @@ public class InventoryButtonsController : MonoBehaviour
 	/// </summary>
 	public static void RegisterButton(GuiButton.ButtonAction action, UnityAction unityAction = null, bool locked = false, Vector2 offset = default(Vector2))
 	{
-		if ((bool)m_instance)
+		if (m_instance)
 		{
 			m_instance.m_offset = offset;
 			m_instance.RegisterButtonLocal(action, unityAction, locked);
@@ -79,7 +79,7 @@ public class InventoryButtonsController : MonoBehaviour
 
 	public static void UnregisterButton(GuiButton.ButtonAction action)
 	{
-		if ((bool)m_instance)
+		if (m_instance)
 		{
 			m_instance.UnregisterButtonLocal(action);
 		}
@@ -93,7 +93,7 @@ public class InventoryButtonsController : MonoBehaviour
 
 	public static void UnregisterAllButon()
 	{
-		if ((bool)m_instance)
+		if (m_instance)
 		{
 			m_instance.UnregisterAllButtonLocal();
 		}
@@ -105,7 +105,7 @@ public class InventoryButtonsController : MonoBehaviour
 	/// </summary>
 	public static void ChangeButton(GuiButton.ButtonAction actionsThis, GuiButton.ButtonAction actionsFor, UnityAction unityAction = null, bool locked = false, Vector2 offset = default(Vector2))
 	{
-		if ((bool)m_instance)
+		if (m_instance)
 		{
 			m_instance.ChangeButtonLocal(actionsThis, actionsFor, unityAction, locked);
 		}
@@ -284,7 +284,7 @@ public class InventoryButtonsController : MonoBehaviour
 			if (buttons.gameObject.activeSelf)
 			{
 				RectTransform rectTransform = buttons.gameObject.transform as RectTransform;
-				if ((bool)rectTransform)
+				if (rectTransform)
 				{
 					LayoutRebuilder.ForceRebuildLayoutImmediate(rectTransform);
 				}

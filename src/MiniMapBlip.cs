@@ -93,7 +93,7 @@ public class MiniMapBlip : MonoBehaviour
 	{
 		// The flag makes repeated calls no-ops, so the popup is shown once per hover rather than
 		// once per frame.
-		if ((bool)GuiMain.Instance && (bool)GuiMain.Instance.tooltipWindow && !m_isShowingTooltip)
+		if (GuiMain.Instance && GuiMain.Instance.tooltipWindow && !m_isShowingTooltip)
 		{
 			GuiMain.Instance.tooltipWindow.ShowTooltipPopup(base.gameObject, toolTipTextKey, offset);
 			m_isShowingTooltip = true;
@@ -102,7 +102,7 @@ public class MiniMapBlip : MonoBehaviour
 
 	public void HideToolTip()
 	{
-		if ((bool)GuiMain.Instance && (bool)GuiMain.Instance.tooltipWindow && m_isShowingTooltip)
+		if (GuiMain.Instance && GuiMain.Instance.tooltipWindow && m_isShowingTooltip)
 		{
 			GuiMain.Instance.tooltipWindow.HideTooltipPopup();
 			m_isShowingTooltip = false;

@@ -140,7 +140,7 @@ public class MiniMapConroller : MonoBehaviour
 		Instance = this;
 		parentBigMap.SetActive(false);
 		minimap = map.GetComponent<MiniMap>();
-		if ((bool)mapLocation)
+		if (mapLocation)
 		{
 			mapLocation.text = GFLanguageManager.GetTextValue(Scenes.GetCurrentSceneDisplayName());
 		}
@@ -179,7 +179,7 @@ public class MiniMapConroller : MonoBehaviour
 		GameObject blipObject = Object.Instantiate(player, new Vector3(0f, 0f, 0f), Quaternion.identity);
 		blipObject.transform.SetParent(playerCanvas.gameObject.transform, false);
 		MiniMapBlip blip = blipObject.GetComponent<MiniMapBlip>();
-		if ((bool)playerController)
+		if (playerController)
 		{
 			blip.blipImage.sprite = player_1;
 		}
@@ -236,7 +236,7 @@ public class MiniMapConroller : MonoBehaviour
 		{
 			CrateMarker(objectMinimap, out blip);
 			m_minimapObject.Add(objectMinimap, blip);
-			if ((bool)graphicsWorld3d)
+			if (graphicsWorld3d)
 			{
 				QuestManager.Instance.CreateQuestMarker3D(graphicsWorld3d, objectMinimap);
 			}
@@ -289,11 +289,11 @@ public class MiniMapConroller : MonoBehaviour
 		}
 		m_minimapQuest.Remove(markerTransform);
 		Object.Destroy(value.obj);
-		if ((bool)InfobarController.Instance)
+		if (InfobarController.Instance)
 		{
 			InfobarController.Instance.HideQuestMarker(markerTransform.gameObject);
 		}
-		if ((bool)QuestManager.Instance)
+		if (QuestManager.Instance)
 		{
 			QuestManager.Instance.DestroyQuestMarker3D(markerTransform);
 		}
@@ -314,11 +314,11 @@ public class MiniMapConroller : MonoBehaviour
 		}
 		m_minimapQuest.Remove(objTransform);
 		Object.Destroy(value.obj);
-		if ((bool)InfobarController.Instance)
+		if (InfobarController.Instance)
 		{
 			InfobarController.Instance.HideQuestMarker(objTransform.gameObject);
 		}
-		if ((bool)QuestManager.Instance)
+		if (QuestManager.Instance)
 		{
 			QuestManager.Instance.DestroyQuestMarker3D(objTransform);
 		}
@@ -331,11 +331,11 @@ public class MiniMapConroller : MonoBehaviour
 		{
 			m_minimapObject.Remove(objTransform);
 			Object.Destroy(value.gameObject);
-			if ((bool)InfobarController.Instance)
+			if (InfobarController.Instance)
 			{
 				InfobarController.Instance.HideMarker(objTransform.gameObject);
 			}
-			if ((bool)QuestManager.Instance)
+			if (QuestManager.Instance)
 			{
 				QuestManager.Instance.DestroyQuestMarker3D(objTransform);
 			}
@@ -402,7 +402,7 @@ public class MiniMapConroller : MonoBehaviour
 
 	public void VisibleBigMap(bool value)
 	{
-		if ((bool)mapLocation)
+		if (mapLocation)
 		{
 			mapLocation.gameObject.SetActive(!value);
 		}
@@ -412,7 +412,7 @@ public class MiniMapConroller : MonoBehaviour
 		// centring would use the old layout.
 		minimap.SwitchBoundryPositions();
 		ReparentMap();
-		if ((bool)playerHelper && (bool)playerHelperBig)
+		if (playerHelper && playerHelperBig)
 		{
 			playerHelper.SetActive(!value);
 			playerHelperBig.SetActive(value);
@@ -436,7 +436,7 @@ public class MiniMapConroller : MonoBehaviour
 			InventoryHintsController.RegisterHint(InventoryHintsController.Hint.MouseMiddleClick, GuiButton.ButtonAction.MapResetZoom);
 			InventoryHintsController.RegisterHint(InventoryHintsController.Hint.Enter, Game.isDreamworld ? GuiButton.ButtonAction.MapChangeToReal : GuiButton.ButtonAction.MapChangeToDream);
 			InventoryHintsController.RegisterHint(InventoryHintsController.Hint.Esc, GuiButton.ButtonAction.Close);
-			if ((bool)m_mapNameText)
+			if (m_mapNameText)
 			{
 				int currentSceneDisplayName = Scenes.GetCurrentSceneDisplayName();
 				if (currentSceneDisplayName >= 0)
@@ -452,12 +452,12 @@ public class MiniMapConroller : MonoBehaviour
 			Quest activeQuest = QuestManager.activeQuest;
 			if (activeQuest != null)
 			{
-				if ((bool)m_questNameText)
+				if (m_questNameText)
 				{
 					m_questNameText.gameObject.SetActive(true);
 					m_questNameText.text = activeQuest.displayText.text;
 				}
-				if ((bool)m_questDescText)
+				if (m_questDescText)
 				{
 					QuestStateInfo questStateInfo = activeQuest.GetQuestStateInfo(activeQuest.state);
 					if (questStateInfo != null)
@@ -465,7 +465,7 @@ public class MiniMapConroller : MonoBehaviour
 						m_questDescText.gameObject.SetActive(true);
 						m_questDescText.text = questStateInfo.text.text;
 					}
-					else if ((bool)m_questDescText)
+					else if (m_questDescText)
 					{
 						m_questDescText.gameObject.SetActive(false);
 					}
@@ -473,16 +473,16 @@ public class MiniMapConroller : MonoBehaviour
 			}
 			else
 			{
-				if ((bool)m_questNameText)
+				if (m_questNameText)
 				{
 					m_questNameText.gameObject.SetActive(false);
 				}
-				if ((bool)m_questDescText)
+				if (m_questDescText)
 				{
 					m_questDescText.gameObject.SetActive(false);
 				}
 			}
-			if ((bool)m_backgroundBack)
+			if (m_backgroundBack)
 			{
 				m_backgroundBack.SetActive(true);
 			}
@@ -504,7 +504,7 @@ public class MiniMapConroller : MonoBehaviour
 			Game.Instance.ChangeMinimapImageTo(Game.MinimapImage.Current);
 			BackgroundBack.ChangeBlackAlphaToDefault();
 			BackgroundBack.RestoreState();
-			if ((bool)m_backgroundBack)
+			if (m_backgroundBack)
 			{
 				m_backgroundBack.SetActive(false);
 			}
@@ -527,7 +527,7 @@ public class MiniMapConroller : MonoBehaviour
 
 	private void CloseButton()
 	{
-		if ((bool)GuiMain.Instance)
+		if (GuiMain.Instance)
 		{
 			GuiMain.Instance.SetMapEnabled(false);
 		}
@@ -536,7 +536,7 @@ public class MiniMapConroller : MonoBehaviour
 	private void ChangeMapWorldImage()
 	{
 		m_currentMapWorldIsDream = !m_currentMapWorldIsDream;
-		if ((bool)Game.Instance)
+		if (Game.Instance)
 		{
 			Game.Instance.ChangeMinimapImageTo(m_currentMapWorldIsDream ? Game.MinimapImage.Dream : Game.MinimapImage.Normal);
 		}
@@ -577,7 +577,7 @@ public class MiniMapConroller : MonoBehaviour
 	{
 		// Pointer selection only happens with a gamepad on the big map, and not while the map is
 		// panning.
-		bool gamepadOnBigMap = VInput.lastActiveDevice == VInput.InputDevice.Gamepad && (bool)minimap && minimap.visibleBigMinimap;
+		bool gamepadOnBigMap = VInput.lastActiveDevice == VInput.InputDevice.Gamepad && minimap && minimap.visibleBigMinimap;
 		bool canSelect = gamepadOnBigMap && !minimap.IsMoving;
 		Vector2 pointerPosition = (minimap ? minimap.PointerPosition : default(Vector2));
 		Vector2 mapPosition = (minimap ? minimap.MapPosition : default(Vector2));
@@ -595,7 +595,7 @@ public class MiniMapConroller : MonoBehaviour
 			// entries are not removed here.
 			if (!(questEntry.Key == null))
 			{
-				bool isVisible = kv.Value && (bool)kv.Value.blipImage && kv.Value.blipImage.enabled;
+				bool isVisible = kv.Value && kv.Value.blipImage && kv.Value.blipImage.enabled;
 				if (!isVisible)
 				{
 					continue;
@@ -621,7 +621,7 @@ public class MiniMapConroller : MonoBehaviour
 			ComputePosition(objectEntry, minimap, true);
 			if (!(objectEntry.Key == null))
 			{
-				bool isVisible = objectEntry.Value && (bool)objectEntry.Value.blipImage && objectEntry.Value.blipImage.enabled;
+				bool isVisible = objectEntry.Value && objectEntry.Value.blipImage && objectEntry.Value.blipImage.enabled;
 				if (!isVisible)
 				{
 					continue;
@@ -646,7 +646,7 @@ public class MiniMapConroller : MonoBehaviour
 			ComputePosition(new KeyValuePair<Transform, MiniMapBlip>(actorEntry.Key.transform, actorBlip), minimap);
 			if (!(actorEntry.Key == null) && actorBlip.gameObject.activeSelf)
 			{
-				bool isVisible = actorBlip && (bool)actorBlip.blipImage && actorBlip.blipImage.enabled;
+				bool isVisible = actorBlip && actorBlip.blipImage && actorBlip.blipImage.enabled;
 				if (!isVisible)
 				{
 					continue;
@@ -740,7 +740,7 @@ public class MiniMapConroller : MonoBehaviour
 			if (!UnityUtils.IsInBoundsTopDown(minimapBounds, pair.Key.position))
 			{
 				value.blipImage.enabled = false;
-				if ((bool)value.blipFade)
+				if (value.blipFade)
 				{
 					value.blipFade.Hide();
 				}
@@ -752,7 +752,7 @@ public class MiniMapConroller : MonoBehaviour
 			if (checkForFog && minimap.GetFogAlphaAt(pair.Key.position) > 0.8f)
 			{
 				value.blipImage.enabled = false;
-				if ((bool)value.blipFade)
+				if (value.blipFade)
 				{
 					value.blipFade.Hide();
 				}
@@ -762,7 +762,7 @@ public class MiniMapConroller : MonoBehaviour
 				if (!minimap.IsInside(pair.Value.myRecTransform))
 				{
 					value.blipImage.enabled = false;
-					if ((bool)value.blipFade)
+					if (value.blipFade)
 					{
 						value.blipFade.Hide();
 					}
@@ -772,7 +772,7 @@ public class MiniMapConroller : MonoBehaviour
 					value.blipImage.enabled = true;
 					// Hide before FadeIn restarts the fade from fully transparent instead of from
 					// a half-faded state.
-					if ((bool)value.blipFade && value.blipFade.IsFadedOut())
+					if (value.blipFade && value.blipFade.IsFadedOut())
 					{
 						value.blipFade.Hide();
 						value.blipFade.FadeIn();
@@ -782,7 +782,7 @@ public class MiniMapConroller : MonoBehaviour
 			else if (!value.blipImage.enabled)
 			{
 				value.blipImage.enabled = true;
-				if ((bool)value.blipFade && value.blipFade.IsFadedOut())
+				if (value.blipFade && value.blipFade.IsFadedOut())
 				{
 					value.blipFade.Hide();
 					value.blipFade.FadeIn();

@@ -27,7 +27,7 @@ public class PlayerFlag : MonoBehaviour
 			DropDownInstantly();
 			ObjectController component = GetComponent<ObjectController>();
 			// Objects without an ObjectController are skipped.
-			if ((bool)component)
+			if (component)
 			{
 				Script.obj.makeInteractable(component, false);
 			}
@@ -106,7 +106,7 @@ public class PlayerFlag : MonoBehaviour
 		// Suspend until the saved game has loaded, so Game.player refers to the loaded player.
 		yield return new WaitWhile(() => !Game.saveIsLoad);
 		// A player assigned in the inspector is kept; Game.player is only a fallback.
-		if ((bool)Game.Instance && player == null)
+		if (Game.Instance && player == null)
 		{
 			player = Game.player;
 		}

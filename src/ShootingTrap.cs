@@ -77,7 +77,7 @@ public sealed class ShootingTrap : TrapBase
 		if (areaTriggered && initialDelay && m_currentFocus == null)
 		{
 			Actor component = col.GetComponent<Actor>();
-			if ((bool)component && UnityUtils.IsInLayer(component.gameObject.layer, attackMask))
+			if (component && UnityUtils.IsInLayer(component.gameObject.layer, attackMask))
 			{
 				m_currentInterval = Random.Range(attackInterval.x, attackInterval.y);
 				// Example: an interval of 4 gives a timer of 2, so the first shot needs 2 more
@@ -94,7 +94,7 @@ public sealed class ShootingTrap : TrapBase
 			return;
 		}
 		Actor component = col.GetComponent<Actor>();
-		if ((bool)component && UnityUtils.IsInLayer(component.gameObject.layer, attackMask))
+		if (component && UnityUtils.IsInLayer(component.gameObject.layer, attackMask))
 		{
 			m_currentFocus = component.GetBodyMarker(Actor.BodyMarker.BodyCenter);
 			// The threshold scales with attackSpeed, so a larger attackSpeed means a longer wait
@@ -128,7 +128,7 @@ public sealed class ShootingTrap : TrapBase
 		Actor component = col.GetComponent<Actor>();
 		// Only the actor being focused clears the focus, so another leaving actor does not reset
 		// aim.
-		if ((bool)component && UnityUtils.IsInLayer(component.gameObject.layer, attackMask) && component.GetBodyMarker(Actor.BodyMarker.BodyCenter) == m_currentFocus)
+		if (component && UnityUtils.IsInLayer(component.gameObject.layer, attackMask) && component.GetBodyMarker(Actor.BodyMarker.BodyCenter) == m_currentFocus)
 		{
 			m_targetForward = m_startingForward;
 			m_currentFocus = null;
@@ -147,10 +147,10 @@ public sealed class ShootingTrap : TrapBase
 	public override void Update()
 	{
 		base.Update();
-		if (focusIdle && (bool)m_currentFocus)
+		if (focusIdle && m_currentFocus)
 		{
 			Actor component = m_currentFocus.GetComponent<Actor>();
-			if ((bool)component && component.isDead)
+			if (component && component.isDead)
 			{
 				m_targetForward = m_startingForward;
 				m_currentFocus = null;
@@ -181,7 +181,7 @@ public sealed class ShootingTrap : TrapBase
 		if (launchers.Count > 0)
 		{
 			Animator componentInChildren = GetComponentInChildren<Animator>();
-			if ((bool)componentInChildren)
+			if (componentInChildren)
 			{
 				componentInChildren.SetTrigger("shoot");
 			}
@@ -233,7 +233,7 @@ public sealed class ShootingTrap : TrapBase
 
 	public void RearmLaunchers()
 	{
-		if (!(bool)projectile)
+		if (!projectile)
 		{
 			return;
 		}

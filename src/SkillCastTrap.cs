@@ -50,7 +50,7 @@ public sealed class SkillCastTrap : TrapBase
 	public void OnTriggerStay(Collider col)
 	{
 		RPGActor component = col.gameObject.GetComponent<RPGActor>();
-		if ((bool)component && UnityUtils.IsInLayer(component.gameObject.layer, attackMask))
+		if (component && UnityUtils.IsInLayer(component.gameObject.layer, attackMask))
 		{
 			if (!m_enabled)
 			{
@@ -65,7 +65,7 @@ public sealed class SkillCastTrap : TrapBase
 	public void OnTriggerExit(Collider col)
 	{
 		RPGActor component = col.gameObject.GetComponent<RPGActor>();
-		if ((bool)component && UnityUtils.IsInLayer(component.gameObject.layer, attackMask))
+		if (component && UnityUtils.IsInLayer(component.gameObject.layer, attackMask))
 		{
 			// Leaving stops casting but keeps the timer, and the next entry resets it again.
 			m_enabled = false;

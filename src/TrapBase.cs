@@ -22,7 +22,7 @@ public abstract class TrapBase : RPGActor
 		base.Awake();
 		// Level and life are set in both Awake and Start; without a Game instance the actor's own
 		// values stay.
-		if ((bool)Game.Instance)
+		if (Game.Instance)
 		{
 			m_level = Game.Instance.defaultMonsterLevel;
 			if (GameStats.isGamePlus)
@@ -39,7 +39,7 @@ public abstract class TrapBase : RPGActor
 	public override void Start()
 	{
 		base.Start();
-		if ((bool)Game.Instance)
+		if (Game.Instance)
 		{
 			m_level = Game.Instance.defaultMonsterLevel;
 			if (GameStats.isGamePlus)

@@ -40,7 +40,7 @@ public sealed class TriggerTrap : TrapBase
 	private void OnTriggerEnter(Collider col)
 	{
 		RPGActor component = col.gameObject.GetComponent<RPGActor>();
-		if ((bool)component && UnityUtils.IsInLayer(component.gameObject.layer, attackMask))
+		if (component && UnityUtils.IsInLayer(component.gameObject.layer, attackMask))
 		{
 			_OnHit(component);
 		}

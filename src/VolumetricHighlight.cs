@@ -35,7 +35,7 @@ public class VolumetricHighlight : MonoBehaviour
 		foreach (Transform item in base.transform)
 		{
 			MeshRenderer component = item.GetComponent<MeshRenderer>();
-			if ((bool)component)
+			if (component)
 			{
 				// Renderer.materials returns per-renderer instances, so changing intensity leaves
 				// shared materials alone.

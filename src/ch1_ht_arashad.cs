@@ -15,7 +15,7 @@ public class ch1_ht_arashad : ActorScript
 		{
 			// In the demo mode the NPC gives a bark instead of dialogue, and only when the player
 			// can't talk; it can repeat after 7 seconds.
-			if ((bool)Game.player && !Game.player.canDialogue && canBark)
+			if (Game.player && !Game.player.canDialogue && canBark)
 			{
 				Script.player.addPlayerPopup("evia_meta", 5071);
 				canBark = false;

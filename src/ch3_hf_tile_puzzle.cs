@@ -33,7 +33,7 @@ public class ch3_hf_tile_puzzle : Trigger
 	    PushableObstacle bo = col.gameObject.GetComponent<PushableObstacle>();
 		// Both the player and a pushable boulder press the tile; the two flags keep the press
 		// counted once while either stays on it.
-		if((bool)bo || IsPlayerTag(col))
+		if(bo || IsPlayerTag(col))
 		{
 			if(Game.isDreamworld)
 			{

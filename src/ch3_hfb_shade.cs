@@ -37,7 +37,7 @@ public class ch3_hfb_shade : ActorScript
 	{
 		m_wolf = Script.actor.getActor("werewolf_graa_dream");
 		Helper h = Script.getHelper("shade_spawner");
-		if((bool)h)
+		if(h)
 		{
 			shadeManager = h.gameObject.GetComponent<ch3_hfb_shademanager>();
 		}

@@ -36,10 +36,10 @@ public class ch5_ic_sahur_tile : Trigger
 	{
 		RPGActor component = col.GetComponent<RPGActor>();
 		// Any RPGActor presses the tile, not only the player.
-		if ((bool)component)
+		if (component)
 		{
 			// A tile adds its letter only once until Reset; no press registers in the dreamworld.
-			if ((bool)tileAnimator && !m_isDown && !Game.isDreamworld)
+			if (tileAnimator && !m_isDown && !Game.isDreamworld)
 			{
 				Script.fx.spawnFX("fx_tile_down_spawner", base.gameObject.name, false);
 				tileAnimator.PlayAnimation("down", true);
@@ -91,7 +91,7 @@ public class ch5_ic_sahur_tile : Trigger
 		m_actorOnTile.Remove(actor as RPGActor);
 		actor.onDeathDelegateSource -= RemoveActor;
 		// The tile rises once the last actor on it dies, but its letter stays in triggeredTiles.
-		if ((bool)tileAnimator && m_isDown && m_actorOnTile.Count == 0)
+		if (tileAnimator && m_isDown && m_actorOnTile.Count == 0)
 		{
 			tileAnimator.PlayAnimation("up", true);
 			m_isDown = false;

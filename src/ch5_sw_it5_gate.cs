@@ -47,7 +47,7 @@ public class ch5_sw_it5_gate : ObjectScript
 
         // The emission glow is optional; without the component the gate opens without the glow
         // waits.
-        if ((bool)em)
+        if (em)
         {
             em.ClearQueue();
             EmissionUpdaterAction action = new EmissionUpdaterAction();
@@ -63,7 +63,7 @@ public class ch5_sw_it5_gate : ObjectScript
         Script.playHelperAnimation("it5_right_gate", "open");
         Script.fx.spawnFX("fx_it5_gate_open_spawner", "sw_it5_fx_helper");
 
-        if ((bool)em)
+        if (em)
         {
             // Waits for the opening animation, then fades the glow back to base over 1.4 s.
             yield return new WaitForSeconds(1.5f);

@@ -252,7 +252,7 @@ public class ch6_blind_demon : ActorScript
 
 	public IEnumerator BlindDemonFadeOutCo()
 	{
-		if ((bool)blindDemonDespawnFx)
+		if (blindDemonDespawnFx)
 		{
 			// Timing: effect, then a 0.3 s fade from 0.2 s, then the actor is disabled at 0.6 s,
 			// after the fade has finished.
@@ -270,7 +270,7 @@ public class ch6_blind_demon : ActorScript
 	/// </summary>
 	public IEnumerator BlindDemonFadeInCo(bool cutscene)
 	{
-		if ((bool)blindDemonSpawnFx)
+		if (blindDemonSpawnFx)
 		{
 			FX.Spawn(blindDemonSpawnFx, Script.getHelper("blind_demon_point").transform, false, true);
 		}
@@ -279,7 +279,7 @@ public class ch6_blind_demon : ActorScript
 		Script.actor.enableActor(true, m_actor.uniqueName);
 		Script.actor.actorTeleport(m_actor.uniqueName, "blind_demon_point");
 		Script.actor.fadeIn(m_actor.uniqueName, 0.8f);
-		if ((bool)ai)
+		if (ai)
 		{
 			ai.canCastSpells = false;
 			ai.canAttack = false;
@@ -287,7 +287,7 @@ public class ch6_blind_demon : ActorScript
 		}
 		yield return new WaitForSeconds(1f);
 		Script.actor.makeAttackable(m_actor.uniqueName, true);
-		if ((bool)ai)
+		if (ai)
 		{
 			ai.canCastSpells = true;
 			ai.canAttack = true;

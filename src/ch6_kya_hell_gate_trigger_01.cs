@@ -35,7 +35,7 @@ public class ch6_kya_hell_gate_trigger_01 : Trigger
 		AIController ai = Script.actor.spawner.spawn("hellgate_01_enemy_helper", "talon_demon_spawner", "hellgate_01_spawn_01") as AIController;
 		Script.actor.fadeIn("hellgate_01_spawn_01", 0.5f);
 		Script.fx.spawnFX("fx_hellgate_enemy_summon_fx", "hellgate_01_enemy_helper");
-		if ((bool)ai)
+		if (ai)
 		{
 			ai.SetAIType(AIController.AIType.Following);
 		}
@@ -45,7 +45,7 @@ public class ch6_kya_hell_gate_trigger_01 : Trigger
 		ai = (Script.actor.spawner.spawn("hellgate_01_enemy_helper", "talon_demon_spawner", "hellgate_01_spawn_02") as AIController);
 		Script.actor.fadeIn("hellgate_01_spawn_02", 0.5f);
 		Script.fx.spawnFX("fx_hellgate_enemy_summon_fx", "hellgate_01_enemy_helper");
-		if ((bool)ai)
+		if (ai)
 		{
 			ai.SetAIType(AIController.AIType.Following);
 		}
@@ -55,7 +55,7 @@ public class ch6_kya_hell_gate_trigger_01 : Trigger
 		ai = (Script.actor.spawner.spawn("hellgate_01_enemy_helper", "talon_demon_spawner", "hellgate_01_spawn_03") as AIController);
 		Script.actor.fadeIn("hellgate_01_spawn_03", 0.5f);
 		Script.fx.spawnFX("fx_hellgate_enemy_summon_fx", "hellgate_01_enemy_helper");
-		if ((bool)ai)
+		if (ai)
 		{
 			ai.SetAIType(AIController.AIType.Following);
 		}
@@ -65,7 +65,7 @@ public class ch6_kya_hell_gate_trigger_01 : Trigger
 		ai = (Script.actor.spawner.spawn("hellgate_01_enemy_helper", "talon_demon_spawner", "hellgate_01_spawn_04") as AIController);
 		Script.actor.fadeIn("hellgate_01_spawn_04", 0.5f);
 		Script.fx.spawnFX("fx_hellgate_enemy_summon_fx", "hellgate_01_enemy_helper");
-		if ((bool)ai)
+		if (ai)
 		{
 			ai.SetAIType(AIController.AIType.Following);
 		}
@@ -75,7 +75,7 @@ public class ch6_kya_hell_gate_trigger_01 : Trigger
 		ai = (Script.actor.spawner.spawn("hellgate_01_enemy_helper", "servitor_lich_spawner", "hellgate_01_spawn_05") as AIController);
 		Script.actor.fadeIn("hellgate_01_spawn_05", 0.5f);
 		Script.fx.spawnFX("fx_hellgate_enemy_summon_fx", "hellgate_01_enemy_helper");
-		if ((bool)ai)
+		if (ai)
 		{
 			ai.SetAIType(AIController.AIType.Following);
 		}
@@ -85,7 +85,7 @@ public class ch6_kya_hell_gate_trigger_01 : Trigger
 		ai = (Script.actor.spawner.spawn("hellgate_01_enemy_helper", "servitor_lich_spawner", "hellgate_01_spawn_06") as AIController);
 		Script.actor.fadeIn("hellgate_01_spawn_06", 0.5f);
 		Script.fx.spawnFX("fx_hellgate_enemy_summon_fx", "hellgate_01_enemy_helper");
-		if ((bool)ai)
+		if (ai)
 		{
 			ai.SetAIType(AIController.AIType.Following);
 		}
@@ -95,7 +95,7 @@ public class ch6_kya_hell_gate_trigger_01 : Trigger
 		ai = (Script.actor.spawner.spawn("hellgate_01_enemy_helper", "servitor_lich_spawner", "hellgate_01_spawn_07") as AIController);
 		Script.actor.fadeIn("hellgate_01_spawn_07", 0.5f);
 		Script.fx.spawnFX("fx_hellgate_enemy_summon_fx", "hellgate_01_enemy_helper");
-		if ((bool)ai)
+		if (ai)
 		{
 			ai.SetAIType(AIController.AIType.Following);
 		}
@@ -106,7 +106,7 @@ public class ch6_kya_hell_gate_trigger_01 : Trigger
 		ai = (Script.actor.spawner.spawn("hellgate_01_enemy_helper", "talon_demon_elite_spawner", "hellgate_01_spawn_08") as AIController);
 		Script.actor.fadeIn("hellgate_01_spawn_08", 0.5f);
 		Script.fx.spawnFX("fx_hellgate_enemy_summon_fx", "hellgate_01_enemy_helper");
-		if ((bool)ai)
+		if (ai)
 		{
 			ai.SetAIType(AIController.AIType.Following);
 		}

@@ -46,7 +46,7 @@ public class ch6_kya_hell_gate_trigger_02 : Trigger
 		AIController ai = Script.actor.spawner.spawnWith<ch6_kya_hellgate_02_enemy>("talon_demon_spawner", "hellgate_02_spawn_01", "hellgate_02_enemy_helper") as AIController;
 		Script.actor.fadeIn("hellgate_02_spawn_01", 0.5f);
 		Script.fx.spawnFX("fx_hellgate_enemy_summon_fx", "hellgate_02_enemy_helper");
-		if ((bool)ai)
+		if (ai)
 		{
 			ai.SetAIType(AIController.AIType.Following);
 		}
@@ -56,7 +56,7 @@ public class ch6_kya_hell_gate_trigger_02 : Trigger
 		ai = (Script.actor.spawner.spawnWith<ch6_kya_hellgate_02_enemy>("talon_demon_spawner", "hellgate_02_spawn_02", "hellgate_02_enemy_helper") as AIController);
 		Script.actor.fadeIn("hellgate_02_spawn_02", 0.5f);
 		Script.fx.spawnFX("fx_hellgate_enemy_summon_fx", "hellgate_02_enemy_helper");
-		if ((bool)ai)
+		if (ai)
 		{
 			ai.SetAIType(AIController.AIType.Following);
 		}
@@ -66,7 +66,7 @@ public class ch6_kya_hell_gate_trigger_02 : Trigger
 		ai = (Script.actor.spawner.spawnWith<ch6_kya_hellgate_02_enemy>("talon_demon_spawner", "hellgate_02_spawn_03", "hellgate_02_enemy_helper") as AIController);
 		Script.actor.fadeIn("hellgate_02_spawn_03", 0.5f);
 		Script.fx.spawnFX("fx_hellgate_enemy_summon_fx", "hellgate_02_enemy_helper");
-		if ((bool)ai)
+		if (ai)
 		{
 			ai.SetAIType(AIController.AIType.Following);
 		}
@@ -76,7 +76,7 @@ public class ch6_kya_hell_gate_trigger_02 : Trigger
 		ai = (Script.actor.spawner.spawnWith<ch6_kya_hellgate_02_enemy>("talon_demon_spawner", "hellgate_02_spawn_04", "hellgate_02_enemy_helper") as AIController);
 		Script.actor.fadeIn("hellgate_02_spawn_04", 0.5f);
 		Script.fx.spawnFX("fx_hellgate_enemy_summon_fx", "hellgate_02_enemy_helper");
-		if ((bool)ai)
+		if (ai)
 		{
 			ai.SetAIType(AIController.AIType.Following);
 		}
@@ -86,7 +86,7 @@ public class ch6_kya_hell_gate_trigger_02 : Trigger
 		ai = (Script.actor.spawner.spawnWith<ch6_kya_hellgate_02_enemy>("servitor_lich_spawner", "hellgate_02_spawn_05", "hellgate_02_enemy_helper") as AIController);
 		Script.actor.fadeIn("hellgate_02_spawn_05", 0.5f);
 		Script.fx.spawnFX("fx_hellgate_enemy_summon_fx", "hellgate_02_enemy_helper");
-		if ((bool)ai)
+		if (ai)
 		{
 			ai.SetAIType(AIController.AIType.Following);
 		}
@@ -96,7 +96,7 @@ public class ch6_kya_hell_gate_trigger_02 : Trigger
 		ai = (Script.actor.spawner.spawnWith<ch6_kya_hellgate_02_enemy>("servitor_lich_spawner", "hellgate_02_spawn_06", "hellgate_02_enemy_helper") as AIController);
 		Script.actor.fadeIn("hellgate_02_spawn_06", 0.5f);
 		Script.fx.spawnFX("fx_hellgate_enemy_summon_fx", "hellgate_02_enemy_helper");
-		if ((bool)ai)
+		if (ai)
 		{
 			ai.SetAIType(AIController.AIType.Following);
 		}
@@ -106,7 +106,7 @@ public class ch6_kya_hell_gate_trigger_02 : Trigger
 		ai = (Script.actor.spawner.spawnWith<ch6_kya_hellgate_02_enemy>("servitor_lich_spawner", "hellgate_02_spawn_07", "hellgate_02_enemy_helper") as AIController);
 		Script.actor.fadeIn("hellgate_02_spawn_07", 0.5f);
 		Script.fx.spawnFX("fx_hellgate_enemy_summon_fx", "hellgate_02_enemy_helper");
-		if ((bool)ai)
+		if (ai)
 		{
 			ai.SetAIType(AIController.AIType.Following);
 		}
@@ -117,7 +117,7 @@ public class ch6_kya_hell_gate_trigger_02 : Trigger
 		ai = (Script.actor.spawner.spawnWith<ch6_kya_legend_drop>("servitor_lich_elite_spawner", "hellgate_02_spawn_08", "hellgate_02_enemy_helper") as AIController);
 		Script.actor.fadeIn("hellgate_02_spawn_08", 0.5f);
 		Script.fx.spawnFX("fx_hellgate_enemy_summon_fx", "hellgate_02_enemy_helper");
-		if ((bool)ai)
+		if (ai)
 		{
 			ai.SetAIType(AIController.AIType.Following);
 		}

@@ -36,7 +36,7 @@ public class ch6_kya_hell_gate_trigger_horn : Trigger
 		AIController ai = Script.actor.spawner.spawnWith<ch6_kya_hellgate_horn_enemy>("horned_demon_spawner", "hellgate_horned_demon", "hellgate_horn_enemy_helper") as AIController;
 		Script.actor.fadeIn("hellgate_horned_demon", 0.5f);
 		Script.fx.spawnFX("fx_hellgate_enemy_summon_big", "hellgate_horn_enemy_helper");
-		if ((bool)ai)
+		if (ai)
 		{
 			ai.SetAIType(AIController.AIType.Following);
 		}

@@ -57,7 +57,7 @@ public class dd_cutscenebox : Trigger
 	{
 		// With no video player, the fade callback is cleared and the sequence continues straight
 		// to VideoFinish, so the cutscene never stalls.
-		if ((bool)GuiResources.Instance.videoInstance)
+		if (GuiResources.Instance.videoInstance)
 		{
 			m_videoPlayer = GuiResources.Instance.videoInstance.GetComponent<SubtitleVideoPlayer>();
 		}

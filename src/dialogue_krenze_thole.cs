@@ -84,7 +84,7 @@ public class dialogue_krenze_thole
 
 		// Skipped when no QuestManager exists. GetQuest's result is used without a null check, so
 		// main2_6 must exist.
-		if ((bool)QuestManager.Instance)
+		if (QuestManager.Instance)
 		{
 			Quest quest = QuestManager.Instance.GetQuest("main2_6");
 			if (quest.Failed)

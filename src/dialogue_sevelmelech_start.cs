@@ -693,7 +693,7 @@ public class dialogue_sevelmelech_start
 		// Unity objects overload the bool conversion, so this check also skips an actor whose
 		// object has been destroyed, not only a null lookup. The trap is switched on only when
 		// this actor exists.
-		if ((bool)Actor1)
+		if (Actor1)
 		{
 			Actor1.GetComponent<SpinnerTrapController>().Active = true;
 		}
@@ -727,7 +727,7 @@ public class dialogue_sevelmelech_start
 
 		// As in EndNye, the bool conversion also skips a destroyed actor. The spinner trap is
 		// activated only when the actor is found.
-		if ((bool)Actor1)
+		if (Actor1)
 		{
 			Actor1.GetComponent<SpinnerTrapController>().Active = true;
 		}

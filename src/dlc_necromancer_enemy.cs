@@ -112,7 +112,7 @@ public class dlc_necromancer_enemy : ActorScript
 
 	public void Update()
 	{
-		if ((bool)m_actor && m_actor.isDead)
+		if (m_actor && m_actor.isDead)
 		{
 			return;
 		}
@@ -533,7 +533,7 @@ public class dlc_necromancer_enemy : ActorScript
 
 	private void MakeManualTargettable(bool targettable)
 	{
-		if ((bool)Game.Instance)
+		if (Game.Instance)
 		{
 			if (targettable)
 			{
@@ -582,7 +582,7 @@ public class dlc_necromancer_enemy : ActorScript
 				Helper h = Script.getHelper(spawnPlaces[randTIndex]);
 				Vector3 pos = h.transform.position;
 				GameObject _spawn = spawn;
-				if (_phase == NecroPhase.Phase4 && (bool)alternativeSpawn && Random.Range(0f, 100f) < 15f)
+				if (_phase == NecroPhase.Phase4 && alternativeSpawn && Random.Range(0f, 100f) < 15f)
 				{
 					_spawn = alternativeSpawn;
 				}
@@ -592,7 +592,7 @@ public class dlc_necromancer_enemy : ActorScript
 				a.onDeathDelegateSource -= OnSpawnDeath;
 				a.onDeathDelegateSource += OnSpawnDeath;
 				AIController ai = a as AIController;
-				if ((bool)ai)
+				if (ai)
 				{
 					ai.chaseDistance = 50f;
 					ai.chaseFollowRadius = 50f;
@@ -601,7 +601,7 @@ public class dlc_necromancer_enemy : ActorScript
 				spawned++;
 				_livingSpawnsRaw++;
 				// With lock-on active, the camera locks to the third spawn of the first group.
-				if (i == 0 && j == 2 && (bool)GamepadManualTargeting.Instance && GamepadManualTargeting.Instance.IsLockingActive)
+				if (i == 0 && j == 2 && GamepadManualTargeting.Instance && GamepadManualTargeting.Instance.IsLockingActive)
 				{
 					GamepadManualTargeting.Instance.SetTarget(a);
 				}

@@ -50,13 +50,13 @@ public class hexmark : ObjectScript
 		if (!_dropped)
 		{
 			PoolEssences();
-			if ((bool)bodyFx)
+			if (bodyFx)
 			{
 				_bodyFx = FX.Spawn<FX>(bodyFx, base.transform, attach: false);
 			}
 			// The body effect is visible only in the dream world, so it fades out at once when the
 			// marker starts in the real world.
-			if (!Game.isDreamworld && (bool)_bodyFx)
+			if (!Game.isDreamworld && _bodyFx)
 			{
 				_bodyFx.FadeOut();
 			}
@@ -150,7 +150,7 @@ public class hexmark : ObjectScript
 				Script.spawn.spawnEssence(specificEssences[j].essence.name, 1u, m_object.transform.position);
 			}
 		}
-		if ((bool)_bodyFx)
+		if (_bodyFx)
 		{
 			_bodyFx.FadeOut();
 		}

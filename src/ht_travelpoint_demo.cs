@@ -16,7 +16,7 @@ public class ht_travelpoint_demo : ObjectScript
 			MessageBox.Show(message + "Fallen Eagle Pass?", MessageBox.Style.YesNo, delegate(MessageBox.DialogResult result)
 			{
 				// The level loads only on a Yes result; No closes the box with no effect.
-				if ((bool)result)
+				if (result)
 				{
 					ScriptShadows.load_level("ch4_fallen_eagle_pass", "ch4_fep_graabak_flag", true);
 				}
@@ -32,7 +32,7 @@ public class ht_travelpoint_demo : ObjectScript
 			// kogogaak
 			MessageBox.Show(message + "Kogog'Aak?", MessageBox.Style.YesNo, delegate(MessageBox.DialogResult result)
 			{
-				if ((bool)result)
+				if (result)
 				{
 					ScriptShadows.load_level("ch2_kogogaak", "ch2_ka_travelpoint_bsp_flag", true);
 				}

@@ -42,7 +42,7 @@ public class mouse_raycast_object : MonoBehaviour
 		Physics.Raycast(ray, out var hitInfo, float.PositiveInfinity, layerMask);
 		// Matches on collider name, so a different object with the same name on this layer also
 		// counts as a hit.
-		if ((bool)hitInfo.collider && hitInfo.collider.name == base.name)
+		if (hitInfo.collider && hitInfo.collider.name == base.name)
 		{
 			if (!m_isIn && MouseEnterAction != null)
 			{

@@ -46,7 +46,7 @@ public class startbox : Trigger
 	{
 		// With no video instance or no SubtitleVideoPlayer, the else branch goes straight to
 		// VideoFinish and the cutscene.
-		if ((bool)GuiResources.Instance.videoInstance)
+		if (GuiResources.Instance.videoInstance)
 		{
 			m_videoPlayer = GuiResources.Instance.videoInstance.GetComponent<SubtitleVideoPlayer>();
 		}

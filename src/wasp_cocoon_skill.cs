@@ -127,7 +127,7 @@ public class wasp_cocoon_skill : SkillScript
         //--------------------------------------
         // Add Effects On Caster
         //--------------------------------------
-        if (effectsOnCaster != null && effectsOnCaster.Length > 0 && (bool)m_caster)
+        if (effectsOnCaster != null && effectsOnCaster.Length > 0 && m_caster)
         {
             for(int i = 0;i < effectsOnCaster.Length; i++)
             {

@@ -70,7 +70,7 @@ public class zaar_enemy : ActorScript
 		// Support shades are stopped so no more spawn, and the ones left are killed; without the
 		// spawner this is skipped.
 		ActorSpawner spawner = Script.actor.spawner.getSpawner("taymurian_shade_support");
-		if ((bool)spawner)
+		if (spawner)
 		{
 			spawner.alive = false;
 			spawner.KillSpawns(true);
