@@ -17,32 +17,27 @@ public class dialogue_arashad {
 	{
 		// Intro branch. Line 59 sets this helper to 2, so the intro plays only once. Any later
 		// entry, including the jump back from the last intro node, takes the topic-list branch.
-		bool flag = Script.quest.getQuestHelperState("dialogue_arashad_intro") == 1;
-		if (flag)
+		if (Script.quest.getQuestHelperState("dialogue_arashad_intro") == 1)
 		{
-			bool flag2 = Script.quest.getQuestHelperState("main2") == 2;
 			// When "main2" is 2 the chapter-two intro is used in place of the chapter-one intro.
 			// The helper "dialogue_arashadch2_intro" is set here and nowhere else in this file.
-			if (flag2)
+			if (Script.quest.getQuestHelperState("main2") == 2)
 			{
 				ScriptShadows.follow_actor("ch1_ht_arashad");
 				// The hero checks are separate ifs, not else-ifs. With exactly one hero active,
 				// one block runs. If no hero name matches, no dialogue_init or intro link is
 				// added, and only the "End" topic from line 341 remains.
-				bool flag3 = ScriptShadows.is_player("Kalig");
-				if (flag3)
+				if (ScriptShadows.is_player("Kalig"))
 				{
 					ScriptShadows.dialogue_init("#100040", "#4678");
 					ScriptShadows.dialogue_add_question("#111", "Ch2_IntroKalig01");
 				}
-				bool flag4 = ScriptShadows.is_player("eria");
-				if (flag4)
+				if (ScriptShadows.is_player("eria"))
 				{
 					ScriptShadows.dialogue_init("#100040", "#4687");
 					ScriptShadows.dialogue_add_question("#111", "Ch2_IntroEria01");
 				}
-				bool flag5 = ScriptShadows.is_player("archer");
-				if (flag5)
+				if (ScriptShadows.is_player("archer"))
 				{
 					ScriptShadows.dialogue_init("#100040", "#4695");
 					ScriptShadows.dialogue_add_question("#111", "Ch2_IntroJasker01");
@@ -54,20 +49,17 @@ public class dialogue_arashad {
 			else
 			{
 				ScriptShadows.follow_player();
-				bool flag6 = ScriptShadows.is_player("Kalig");
-				if (flag6)
+				if (ScriptShadows.is_player("Kalig"))
 				{
 					ScriptShadows.dialogue_init("#100027", "#3430");
 					ScriptShadows.dialogue_add_question("#111", "IntroKalig01");
 				}
-				bool flag7 = ScriptShadows.is_player("eria");
-				if (flag7)
+				if (ScriptShadows.is_player("eria"))
 				{
 					ScriptShadows.dialogue_init("#100001", "#3435");
 					ScriptShadows.dialogue_add_question("#111", "IntroEria01");
 				}
-				bool flag8 = ScriptShadows.is_player("archer");
-				if (flag8)
+				if (ScriptShadows.is_player("archer"))
 				{
 					ScriptShadows.dialogue_init("#100022", "#3443");
 					ScriptShadows.dialogue_add_question("#111", "IntroJasker01");
@@ -87,59 +79,48 @@ public class dialogue_arashad {
 			int num = ScriptShadows.random(1, 5);
 			// Chapter two uses a different set of five greetings. The same random value indexes
 			// both sets.
-			bool flag9 = Script.quest.getQuestHelperState("main2") == 2;
-			if (flag9)
+			if (Script.quest.getQuestHelperState("main2") == 2)
 			{
-				bool flag10 = num == 1;
-				if (flag10)
+				if (num == 1)
 				{
 					ScriptShadows.dialogue_init("#100040", "#4660");
 				}
-				bool flag11 = num == 2;
-				if (flag11)
+				if (num == 2)
 				{
 					ScriptShadows.dialogue_init("#100040", "#4661");
 				}
-				bool flag12 = num == 3;
-				if (flag12)
+				if (num == 3)
 				{
 					ScriptShadows.dialogue_init("#100040", "#4662");
 				}
-				bool flag13 = num == 4;
-				if (flag13)
+				if (num == 4)
 				{
 					ScriptShadows.dialogue_init("#100040", "#4663");
 				}
-				bool flag14 = num == 5;
-				if (flag14)
+				if (num == 5)
 				{
 					ScriptShadows.dialogue_init("#100040", "#4664");
 				}
 			}
 			else
 			{
-				bool flag15 = num == 1;
-				if (flag15)
+				if (num == 1)
 				{
 					ScriptShadows.dialogue_init("#100040", "#3890");
 				}
-				bool flag16 = num == 2;
-				if (flag16)
+				if (num == 2)
 				{
 					ScriptShadows.dialogue_init("#100040", "#3891");
 				}
-				bool flag17 = num == 3;
-				if (flag17)
+				if (num == 3)
 				{
 					ScriptShadows.dialogue_init("#100040", "#3892");
 				}
-				bool flag18 = num == 4;
-				if (flag18)
+				if (num == 4)
 				{
 					ScriptShadows.dialogue_init("#100040", "#3893");
 				}
-				bool flag19 = num == 5;
-				if (flag19)
+				if (num == 5)
 				{
 					ScriptShadows.dialogue_init("#100040", "#3894");
 				}
@@ -147,260 +128,217 @@ public class dialogue_arashad {
 			// Each topic appears only while its quest helper is in the state shown. The node it
 			// opens moves that helper on, which hides the topic on the next pass through Start.
 			// Example: Nemek63_07 sets "ch1theft" from 1 to 2, so this topic disappears.
-			bool flag20 = ScriptShadows.is_player("Kalig") && Script.quest.getQuestHelperState("ch1theft") == 1;
-			if (flag20)
+			if (ScriptShadows.is_player("Kalig") && Script.quest.getQuestHelperState("ch1theft") == 1)
 			{
 				ScriptShadows.dialogue_add_question("#3448", "Nemek63_01");
 			}
-			bool flag21 = ScriptShadows.is_player("eria") && Script.quest.getQuestHelperState("ch1garulia") == 1;
-			if (flag21)
+			if (ScriptShadows.is_player("eria") && Script.quest.getQuestHelperState("ch1garulia") == 1)
 			{
 				ScriptShadows.dialogue_add_question("#3449", "Garulia64_01");
 			}
 			// No hero check here. "ch1garulia" reaches 2 only through Garulia64_07, which is
 			// offered to "eria" alone at line 127.
-			bool flag22 = Script.quest.getQuestHelperState("ch1garulia") == 2;
-			if (flag22)
+			if (Script.quest.getQuestHelperState("ch1garulia") == 2)
 			{
 				ScriptShadows.dialogue_add_question("#3450", "GarThole65_01");
 			}
-			bool flag23 = ScriptShadows.is_player("archer") && Script.quest.getQuestHelperState("ch1message") == 1;
-			if (flag23)
+			if (ScriptShadows.is_player("archer") && Script.quest.getQuestHelperState("ch1message") == 1)
 			{
 				ScriptShadows.dialogue_add_question("#3451", "Message66_01");
 			}
 			// Needs both "ch1shakkik" and "ch1message" at 2. Ishkai67_03 moves both to 3, which
 			// removes the topic again.
-			bool flag24 = Script.quest.getQuestHelperState("ch1shakkik") == 2 && Script.quest.getQuestHelperState("ch1message") == 2;
-			if (flag24)
+			if (Script.quest.getQuestHelperState("ch1shakkik") == 2 && Script.quest.getQuestHelperState("ch1message") == 2)
 			{
 				ScriptShadows.dialogue_add_question("#3453", "Ishkai67_01");
 			}
 			// The archer and the other heroes reach the same node Job68_01 through different
 			// prompts and different gates. Job68_06 sets "ch1spiders" to 2 and "ch1punishment" to
 			// 3, which closes both gates.
-			bool flag25 = ScriptShadows.is_player("archer");
-			if (flag25)
+			if (ScriptShadows.is_player("archer"))
 			{
-				bool flag26 = Script.quest.getQuestHelperState("ch1punishment") == 2;
-				if (flag26)
+				if (Script.quest.getQuestHelperState("ch1punishment") == 2)
 				{
 					ScriptShadows.dialogue_add_question("#3454", "Job68_01");
 				}
 			}
 			else
 			{
-				bool flag27 = Script.quest.getQuestHelperState("ch1spiders") == 1;
-				if (flag27)
+				if (Script.quest.getQuestHelperState("ch1spiders") == 1)
 				{
 					ScriptShadows.dialogue_add_question("#3456", "Job68_01");
 				}
 			}
 			// "ch1food" walks 1 → 2 → 3 through Guild69_06 and Food610_05. That shows these two
 			// topics one after the other and never together.
-			bool flag28 = Script.quest.getQuestHelperState("ch1food") == 1;
-			if (flag28)
+			if (Script.quest.getQuestHelperState("ch1food") == 1)
 			{
 				ScriptShadows.dialogue_add_question("#3455", "Guild69_01");
 			}
-			bool flag29 = Script.quest.getQuestHelperState("ch1food") == 2;
-			if (flag29)
+			if (Script.quest.getQuestHelperState("ch1food") == 2)
 			{
 				ScriptShadows.dialogue_add_question("#3457", "Food610_01");
 			}
-			bool flag30 = Script.quest.getQuestHelperState("ch1intendant") == 1;
-			if (flag30)
+			if (Script.quest.getQuestHelperState("ch1intendant") == 1)
 			{
 				ScriptShadows.dialogue_add_question("#3458", "Intendant611_01");
 			}
-			bool flag31 = Script.quest.getQuestHelperState("ch1spiders") == 2;
-			if (flag31)
+			if (Script.quest.getQuestHelperState("ch1spiders") == 2)
 			{
 				ScriptShadows.dialogue_add_question("#3459", "Spider612_01");
 			}
 			// "spidercull_side1_1021" is set to the item count plus 2 in Spider612_03. The value
 			// 12 therefore corresponds to holding 10 "special03", the amount the Bodies613 nodes
 			// remove.
-			bool flag32 = Script.quest.getQuestHelperState("ch1spiders") == 3 && Script.quest.getQuestState("spidercull_side1_1021") == 12;
-			if (flag32)
+			if (Script.quest.getQuestHelperState("ch1spiders") == 3 && Script.quest.getQuestState("spidercull_side1_1021") == 12)
 			{
 				ScriptShadows.dialogue_add_question("#3460", "Bodies613_01");
 			}
 			// Requires the infestation quest still at state 1. Infest614_03 moves it to 2 or 4.
-			bool flag33 = Script.quest.getQuestHelperState("ch1spiders") == 4 && Script.quest.getQuestState("stopinfn_side1_1022") == 1;
-			if (flag33)
+			if (Script.quest.getQuestHelperState("ch1spiders") == 4 && Script.quest.getQuestState("stopinfn_side1_1022") == 1)
 			{
 				ScriptShadows.dialogue_add_question("#3461", "Infest614_01");
 			}
 			// Opens when the infestation quest reaches 4 after Arashad has given it. Infest614_03
 			// can set 4 directly when "bg_statue_head" is already 2, so this topic can follow on
 			// the next pass.
-			bool flag34 = Script.quest.getQuestHelperState("ch1spiders") == 4 && Script.quest.getQuestHelperState("ch1arashad_infestquest") == 2 && Script.quest.getQuestState("stopinfn_side1_1022") == 4;
-			if (flag34)
+			if (Script.quest.getQuestHelperState("ch1spiders") == 4 && Script.quest.getQuestHelperState("ch1arashad_infestquest") == 2 && Script.quest.getQuestState("stopinfn_side1_1022") == 4)
 			{
 				ScriptShadows.dialogue_add_question("#3462", "InfDone615_01");
 			}
-			bool flag35 = Script.quest.getQuestHelperState("ch1spiders") == 5 && Script.quest.getQuestState("queen_side1_1023") == 1;
-			if (flag35)
+			if (Script.quest.getQuestHelperState("ch1spiders") == 5 && Script.quest.getQuestState("queen_side1_1023") == 1)
 			{
 				ScriptShadows.dialogue_add_question("#3463", "Queen616_01");
 			}
 			// The queen quest must lie strictly between 1 and 7: set to 2 or 6 by the Queen616
 			// nodes, and not yet finished at 7 by the Slay617 nodes.
-			bool flag36 = Script.quest.getQuestHelperState("ch1spiders") == 5 && Script.quest.getQuestHelperState("aphoticqueenalive") == 2 && Script.quest.getQuestState("queen_side1_1023") > 1 && Script.quest.getQuestState("queen_side1_1023") < 7;
-			if (flag36)
+			if (Script.quest.getQuestHelperState("ch1spiders") == 5 && Script.quest.getQuestHelperState("aphoticqueenalive") == 2 && Script.quest.getQuestState("queen_side1_1023") > 1 && Script.quest.getQuestState("queen_side1_1023") < 7)
 			{
 				ScriptShadows.dialogue_add_question("#3464", "Slay617_01");
 			}
 			// The three theft topics differ only in the prompt id and the hero. Lines 214 and 219
 			// both use "#3466". All three lead to Theft618_01.
-			bool flag37 = ScriptShadows.is_player("Kalig") && Script.quest.getQuestHelperState("ch1theft") == 2 && Script.quest.getQuestState("heirloom_side1_103") == 1;
-			if (flag37)
+			if (ScriptShadows.is_player("Kalig") && Script.quest.getQuestHelperState("ch1theft") == 2 && Script.quest.getQuestState("heirloom_side1_103") == 1)
 			{
 				ScriptShadows.dialogue_add_question("#3465", "Theft618_01");
 			}
-			bool flag38 = ScriptShadows.is_player("eria") && Script.quest.getQuestHelperState("ch1theft") == 2 && Script.quest.getQuestState("heirloom_side1_103") == 1;
-			if (flag38)
+			if (ScriptShadows.is_player("eria") && Script.quest.getQuestHelperState("ch1theft") == 2 && Script.quest.getQuestState("heirloom_side1_103") == 1)
 			{
 				ScriptShadows.dialogue_add_question("#3466", "Theft618_01");
 			}
-			bool flag39 = ScriptShadows.is_player("archer") && Script.quest.getQuestHelperState("ch1theft") == 2 && Script.quest.getQuestState("heirloom_side1_103") == 1;
-			if (flag39)
+			if (ScriptShadows.is_player("archer") && Script.quest.getQuestHelperState("ch1theft") == 2 && Script.quest.getQuestState("heirloom_side1_103") == 1)
 			{
 				ScriptShadows.dialogue_add_question("#3466", "Theft618_01");
 			}
 			// Shown only while the quest is at 12 and the player still holds "mainhand12". Every
 			// Sword619 ending removes one "mainhand12" and finishes the quest at 13.
-			bool flag40 = Script.quest.getQuestState("heirloom_side1_103") == 12 && ScriptShadows.has_item("mainhand12");
-			if (flag40)
+			if (Script.quest.getQuestState("heirloom_side1_103") == 12 && ScriptShadows.has_item("mainhand12"))
 			{
 				ScriptShadows.dialogue_add_question("#3467", "Sword619_01");
 			}
 			// Needs "main1_7" past 1. Tablet620_02 picks a different line when "main1_7" is past
 			// 2.
-			bool flag41 = Script.quest.getQuestState("quest_tomeofsmithery") == 1 && Script.quest.getQuestState("main1_7") > 1;
-			if (flag41)
+			if (Script.quest.getQuestState("quest_tomeofsmithery") == 1 && Script.quest.getQuestState("main1_7") > 1)
 			{
 				ScriptShadows.dialogue_add_question("#3468", "Tablet620_01");
 			}
 			// Shown at state 8 with "special06" held. TabDone621_03 removes the item and
 			// TabDone621_06 finishes the quest at 9.
-			bool flag42 = Script.quest.getQuestState("quest_tomeofsmithery") == 8 && ScriptShadows.has_item("special06");
-			if (flag42)
+			if (Script.quest.getQuestState("quest_tomeofsmithery") == 8 && ScriptShadows.has_item("special06"))
 			{
 				ScriptShadows.dialogue_add_question("#3469", "TabDone621_01");
 			}
-			bool flag43 = Script.quest.getQuestState("main1_3") == 3 && Script.quest.getQuestHelperState("ch1_arashad_arcanum") == 1;
-			if (flag43)
+			if (Script.quest.getQuestState("main1_3") == 3 && Script.quest.getQuestHelperState("ch1_arashad_arcanum") == 1)
 			{
 				ScriptShadows.dialogue_add_question("#3452", "ArcanumKey622_01");
 			}
-			bool flag44 = Script.quest.getQuestHelperState("ch1_arashad_bodies") == 1 && Script.quest.getQuestState("ishkai_side1_109") == 4;
-			if (flag44)
+			if (Script.quest.getQuestHelperState("ch1_arashad_bodies") == 1 && Script.quest.getQuestState("ishkai_side1_109") == 4)
 			{
 				ScriptShadows.dialogue_add_question("#4121", "AraBodies01");
 			}
-			bool flag45 = Script.quest.getQuestHelperState("ch1_arashad_tholesura") == 1 && Script.quest.getQuestHelperState("ch1tholesura") == 2;
-			if (flag45)
+			if (Script.quest.getQuestHelperState("ch1_arashad_tholesura") == 1 && Script.quest.getQuestHelperState("ch1tholesura") == 2)
 			{
 				ScriptShadows.dialogue_add_question("#4122", "AraTholeSura01");
 			}
-			bool flag46 = Script.quest.getQuestHelperState("ch1_arashad_kench") == 1 && Script.quest.getQuestHelperState("ch1kench") == 2;
-			if (flag46)
+			if (Script.quest.getQuestHelperState("ch1_arashad_kench") == 1 && Script.quest.getQuestHelperState("ch1kench") == 2)
 			{
 				ScriptShadows.dialogue_add_question("#4124", "AraKench01");
 			}
 			// Chapter-two topics are appended after all chapter-one topics. Any chapter-one topic
 			// whose gate still holds is therefore listed first.
-			bool flag47 = Script.quest.getQuestHelperState("main2") == 2;
-			if (flag47)
+			if (Script.quest.getQuestHelperState("main2") == 2)
 			{
-				bool flag48 = Script.quest.getQuestHelperState("ch2outlands") == 2 && Script.quest.getQuestHelperState("ch2outlandsarashad") == 1;
-				if (flag48)
+				if (Script.quest.getQuestHelperState("ch2outlands") == 2 && Script.quest.getQuestHelperState("ch2outlandsarashad") == 1)
 				{
 					ScriptShadows.dialogue_add_question("#4665", "Outlands32_01");
 				}
 				// When "ch2sebekanarashad" is below 3, the topic is offered. Sebekans33_05 sets it
 				// to 3, which ends the offer.
-				bool flag49 = Script.quest.getQuestHelperState("ch2sebekan") > 1;
-				if (flag49)
+				if (Script.quest.getQuestHelperState("ch2sebekan") > 1)
 				{
-					bool flag50 = Script.quest.getQuestHelperState("ch2sebekanarashad") < 3;
-					if (flag50)
+					if (Script.quest.getQuestHelperState("ch2sebekanarashad") < 3)
 					{
 						ScriptShadows.dialogue_add_question("#4666", "Sebekans33_01");
 					}
 					else
 					{
-						bool flag51 = Script.quest.getQuestHelperState("ch2sebekanarashad") == 2;
-						if (flag51)
+						if (Script.quest.getQuestHelperState("ch2sebekanarashad") == 2)
 						{
 							ScriptShadows.dialogue_add_question("#4666", "Sebekans33_01");
 						}
 					}
 				}
-				bool flag52 = Script.quest.getQuestHelperState("ch2kiricaptive") > 1 && Script.quest.getQuestHelperState("ch2jaggedarashad") == 1;
-				if (flag52)
+				if (Script.quest.getQuestHelperState("ch2kiricaptive") > 1 && Script.quest.getQuestHelperState("ch2jaggedarashad") == 1)
 				{
 					ScriptShadows.dialogue_add_question("#4667", "Jagged34_01");
 				}
-				bool flag53 = Script.quest.getQuestHelperState("ch2scorpionking") == 2 && Script.quest.getQuestHelperState("ch2scorpionkingknow") == 1;
-				if (flag53)
+				if (Script.quest.getQuestHelperState("ch2scorpionking") == 2 && Script.quest.getQuestHelperState("ch2scorpionkingknow") == 1)
 				{
 					ScriptShadows.dialogue_add_question("#4668", "Scorpion35_01");
 				}
 				// Both the "know" and "dead" helpers must be 2. ScorpionDeath36 endings set "dead"
 				// to 3, which hides this topic.
-				bool flag54 = Script.quest.getQuestHelperState("ch2scorpionkingknow") == 2 && Script.quest.getQuestHelperState("ch2scorpionkingdead") == 2;
-				if (flag54)
+				if (Script.quest.getQuestHelperState("ch2scorpionkingknow") == 2 && Script.quest.getQuestHelperState("ch2scorpionkingdead") == 2)
 				{
 					ScriptShadows.dialogue_add_question("#4669", "ScorpionDeath36_01");
 				}
-				bool flag55 = Script.quest.getQuestHelperState("ch2lostmerchant") == 2;
-				if (flag55)
+				if (Script.quest.getQuestHelperState("ch2lostmerchant") == 2)
 				{
 					ScriptShadows.dialogue_add_question("#4670", "Merchants37_01");
 				}
 				// Ibnar38_05 sets "parchment01_check" to 3, so this topic is offered until that
 				// node runs.
-				bool flag56 = Script.quest.getQuestState("merchants_side2_102") > 1 && Script.quest.getQuestHelperState("parchment01_check") == 2;
-				if (flag56)
+				if (Script.quest.getQuestState("merchants_side2_102") > 1 && Script.quest.getQuestHelperState("parchment01_check") == 2)
 				{
 					ScriptShadows.dialogue_add_question("#4671", "Ibnar38_01");
 				}
 				// Five conditions must all hold. Among them, the Saleen reward must not be done
 				// yet ("ch2saleendone" 1) and the cargo quest must be below 7.
-				bool flag57 = Script.quest.getQuestHelperState("ch2saleen") == 2 && Script.quest.getQuestHelperState("ch2saleendone") == 1 && Script.quest.getQuestHelperState("ch2foundsaleen") == 1 && Script.quest.getQuestState("merchants_side2_102") > 1 && Script.quest.getQuestState("cargo_side2_104") < 7;
-				if (flag57)
+				if (Script.quest.getQuestHelperState("ch2saleen") == 2 && Script.quest.getQuestHelperState("ch2saleendone") == 1 && Script.quest.getQuestHelperState("ch2foundsaleen") == 1 && Script.quest.getQuestState("merchants_side2_102") > 1 && Script.quest.getQuestState("cargo_side2_104") < 7)
 				{
 					ScriptShadows.dialogue_add_question("#4672", "Saleen39_01");
 				}
 				// "ch2saleendonecheck" is set to 2 by every SaleenDone312 ending, which closes
 				// this topic.
-				bool flag58 = Script.quest.getQuestState("merchants_side2_102") > 1 && Script.quest.getQuestState("cargo_side2_104") == 7 && Script.quest.getQuestHelperState("ch2saleendonecheck") == 1;
-				if (flag58)
+				if (Script.quest.getQuestState("merchants_side2_102") > 1 && Script.quest.getQuestState("cargo_side2_104") == 7 && Script.quest.getQuestHelperState("ch2saleendonecheck") == 1)
 				{
 					ScriptShadows.dialogue_add_question("#4673", "SaleenDone312_01");
 				}
-				bool flag59 = Script.quest.getQuestHelperState("ch2betraythole") == 2 && Script.quest.getQuestHelperState("ch2escape") == 1;
-				if (flag59)
+				if (Script.quest.getQuestHelperState("ch2betraythole") == 2 && Script.quest.getQuestHelperState("ch2escape") == 1)
 				{
 					ScriptShadows.dialogue_add_question("#4674", "Warn316_01");
 				}
-				bool flag60 = Script.quest.getQuestHelperState("ch2escape") == 2 && Script.quest.getQuestHelperState("ch2bonekey") == 1;
-				if (flag60)
+				if (Script.quest.getQuestHelperState("ch2escape") == 2 && Script.quest.getQuestHelperState("ch2bonekey") == 1)
 				{
 					ScriptShadows.dialogue_add_question("#4675", "Escape321_01");
 				}
 				// Secret322_11, 322_12 or 322_15, depending on the hero, sets "ch2arashadgate" to
 				// 2. That closes this topic and opens Evacuation at line 334 in the same pass.
-				bool flag61 = Script.quest.getQuestHelperState("ch2secretdoor") == 2 && Script.quest.getQuestHelperState("ch2arashadgate") == 1;
-				if (flag61)
+				if (Script.quest.getQuestHelperState("ch2secretdoor") == 2 && Script.quest.getQuestHelperState("ch2arashadgate") == 1)
 				{
 					ScriptShadows.dialogue_add_question("#4676", "Secret322_01");
 				}
-				bool flag62 = Script.quest.getQuestHelperState("ch2arashadgate") == 2;
-				if (flag62)
+				if (Script.quest.getQuestHelperState("ch2arashadgate") == 2)
 				{
 					ScriptShadows.dialogue_add_question("#4677", "Evacuation323_01");
 				}
@@ -708,8 +646,7 @@ public class dialogue_arashad {
 		Script.quest.setQuestState("main1_4A", 5);
 		// Only moves 1 → 2. This avoids rolling back "ch1theft" if it has already reached 3
 		// through Theft18.
-		bool flag = Script.quest.getQuestHelperState("ch1theft") == 1;
-		if (flag)
+		if (Script.quest.getQuestHelperState("ch1theft") == 1)
 		{
 			Script.quest.setQuestHelperState("ch1theft", 2);
 		}
@@ -799,8 +736,7 @@ public class dialogue_arashad {
 		// "ch1garulia" at 3 and "main1_4B" at 4.
 		ScriptShadows.follow_actor("ch1_ht_arashad");
 		ScriptShadows.dialogue_init("#100040", "#3885");
-		bool flag = Script.quest.getQuestState("stopinfn_side1_1022") == 5;
-		if (flag)
+		if (Script.quest.getQuestState("stopinfn_side1_1022") == 5)
 		{
 			ScriptShadows.dialogue_add_question("#111", "Start");
 			Script.quest.setQuestHelperState("ch1garulia", 3);
@@ -886,22 +822,19 @@ public class dialogue_arashad {
 	public static void Job68_01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#3514");
 			ScriptShadows.dialogue_add_question("#111", "Job68_02Kalig");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#3516");
 			// The target node is named "Evia" although the hero check is "eria". The name must
 			// stay as written to match the method name.
 			ScriptShadows.dialogue_add_question("#111", "Job68_02Evia");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#3518");
 			ScriptShadows.dialogue_add_question("#111", "Job68_02Jasker");
@@ -951,11 +884,9 @@ public class dialogue_arashad {
 	{
 		ScriptShadows.follow_actor("ch1_ht_arashad");
 		ScriptShadows.dialogue_init("#100040", "#3523");
-		bool flag = Script.quest.getQuestHelperState("ch1theft") == 1;
-		if (flag)
+		if (Script.quest.getQuestHelperState("ch1theft") == 1)
 		{
-			bool flag2 = ScriptShadows.is_player("Kalig");
-			if (flag2)
+			if (ScriptShadows.is_player("Kalig"))
 			{
 				ScriptShadows.dialogue_add_question("#111", "Start");
 			}
@@ -986,18 +917,15 @@ public class dialogue_arashad {
 	public static void Guild69_01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#3499");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#3500");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#3501");
 		}
@@ -1037,18 +965,15 @@ public class dialogue_arashad {
 	public static void Food610_01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#3507");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#3508");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#3509");
 		}
@@ -1086,20 +1011,17 @@ public class dialogue_arashad {
 	public static void Intendant611_01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#3525");
 			ScriptShadows.dialogue_add_question("#111", "Intendant611_02Kalig");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#3527");
 			ScriptShadows.dialogue_add_question("#111", "Intendant611_02Evia");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#3529");
 			ScriptShadows.dialogue_add_question("#111", "Intendant611_02Jasker");
@@ -1158,18 +1080,15 @@ public class dialogue_arashad {
 	{
 		ScriptShadows.follow_actor("ch1_ht_arashad");
 		ScriptShadows.dialogue_init("#100040", "#3535");
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_add_question("#111", "Intendant611_08Kalig");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_add_question("#111", "Start");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_add_question("#111", "Intendant611_08Jasker");
 		}
@@ -1193,23 +1112,19 @@ public class dialogue_arashad {
 	public static void Spider612_01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#3565");
 			ScriptShadows.dialogue_add_question("#111", "Spider612_02Kalig");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#3568");
 			ScriptShadows.dialogue_add_question("#111", "Spider612_02Evia");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
-			bool flag4 = Script.quest.getQuestHelperState("ch1freed") == 2;
-			if (flag4)
+			if (Script.quest.getQuestHelperState("ch1freed") == 2)
 			{
 				ScriptShadows.dialogue_init("#100022", "#3571");
 				ScriptShadows.dialogue_add_question("#111", "Spider612_02JaskerA");
@@ -1275,8 +1190,7 @@ public class dialogue_arashad {
 		// Stores the count of "special03" plus 2 as the quest state. The zero branch yields the
 		// same value the formula would. Examples: 0 items → 2; 3 items → 5; 10 items → 12, the
 		// value Start waits for at line 184.
-		bool flag = ScriptShadows.get_item_num("special03") == 0U;
-		if (flag)
+		if (ScriptShadows.get_item_num("special03") == 0U)
 		{
 			Script.quest.setQuestState("spidercull_side1_1021", 2);
 		}
@@ -1296,23 +1210,19 @@ public class dialogue_arashad {
 	public static void Bodies613_01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#3577");
 			ScriptShadows.dialogue_add_question("#111", "Bodies613_Kalig02");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#3581");
 			ScriptShadows.dialogue_add_question("#111", "Bodies613_Evia02");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
-			bool flag4 = Script.quest.getQuestHelperState("ch1freed") == 2;
-			if (flag4)
+			if (Script.quest.getQuestHelperState("ch1freed") == 2)
 			{
 				ScriptShadows.dialogue_init("#100022", "#3584");
 				ScriptShadows.dialogue_add_question("#111", "Bodies613_JaskerA02");
@@ -1438,20 +1348,17 @@ public class dialogue_arashad {
 	public static void Infest614_01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#3594");
 			ScriptShadows.dialogue_add_question("#111", "Infest614_Kalig02");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#3598");
 			ScriptShadows.dialogue_add_question("#111", "Infest614_Evia02");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#3607");
 			ScriptShadows.dialogue_add_question("#111", "Infest614_Jasker02");
@@ -1537,8 +1444,7 @@ public class dialogue_arashad {
 		// When "bg_statue_head" is already 2, the statue is made non-attackable and the quest
 		// jumps to 4. That makes InfDone615 available on the next pass. Otherwise the quest starts
 		// at 2.
-		bool flag = Script.quest.getQuestHelperState("bg_statue_head") == 2;
-		if (flag)
+		if (Script.quest.getQuestHelperState("bg_statue_head") == 2)
 		{
 			Script.obj.makeAttackable("bg_statue_head", false);
 			Script.quest.setQuestState("stopinfn_side1_1022", 4);
@@ -1558,20 +1464,17 @@ public class dialogue_arashad {
 	public static void InfDone615_01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#4700");
 			ScriptShadows.dialogue_add_question("#111", "InfDone615_Kalig02");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#3739");
 			ScriptShadows.dialogue_add_question("#111", "InfDone615_Evia02");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#3742");
 			ScriptShadows.dialogue_add_question("#111", "InfDone615_Jasker02");
@@ -1686,8 +1589,7 @@ public class dialogue_arashad {
 	{
 		ScriptShadows.follow_actor("ch1_ht_arashad");
 		ScriptShadows.dialogue_init("#100040", "#3757");
-		bool flag = ScriptShadows.is_player("archer");
-		if (flag)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_add_question("#111", "InfDone615_03");
 		}
@@ -1721,20 +1623,17 @@ public class dialogue_arashad {
 	public static void Queen616_01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#3773");
 			ScriptShadows.dialogue_add_question("#111", "Queen616_Kalig02");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#3793");
 			ScriptShadows.dialogue_add_question("#111", "Queen616_Evia02");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#3796");
 			ScriptShadows.dialogue_add_question("#111", "Queen616_Jasker02");
@@ -1831,8 +1730,7 @@ public class dialogue_arashad {
 		ScriptShadows.dialogue_add_question("#111", "Start");
 		// A queen already marked alive at 2 moves the quest straight to 6, otherwise to 2. Either
 		// value is inside the 1..7 window that Slay617 checks at line 204.
-		bool flag = Script.quest.getQuestHelperState("aphoticqueenalive") == 2;
-		if (flag)
+		if (Script.quest.getQuestHelperState("aphoticqueenalive") == 2)
 		{
 			Script.quest.setQuestState("queen_side1_1023", 6);
 		}
@@ -1852,8 +1750,7 @@ public class dialogue_arashad {
 		ScriptShadows.follow_player();
 		ScriptShadows.dialogue_init("#100001", "#3795");
 		ScriptShadows.dialogue_add_question("#111", "Start");
-		bool flag = Script.quest.getQuestHelperState("aphoticqueenalive") == 2;
-		if (flag)
+		if (Script.quest.getQuestHelperState("aphoticqueenalive") == 2)
 		{
 			Script.quest.setQuestState("queen_side1_1023", 6);
 		}
@@ -1885,8 +1782,7 @@ public class dialogue_arashad {
 		ScriptShadows.follow_player();
 		ScriptShadows.dialogue_init("#100022", "#3800");
 		ScriptShadows.dialogue_add_question("#111", "Start");
-		bool flag = Script.quest.getQuestHelperState("aphoticqueenalive") == 2;
-		if (flag)
+		if (Script.quest.getQuestHelperState("aphoticqueenalive") == 2)
 		{
 			Script.quest.setQuestState("queen_side1_1023", 6);
 		}
@@ -1903,20 +1799,17 @@ public class dialogue_arashad {
 	public static void Slay617_01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#3804");
 			ScriptShadows.dialogue_add_question("#111", "Slay617_Kalig02");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#3807");
 			ScriptShadows.dialogue_add_question("#111", "Slay617_Evia02");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#3819");
 			ScriptShadows.dialogue_add_question("#111", "Slay617_Jasker02");
@@ -1935,18 +1828,15 @@ public class dialogue_arashad {
 		ScriptShadows.dialogue_add_question("#111", "Start");
 		// Gold for "Kalig" comes from the choice stored in Queen616: 2 → 500, 3 → 300, 1 → 100.
 		// Value 4, the charity choice, pays nothing.
-		bool flag = Script.quest.getQuestHelperState("ch1queen") == 2;
-		if (flag)
+		if (Script.quest.getQuestHelperState("ch1queen") == 2)
 		{
 			ScriptShadows.add_gold(500U);
 		}
-		bool flag2 = Script.quest.getQuestHelperState("ch1queen") == 3;
-		if (flag2)
+		if (Script.quest.getQuestHelperState("ch1queen") == 3)
 		{
 			ScriptShadows.add_gold(300U);
 		}
-		bool flag3 = Script.quest.getQuestHelperState("ch1queen") == 1;
-		if (flag3)
+		if (Script.quest.getQuestHelperState("ch1queen") == 1)
 		{
 			ScriptShadows.add_gold(100U);
 		}
@@ -2073,18 +1963,15 @@ public class dialogue_arashad {
 	public static void Theft618_01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#3538");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#3539");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#3540");
 		}
@@ -2095,8 +1982,7 @@ public class dialogue_arashad {
 		// While "ch1intendant" is still 1 (Intendant not yet heard), two extra lines play. The
 		// other branch starts directly at text "#3479", the same text Theft18_03 shows, and joins
 		// at Theft18_04.
-		bool flag = Script.quest.getQuestHelperState("ch1intendant") == 1;
-		if (flag)
+		if (Script.quest.getQuestHelperState("ch1intendant") == 1)
 		{
 			ScriptShadows.follow_actor("ch1_ht_arashad");
 			ScriptShadows.dialogue_init("#100040", "#3477");
@@ -2172,23 +2058,19 @@ public class dialogue_arashad {
 	public static void Theft18_12()
 	{
 		ScriptShadows.dialogue_init("#100040", "#3488");
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_add_question("#111", "Theft18_13Kalig");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_add_question("#111", "Start");
 			Script.quest.setQuestState("heirloom_side1_103", 2);
 			Script.quest.setQuestHelperState("ch1theft", 3);
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
-			bool flag4 = Script.quest.getQuestHelperState("ch1freed") == 2;
-			if (flag4)
+			if (Script.quest.getQuestHelperState("ch1freed") == 2)
 			{
 				ScriptShadows.dialogue_add_question("#111", "Start");
 				Script.quest.setQuestState("heirloom_side1_103", 2);
@@ -2238,24 +2120,20 @@ public class dialogue_arashad {
 	public static void Sword619_01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#3541");
 			ScriptShadows.dialogue_add_question("#111", "Sword619_02");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#3542");
 			ScriptShadows.dialogue_add_question("#111", "Sword619_02");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#3543");
-			bool flag4 = Script.quest.getQuestHelperState("ch1freed") == 1;
-			if (flag4)
+			if (Script.quest.getQuestHelperState("ch1freed") == 1)
 			{
 				ScriptShadows.dialogue_add_question("#111", "Sword619_Jasker01");
 			}
@@ -2309,18 +2187,15 @@ public class dialogue_arashad {
 	public static void Sword619_500()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#3552");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#3553");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#3554");
 		}
@@ -2339,8 +2214,7 @@ public class dialogue_arashad {
 		ScriptShadows.remove_item("mainhand12", 1);
 		// Guarded with < 10 so that a quest already finished at 10 is not finished again. This
 		// applies only to "Kalig".
-		bool flag = ScriptShadows.is_player("Kalig") && Script.quest.getQuestState("main1_4A") < 10;
-		if (flag)
+		if (ScriptShadows.is_player("Kalig") && Script.quest.getQuestState("main1_4A") < 10)
 		{
 			Script.quest.setQuestFinished("main1_4A", 10);
 		}
@@ -2348,18 +2222,15 @@ public class dialogue_arashad {
 	public static void Sword619_200()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#3556");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#3557");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#3558");
 		}
@@ -2376,8 +2247,7 @@ public class dialogue_arashad {
 		ScriptShadows.remove_item("mainhand12", 1);
 		// The 200 option moves "main1_4A" to 7 without a message and leaves it unfinished. The
 		// guard keeps a higher state from being lowered.
-		bool flag = ScriptShadows.is_player("Kalig") && Script.quest.getQuestState("main1_4A") < 7;
-		if (flag)
+		if (ScriptShadows.is_player("Kalig") && Script.quest.getQuestState("main1_4A") < 7)
 		{
 			Script.quest.setQuestStateNoMessage("main1_4A", 7);
 		}
@@ -2385,18 +2255,15 @@ public class dialogue_arashad {
 	public static void Sword619_0()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#3560");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#3561");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#3562");
 		}
@@ -2418,8 +2285,7 @@ public class dialogue_arashad {
 		Script.quest.setQuestFinished("heirloom_side1_103", 13);
 		ScriptShadows.add_exp(300UL);
 		ScriptShadows.remove_item("mainhand12", 1);
-		bool flag = ScriptShadows.is_player("Kalig") && Script.quest.getQuestState("main1_4A") < 10;
-		if (flag)
+		if (ScriptShadows.is_player("Kalig") && Script.quest.getQuestState("main1_4A") < 10)
 		{
 			Script.quest.setQuestFinished("main1_4A", 10);
 		}
@@ -2430,20 +2296,17 @@ public class dialogue_arashad {
 	public static void Tablet620_01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#3826");
 			ScriptShadows.dialogue_add_question("#111", "Tablet620_02");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#3827");
 			ScriptShadows.dialogue_add_question("#111", "Tablet620_02");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#3828");
 			ScriptShadows.dialogue_add_question("#111", "Tablet620_02");
@@ -2454,8 +2317,7 @@ public class dialogue_arashad {
 		ScriptShadows.follow_actor("ch1_ht_arashad");
 		// Picks a different Arashad line once "main1_7" is past 2. The gate in Start only requires
 		// past 1.
-		bool flag = Script.quest.getQuestState("main1_7") > 2;
-		if (flag)
+		if (Script.quest.getQuestState("main1_7") > 2)
 		{
 			ScriptShadows.dialogue_init("#100040", "#3829");
 		}
@@ -2492,20 +2354,17 @@ public class dialogue_arashad {
 	public static void Tablet620_07()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#3835");
 			ScriptShadows.dialogue_add_question("#111", "Tablet620_08");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#3836");
 			ScriptShadows.dialogue_add_question("#111", "Tablet620_07Evia02");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#3837");
 			ScriptShadows.dialogue_add_question("#111", "Tablet620_08");
@@ -2538,20 +2397,17 @@ public class dialogue_arashad {
 	public static void TabDone621_01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#3840");
 			ScriptShadows.dialogue_add_question("#111", "TabDone621_02");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#3841");
 			ScriptShadows.dialogue_add_question("#111", "TabDone621_01Evia02");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#3843");
 			ScriptShadows.dialogue_add_question("#111", "TabDone621_02");
@@ -2579,20 +2435,17 @@ public class dialogue_arashad {
 	public static void TabDone621_04()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#3846");
 			ScriptShadows.dialogue_add_question("#111", "TabDone621_05");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#3847");
 			ScriptShadows.dialogue_add_question("#111", "TabDone621_04Evia02");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#3850");
 			ScriptShadows.dialogue_add_question("#111", "TabDone621_05");
@@ -2622,8 +2475,7 @@ public class dialogue_arashad {
 		ScriptShadows.dialogue_init("#100040", "#3852");
 		// "eria" hears one extra line. The quest is finished and paid here for every hero, before
 		// that extra line.
-		bool flag = ScriptShadows.is_player("eria");
-		if (flag)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_add_question("#111", "TabDone621_07");
 		}
@@ -2647,18 +2499,15 @@ public class dialogue_arashad {
 	public static void ArcanumKey622_01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#3493");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#3494");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#3495");
 		}
@@ -2689,18 +2538,15 @@ public class dialogue_arashad {
 	public static void Outlands32_01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#4705");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#4706");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#4707");
 		}
@@ -2738,8 +2584,7 @@ public class dialogue_arashad {
 		ScriptShadows.dialogue_add_question("#111", "Outlands32_07");
 		// Only moves 1 → 2, so a merchant thread already at 3 is not rolled back. Sebekans33_05
 		// and Jagged34_08 use the same guard.
-		bool flag = Script.quest.getQuestHelperState("ch2lostmerchant") == 1;
-		if (flag)
+		if (Script.quest.getQuestHelperState("ch2lostmerchant") == 1)
 		{
 			Script.quest.setQuestHelperState("ch2lostmerchant", 2);
 		}
@@ -2755,18 +2600,15 @@ public class dialogue_arashad {
 	public static void Sebekans33_01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#4714");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#4715");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#4716");
 		}
@@ -2775,18 +2617,15 @@ public class dialogue_arashad {
 	public static void Sebekans33_02()
 	{
 		ScriptShadows.follow_actor("ch1_ht_arashad");
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100040", "#4717");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100040", "#4718");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100040", "#4719");
 		}
@@ -2811,8 +2650,7 @@ public class dialogue_arashad {
 		ScriptShadows.dialogue_add_question("#111", "Start");
 		// Moves "ch2sebekanarashad" to 3, which ends the offer at line 270.
 		Script.quest.setQuestHelperState("ch2sebekanarashad", 3);
-		bool flag = Script.quest.getQuestHelperState("ch2lostmerchant") == 1;
-		if (flag)
+		if (Script.quest.getQuestHelperState("ch2lostmerchant") == 1)
 		{
 			Script.quest.setQuestHelperState("ch2lostmerchant", 2);
 		}
@@ -2867,8 +2705,7 @@ public class dialogue_arashad {
 		ScriptShadows.follow_actor("ch1_ht_arashad");
 		ScriptShadows.dialogue_init("#100040", "#4730");
 		ScriptShadows.dialogue_add_question("#111", "Start");
-		bool flag = Script.quest.getQuestHelperState("ch2lostmerchant") == 1;
-		if (flag)
+		if (Script.quest.getQuestHelperState("ch2lostmerchant") == 1)
 		{
 			Script.quest.setQuestHelperState("ch2lostmerchant", 2);
 		}
@@ -2881,20 +2718,17 @@ public class dialogue_arashad {
 	public static void Scorpion35_01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#4731");
 			ScriptShadows.dialogue_add_question("#111", "Scorpion35_Kalig02");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#4732");
 			ScriptShadows.dialogue_add_question("#111", "Scorpion35_Evia02");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#4733");
 			ScriptShadows.dialogue_add_question("#111", "Scorpion35_Jasker02");
@@ -2905,8 +2739,7 @@ public class dialogue_arashad {
 	{
 		ScriptShadows.follow_actor("ch1_ht_arashad");
 		// The greed flag from chapter one changes Arashad's line.
-		bool flag = Script.quest.getQuestHelperState("ch1greed") == 2;
-		if (flag)
+		if (Script.quest.getQuestHelperState("ch1greed") == 2)
 		{
 			ScriptShadows.dialogue_init("#100040", "#4734");
 		}
@@ -2994,8 +2827,7 @@ public class dialogue_arashad {
 		ScriptShadows.dialogue_add_question("#111", "Start");
 		// If the scorpion king is already dead ("ch2scorpionkingdead" 2), the quest goes straight
 		// to 3, otherwise to 2. The same check appears in the Evia and Jasker endings.
-		bool flag = Script.quest.getQuestHelperState("ch2scorpionkingdead") == 2;
-		if (flag)
+		if (Script.quest.getQuestHelperState("ch2scorpionkingdead") == 2)
 		{
 			Script.quest.setQuestState("scorpionking_side_2_101", 3);
 		}
@@ -3022,8 +2854,7 @@ public class dialogue_arashad {
 		ScriptShadows.follow_player();
 		ScriptShadows.dialogue_init("#100001", "#4753");
 		ScriptShadows.dialogue_add_question("#111", "Start");
-		bool flag = Script.quest.getQuestHelperState("ch2scorpionkingdead") == 2;
-		if (flag)
+		if (Script.quest.getQuestHelperState("ch2scorpionkingdead") == 2)
 		{
 			Script.quest.setQuestState("scorpionking_side_2_101", 3);
 		}
@@ -3039,8 +2870,7 @@ public class dialogue_arashad {
 	public static void Scorpion35_Jasker02()
 	{
 		ScriptShadows.follow_actor("ch1_ht_arashad");
-		bool flag = Script.quest.getQuestHelperState("ch1greed") == 2;
-		if (flag)
+		if (Script.quest.getQuestHelperState("ch1greed") == 2)
 		{
 			ScriptShadows.dialogue_init("#100040", "#4755");
 			ScriptShadows.dialogue_add_question("#111", "Scorpion35_Jasker04");
@@ -3062,8 +2892,7 @@ public class dialogue_arashad {
 		ScriptShadows.follow_player();
 		ScriptShadows.dialogue_init("#100022", "#4758");
 		ScriptShadows.dialogue_add_question("#111", "Start");
-		bool flag = Script.quest.getQuestHelperState("ch2scorpionkingdead") == 2;
-		if (flag)
+		if (Script.quest.getQuestHelperState("ch2scorpionkingdead") == 2)
 		{
 			Script.quest.setQuestState("scorpionking_side_2_101", 3);
 		}
@@ -3082,20 +2911,17 @@ public class dialogue_arashad {
 	public static void ScorpionDeath36_01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#4750");
 			ScriptShadows.dialogue_add_question("#111", "ScorpionDeath36_Kalig02");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#4754");
 			ScriptShadows.dialogue_add_question("#111", "ScorpionDeath36_Evia02");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#4759");
 			ScriptShadows.dialogue_add_question("#111", "ScorpionDeath36_Jasker02");
@@ -3113,18 +2939,15 @@ public class dialogue_arashad {
 		ScriptShadows.dialogue_init("#100027", "#4761");
 		ScriptShadows.dialogue_add_question("#111", "Start");
 		// Only 200, 300 or 400 pay gold. Any other stored value, such as 2, pays nothing.
-		bool flag = Script.quest.getQuestHelperState("ch2scorpionking") == 200;
-		if (flag)
+		if (Script.quest.getQuestHelperState("ch2scorpionking") == 200)
 		{
 			ScriptShadows.add_gold(200U);
 		}
-		bool flag2 = Script.quest.getQuestHelperState("ch2scorpionking") == 300;
-		if (flag2)
+		if (Script.quest.getQuestHelperState("ch2scorpionking") == 300)
 		{
 			ScriptShadows.add_gold(300U);
 		}
-		bool flag3 = Script.quest.getQuestHelperState("ch2scorpionking") == 400;
-		if (flag3)
+		if (Script.quest.getQuestHelperState("ch2scorpionking") == 400)
 		{
 			ScriptShadows.add_gold(400U);
 		}
@@ -3136,8 +2959,7 @@ public class dialogue_arashad {
 	{
 		// For "eria", the opening depends on whether the queen quest ended at 6. Both paths meet
 		// at ScorpionDeath36_Choice.
-		bool flag = Script.quest.getQuestState("queen_side1_1023") == 6;
-		if (flag)
+		if (Script.quest.getQuestState("queen_side1_1023") == 6)
 		{
 			ScriptShadows.follow_player();
 			ScriptShadows.dialogue_init("#100001", "#4762");
@@ -3309,20 +3131,17 @@ public class dialogue_arashad {
 	public static void Merchants37_01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#4778");
 			ScriptShadows.dialogue_add_question("#111", "Merchants37_02Kalig");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#4790");
 			ScriptShadows.dialogue_add_question("#111", "Merchants37_02Evia");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#4791");
 			ScriptShadows.dialogue_add_question("#111", "Merchants37_02Jasker");
@@ -3391,8 +3210,7 @@ public class dialogue_arashad {
 		// alone. The checks run in order, and the first match wins: parchment (or Ibnar done) plus
 		// cargo at 7 → 9; cargo at 7 or Saleen at 2 → 7; parchment without Saleen → 3; otherwise
 		// 2.
-		bool flag = Script.quest.getQuestState("merchants_side2_102") < 10;
-		if (flag)
+		if (Script.quest.getQuestState("merchants_side2_102") < 10)
 		{
 			if ((Script.quest.getQuestHelperState("parchment01_check") == 2 || Script.quest.getQuestHelperState("ch2ibnardone") == 2) && Script.quest.getQuestState("cargo_side2_104") == 7)
 			{
@@ -3427,18 +3245,15 @@ public class dialogue_arashad {
 	public static void Ibnar38_01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#4803");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#4804");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#4805");
 		}
@@ -3447,18 +3262,15 @@ public class dialogue_arashad {
 	public static void Ibnar38_02()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#4806");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#4807");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#4808");
 		}
@@ -3489,18 +3301,15 @@ public class dialogue_arashad {
 		// If the Saleen reward was already taken, this finishes the merchants quest at 10.
 		// Otherwise, below 9 the quest goes to 5 or 4 depending on "ch2saleen". At 9, with Saleen
 		// found but not done, it goes to 5 while cargo lies between 1 and 7, else to 8.
-		bool flag = Script.quest.getQuestHelperState("ch2saleendonecheck") == 2;
-		if (flag)
+		if (Script.quest.getQuestHelperState("ch2saleendonecheck") == 2)
 		{
 			Script.quest.setQuestFinished("merchants_side2_102", 10);
 		}
 		else
 		{
-			bool flag2 = Script.quest.getQuestState("merchants_side2_102") < 9;
-			if (flag2)
+			if (Script.quest.getQuestState("merchants_side2_102") < 9)
 			{
-				bool flag3 = Script.quest.getQuestHelperState("ch2saleen") == 2;
-				if (flag3)
+				if (Script.quest.getQuestHelperState("ch2saleen") == 2)
 				{
 					Script.quest.setQuestState("merchants_side2_102", 5);
 				}
@@ -3511,11 +3320,9 @@ public class dialogue_arashad {
 			}
 			else
 			{
-				bool flag4 = Script.quest.getQuestState("merchants_side2_102") == 9 && Script.quest.getQuestHelperState("ch2foundsaleen") == 2 && Script.quest.getQuestHelperState("ch2saleendone") != 2;
-				if (flag4)
+				if (Script.quest.getQuestState("merchants_side2_102") == 9 && Script.quest.getQuestHelperState("ch2foundsaleen") == 2 && Script.quest.getQuestHelperState("ch2saleendone") != 2)
 				{
-					bool flag5 = Script.quest.getQuestState("cargo_side2_104") > 1 && Script.quest.getQuestState("cargo_side2_104") < 7;
-					if (flag5)
+					if (Script.quest.getQuestState("cargo_side2_104") > 1 && Script.quest.getQuestState("cargo_side2_104") < 7)
 					{
 						Script.quest.setQuestState("merchants_side2_102", 5);
 					}
@@ -3534,20 +3341,17 @@ public class dialogue_arashad {
 	public static void Saleen39_01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#4812");
 			ScriptShadows.dialogue_add_question("#111", "Saleen39_02");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#4813");
 			ScriptShadows.dialogue_add_question("#111", "Saleen39_02");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#4814");
 			ScriptShadows.dialogue_add_question("#111", "Saleen39_03");
@@ -3559,13 +3363,11 @@ public class dialogue_arashad {
 	public static void Saleen39_02()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#4815");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#4816");
 		}
@@ -3588,18 +3390,15 @@ public class dialogue_arashad {
 	public static void Saleen39_ChoiceA01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#4821");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#4822");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#4823");
 		}
@@ -3619,18 +3418,15 @@ public class dialogue_arashad {
 		ScriptShadows.add_gold(100U);
 		Script.karma.increaseGreed();
 		// Only moves 1 → 2, so an earlier chapter-two greed flag is not touched.
-		bool flag = Script.quest.getQuestHelperState("ch2greed") == 1;
-		if (flag)
+		if (Script.quest.getQuestHelperState("ch2greed") == 1)
 		{
 			Script.quest.setQuestHelperState("ch2greed", 2);
 		}
 		Script.quest.setQuestHelperState("ch2saleen100", 2);
 		// The same 9 → 5 or 8 rule as in Ibnar38_05, applied when either Saleen choice is made.
-		bool flag2 = Script.quest.getQuestState("merchants_side2_102") == 9;
-		if (flag2)
+		if (Script.quest.getQuestState("merchants_side2_102") == 9)
 		{
-			bool flag3 = Script.quest.getQuestState("cargo_side2_104") > 1 && Script.quest.getQuestState("cargo_side2_104") < 7;
-			if (flag3)
+			if (Script.quest.getQuestState("cargo_side2_104") > 1 && Script.quest.getQuestState("cargo_side2_104") < 7)
 			{
 				Script.quest.setQuestState("merchants_side2_102", 5);
 			}
@@ -3643,26 +3439,21 @@ public class dialogue_arashad {
 	public static void Saleen39_ChoiceB01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#4826");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#4827");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#4828");
 		}
-		bool flag4 = Script.quest.getQuestState("merchants_side2_102") == 9;
-		if (flag4)
+		if (Script.quest.getQuestState("merchants_side2_102") == 9)
 		{
-			bool flag5 = Script.quest.getQuestState("cargo_side2_104") > 1 && Script.quest.getQuestState("cargo_side2_104") < 7;
-			if (flag5)
+			if (Script.quest.getQuestState("cargo_side2_104") > 1 && Script.quest.getQuestState("cargo_side2_104") < 7)
 			{
 				Script.quest.setQuestState("merchants_side2_102", 5);
 			}
@@ -3680,39 +3471,32 @@ public class dialogue_arashad {
 	public static void SaleenDone312_01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = Script.quest.getQuestHelperState("ch2foundsaleen") == 2;
-		if (flag)
+		if (Script.quest.getQuestHelperState("ch2foundsaleen") == 2)
 		{
-			bool flag2 = ScriptShadows.is_player("Kalig");
-			if (flag2)
+			if (ScriptShadows.is_player("Kalig"))
 			{
 				ScriptShadows.dialogue_init("#100027", "#4829");
 			}
-			bool flag3 = ScriptShadows.is_player("eria");
-			if (flag3)
+			if (ScriptShadows.is_player("eria"))
 			{
 				ScriptShadows.dialogue_init("#100001", "#4830");
 			}
-			bool flag4 = ScriptShadows.is_player("archer");
-			if (flag4)
+			if (ScriptShadows.is_player("archer"))
 			{
 				ScriptShadows.dialogue_init("#100022", "#4831");
 			}
 		}
 		else
 		{
-			bool flag5 = ScriptShadows.is_player("Kalig");
-			if (flag5)
+			if (ScriptShadows.is_player("Kalig"))
 			{
 				ScriptShadows.dialogue_init("#100027", "#4832");
 			}
-			bool flag6 = ScriptShadows.is_player("eria");
-			if (flag6)
+			if (ScriptShadows.is_player("eria"))
 			{
 				ScriptShadows.dialogue_init("#100001", "#4833");
 			}
-			bool flag7 = ScriptShadows.is_player("archer");
-			if (flag7)
+			if (ScriptShadows.is_player("archer"))
 			{
 				ScriptShadows.dialogue_init("#100022", "#4834");
 			}
@@ -3733,8 +3517,7 @@ public class dialogue_arashad {
 	}
 	public static void SaleenDone312_04()
 	{
-		bool flag = Script.quest.getQuestHelperState("ch2foundsaleen") == 2;
-		if (flag)
+		if (Script.quest.getQuestHelperState("ch2foundsaleen") == 2)
 		{
 			ScriptShadows.follow_actor("ch1_ht_arashad");
 			ScriptShadows.dialogue_init("#100040", "#4837");
@@ -3752,15 +3535,13 @@ public class dialogue_arashad {
 			Script.quest.setQuestHelperState("ch2saleendonecheck", 2);
 			// Finishes the merchants quest at 10 if Ibnar is done. Otherwise it sets 6, but only
 			// while below 9, so a higher state is kept. The A05 and B02 endings repeat this block.
-			bool flag2 = Script.quest.getQuestHelperState("ch2ibnardone") == 2;
-			if (flag2)
+			if (Script.quest.getQuestHelperState("ch2ibnardone") == 2)
 			{
 				Script.quest.setQuestFinished("merchants_side2_102", 10);
 			}
 			else
 			{
-				bool flag3 = Script.quest.getQuestState("merchants_side2_102") < 9;
-				if (flag3)
+				if (Script.quest.getQuestState("merchants_side2_102") < 9)
 				{
 					Script.quest.setQuestState("merchants_side2_102", 6);
 				}
@@ -3770,18 +3551,15 @@ public class dialogue_arashad {
 	public static void SaleenDone312_A01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#4841");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#4842");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#4843");
 		}
@@ -3789,20 +3567,17 @@ public class dialogue_arashad {
 	}
 	public static void SaleenDone312_A02()
 	{
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.follow_actor("ch1_ht_arashad");
 			ScriptShadows.dialogue_init("#100040", "#4844");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.follow_actor("ch1_ht_arashad");
 			ScriptShadows.dialogue_init("#100040", "#4845");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.follow_player();
 			ScriptShadows.dialogue_init("#100022", "#4846");
@@ -3812,13 +3587,11 @@ public class dialogue_arashad {
 	public static void SaleenDone312_A03()
 	{
 		ScriptShadows.follow_actor("ch1_ht_arashad");
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100040", "#4847");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			// "eria" lines change when either chapter's charity flag is 2; both flags lead to the
 			// same text. The same pair of checks appears in A04, Warn316_A02 and the Secret322
@@ -3836,8 +3609,7 @@ public class dialogue_arashad {
 				ScriptShadows.dialogue_init("#100040", "#4858");
 			}
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100040", "#4849");
 		}
@@ -3846,13 +3618,11 @@ public class dialogue_arashad {
 	public static void SaleenDone312_A04()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#4850");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			if (Script.quest.getQuestHelperState("ch1charity") == 2)
 			{
@@ -3867,8 +3637,7 @@ public class dialogue_arashad {
 				ScriptShadows.dialogue_init("#100040", "#4859");
 			}
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#4852");
 		}
@@ -3887,15 +3656,13 @@ public class dialogue_arashad {
 		ScriptShadows.add_exp(1000UL);
 		Script.quest.setQuestHelperState("ch2saleendone", 2);
 		Script.quest.setQuestHelperState("ch2saleendonecheck", 2);
-		bool flag = Script.quest.getQuestHelperState("ch2ibnardone") == 2;
-		if (flag)
+		if (Script.quest.getQuestHelperState("ch2ibnardone") == 2)
 		{
 			Script.quest.setQuestFinished("merchants_side2_102", 10);
 		}
 		else
 		{
-			bool flag2 = Script.quest.getQuestState("merchants_side2_102") < 9;
-			if (flag2)
+			if (Script.quest.getQuestState("merchants_side2_102") < 9)
 			{
 				Script.quest.setQuestState("merchants_side2_102", 6);
 			}
@@ -3904,18 +3671,15 @@ public class dialogue_arashad {
 	public static void SaleenDone312_B01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#4854");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#4855");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#4856");
 		}
@@ -3931,15 +3695,13 @@ public class dialogue_arashad {
 		ScriptShadows.add_exp(1000UL);
 		Script.quest.setQuestHelperState("ch2saleendone", 2);
 		Script.quest.setQuestHelperState("ch2saleendonecheck", 2);
-		bool flag = Script.quest.getQuestHelperState("ch2ibnardone") == 2;
-		if (flag)
+		if (Script.quest.getQuestHelperState("ch2ibnardone") == 2)
 		{
 			Script.quest.setQuestFinished("merchants_side2_102", 10);
 		}
 		else
 		{
-			bool flag2 = Script.quest.getQuestState("merchants_side2_102") < 9;
-			if (flag2)
+			if (Script.quest.getQuestState("merchants_side2_102") < 9)
 			{
 				Script.quest.setQuestState("merchants_side2_102", 6);
 			}
@@ -3952,20 +3714,17 @@ public class dialogue_arashad {
 	public static void Warn316_01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#4860");
 			ScriptShadows.dialogue_add_question("#111", "Warn316_02");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#4861");
 			ScriptShadows.dialogue_add_question("#111", "Warn316_02");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#4862");
 			ScriptShadows.dialogue_add_question("#111", "Warn316_03");
@@ -3977,13 +3736,11 @@ public class dialogue_arashad {
 	public static void Warn316_02()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#4863");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#4864");
 		}
@@ -4004,18 +3761,15 @@ public class dialogue_arashad {
 	public static void Warn316_05()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#4867");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#4868");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#4869");
 		}
@@ -4032,18 +3786,15 @@ public class dialogue_arashad {
 	public static void Warn316_A01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#4874");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#4875");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#4876");
 		}
@@ -4088,18 +3839,15 @@ public class dialogue_arashad {
 	public static void Warn316_B01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#4882");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#4883");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#4884");
 		}
@@ -4109,18 +3857,15 @@ public class dialogue_arashad {
 	public static void Warn316_C01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#4885");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#4886");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#4887");
 		}
@@ -4169,22 +3914,18 @@ public class dialogue_arashad {
 	public static void Escape321_01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#4893");
-			bool flag2 = Script.quest.getQuestState("queen_side1_1023") == 7;
-			if (flag2)
+			if (Script.quest.getQuestState("queen_side1_1023") == 7)
 			{
-				bool flag3 = Script.quest.getQuestState("scorpionking_side_2_101") == 4;
-				if (flag3)
+				if (Script.quest.getQuestState("scorpionking_side_2_101") == 4)
 				{
 					ScriptShadows.dialogue_add_question("#111", "Escape321_KaligA");
 				}
 				else
 				{
-					bool flag4 = Script.quest.getQuestState("merchants_side2_102") == 6;
-					if (flag4)
+					if (Script.quest.getQuestState("merchants_side2_102") == 6)
 					{
 						ScriptShadows.dialogue_add_question("#111", "Escape321_KaligA");
 					}
@@ -4199,19 +3940,16 @@ public class dialogue_arashad {
 				ScriptShadows.dialogue_add_question("#111", "Escape321_02");
 			}
 		}
-		bool flag5 = ScriptShadows.is_player("eria");
-		if (flag5)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#4894");
-			bool flag6 = Script.quest.getQuestHelperState("ch2lie") == 2;
-			if (flag6)
+			if (Script.quest.getQuestHelperState("ch2lie") == 2)
 			{
 				ScriptShadows.dialogue_add_question("#111", "Escape321_EviaA");
 			}
 			else
 			{
-				bool flag7 = Script.quest.getQuestHelperState("ch2omission") == 2;
-				if (flag7)
+				if (Script.quest.getQuestHelperState("ch2omission") == 2)
 				{
 					ScriptShadows.dialogue_add_question("#111", "Escape321_EviaA");
 				}
@@ -4221,19 +3959,16 @@ public class dialogue_arashad {
 				}
 			}
 		}
-		bool flag8 = ScriptShadows.is_player("archer");
-		if (flag8)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#4895");
-			bool flag9 = Script.quest.getQuestHelperState("ch2lie") == 2;
-			if (flag9)
+			if (Script.quest.getQuestHelperState("ch2lie") == 2)
 			{
 				ScriptShadows.dialogue_add_question("#111", "Escape321_JaskerA");
 			}
 			else
 			{
-				bool flag10 = Script.quest.getQuestHelperState("ch2omission") == 2;
-				if (flag10)
+				if (Script.quest.getQuestHelperState("ch2omission") == 2)
 				{
 					ScriptShadows.dialogue_add_question("#111", "Escape321_JaskerA");
 				}
@@ -4265,18 +4000,15 @@ public class dialogue_arashad {
 	public static void Escape321_02()
 	{
 		ScriptShadows.follow_actor("ch1_ht_arashad");
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100040", "#4899");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100040", "#4918");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100040", "#4919");
 		}
@@ -4287,22 +4019,19 @@ public class dialogue_arashad {
 	/// </summary>
 	public static void Escape321_03()
 	{
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.follow_player();
 			ScriptShadows.dialogue_init("#100027", "#4920");
 			ScriptShadows.dialogue_add_question("#111", "Escape321_04");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.follow_actor("ch1_ht_arashad");
 			ScriptShadows.dialogue_init("#100040", "#4921");
 			ScriptShadows.dialogue_add_question("#111", "Escape321_04");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.follow_player();
 			ScriptShadows.dialogue_init("#100022", "#4922");
@@ -4311,15 +4040,13 @@ public class dialogue_arashad {
 	}
 	public static void Escape321_04()
 	{
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.follow_actor("ch1_ht_arashad");
 			ScriptShadows.dialogue_init("#100040", "#4923");
 			ScriptShadows.dialogue_add_question("#111", "Escape321_05");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.follow_actor("ch1_ht_arashad");
 			ScriptShadows.dialogue_init("#100040", "#4924");
@@ -4350,8 +4077,7 @@ public class dialogue_arashad {
 		Script.quest.setQuestState("main2_5", 2);
 		Script.quest.setQuestActive("main2_5", true);
 		// Only moves "main2_15" on if it has already started, past 1.
-		bool flag = Script.quest.getQuestState("main2_15") > 1;
-		if (flag)
+		if (Script.quest.getQuestState("main2_15") > 1)
 		{
 			Script.quest.setQuestState("main2_15", 3);
 		}
@@ -4363,20 +4089,17 @@ public class dialogue_arashad {
 	/// </summary>
 	public static void Secret322_01()
 	{
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.follow_player();
 			ScriptShadows.dialogue_init("#100027", "#4928");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.follow_player();
 			ScriptShadows.dialogue_init("#100001", "#4929");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.follow_player();
 			ScriptShadows.dialogue_init("#100022", "#4933");
@@ -4386,20 +4109,17 @@ public class dialogue_arashad {
 	}
 	public static void Secret322_02()
 	{
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.follow_player();
 			ScriptShadows.dialogue_init("#100027", "#4934");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.follow_player();
 			ScriptShadows.dialogue_init("#100001", "#4943");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.follow_player();
 			ScriptShadows.dialogue_init("#100022", "#4944");
@@ -4408,20 +4128,17 @@ public class dialogue_arashad {
 	}
 	public static void Secret322_03()
 	{
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.follow_player();
 			ScriptShadows.dialogue_init("#100027", "#4945");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.follow_player();
 			ScriptShadows.dialogue_init("#100001", "#4946");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.follow_actor("ch1_ht_arashad");
 			ScriptShadows.dialogue_init("#100040", "#4947");
@@ -4430,20 +4147,17 @@ public class dialogue_arashad {
 	}
 	public static void Secret322_04()
 	{
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.follow_actor("ch1_ht_arashad");
 			ScriptShadows.dialogue_init("#100040", "#4948");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.follow_actor("ch1_ht_arashad");
 			ScriptShadows.dialogue_init("#100040", "#4949");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.follow_player();
 			ScriptShadows.dialogue_init("#100022", "#4950");
@@ -4452,20 +4166,17 @@ public class dialogue_arashad {
 	}
 	public static void Secret322_05()
 	{
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.follow_player();
 			ScriptShadows.dialogue_init("#100027", "#4951");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.follow_player();
 			ScriptShadows.dialogue_init("#100001", "#4952");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.follow_actor("ch1_ht_arashad");
 			ScriptShadows.dialogue_init("#100040", "#4953");
@@ -4474,14 +4185,12 @@ public class dialogue_arashad {
 	}
 	public static void Secret322_06()
 	{
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.follow_actor("ch1_ht_arashad");
 			ScriptShadows.dialogue_init("#100040", "#4954");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.follow_player();
 			if (Script.quest.getQuestHelperState("ch1charity") == 2)
@@ -4497,8 +4206,7 @@ public class dialogue_arashad {
 				ScriptShadows.dialogue_init("#100040", "#4956");
 			}
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.follow_player();
 			ScriptShadows.dialogue_init("#100022", "#4957");
@@ -4507,14 +4215,12 @@ public class dialogue_arashad {
 	}
 	public static void Secret322_07()
 	{
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.follow_player();
 			ScriptShadows.dialogue_init("#100027", "#4958");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.follow_player();
 			// follow_player is called first and then replaced inside every branch. The camera
@@ -4535,8 +4241,7 @@ public class dialogue_arashad {
 				ScriptShadows.dialogue_init("#100040", "#4960");
 			}
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.follow_actor("ch1_ht_arashad");
 			ScriptShadows.dialogue_init("#100040", "#4961");
@@ -4545,14 +4250,12 @@ public class dialogue_arashad {
 	}
 	public static void Secret322_08()
 	{
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.follow_actor("ch1_ht_arashad");
 			ScriptShadows.dialogue_init("#100040", "#4962");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			if (Script.quest.getQuestHelperState("ch1charity") == 2)
 			{
@@ -4573,8 +4276,7 @@ public class dialogue_arashad {
 				Script.quest.setQuestHelperState("ch2evia2000", 2);
 			}
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.follow_player();
 			ScriptShadows.dialogue_init("#100022", "#4965");
@@ -4583,20 +4285,17 @@ public class dialogue_arashad {
 	}
 	public static void Secret322_09()
 	{
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.follow_player();
 			ScriptShadows.dialogue_init("#100027", "#4966");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.follow_actor("ch1_ht_arashad");
 			ScriptShadows.dialogue_init("#100040", "#4967");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.follow_actor("ch1_ht_arashad");
 			ScriptShadows.dialogue_init("#100040", "#4968");
@@ -4605,20 +4304,17 @@ public class dialogue_arashad {
 	}
 	public static void Secret322_10()
 	{
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.follow_actor("ch1_ht_arashad");
 			ScriptShadows.dialogue_init("#100040", "#4969");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.follow_actor("ch1_ht_arashad");
 			ScriptShadows.dialogue_init("#100040", "#4970");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.follow_player();
 			ScriptShadows.dialogue_init("#100022", "#4971");
@@ -4627,15 +4323,13 @@ public class dialogue_arashad {
 	}
 	public static void Secret322_11()
 	{
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.follow_actor("ch1_ht_arashad");
 			ScriptShadows.dialogue_init("#100040", "#4972");
 			ScriptShadows.dialogue_add_question("#111", "Secret322_12");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			if (Script.quest.getQuestHelperState("ch1charity") == 2)
 			{
@@ -4657,8 +4351,7 @@ public class dialogue_arashad {
 			ScriptShadows.dialogue_add_question("#111", "Secret322_CSStart");
 			Script.quest.setQuestHelperState("ch2arashadgate", 2);
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.follow_actor("ch1_ht_arashad");
 			ScriptShadows.dialogue_init("#100040", "#4975");
@@ -4667,16 +4360,14 @@ public class dialogue_arashad {
 	}
 	public static void Secret322_12()
 	{
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.follow_player();
 			ScriptShadows.dialogue_init("#100027", "#4976");
 			ScriptShadows.dialogue_add_question("#111", "Secret322_CSStart");
 			Script.quest.setQuestHelperState("ch2arashadgate", 2);
 		}
-		bool flag2 = ScriptShadows.is_player("archer");
-		if (flag2)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.follow_player();
 			ScriptShadows.dialogue_init("#100022", "#4977");
@@ -4745,18 +4436,15 @@ public class dialogue_arashad {
 	public static void Evacuation323_01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#4981");
 			ScriptShadows.dialogue_add_question("#111", "Evacuation323_02");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#4982");
-			bool flag3 = Script.quest.getQuestHelperState("ch2evia2000") == 2;
-			if (flag3)
+			if (Script.quest.getQuestHelperState("ch2evia2000") == 2)
 			{
 				ScriptShadows.dialogue_add_question("#111", "Evacuation323_Evia01");
 			}
@@ -4765,8 +4453,7 @@ public class dialogue_arashad {
 				ScriptShadows.dialogue_add_question("#111", "Evacuation323_02");
 			}
 		}
-		bool flag4 = ScriptShadows.is_player("archer");
-		if (flag4)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#4983");
 			ScriptShadows.dialogue_add_question("#111", "Evacuation323_02");
@@ -4788,18 +4475,15 @@ public class dialogue_arashad {
 	public static void Evacuation323_02()
 	{
 		ScriptShadows.follow_actor("ch1_ht_arashad");
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100040", "#4986");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100040", "#4987");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100040", "#4988");
 			// This gold is paid each time this node runs for "archer".
@@ -4810,18 +4494,15 @@ public class dialogue_arashad {
 	public static void Evacuation323_03()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#4989");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#4990");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#4991");
 		}
@@ -4859,18 +4540,15 @@ public class dialogue_arashad {
 	public static void AraBodies01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#4243");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#4244");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#4245");
 		}
@@ -4895,18 +4573,15 @@ public class dialogue_arashad {
 	public static void AraTholeSura01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#4197");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#4198");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#4199");
 		}
@@ -4925,18 +4600,15 @@ public class dialogue_arashad {
 	public static void AraKench01()
 	{
 		ScriptShadows.follow_player();
-		bool flag = ScriptShadows.is_player("Kalig");
-		if (flag)
+		if (ScriptShadows.is_player("Kalig"))
 		{
 			ScriptShadows.dialogue_init("#100027", "#4239");
 		}
-		bool flag2 = ScriptShadows.is_player("eria");
-		if (flag2)
+		if (ScriptShadows.is_player("eria"))
 		{
 			ScriptShadows.dialogue_init("#100001", "#4240");
 		}
-		bool flag3 = ScriptShadows.is_player("archer");
-		if (flag3)
+		if (ScriptShadows.is_player("archer"))
 		{
 			ScriptShadows.dialogue_init("#100022", "#4241");
 		}
