@@ -73,8 +73,8 @@ public class dialogue_zaar_startzaarbattle {
         ScriptShadows.disable_cutscene_skip();
         // The teleport runs at 1.1 s, just after the 1 s fade ends, so the move is hidden. FadeOut
         // runs at 2 s, after the teleport.
-        Script.CallWithDelay(1.1f, (Game.MethodNoArgs)FadeTeleportZaar);
-        Script.CallWithDelay(2f, (Game.MethodNoArgs)FadeOut);
+        Script.CallWithDelay(1.1f, FadeTeleportZaar);
+        Script.CallWithDelay(2f, FadeOut);
     }
     public static void FadeTeleportZaar() {
         ScriptShadows.teleport_player("ch1_nc_arenabox_fight_player");

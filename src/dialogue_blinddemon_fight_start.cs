@@ -55,7 +55,7 @@ public static class dialogue_blinddemon_fight_start {
 	
 	public static void Nemek01() {
 		ScriptShadows.follow_actor("ch6_nemek");
-		ScriptShadows.dialogue_init_add_question("#100041", "#724", "#111", (Game.MethodNoArgs)Nemek02);
+		ScriptShadows.dialogue_init_add_question("#100041", "#724", "#111", Nemek02);
 	}
 	
 	public static void Nemek02() {
@@ -70,25 +70,25 @@ public static class dialogue_blinddemon_fight_start {
 	public static void Vengeance() {
 		ScriptShadows.follow_player();
 		Script.actor.playerLookatActor("ch6_blind_demon");
-		ScriptShadows.dialogue_init_add_question("#100027", "#734", "#111", (Game.MethodNoArgs)Finish01);
+		ScriptShadows.dialogue_init_add_question("#100027", "#734", "#111", Finish01);
 	}
 	
 	public static void TakeBack() {
 		ScriptShadows.follow_player();
 		Script.actor.playerLookatActor("ch6_blind_demon");
-		ScriptShadows.dialogue_init_add_question("#100027", "#735", "#111", (Game.MethodNoArgs)Finish01);
+		ScriptShadows.dialogue_init_add_question("#100027", "#735", "#111", Finish01);
 	}
 	
 	public static void Surrender01() {
 		ScriptShadows.follow_player();
 		Script.actor.playerLookatActor("ch6_blind_demon");
-		ScriptShadows.dialogue_init_add_question("#100027", "#736", "#111", (Game.MethodNoArgs)Surrender02);
+		ScriptShadows.dialogue_init_add_question("#100027", "#736", "#111", Surrender02);
 	}
 	
 	public static void Surrender02() {
 		ScriptShadows.follow_actor("ch6_blind_demon");
 		Script.actor.actorLookatPlayer("ch6_blind_demon");
-		ScriptShadows.dialogue_init_add_question("#100045", "#708", "#111", (Game.MethodNoArgs)Surrender03);
+		ScriptShadows.dialogue_init_add_question("#100045", "#708", "#111", Surrender03);
 	}
 	
 	/// <summary>
@@ -96,25 +96,25 @@ public static class dialogue_blinddemon_fight_start {
 	/// </summary>
 	public static void Surrender03() {
 		ScriptShadows.follow_player();
-		ScriptShadows.dialogue_init_add_question("#100027", "#737", "#111", (Game.MethodNoArgs)Finish01);
+		ScriptShadows.dialogue_init_add_question("#100027", "#737", "#111", Finish01);
 		Script.karma.increaseMercy();
 	}
 	
 	public static void Finish01() {
 		ScriptShadows.follow_actor("ch6_blind_demon");
 		Script.actor.actorLookatPlayer("ch6_blind_demon");
-		ScriptShadows.dialogue_init_add_question("#100045", "#709", "#111", (Game.MethodNoArgs)Finish02);
+		ScriptShadows.dialogue_init_add_question("#100045", "#709", "#111", Finish02);
 	}
 	
 	public static void Finish02() {
 		ScriptShadows.follow_actor("ch6_blind_demon");
-		ScriptShadows.dialogue_init_add_question("#100045", "#710", "#111", (Game.MethodNoArgs)Finish03);
+		ScriptShadows.dialogue_init_add_question("#100045", "#710", "#111", Finish03);
 	}
 	
 	public static void Finish03() {
 		ScriptShadows.follow_player();
 		// The last line uses a different answer id from the others, and its choice runs End.
-		ScriptShadows.dialogue_init_add_question("#100027", "#738", "#21001", (Game.MethodNoArgs)End);
+		ScriptShadows.dialogue_init_add_question("#100027", "#738", "#21001", End);
 	}
 	
 	public static void End() {

@@ -11,11 +11,11 @@ public static class dialogue_escort {
 		ScriptShadows.follow_player();
 		if (ScriptShadows.is_learned_player("darius_meta"))
 		{
-			ScriptShadows.dialogue_init_add_question("#100022","#19200","#111",(Game.MethodNoArgs) Start01);
+			ScriptShadows.dialogue_init_add_question("#100022","#19200","#111",Start01);
 		}
 		else
 		{
-			ScriptShadows.dialogue_init_add_question("#100058","#19300","#111",(Game.MethodNoArgs) Start01);
+			ScriptShadows.dialogue_init_add_question("#100058","#19300","#111",Start01);
 		}
     }
 	
@@ -24,11 +24,11 @@ public static class dialogue_escort {
 		ScriptShadows.follow_player();
 		if (ScriptShadows.is_learned_player("darius_meta"))
 		{
-			ScriptShadows.dialogue_init_add_question("#100057","#19201","#111",(Game.MethodNoArgs) Start02);
+			ScriptShadows.dialogue_init_add_question("#100057","#19201","#111",Start02);
 		}
 		else
 		{
-			ScriptShadows.dialogue_init_add_question("#100022","#19301","#111",(Game.MethodNoArgs) Start02);	
+			ScriptShadows.dialogue_init_add_question("#100022","#19301","#111",Start02);	
 		}
     }
 	
@@ -37,11 +37,11 @@ public static class dialogue_escort {
 		ScriptShadows.follow_player();
 		if (ScriptShadows.is_learned_player("darius_meta"))
 		{
-			ScriptShadows.dialogue_init_add_question("#100022","#19202","#111",(Game.MethodNoArgs) Start03);
+			ScriptShadows.dialogue_init_add_question("#100022","#19202","#111",Start03);
 		}
 		else
 		{
-			ScriptShadows.dialogue_init_add_question("#100022","#19302","#111",(Game.MethodNoArgs) Start03);
+			ScriptShadows.dialogue_init_add_question("#100022","#19302","#111",Start03);
 		}
     }
 	
@@ -52,23 +52,23 @@ public static class dialogue_escort {
 		{
 			// With darius_meta learned the talk ends here after four lines. Otherwise it runs on
 			// through Start04 and Start05.
-			ScriptShadows.dialogue_init_add_question("#100057","#19203","#21001",(Game.MethodNoArgs) End);
+			ScriptShadows.dialogue_init_add_question("#100057","#19203","#21001",End);
 		}
 		else
 		{
-			ScriptShadows.dialogue_init_add_question("#100058","#19303","#111",(Game.MethodNoArgs) Start04);
+			ScriptShadows.dialogue_init_add_question("#100058","#19303","#111",Start04);
 		}
     }
 	
 	public static void Start04()
     {
 		ScriptShadows.follow_player();
-		ScriptShadows.dialogue_init_add_question("#100022","#19304","#111",(Game.MethodNoArgs) Start05);
+		ScriptShadows.dialogue_init_add_question("#100022","#19304","#111",Start05);
     }
 	
 	public static void Start05()
     {
-		ScriptShadows.dialogue_init_add_question("#100058","#19305","#21001",(Game.MethodNoArgs) End);
+		ScriptShadows.dialogue_init_add_question("#100058","#19305","#21001",End);
     }
 	
 	public static void End(){

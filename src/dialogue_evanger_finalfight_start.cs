@@ -16,18 +16,18 @@ public static class dialogue_evanger_finalfight_start {
 	public static void Start00() {
 		ScriptShadows.follow_actor("ch6_evanger");
 		Script.actor.actorLookatPlayer("ch6_evanger");
-		ScriptShadows.dialogue_init_add_question("#100060", "#13313", "#111", (Game.MethodNoArgs)Start01);
+		ScriptShadows.dialogue_init_add_question("#100060", "#13313", "#111", Start01);
 	}
 
 	public static void Start01() {
 		ScriptShadows.follow_player();
 		Script.actor.playerLookatActor("ch6_evanger");
-		ScriptShadows.dialogue_init_add_question("#100043", "#13314", "#111", (Game.MethodNoArgs)Start02);
+		ScriptShadows.dialogue_init_add_question("#100043", "#13314", "#111", Start02);
 	}
 	
 	public static void Start02() {
 		ScriptShadows.follow_actor("ch6_evanger");
-		ScriptShadows.dialogue_init_add_question("#100060", "#13315", "#111", (Game.MethodNoArgs)Start03);
+		ScriptShadows.dialogue_init_add_question("#100060", "#13315", "#111", Start03);
 	}
 	
 	public static void Start03() {
@@ -35,7 +35,7 @@ public static class dialogue_evanger_finalfight_start {
 		// talk skips straight to Evanger's final line.
 		if ( Script.quest.getQuestHelperState("ch4evangerfriend") == 2 ) {
 			ScriptShadows.follow_player();
-			ScriptShadows.dialogue_init_add_question("#100043", "#13316", "#111", (Game.MethodNoArgs)Start04);
+			ScriptShadows.dialogue_init_add_question("#100043", "#13316", "#111", Start04);
 		}
 		else {
 			Start05();
@@ -44,12 +44,12 @@ public static class dialogue_evanger_finalfight_start {
 	
 	public static void Start04() {
 		ScriptShadows.follow_actor("ch6_evanger");
-		ScriptShadows.dialogue_init_add_question("#100060", "#13317", "#111", (Game.MethodNoArgs)Start05);
+		ScriptShadows.dialogue_init_add_question("#100060", "#13317", "#111", Start05);
 	}
 
 	public static void Start05() {
 		ScriptShadows.follow_actor("ch6_evanger");
-		ScriptShadows.dialogue_init_add_question("#100060", "#13318", "#111", (Game.MethodNoArgs)End);
+		ScriptShadows.dialogue_init_add_question("#100060", "#13318", "#111", End);
 	}	
 	
 	public static void End() {

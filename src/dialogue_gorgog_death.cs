@@ -94,7 +94,7 @@ public class dialogue_gorgog_death {
 		Game.canSwitchActors = true;
 		// The autosave waits 1.5 seconds, after saving has been turned back on and the gate has
 		// started opening.
-		Script.CallWithDelay(1.5f, (Game.MethodNoArgs) Autosave);
+		Script.CallWithDelay(1.5f, Autosave);
 	}
 
 	public static void Autosave() {

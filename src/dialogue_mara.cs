@@ -34,7 +34,7 @@ public static class dialogue_mara
         if (Script.quest.getQuestHelperState("ch6_graabak_killmara") == 2)
         {
             ScriptShadows.follow_actor("ch6_mara");
-            ScriptShadows.dialogue_init_add_question("#100092", "#13688", "#111", (Game.MethodNoArgs)MaraKill01);
+            ScriptShadows.dialogue_init_add_question("#100092", "#13688", "#111", MaraKill01);
         }
         else
         {
@@ -46,11 +46,11 @@ public static class dialogue_mara
                 // structure of the graph does not depend on this flag.
                 if (ScriptShadows.is_learned_player("evia_meta"))
                 {
-                    ScriptShadows.dialogue_init_add_question("#100092", "#15200", "#111", (Game.MethodNoArgs)Start01);
+                    ScriptShadows.dialogue_init_add_question("#100092", "#15200", "#111", Start01);
                 }
                 else
                 {
-                    ScriptShadows.dialogue_init_add_question("#100092", "#15201", "#111", (Game.MethodNoArgs)Start01);
+                    ScriptShadows.dialogue_init_add_question("#100092", "#15201", "#111", Start01);
                 }
 
                 return;
@@ -59,19 +59,19 @@ public static class dialogue_mara
             if (Script.quest.getQuestHelperState("ch6krenzefled") == 2)
             {
                 ScriptShadows.follow_actor("ch6_mara");
-                ScriptShadows.dialogue_init_add_question("#100092", "#15259", "#111", (Game.MethodNoArgs)KrenzeGone01);
+                ScriptShadows.dialogue_init_add_question("#100092", "#15259", "#111", KrenzeGone01);
             }
             else
             {
                 if (Script.quest.getQuestHelperState("ch6doublebluff") == 2)
                 {
                     ScriptShadows.follow_actor("ch6_mara");
-                    ScriptShadows.dialogue_init_add_question("#100092", "#15264", "#111", (Game.MethodNoArgs)KrenzeSpare01);
+                    ScriptShadows.dialogue_init_add_question("#100092", "#15264", "#111", KrenzeSpare01);
                 }
                 else
                 {
                     ScriptShadows.follow_actor("ch6_mara");
-                    ScriptShadows.dialogue_init_add_question("#100092", "#15255", "#111", (Game.MethodNoArgs)KrenzeNo01);
+                    ScriptShadows.dialogue_init_add_question("#100092", "#15255", "#111", KrenzeNo01);
                 }
             }
         }
@@ -94,11 +94,11 @@ public static class dialogue_mara
         Script.actor.playerLookatActor("ch6_mara");
         if (ScriptShadows.is_learned_player("evia_meta"))
         {
-            ScriptShadows.dialogue_init_add_question("#100001", "#15205", "#111", (Game.MethodNoArgs)Destroy02);
+            ScriptShadows.dialogue_init_add_question("#100001", "#15205", "#111", Destroy02);
         }
         else
         {
-            ScriptShadows.dialogue_init_add_question("#100043", "#15206", "#111", (Game.MethodNoArgs)Destroy02);
+            ScriptShadows.dialogue_init_add_question("#100043", "#15206", "#111", Destroy02);
         }
     }
 
@@ -107,18 +107,18 @@ public static class dialogue_mara
         ScriptShadows.follow_actor("ch6_mara");
         if (ScriptShadows.is_learned_player("evia_meta"))
         {
-            ScriptShadows.dialogue_init_add_question("#100092", "#15207", "#111", (Game.MethodNoArgs)Destroy03);
+            ScriptShadows.dialogue_init_add_question("#100092", "#15207", "#111", Destroy03);
         }
         else
         {
-            ScriptShadows.dialogue_init_add_question("#100092", "#15208", "#111", (Game.MethodNoArgs)Destroy03);
+            ScriptShadows.dialogue_init_add_question("#100092", "#15208", "#111", Destroy03);
         }
     }
 
     public static void Destroy03()
     {
         ScriptShadows.follow_actor("ch6_mara");
-        ScriptShadows.dialogue_init_add_question("#100092", "#15209", "#111", (Game.MethodNoArgs)Split01);
+        ScriptShadows.dialogue_init_add_question("#100092", "#15209", "#111", Split01);
     }
 
     public static void Cannot01()
@@ -127,11 +127,11 @@ public static class dialogue_mara
         Script.actor.playerLookatActor("ch6_mara");
         if (ScriptShadows.is_learned_player("evia_meta"))
         {
-            ScriptShadows.dialogue_init_add_question("#100001", "#15210", "#111", (Game.MethodNoArgs)Cannot02);
+            ScriptShadows.dialogue_init_add_question("#100001", "#15210", "#111", Cannot02);
         }
         else
         {
-            ScriptShadows.dialogue_init_add_question("#100043", "#15211", "#111", (Game.MethodNoArgs)Cannot02);
+            ScriptShadows.dialogue_init_add_question("#100043", "#15211", "#111", Cannot02);
         }
     }
 
@@ -140,24 +140,24 @@ public static class dialogue_mara
         ScriptShadows.follow_actor("ch6_mara");
         if (ScriptShadows.is_learned_player("evia_meta"))
         {
-            ScriptShadows.dialogue_init_add_question("#100092", "#15212", "#111", (Game.MethodNoArgs)Split01);
+            ScriptShadows.dialogue_init_add_question("#100092", "#15212", "#111", Split01);
         }
         else
         {
-            ScriptShadows.dialogue_init_add_question("#100092", "#15213", "#111", (Game.MethodNoArgs)Split01);
+            ScriptShadows.dialogue_init_add_question("#100092", "#15213", "#111", Split01);
         }
     }
 
     public static void Split01()
     {
         ScriptShadows.follow_actor("ch6_mara");
-        ScriptShadows.dialogue_init_add_question("#100092", "#15214", "#111", (Game.MethodNoArgs)Split02);
+        ScriptShadows.dialogue_init_add_question("#100092", "#15214", "#111", Split02);
     }
 
     public static void Split02()
     {
         ScriptShadows.follow_actor("ch6_mara");
-        ScriptShadows.dialogue_init_add_question("#100092", "#15215", "#111", (Game.MethodNoArgs)Split03);
+        ScriptShadows.dialogue_init_add_question("#100092", "#15215", "#111", Split03);
     }
 
     public static void Split03()
@@ -174,11 +174,11 @@ public static class dialogue_mara
         Script.actor.playerLookatActor("ch6_mara");
         if (ScriptShadows.is_learned_player("evia_meta"))
         {
-            ScriptShadows.dialogue_init_add_question("#100001", "#15219", "#111", (Game.MethodNoArgs)Safe02);
+            ScriptShadows.dialogue_init_add_question("#100001", "#15219", "#111", Safe02);
         }
         else
         {
-            ScriptShadows.dialogue_init_add_question("#100043", "#15220", "#111", (Game.MethodNoArgs)Safe02);
+            ScriptShadows.dialogue_init_add_question("#100043", "#15220", "#111", Safe02);
         }
     }
 
@@ -187,49 +187,49 @@ public static class dialogue_mara
         ScriptShadows.follow_actor("ch6_mara");
         if (ScriptShadows.is_learned_player("evia_meta"))
         {
-            ScriptShadows.dialogue_init_add_question("#100092", "#15221", "#111", (Game.MethodNoArgs)Safe03);
+            ScriptShadows.dialogue_init_add_question("#100092", "#15221", "#111", Safe03);
         }
         else
         {
-            ScriptShadows.dialogue_init_add_question("#100092", "#15222", "#111", (Game.MethodNoArgs)Safe03);
+            ScriptShadows.dialogue_init_add_question("#100092", "#15222", "#111", Safe03);
         }
     }
 
     public static void Safe03()
     {
         ScriptShadows.follow_actor("ch6_mara");
-        ScriptShadows.dialogue_init_add_question("#100092", "#15223", "#111", (Game.MethodNoArgs)Veil01);
+        ScriptShadows.dialogue_init_add_question("#100092", "#15223", "#111", Veil01);
     }
 
     public static void Stop01()
     {
         ScriptShadows.follow_player();
         Script.actor.playerLookatActor("ch6_mara");
-        ScriptShadows.dialogue_init_add_question("#100043", "#15224", "#111", (Game.MethodNoArgs)Stop02);
+        ScriptShadows.dialogue_init_add_question("#100043", "#15224", "#111", Stop02);
     }
 
     public static void Stop02()
     {
         ScriptShadows.follow_actor("ch6_mara");
-        ScriptShadows.dialogue_init_add_question("#100092", "#15225", "#111", (Game.MethodNoArgs)Veil01);
+        ScriptShadows.dialogue_init_add_question("#100092", "#15225", "#111", Veil01);
     }
 
     public static void Veil01()
     {
         ScriptShadows.follow_actor("ch6_mara");
-        ScriptShadows.dialogue_init_add_question("#100092", "#15226", "#111", (Game.MethodNoArgs)Veil02);
+        ScriptShadows.dialogue_init_add_question("#100092", "#15226", "#111", Veil02);
     }
 
     public static void Veil02()
     {
         ScriptShadows.follow_actor("ch6_mara");
-        ScriptShadows.dialogue_init_add_question("#100092", "#15227", "#111", (Game.MethodNoArgs)Veil03);
+        ScriptShadows.dialogue_init_add_question("#100092", "#15227", "#111", Veil03);
     }
 
     public static void Veil03()
     {
         ScriptShadows.follow_actor("ch6_mara");
-        ScriptShadows.dialogue_init_add_question("#100092", "#15228", "#111", (Game.MethodNoArgs)Veil04);
+        ScriptShadows.dialogue_init_add_question("#100092", "#15228", "#111", Veil04);
     }
 
     public static void Veil04()
@@ -245,11 +245,11 @@ public static class dialogue_mara
         ScriptShadows.follow_player();
         if (ScriptShadows.is_learned_player("evia_meta"))
         {
-            ScriptShadows.dialogue_init_add_question("#100001", "#15232", "#111", (Game.MethodNoArgs)Fool01);
+            ScriptShadows.dialogue_init_add_question("#100001", "#15232", "#111", Fool01);
         }
         else
         {
-            ScriptShadows.dialogue_init_add_question("#100043", "#15233", "#111", (Game.MethodNoArgs)Fool01);
+            ScriptShadows.dialogue_init_add_question("#100043", "#15233", "#111", Fool01);
         }
     }
 
@@ -258,30 +258,30 @@ public static class dialogue_mara
         ScriptShadows.follow_player();
         if (ScriptShadows.is_learned_player("evia_meta"))
         {
-            ScriptShadows.dialogue_init_add_question("#100001", "#15234", "#111", (Game.MethodNoArgs)Fool01);
+            ScriptShadows.dialogue_init_add_question("#100001", "#15234", "#111", Fool01);
         }
         else
         {
-            ScriptShadows.dialogue_init_add_question("#100043", "#15235", "#111", (Game.MethodNoArgs)Fool01);
+            ScriptShadows.dialogue_init_add_question("#100043", "#15235", "#111", Fool01);
         }
     }
 
     public static void Fool01()
     {
         ScriptShadows.follow_actor("ch6_mara");
-        ScriptShadows.dialogue_init_add_question("#100092", "#15236", "#111", (Game.MethodNoArgs)Fool02);
+        ScriptShadows.dialogue_init_add_question("#100092", "#15236", "#111", Fool02);
     }
 
     public static void Fool02()
     {
         ScriptShadows.follow_actor("ch6_mara");
-        ScriptShadows.dialogue_init_add_question("#100092", "#15237", "#111", (Game.MethodNoArgs)Fool03);
+        ScriptShadows.dialogue_init_add_question("#100092", "#15237", "#111", Fool03);
     }
 
     public static void Fool03()
     {
         ScriptShadows.follow_actor("ch6_mara");
-        ScriptShadows.dialogue_init_add_question("#100092", "#15238", "#111", (Game.MethodNoArgs)Fool04);
+        ScriptShadows.dialogue_init_add_question("#100092", "#15238", "#111", Fool04);
     }
 
     public static void Fool04()
@@ -289,24 +289,24 @@ public static class dialogue_mara
         ScriptShadows.follow_actor("ch6_mara");
         if (ScriptShadows.is_learned_player("evia_meta"))
         {
-            ScriptShadows.dialogue_init_add_question("#100092", "#15239", "#111", (Game.MethodNoArgs)Fool05);
+            ScriptShadows.dialogue_init_add_question("#100092", "#15239", "#111", Fool05);
         }
         else
         {
-            ScriptShadows.dialogue_init_add_question("#100092", "#15240", "#111", (Game.MethodNoArgs)Fool05);
+            ScriptShadows.dialogue_init_add_question("#100092", "#15240", "#111", Fool05);
         }
     }
 
     public static void Fool05()
     {
         ScriptShadows.follow_actor("ch6_mara");
-        ScriptShadows.dialogue_init_add_question("#100092", "#15241", "#111", (Game.MethodNoArgs)Fool06);
+        ScriptShadows.dialogue_init_add_question("#100092", "#15241", "#111", Fool06);
     }
 
     public static void Fool06()
     {
         ScriptShadows.follow_actor("ch6_mara");
-        ScriptShadows.dialogue_init_add_question("#100092", "#15242", "#111", (Game.MethodNoArgs)Fool07);
+        ScriptShadows.dialogue_init_add_question("#100092", "#15242", "#111", Fool07);
     }
 
     public static void Fool07()
@@ -322,25 +322,25 @@ public static class dialogue_mara
         ScriptShadows.follow_player();
         if (ScriptShadows.is_learned_player("evia_meta"))
         {
-            ScriptShadows.dialogue_init_add_question("#100001", "#15246", "#111", (Game.MethodNoArgs)Krenze02);
+            ScriptShadows.dialogue_init_add_question("#100001", "#15246", "#111", Krenze02);
         }
         else
         {
-            ScriptShadows.dialogue_init_add_question("#100043", "#15247", "#111", (Game.MethodNoArgs)Krenze02);
+            ScriptShadows.dialogue_init_add_question("#100043", "#15247", "#111", Krenze02);
         }
     }
 
     public static void Krenze02()
     {
         ScriptShadows.follow_actor("ch6_mara");
-        ScriptShadows.dialogue_init_add_question("#100092", "#15248", "#111", (Game.MethodNoArgs)Krenze03);
+        ScriptShadows.dialogue_init_add_question("#100092", "#15248", "#111", Krenze03);
     }
 
     public static void Krenze03()
     {
         ScriptShadows.follow_actor("ch6_mara");
         // The line id #21001 is used where a conversation ends, in place of #111.
-        ScriptShadows.dialogue_init_add_question("#100092", "#15249", "#21001", (Game.MethodNoArgs)End);
+        ScriptShadows.dialogue_init_add_question("#100092", "#15249", "#21001", End);
         // main6_6 is set silently to 8 before main6_7 is set to 2 with a message, so the player
         // sees only one notification.
         Script.quest.setQuestStateNoMessage("main6_6", 8);
@@ -352,11 +352,11 @@ public static class dialogue_mara
         ScriptShadows.follow_player();
         if (ScriptShadows.is_learned_player("evia_meta"))
         {
-            ScriptShadows.dialogue_init_add_question("#100001", "#15250", "#111", (Game.MethodNoArgs)Die02);
+            ScriptShadows.dialogue_init_add_question("#100001", "#15250", "#111", Die02);
         }
         else
         {
-            ScriptShadows.dialogue_init_add_question("#100043", "#15251", "#111", (Game.MethodNoArgs)Die02);
+            ScriptShadows.dialogue_init_add_question("#100043", "#15251", "#111", Die02);
         }
     }
 
@@ -365,18 +365,18 @@ public static class dialogue_mara
         ScriptShadows.follow_player();
         if (ScriptShadows.is_learned_player("evia_meta"))
         {
-            ScriptShadows.dialogue_init_add_question("#100001", "#15252", "#111", (Game.MethodNoArgs)Die03);
+            ScriptShadows.dialogue_init_add_question("#100001", "#15252", "#111", Die03);
         }
         else
         {
-            ScriptShadows.dialogue_init_add_question("#100043", "#15253", "#111", (Game.MethodNoArgs)Die03);
+            ScriptShadows.dialogue_init_add_question("#100043", "#15253", "#111", Die03);
         }
     }
 
     public static void Die03()
     {
         ScriptShadows.follow_actor("ch6_mara");
-        ScriptShadows.dialogue_init_add_question("#100092", "#15254", "#111", (Game.MethodNoArgs)Die04);
+        ScriptShadows.dialogue_init_add_question("#100092", "#15254", "#111", Die04);
     }
 
     public static void Die04()
@@ -384,7 +384,7 @@ public static class dialogue_mara
         ScriptShadows.follow_actor("ch6_mara");
         // The KrenzeSpare, KrenzeGone and Die branches all converge on the same final line #15269
         // and then on UmbraFight.
-        ScriptShadows.dialogue_init_add_question("#100092", "#15269", "#21001", (Game.MethodNoArgs)UmbraFight);
+        ScriptShadows.dialogue_init_add_question("#100092", "#15269", "#21001", UmbraFight);
     }
 
     public static void KrenzeGone01()
@@ -393,30 +393,30 @@ public static class dialogue_mara
         Script.actor.playerLookatActor("ch6_mara");
         if (ScriptShadows.is_learned_player("evia_meta"))
         {
-            ScriptShadows.dialogue_init_add_question("#100001", "#15260", "#111", (Game.MethodNoArgs)KrenzeGone02);
+            ScriptShadows.dialogue_init_add_question("#100001", "#15260", "#111", KrenzeGone02);
         }
         else
         {
-            ScriptShadows.dialogue_init_add_question("#100043", "#15261", "#111", (Game.MethodNoArgs)KrenzeGone02);
+            ScriptShadows.dialogue_init_add_question("#100043", "#15261", "#111", KrenzeGone02);
         }
     }
 
     public static void KrenzeGone02()
     {
         ScriptShadows.follow_actor("ch6_mara");
-        ScriptShadows.dialogue_init_add_question("#100092", "#15262", "#111", (Game.MethodNoArgs)KrenzeGone03);
+        ScriptShadows.dialogue_init_add_question("#100092", "#15262", "#111", KrenzeGone03);
     }
 
     public static void KrenzeGone03()
     {
         ScriptShadows.follow_actor("ch6_mara");
-        ScriptShadows.dialogue_init_add_question("#100092", "#15263", "#111", (Game.MethodNoArgs)KrenzeGone04);
+        ScriptShadows.dialogue_init_add_question("#100092", "#15263", "#111", KrenzeGone04);
     }
 
     public static void KrenzeGone04()
     {
         ScriptShadows.follow_actor("ch6_mara");
-        ScriptShadows.dialogue_init_add_question("#100092", "#15269", "#21001", (Game.MethodNoArgs)UmbraFight);
+        ScriptShadows.dialogue_init_add_question("#100092", "#15269", "#21001", UmbraFight);
     }
 
     public static void KrenzeNo01()
@@ -425,11 +425,11 @@ public static class dialogue_mara
         Script.actor.playerLookatActor("ch6_mara");
         if (ScriptShadows.is_learned_player("evia_meta"))
         {
-            ScriptShadows.dialogue_init_add_question("#100001", "#15256", "#111", (Game.MethodNoArgs)KrenzeNo02);
+            ScriptShadows.dialogue_init_add_question("#100001", "#15256", "#111", KrenzeNo02);
         }
         else
         {
-            ScriptShadows.dialogue_init_add_question("#100043", "#15257", "#111", (Game.MethodNoArgs)KrenzeNo02);
+            ScriptShadows.dialogue_init_add_question("#100043", "#15257", "#111", KrenzeNo02);
         }
     }
 
@@ -438,7 +438,7 @@ public static class dialogue_mara
         ScriptShadows.follow_actor("ch6_mara");
         // This branch ends the talk without changing any quest state, so Start will reach it again
         // on the next interaction.
-        ScriptShadows.dialogue_init_add_question("#100092", "#15258", "#21001", (Game.MethodNoArgs)End);
+        ScriptShadows.dialogue_init_add_question("#100092", "#15258", "#21001", End);
     }
 
     public static void KrenzeSpare01()
@@ -447,37 +447,37 @@ public static class dialogue_mara
         Script.actor.playerLookatActor("ch6_mara");
         if (ScriptShadows.is_learned_player("evia_meta"))
         {
-            ScriptShadows.dialogue_init_add_question("#100001", "#15265", "#111", (Game.MethodNoArgs)KrenzeSpare02);
+            ScriptShadows.dialogue_init_add_question("#100001", "#15265", "#111", KrenzeSpare02);
         }
         else
         {
-            ScriptShadows.dialogue_init_add_question("#100043", "#15266", "#111", (Game.MethodNoArgs)KrenzeSpare02);
+            ScriptShadows.dialogue_init_add_question("#100043", "#15266", "#111", KrenzeSpare02);
         }
     }
 
     public static void KrenzeSpare02()
     {
         ScriptShadows.follow_actor("ch6_mara");
-        ScriptShadows.dialogue_init_add_question("#100092", "#15267", "#111", (Game.MethodNoArgs)KrenzeSpare03);
+        ScriptShadows.dialogue_init_add_question("#100092", "#15267", "#111", KrenzeSpare03);
     }
 
     public static void KrenzeSpare03()
     {
         ScriptShadows.follow_actor("ch6_mara");
-        ScriptShadows.dialogue_init_add_question("#100092", "#15268", "#111", (Game.MethodNoArgs)KrenzeSpare04);
+        ScriptShadows.dialogue_init_add_question("#100092", "#15268", "#111", KrenzeSpare04);
     }
 
     public static void KrenzeSpare04()
     {
         ScriptShadows.follow_actor("ch6_mara");
-        ScriptShadows.dialogue_init_add_question("#100092", "#15269", "#21001", (Game.MethodNoArgs)UmbraFight);
+        ScriptShadows.dialogue_init_add_question("#100092", "#15269", "#21001", UmbraFight);
     }
 
     public static void MaraKill01()
     {
         dialogue_mara.PlayGraabakTalkAnim();
         ScriptShadows.follow_actor("ch6_graabak");
-        ScriptShadows.dialogue_init_add_question("#100059", "#13689", "#111", (Game.MethodNoArgs)MaraKillCutscene);
+        ScriptShadows.dialogue_init_add_question("#100059", "#13689", "#111", MaraKillCutscene);
     }
 
     public static void MaraKillCutscene()
@@ -530,21 +530,21 @@ public static class dialogue_mara
     {
         dialogue_mara.PlayGraabakTalkAnim();
         ScriptShadows.follow_actor("ch6_graabak");
-        ScriptShadows.dialogue_init_add_question("#100059", "#13690", "#111", (Game.MethodNoArgs)MaraKill03);
+        ScriptShadows.dialogue_init_add_question("#100059", "#13690", "#111", MaraKill03);
     }
 
     public static void MaraKill03()
     {
         dialogue_mara.PlayGraabakTalkAnim();
         ScriptShadows.follow_actor("ch6_graabak");
-        ScriptShadows.dialogue_init_add_question("#100059", "#13691", "#111", (Game.MethodNoArgs)MaraKill04);
+        ScriptShadows.dialogue_init_add_question("#100059", "#13691", "#111", MaraKill04);
     }
 
     public static void MaraKill04()
     {
         dialogue_mara.PlayGraabakTalkAnim();
         ScriptShadows.follow_actor("ch6_graabak");
-        ScriptShadows.dialogue_init_add_question("#100059", "#13692", "#111", (Game.MethodNoArgs)EndMaraKill);
+        ScriptShadows.dialogue_init_add_question("#100059", "#13692", "#111", EndMaraKill);
     }
 
     public static void EndMaraKill()
@@ -552,7 +552,7 @@ public static class dialogue_mara
         // Graabak is disabled 3.2 seconds after the "backup" trigger instead of at once. The delay
         // presumably lets his exit animation play before he vanishes.
         Script.actor.setTrigger("ch6_graabak", "backup");
-        Script.CallWithDelay(3.2f, (Game.MethodNoArgs)_DisableGraabak);
+        Script.CallWithDelay(3.2f, _DisableGraabak);
         // The current dialogue is ended before dialogue_mara_death is started, so the two
         // conversations do not overlap.
         Script.dialogue.endDialogue(true);
@@ -689,7 +689,7 @@ public static class dialogue_mara
         Script.actor.actorLookatPlayer("ch6_mara");
         Script.actor.playerLookatActor("ch6_mara");
         ScriptShadows.follow_actor("ch6_mara");
-        ScriptShadows.dialogue_init_add_question("#100094", "#15281", "#111", (Game.MethodNoArgs)UmbraFight02);
+        ScriptShadows.dialogue_init_add_question("#100094", "#15281", "#111", UmbraFight02);
     }
 
     public static void UmbraFight02()
@@ -697,7 +697,7 @@ public static class dialogue_mara
         Script.actor.actorLookatPlayer("ch6_mara");
         Script.actor.playerLookatActor("ch6_mara");
         ScriptShadows.follow_actor("ch6_mara");
-        ScriptShadows.dialogue_init_add_question("#100094", "#15282", "#111", (Game.MethodNoArgs)UmbraFight03);
+        ScriptShadows.dialogue_init_add_question("#100094", "#15282", "#111", UmbraFight03);
     }
 
     public static void UmbraFight03()
@@ -708,13 +708,13 @@ public static class dialogue_mara
         Script.actor.actorLookatPlayer("ch6_mara");
         Script.actor.playerLookatActor("ch6_mara");
         ScriptShadows.follow_actor("ch6_mara");
-        ScriptShadows.dialogue_init_add_question("#100092", "#15283", "#111", (Game.MethodNoArgs)UmbraFight04);
+        ScriptShadows.dialogue_init_add_question("#100092", "#15283", "#111", UmbraFight04);
     }
 
     public static void UmbraFight04()
     {
         ScriptShadows.follow_actor("ch6_mara");
-        ScriptShadows.dialogue_init_add_question("#100092", "#15284", "#111", (Game.MethodNoArgs)UmbraFight05);
+        ScriptShadows.dialogue_init_add_question("#100092", "#15284", "#111", UmbraFight05);
     }
 
     public static void UmbraFight05()
@@ -723,7 +723,7 @@ public static class dialogue_mara
         // The demons are spawned in the same call that shows the final line. They fade in over 1
         // second while the line is on screen, and the fight itself starts only when EndFight runs
         // on dismissal.
-        ScriptShadows.dialogue_init_add_question("#100092", "#15285", "#21001", (Game.MethodNoArgs)EndFight);
+        ScriptShadows.dialogue_init_add_question("#100092", "#15285", "#21001", EndFight);
         AIController demon = Script.actor.spawner.spawn("devoure_mara_start_point_01", "devourer_enemy_melee_spawner", "devourer_melee", 0, -1) as AIController;
         demon.switcherType = WorldType.BOTH;
         demon.FadeIn(1f, null);
