@@ -220,7 +220,7 @@ public static class dialogue_glade_archon
         Script.dialogue.endDialogue(true);
         Script.quest.setQuestState("side4_101", 6);
         MusicPlayer.Play("bossfight_archon");
-        (Script.actor.getActor("ch4_gl_riddlestone") as UnityEngine.Component).GetComponent<ch4_gl_riddlestone>().StartBossfight();
+        Script.actor.getActor("ch4_gl_riddlestone").GetComponent<ch4_gl_riddlestone>().StartBossfight();
     }
 
     public static void End()

@@ -205,7 +205,7 @@ public class dialogue_krenze_start4{
 		// Resets the incantation progress tracked by the quest helper, the quest counter and the
 		// proxy before the fight starts.
 		Script.quest.setQuestCounter("main1_6",2,0,4);
-		((ch1_h_carissa_proxy)Script.getHelper("carissa_proxy").GetComponent<ch1_h_carissa_proxy>()).ResetCounter();
+		Script.getHelper("carissa_proxy").GetComponent<ch1_h_carissa_proxy>().ResetCounter();
 		
 		
 		castingFx = Script.fx.spawnFX("spellball_casting_spawner","fx_spawn_place_casting",false);

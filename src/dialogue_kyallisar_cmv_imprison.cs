@@ -9,7 +9,7 @@ public static class dialogue_kyallisar_cmv_imprison {
         ScriptShadows.follow_player();
         // The prison effect is attached to the player while the dialogue box is hidden, and the
         // wait gives it 2 seconds to play before the text comes back.
-        Script.fx.spawnFXOnActor("fx_carissa_prison_spawner", (Actor)Game.player, true);
+        Script.fx.spawnFXOnActor("fx_carissa_prison_spawner", Game.player, true);
         ScriptShadows.wait(2f, "dialogue_kyallisar_cmv_imprison", "SuspiciousEnd_03");
     }
     public static void SuspiciousEnd_03() {

@@ -112,7 +112,7 @@ public class dialogue_langdak
             // same as a missing one. The option shows the current sell value of the junk next to a
             // localized label.
             if ((bool)(Game.player) && Game.player.HasJunkItems())
-                Script.dialogue.addDialogueQuestion(204447, "Junk", string.Format(" ({0}: {1})", (object)GFLanguageManager.GetText(2129), (object)Script.shop.getJunkItemsSellValue("langdak").ToString()));
+                Script.dialogue.addDialogueQuestion(204447, "Junk", string.Format(" ({0}: {1})", GFLanguageManager.GetText(2129), Script.shop.getJunkItemsSellValue("langdak").ToString()));
             ScriptShadows.dialogue_add_question(@"#824", "LangdakFarewell_01");
         } 
         

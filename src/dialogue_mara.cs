@@ -509,7 +509,7 @@ public static class dialogue_mara
         Script.actor.actorTeleport(Script.actor.getActor("graabak_enemy"), castPosition);
         Script.fx.spawnFXOnActor("fx_graabak_mighty_power_spawner", "ch6_mara", false);
         yield return new WaitForSeconds(1f);
-        Script.actor.cast("graabak_enemy", "graabak_underground_attack", "ch6_mara", (RPGActor.OnSkillCast)null);
+        Script.actor.cast("graabak_enemy", "graabak_underground_attack", "ch6_mara", null);
         yield return new WaitForSeconds(2.5f);
         // The fade-out lasts 1 second, and the next wait is also 1 second, so Mara is disabled
         // only once she is fully invisible.

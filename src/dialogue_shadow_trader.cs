@@ -25,8 +25,8 @@ public class dialogue_shadow_trader {
             Script.dialogue.addDialogueQuestion(200825, "Recharge", string.Format(" ({0}: {1})", GFLanguageManager.GetText(2129), refillPrice.ToString()), false);
         }
         Script.dialogue.addDialogueQuestion( 204450, "Reset", false );
-        // The cast to Object uses Unity's null check, so a destroyed player counts as missing.
-        if ( (Object)Game.player && Game.player.HasJunkItems() ) {
+        // Unity's bool test on the player is a null check, so a destroyed player counts as missing.
+        if ( Game.player && Game.player.HasJunkItems() ) {
             Script.dialogue.addDialogueQuestion(204447, "Junk", string.Format(" ({0}: {1})", GFLanguageManager.GetText(2129), Script.shop.getJunkItemsSellValue("wisp_lvl1").ToString()), false);
         }
         Script.dialogue.addDialogueQuestion( 21001, "End", false );
@@ -40,7 +40,7 @@ public class dialogue_shadow_trader {
         uint missingSouls = (uint)((int)GameStats.maxSoulCharges - GameStats.soulsCharges);
         uint refillPrice = (uint)((float)missingSouls * GameStats.GetSoulstoneCost(Game.player));
         if (GameStats.EnoughMaterial(refillPrice)) {
-            if ((Object)Game.Instance.onShadowTraderRecharge) {
+            if (Game.Instance.onShadowTraderRecharge) {
                 FX.Spawn(Game.Instance.onShadowTraderRecharge, Game.player.transform, false, true);
             }
                 
