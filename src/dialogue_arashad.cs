@@ -76,51 +76,51 @@ public class dialogue_arashad {
 			ScriptShadows.follow_actor("ch1_ht_arashad");
 			// Each value from 1 to 5 maps to one opening line below. A value outside 1..5 calls no
 			// dialogue_init, and only the topics are added.
-			int num = ScriptShadows.random(1, 5);
+			int greetingIndex = ScriptShadows.random(1, 5);
 			// Chapter two uses a different set of five greetings. The same random value indexes
 			// both sets.
 			if (Script.quest.getQuestHelperState("main2") == 2)
 			{
-				if (num == 1)
+				if (greetingIndex == 1)
 				{
 					ScriptShadows.dialogue_init("#100040", "#4660");
 				}
-				if (num == 2)
+				if (greetingIndex == 2)
 				{
 					ScriptShadows.dialogue_init("#100040", "#4661");
 				}
-				if (num == 3)
+				if (greetingIndex == 3)
 				{
 					ScriptShadows.dialogue_init("#100040", "#4662");
 				}
-				if (num == 4)
+				if (greetingIndex == 4)
 				{
 					ScriptShadows.dialogue_init("#100040", "#4663");
 				}
-				if (num == 5)
+				if (greetingIndex == 5)
 				{
 					ScriptShadows.dialogue_init("#100040", "#4664");
 				}
 			}
 			else
 			{
-				if (num == 1)
+				if (greetingIndex == 1)
 				{
 					ScriptShadows.dialogue_init("#100040", "#3890");
 				}
-				if (num == 2)
+				if (greetingIndex == 2)
 				{
 					ScriptShadows.dialogue_init("#100040", "#3891");
 				}
-				if (num == 3)
+				if (greetingIndex == 3)
 				{
 					ScriptShadows.dialogue_init("#100040", "#3892");
 				}
-				if (num == 4)
+				if (greetingIndex == 4)
 				{
 					ScriptShadows.dialogue_init("#100040", "#3893");
 				}
-				if (num == 5)
+				if (greetingIndex == 5)
 				{
 					ScriptShadows.dialogue_init("#100040", "#3894");
 				}

@@ -30,7 +30,7 @@ public static class dialogue_glade_riddle {
         ScriptShadows.dialogue_init("#100043", "#22106");
         // The one correct answer among the ten shuffled options; every other option leads to
         // Bad_01.
-        string text="#22134";
+        string correctAnswer="#22134";
         var questionTexts = new string[]{"#22128","#22129","#22130","#22131","#22132","#22133","#22134","#22135","#22136","#22127"};
         // Shuffling changes the order in which the answers are shown, so the position of the
         // correct one differs on every visit.
@@ -43,10 +43,10 @@ public static class dialogue_glade_riddle {
         // #22134 second.
         for(int i=0;i<qList.Count;i++)
         {
-        	var text2=qList[i];
-        	if(text2!=text)
+        	var answerText=qList[i];
+        	if(answerText!=correctAnswer)
         	{
-        		ScriptShadows.dialogue_add_question(text2, "Bad_01");
+        		ScriptShadows.dialogue_add_question(answerText, "Bad_01");
         		qList.RemoveAt(i);
         		break;
         	}
@@ -55,7 +55,7 @@ public static class dialogue_glade_riddle {
         // registered twice.
         foreach(var qText in qList)
         {
-        	ScriptShadows.dialogue_add_question(qText, qText == text ? "Good_01" : "Bad_01");
+        	ScriptShadows.dialogue_add_question(qText, qText == correctAnswer ? "Good_01" : "Bad_01");
         }
         Script.quest.setQuestHelperState("ch4showriddle",2);
         // Raises the side quest to state 5 but never lowers it, so a player who has already

@@ -23,23 +23,23 @@ public static class dialogue_graabak_ch6
 	{
 		Script.actor.pinTo("graabak_npc", "graabak_pin_point", false);
 		Script.actor.playerLookatActor("graabak_npc");
-		AIController aIController = Script.actor.getActor("graabak_npc") as AIController;
-		bool flag = false;
-		if ((bool)aIController)
+		AIController graabakController = Script.actor.getActor("graabak_npc") as AIController;
+		bool needsWakeup = false;
+		if ((bool)graabakController)
 		{
-			Animator animator = aIController.animator;
+			Animator animator = graabakController.animator;
 			// A creature still in the "initial" animator state has not woken up yet, so the first
 			// talk plays the wake-up sequence instead of any dialogue. WakeupOnly then calls Start
 			// again after 3 seconds, and by then the state has changed and the quest checks below
 			// decide the branch.
 			if ((animator.GetCurrentAnimatorStateInfo(0).shortNameHash.Equals(Animator.StringToHash("initial"))))
 			{
-				flag = true;
+				needsWakeup = true;
 			}
 		}
-		if (flag)
+		if (needsWakeup)
 		{
-			flag = false;
+			needsWakeup = false;
 			WakeupOnly();
 		}
 		else if (Script.quest.getQuestState("main6_9") == 3)
@@ -81,13 +81,13 @@ public static class dialogue_graabak_ch6
 	/// </summary>
 	public static void PlayGraabakTalkAnim()
 	{
-		AIController aIController = Script.actor.getActor("graabak_npc") as AIController;
-		if ((bool)aIController)
+		AIController graabakController = Script.actor.getActor("graabak_npc") as AIController;
+		if ((bool)graabakController)
 		{
-			Animator animator = aIController.animator;
+			Animator animator = graabakController.animator;
 			if (!(animator.GetCurrentAnimatorStateInfo(0).shortNameHash.Equals(Animator.StringToHash("talk"))))
 			{
-				aIController.SetAnimatorTrigger("talk");
+				graabakController.SetAnimatorTrigger("talk");
 			}
 		}
 	}
@@ -110,10 +110,10 @@ public static class dialogue_graabak_ch6
 
 	public static void GraabakWakeUp()
 	{
-		AIController aIController = Script.actor.getActor("graabak_npc") as AIController;
+		AIController graabakController = Script.actor.getActor("graabak_npc") as AIController;
 		// This assumes graabak_npc resolves to an AIController; the cast is not null-checked here
 		// as it is in Start.
-		FX.Spawn(aIController.onAgroFX, aIController.GetBodyMarker(Actor.BodyMarker.ItemA1), attach: true);
+		FX.Spawn(graabakController.onAgroFX, graabakController.GetBodyMarker(Actor.BodyMarker.ItemA1), attach: true);
 	}
 	/////////////////////
 	// dialogue second step - Graabak - Hostile or just bargain//
@@ -525,11 +525,11 @@ public static class dialogue_graabak_ch6
 	public static void Krenze11()
 	{
 		ScriptShadows.follow_actor("ch6_krenze");
-		FX fX = Script.fx.spawnFX("spellball_casting_spawner", "fx_spawn_place_casting", "fx_spellball");
+		FX spellBall = Script.fx.spawnFX("spellball_casting_spawner", "fx_spawn_place_casting", "fx_spellball");
 		// The spell ball is moved to the mage's hand marker and parented to the mage so it follows
 		// her during the casting loop.
-		fX.transform.position = Script.actor.getActor("ch6_krenze").GetBodyMarker(Actor.BodyMarker.ItemA1).position;
-		fX.transform.parent = Script.actor.getActor("ch6_krenze").transform;
+		spellBall.transform.position = Script.actor.getActor("ch6_krenze").GetBodyMarker(Actor.BodyMarker.ItemA1).position;
+		spellBall.transform.parent = Script.actor.getActor("ch6_krenze").transform;
 		Script.actor.setTrigger("ch6_krenze", "MagicLoopStart");
 		ScriptShadows.dialogue_init_add_question("#100042", "#61210", "#111", Krenze12);
 	}
