@@ -68,17 +68,17 @@ public class GuiBossBar : MonoBehaviour
 			// bars. If no save data is loaded, only the console flag counts.
 			if (GuiConsole.visibleHpInfo || (VikingSerialization.IsSaveDataLoaded() && VikingSerialization.currentProfile.settings.hpBarEnabled))
 			{
-				((Component)guiLifeText).gameObject.SetActive(true);
+				guiLifeText.gameObject.SetActive(true);
 			}
 			else
 			{
-				((Component)guiLifeText).gameObject.SetActive(false);
+				guiLifeText.gameObject.SetActive(false);
 			}
 			if ((bool)bossShieldBar && (bool)bossShieldBar.actor && bossShieldBar.actor.isShieldActive)
 			{
-				if (!((Behaviour)shieldIcon).enabled)
+				if (!shieldIcon.enabled)
 				{
-					((Behaviour)shieldIcon).enabled = true;
+					shieldIcon.enabled = true;
 				}
 				// Values are rounded up, so a shield of 0.2 out of 50 shows as "1/50" and does not
 				// read as empty while any shield remains.
@@ -86,9 +86,9 @@ public class GuiBossBar : MonoBehaviour
 			}
 			else
 			{
-				if (((Behaviour)shieldIcon).enabled)
+				if (shieldIcon.enabled)
 				{
-					((Behaviour)shieldIcon).enabled = false;
+					shieldIcon.enabled = false;
 				}
 				// Shield numbers take priority over the hit counter, which in turn takes priority
 				// over life numbers.
@@ -194,7 +194,7 @@ public class GuiBossBar : MonoBehaviour
 		}
 		// When the actor has a HitCountLimiter, Update shows the hit-limit progress in place of
 		// life numbers.
-		m_actorHitCounter = ((Component)selectActor).GetComponent<HitCountLimiter>();
+		m_actorHitCounter = selectActor.GetComponent<HitCountLimiter>();
 		RPGActor rpgActor = selectActor as RPGActor;
 		bossShieldBar.SetActor(selectActor);
 		bossShieldBar.fastChangeProgress = true;
@@ -240,9 +240,9 @@ public class GuiBossBar : MonoBehaviour
 		// The selection is cleared even when the GameObject check fails, so a later SetActor with
 		// the same actor is not skipped.
 		m_lastSelectActor = null;
-		if ((bool)((Component)this).gameObject)
+		if ((bool)gameObject)
 		{
-			((Component)this).gameObject.SetActive(false);
+			gameObject.SetActive(false);
 		}
 	}
 

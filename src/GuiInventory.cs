@@ -1494,7 +1494,7 @@ public class GuiInventory : MonoBehaviour {
 			
 			bool isEquipped = it.equipped;
 			bool isJunk = it.junked;
-			bool isQuest = ((it as Item).itemRarity == IItem.ItemRarity.QUEST);
+			bool isQuest = (it.itemRarity == IItem.ItemRarity.QUEST);
 			
 			if(isEquipped)
 				InventoryButtonsController.RegisterButton(GuiButton.ButtonAction.Compare, CompareItems, false, Vector2.zero);

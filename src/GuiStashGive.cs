@@ -200,7 +200,7 @@ public class GuiStashGive : MonoBehaviour {
 		if (!itemForMove) {
 			// From keyboard.
 			if (GuiBackpack.Instance) {
-				itemForMove = (Item)(GuiBackpack.Instance.GetSelectedItem());
+				itemForMove = GuiBackpack.Instance.GetSelectedItem();
 			}
 		}
 
@@ -338,7 +338,7 @@ public class GuiStashGive : MonoBehaviour {
     /// comparison is not already open and the slot has an equipped item.
     /// </summary>
     void ItemRightClick() {
-        Item item = GuiBackpack.Instance ? (Item)(GuiBackpack.Instance.GetSelectedItem()) : null;
+        Item item = GuiBackpack.Instance ? GuiBackpack.Instance.GetSelectedItem() : null;
 
         if (item == null	 ||  item.itemRarity == IItem.ItemRarity.QUEST) {
             return;

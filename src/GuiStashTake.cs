@@ -433,7 +433,7 @@ public class GuiStashTake : MonoBehaviour
 		SetBackpackItems();
 		RegisterStashTakeButtons();
 		m_inSlot = true;
-		if ((bool)(UnityEngine.Object)GuiMain.Instance && (bool)(UnityEngine.Object)GuiMain.Instance.inventory && (bool)(UnityEngine.Object)GuiMain.Instance.inventory.slotName)
+		if ((bool)GuiMain.Instance && (bool)GuiMain.Instance.inventory && (bool)GuiMain.Instance.inventory.slotName)
 		{
 			string slotName = GuiMain.Instance.inventory.GetSlotName();
 			if (slotName != string.Empty)
@@ -456,7 +456,7 @@ public class GuiStashTake : MonoBehaviour
 		// gives them only Back.
 		if (m_slot == Item.Slot.Inventory || m_slot == Item.Slot.Gem)
 		{
-			if ((bool)(UnityEngine.Object)GuiInventory.Instance)
+			if ((bool)GuiInventory.Instance)
 			{
 				GuiInventory.Instance.SetShowUsableActive(false);
 			}

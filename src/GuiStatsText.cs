@@ -44,10 +44,10 @@ public class GuiStatsText : MonoBehaviour
 			{
 				m_text.enabled = true;
 			}
-			m_timeleft -= (float)(Time.deltaTime);
+			m_timeleft -= Time.deltaTime;
 			// Each frame adds an instant FPS value scaled by Game.timeScale. Refresh divides the
 			// sum by the frame count, e.g. 30 frames summing 1800 gives 60.
-			m_accum    += (float)((Game.timeScale) / Time.deltaTime);
+			m_accum    += (Game.timeScale) / Time.deltaTime;
 			++m_frames;
 			// Interval ended - update GUI text and start new interval
 			if (m_timeleft <= 0.0)
@@ -70,7 +70,7 @@ public class GuiStatsText : MonoBehaviour
 	private void Refresh ()
 	{
 		// m_frames is at least 1 here, because Update increments it before calling Refresh.
-		float fpsAvg = (float)m_accum / m_frames;
+		float fpsAvg = m_accum / m_frames;
 
 		m_fpsAccum += fpsAvg;
 		m_refreshCount ++;
