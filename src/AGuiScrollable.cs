@@ -462,7 +462,7 @@ public abstract class AGuiScrollable : MonoBehaviour {
 		/// </summary>
 		public void SetRaycastImageActive(int index, bool active) {
 			if (m_raycastImages.Count != Count) {
-				Utils.Resize(m_raycastImages, Count, (RaycastImage)null);
+				Utils.Resize(m_raycastImages, Count, null);
 			}
 			if (m_raycastImages[index] == null) {
 				m_raycastImages[index] = new RaycastImage(this[index].gameObject);

@@ -1790,7 +1790,7 @@ public class AIController : PawnController {
 						return true;
 					}
 				} else if (triggerCooldown) {
-					TriggerCooldown(skill, (RPGSkill) null);
+					TriggerCooldown(skill, null);
 				}
 			}
 		}

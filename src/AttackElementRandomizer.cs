@@ -258,7 +258,7 @@ public class AttackElementRandomizer : MonoBehaviour
 	{
 		// Reads back bits 8 to 15 only, so 512 gives 2 and a packed -1 gives 255, which
 		// ApplyElement rejects as out of range.
-		m_choosedElementIndex = ((int)(packed >> 8)) & (int)255;
+		m_choosedElementIndex = ((int)(packed >> 8)) & 255;
 		m_Loaded = true;
 
 		Init();

@@ -120,7 +120,7 @@ public sealed class ExplosionTrap : TrapBase
         if (wreck != null && m_wreck == null)
         {
             Transform spawnPoint = (wreckFXPoint != null) ? wreckFXPoint : transform;
-            m_wreck = GameObject.Instantiate(wreck.gameObject, spawnPoint.position, spawnPoint.rotation).GetComponent<WreckSpawner>() as WreckSpawner;
+            m_wreck = GameObject.Instantiate(wreck.gameObject, spawnPoint.position, spawnPoint.rotation).GetComponent<WreckSpawner>();
             m_wreck.onDestroyed += this._WreckDestroyed;
         }
         else
@@ -150,7 +150,7 @@ public sealed class ExplosionTrap : TrapBase
         GameObject go = GameObject.Instantiate(m_castSkill.gameObject, transform.position, transform.rotation);
         if (go)
         {
-            go.name = string.Format("Skill ({0}) [by: {1}] [to: {2}]", m_castSkill.name, this.name, (m_castTarget != ((Object)null) ? m_castTarget.name : "<nothing>"));
+            go.name = string.Format("Skill ({0}) [by: {1}] [to: {2}]", m_castSkill.name, this.name, (m_castTarget != null ? m_castTarget.name : "<nothing>"));
             ActiveRPGSkill castSkill = go.GetComponent< ActiveRPGSkill>();
             castSkill.Cast(this, null);
         }

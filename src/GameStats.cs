@@ -233,7 +233,7 @@ public class GameStats : MonoBehaviour {
 						// secret_skull is never restored to the stash.
 						if(itemOriginal != null && itemOriginal.name.Equals("secret_skull") == false){
 							try{
-								Item item = (Item)(RPGActor.ConstructItem(itemOriginal, sItem));
+								Item item = RPGActor.ConstructItem(itemOriginal, sItem);
 								if(item)
 								{
 									item.gameObject.SetActive(false);
