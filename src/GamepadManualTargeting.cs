@@ -430,10 +430,9 @@ public class GamepadManualTargeting : MonoBehaviour
 				continue;
 			}
 
-			// 57.29578 converts radians to degrees. Since negative dot products were skipped
-			// above, the angle lies in 0..90, so the lower bound test never fires and a coneAngle
-			// of 90 or more accepts every forward candidate.
-			float angle = 57.29578f * Mathf.Acos(dotProduct);
+			// Since negative dot products were skipped above, the angle lies in 0..90, so the lower
+			// bound test never fires and a coneAngle of 90 or more accepts every forward candidate.
+			float angle = Mathf.Rad2Deg * Mathf.Acos(dotProduct);
 			if (angle > coneAngle || angle < -coneAngle)
 			{
 				continue;
