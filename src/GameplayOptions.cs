@@ -176,8 +176,7 @@ public class GameplayOptions : MonoBehaviour
 		int currentLanguageIndex = -1;
 		for (int i = 0; i < GFLanguageManager.availableSupportedLanguages.Count; i++)
 		{
-			string text = GFLanguageManager.availableSupportedLanguages[i];
-			if (text == language)
+			if (GFLanguageManager.availableSupportedLanguages[i] == language)
 			{
 				currentLanguageIndex = i;
 				break;
@@ -206,8 +205,7 @@ public class GameplayOptions : MonoBehaviour
 		{
 			currentLanguageIndex = 0;
 		}
-		string text2 = GFLanguageManager.availableSupportedLanguages[currentLanguageIndex];
-		language = text2;
+		language = GFLanguageManager.availableSupportedLanguages[currentLanguageIndex];
 		// Marks the change so SaveLanguage writes PlayerPrefs only once per change.
 		m_languageChanged = true;
 	}

@@ -250,7 +250,7 @@ public class GuiStashTake : MonoBehaviour
 			// shift: 1 means Destroy in the short menu.
 			if ((bool)GuiMain.Instance && GuiMain.Instance.comparisonEnabled == false && (bool)equippedItemBySlot)
 			{
-				bool flag = DropdownMenu.Show(new List<string> { textByAction, textByAction2, textByAction3 }, (Vector2)Input.mousePosition, delegate(int result)
+				if (DropdownMenu.Show(new List<string> { textByAction, textByAction2, textByAction3 }, (Vector2)Input.mousePosition, delegate(int result)
 				{
 					switch (result)
 					{
@@ -265,8 +265,7 @@ public class GuiStashTake : MonoBehaviour
 							break;
 					}
 					m_itemForDropDown = null;
-				});
-				if (flag)
+				}))
 				{
 					// Set only if the menu actually opened. Each callback clears it after running,
 					// so MoveFromStash/Destroy act on the right-clicked item and not on whatever
@@ -275,7 +274,7 @@ public class GuiStashTake : MonoBehaviour
 				}
 				return;
 			}
-				bool flag2 = DropdownMenu.Show(new List<string> { textByAction, textByAction3 }, (Vector2)Input.mousePosition, delegate(int result)
+				if (DropdownMenu.Show(new List<string> { textByAction, textByAction3 }, (Vector2)Input.mousePosition, delegate(int result)
 				{
 					switch (result)
 					{
@@ -287,8 +286,7 @@ public class GuiStashTake : MonoBehaviour
 							break;
 					}
 					m_itemForDropDown = null;
-				});
-				if (flag2)
+				}))
 				{
 					m_itemForDropDown = selectedItem;
 				}
