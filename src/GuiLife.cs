@@ -156,12 +156,12 @@ public class GuiLife : MonoBehaviour
 				}
 				// 0 means unchanged within the threshold, 1 a loss, 2 a gain; the lines below
 				// dereference m_backgroundProgress, so Life needs one assigned.
-				int num = CompareFloatLife(m_oldValue, actor.life);
+				int lifeChange = CompareFloatLife(m_oldValue, actor.life);
 				// An idle bar only starts an animation here and leaves the case; the animating
 				// branch runs from the next frame.
 				if (!m_bProgressActive)
 				{
-					switch (num)
+					switch (lifeChange)
 					{
 					// Loss: the background holds the old fill and drains toward the new one.
 					// Example: 80 to 50 of 100 leaves it at 0.8 with speed factor 0.3.
@@ -191,7 +191,7 @@ public class GuiLife : MonoBehaviour
 				{
 				case 1:
 					// Healing during a drain switches to the grow animation.
-					if (num != 0 && num != 1)
+					if (lifeChange != 0 && lifeChange != 1)
 					{
 						m_oldValueMax = actor.maximumLife;
 						m_speedFactor = Mathf.Clamp(Mathf.Abs((actor.life - m_oldValue) / actor.maximumLife), 0.02f, 1f);
@@ -230,7 +230,7 @@ public class GuiLife : MonoBehaviour
 					}
 					break;
 				case 2:
-					if (num != 0 && num != 1)
+					if (lifeChange != 0 && lifeChange != 1)
 					{
 						m_oldValueMax = actor.maximumLife;
 						// More healing during a grow adds to the speed, at least 0.02 per change.
@@ -261,16 +261,16 @@ public class GuiLife : MonoBehaviour
 			break;
 		case ProgressType.Mana:
 		{
-			RPGActor component4 = actor.GetComponent<RPGActor>();
+			RPGActor rpgActor = actor.GetComponent<RPGActor>();
 			// Zero is tested apart so an empty bar always shows 0 even if the drop was within the
 			// threshold.
-			if (!Utils.CompareFloat(m_oldValue, component4.mana, m_compareTrashHold) || (component4.mana == 0f && m_oldValue != 0f))
+			if (!Utils.CompareFloat(m_oldValue, rpgActor.mana, m_compareTrashHold) || (rpgActor.mana == 0f && m_oldValue != 0f))
 			{
-				if ((bool)component4)
+				if ((bool)rpgActor)
 				{
-					m_progress.fillAmount = component4.mana / component4.maximumMana;
+					m_progress.fillAmount = rpgActor.mana / rpgActor.maximumMana;
 				}
-				m_oldValue = component4.mana;
+				m_oldValue = rpgActor.mana;
 				if (actionActive)
 				{
 					m_progress.sprite = actionImage;
@@ -312,25 +312,25 @@ public class GuiLife : MonoBehaviour
 			break;
 		case ProgressType.Experience:
 		{
-			RPGActor component = actor.GetComponent<RPGActor>();
-			if ((bool)component)
+			RPGActor rpgActor = actor.GetComponent<RPGActor>();
+			if ((bool)rpgActor)
 			{
-				int i = component.level;
-				ulong num2 = component.experience;
-				ulong num3 = GameStats.GetActorLevelExperience(i);
+				int level = rpgActor.level;
+				ulong experience = rpgActor.experience;
+				ulong nextThreshold = GameStats.GetActorLevelExperience(level);
 				// The fill shows progress inside the current level only. Example: thresholds 100
 				// and 250 with 160 experience give 60/150 = 0.4.
-				if (i - 1 >= 0)
+				if (level - 1 >= 0)
 				{
-					ulong actorLevelExperience = GameStats.GetActorLevelExperience(i - 1);
-					num2 -= actorLevelExperience;
-					num3 -= actorLevelExperience;
+					ulong actorLevelExperience = GameStats.GetActorLevelExperience(level - 1);
+					experience -= actorLevelExperience;
+					nextThreshold -= actorLevelExperience;
 				}
-				if ((bool)component)
+				if ((bool)rpgActor)
 				{
-					m_progress.fillAmount = (float)num2 / (float)num3;
+					m_progress.fillAmount = (float)experience / (float)nextThreshold;
 				}
-				m_oldValueLong = num2;
+				m_oldValueLong = experience;
 				if (actionActive)
 				{
 					m_progress.sprite = actionImage;
@@ -353,8 +353,8 @@ public class GuiLife : MonoBehaviour
 		}
 		case ProgressType.Stamina:
 		{
-			RPGActor component2 = actor.GetComponent<RPGActor>();
-			m_progress.fillAmount = component2.stamina / component2.baseStamina;
+			RPGActor rpgActor = actor.GetComponent<RPGActor>();
+			m_progress.fillAmount = rpgActor.stamina / rpgActor.baseStamina;
 			break;
 		}
 		case ProgressType.Shield:
@@ -403,10 +403,10 @@ public class GuiLife : MonoBehaviour
 						m_actionTimeActive = 0f;
 					}
 				}
-				int num4 = CompareFloatLife(m_oldValue, actor.shield);
+				int shieldChange = CompareFloatLife(m_oldValue, actor.shield);
 				if (!m_bProgressActive)
 				{
-					switch (num4)
+					switch (shieldChange)
 					{
 					case 1:
 						m_oldValueMax = actor.maximumShield;
@@ -429,7 +429,7 @@ public class GuiLife : MonoBehaviour
 				switch (m_bProgressState)
 				{
 				case 1:
-					if (num4 != 0 && num4 != 1)
+					if (shieldChange != 0 && shieldChange != 1)
 					{
 						m_oldValueMax = actor.maximumShield;
 						m_speedFactor = Mathf.Clamp(Mathf.Abs((actor.shield - m_oldValue) / actor.maximumShield), 0.02f, 1f);
@@ -463,7 +463,7 @@ public class GuiLife : MonoBehaviour
 					}
 					break;
 				case 2:
-					if (num4 != 0 && num4 != 1)
+					if (shieldChange != 0 && shieldChange != 1)
 					{
 						m_oldValueMax = actor.maximumShield;
 						m_speedFactor += Mathf.Clamp(Mathf.Abs((actor.shield - m_oldValue) / actor.maximumShield), 0.02f, 1f);

@@ -29,7 +29,7 @@ public class GuiLocationList : Gui.Scroll.AScroller
     {
         if (GuiMain.Instance && GuiMain.Instance.raids)
         {
-            List<Gui.Scroll.AScroller.ElementHolder> list = new List<Gui.Scroll.AScroller.ElementHolder>();
+            List<Gui.Scroll.AScroller.ElementHolder> holders = new List<Gui.Scroll.AScroller.ElementHolder>();
             GuiRaidMenu.Location location = null;
             // Adds the region headers to the caller's list, so the list it passed keeps them after
             // the call.
@@ -56,7 +56,7 @@ public class GuiLocationList : Gui.Scroll.AScroller
             {
                 if (locationsList[j].isSubLocation)
                 {
-                    list.Add(new Gui.Scroll.AScroller.ElementHolder(locationsList[j], false, Gui.Scroll.AScroller.HolderSpawnPriority.Default, null));
+                    holders.Add(new Gui.Scroll.AScroller.ElementHolder(locationsList[j], false, Gui.Scroll.AScroller.HolderSpawnPriority.Default, null));
                     GuiRaidItem guiSublocationElement = GuiMain.Instance.raids.GetGuiSublocationElement(locationsList[j].name);
                     if (guiSublocationElement)
                     {
@@ -65,17 +65,17 @@ public class GuiLocationList : Gui.Scroll.AScroller
                 }
                 else
                 {
-                    list.Add(new Gui.Scroll.AScroller.ElementHolder(locationsList[j], 60f, true, Gui.Scroll.AScroller.HolderSpawnPriority.Default, null));
+                    holders.Add(new Gui.Scroll.AScroller.ElementHolder(locationsList[j], 60f, true, Gui.Scroll.AScroller.HolderSpawnPriority.Default, null));
                 }
                 // The grayed-out entry is the player's current place; the last such entry is
                 // selected after the list is built.
                 if (locationsList[j].isGrayedOut)
                 {
                     index = j;
-                    GuiRaidItem guiSublocationElement2 = GuiMain.Instance.raids.GetGuiSublocationElement(locationsList[j].name);
-                    if (guiSublocationElement2)
+                    GuiRaidItem currentElement = GuiMain.Instance.raids.GetGuiSublocationElement(locationsList[j].name);
+                    if (currentElement)
                     {
-                        guiSublocationElement2.SetCurrent();
+                        currentElement.SetCurrent();
                     }
                     if (GuiMain.Instance && GuiMain.Instance.raids)
                     {
@@ -85,15 +85,15 @@ public class GuiLocationList : Gui.Scroll.AScroller
                 }
                 if (locationsList[j].isQuestMarker)
                 {
-                    GuiRaidItem guiSublocationElement3 = GuiMain.Instance.raids.GetGuiSublocationElement(locationsList[j].name);
-                    if (guiSublocationElement3)
+                    GuiRaidItem markerElement = GuiMain.Instance.raids.GetGuiSublocationElement(locationsList[j].name);
+                    if (markerElement)
                     {
                         // A marker on the current place is shown as inactive.
-                        guiSublocationElement3.SetQuestMarker(!locationsList[j].isGrayedOut);
+                        markerElement.SetQuestMarker(!locationsList[j].isGrayedOut);
                     }
                 }
             }
-            this.SetElementHolders(list);
+            this.SetElementHolders(holders);
             if (index != -1)
             {
                 this.SelectElement(index);
@@ -124,30 +124,30 @@ public class GuiLocationList : Gui.Scroll.AScroller
 
     private List<GuiRaidMenu.Location> SortLocations(List<GuiRaidMenu.Location> locations)
     {
-        List<GuiRaidMenu.Location> list = new List<GuiRaidMenu.Location>();
+        List<GuiRaidMenu.Location> sortedLocations = new List<GuiRaidMenu.Location>();
         for (int i = 0; i < locations.Count; i++)
         {
             // Destinations keep their input order under each region; those whose region has no
             // header are dropped.
             if (!locations[i].isSubLocation)
             {
-                bool flag = true;
-                list.Add(locations[i]);
+                bool hasNoDestinations = true;
+                sortedLocations.Add(locations[i]);
                 for (int j = 0; j < locations.Count; j++)
                 {
                     if (locations[j].isSubLocation && locations[j].mapIdentification == locations[i].mapIdentification)
                     {
-                        list.Add(locations[j]);
-                        flag = false;
+                        sortedLocations.Add(locations[j]);
+                        hasNoDestinations = false;
                     }
                 }
-                if (flag)
+                if (hasNoDestinations)
                 {
-                    list.Remove(locations[i]);
+                    sortedLocations.Remove(locations[i]);
                 }
             }
         }
-        return list;
+        return sortedLocations;
     }
 
     protected override void OnElementClicked(Gui.Scroll.ClickedElementInfo elementInfo)

@@ -158,14 +158,14 @@ public class GuiResources : MonoBehaviour
 	{
 		// Retried on each call because the cache is empty until a matching language is active.
 		LoadAsianFont();
-		bool flag = size >= 20;
+		bool useHighFont = size >= 20;
 		if (GFLanguageManager.language == "zhs" || GFLanguageManager.language == "kor" || GFLanguageManager.language == "zho" || GFLanguageManager.language == "jpn")
 		{
 			return m_asianRegionFont;
 		}
 		// Reads fonts from Instance rather than this object, so it throws if no GuiResources is
 		// alive.
-		return (!flag) ? Instance.globalFontLow : Instance.globalFontHigh;
+		return (!useHighFont) ? Instance.globalFontLow : Instance.globalFontHigh;
 	}
 
 	private void LoadAsianFont()

@@ -51,61 +51,61 @@ public class GuiRunesScroller : AScroller
 		}
 		// Categories already turned into a row, so each category yields one row however many of
 		// its runes are owned.
-		List<Gem.GemCategory> list = new List<Gem.GemCategory>();
-		List<RunesElement> list2 = new List<RunesElement>();
+		List<Gem.GemCategory> listedCategories = new List<Gem.GemCategory>();
+		List<RunesElement> rows = new List<RunesElement>();
 		foreach (KeyValuePair<Gem.GemType, int> rune in GameStats.runes)
 		{
 			Gem.GemCategory runeCategory = RuneManager.Instance.GetRuneCategory(rune.Key);
-			if (!list.Contains(runeCategory))
+			if (!listedCategories.Contains(runeCategory))
 			{
-				list.Add(runeCategory);
+				listedCategories.Add(runeCategory);
 				// A null item marks no category as locked.
 				bool itemContainsThisCategory = (bool)item && item.ContainsRuneCategory(runeCategory);
 				Gem.GemType[] runeTypesInCategory = GetRuneTypesInCategory(runeCategory);
-				Gem.AsElement asElement = new Gem.AsElement(RuneManager.Instance.GetRune(runeTypesInCategory[0]), 0, itemContainsThisCategory);
-				Gem.AsElement asElement2 = new Gem.AsElement(RuneManager.Instance.GetRune(runeTypesInCategory[1]), 0, itemContainsThisCategory);
-				Gem.AsElement asElement3 = new Gem.AsElement(RuneManager.Instance.GetRune(runeTypesInCategory[2]), 0, itemContainsThisCategory);
-				RunesElement item2 = new RunesElement(RuneManager.Instance.GetRuneCategoryText(asElement.gem.runeType), asElement, asElement2, asElement3);
-				list2.Add(item2);
+				Gem.AsElement runeA = new Gem.AsElement(RuneManager.Instance.GetRune(runeTypesInCategory[0]), 0, itemContainsThisCategory);
+				Gem.AsElement runeB = new Gem.AsElement(RuneManager.Instance.GetRune(runeTypesInCategory[1]), 0, itemContainsThisCategory);
+				Gem.AsElement runeC = new Gem.AsElement(RuneManager.Instance.GetRune(runeTypesInCategory[2]), 0, itemContainsThisCategory);
+				RunesElement newRow = new RunesElement(RuneManager.Instance.GetRuneCategoryText(runeA.gem.runeType), runeA, runeB, runeC);
+				rows.Add(newRow);
 			}
 			// Writes the owned count into whichever slot of its row holds this rune type; slots
 			// with no owned rune keep count 0.
-			foreach (RunesElement item3 in list2)
+			foreach (RunesElement row in rows)
 			{
-				if (item3.runeA.gem.runeType == rune.Key)
+				if (row.runeA.gem.runeType == rune.Key)
 				{
-					item3.runeA.count = rune.Value;
+					row.runeA.count = rune.Value;
 					break;
 				}
-				if (item3.runeB.gem.runeType == rune.Key)
+				if (row.runeB.gem.runeType == rune.Key)
 				{
-					item3.runeB.count = rune.Value;
+					row.runeB.count = rune.Value;
 					break;
 				}
-				if (item3.runeC.gem.runeType == rune.Key)
+				if (row.runeC.gem.runeType == rune.Key)
 				{
-					item3.runeC.count = rune.Value;
+					row.runeC.count = rune.Value;
 					break;
 				}
 			}
 		}
 		// Rows are ordered by their first rune type, which makes them follow category order.
-		list2.Sort((RunesElement r1, RunesElement r2) => r1.runeA.gem.runeType.CompareTo(r2.runeA.gem.runeType));
-		List<ElementHolder> list3 = new List<ElementHolder>();
-		for (int i = 0; i < list2.Count; i++)
+		rows.Sort((RunesElement r1, RunesElement r2) => r1.runeA.gem.runeType.CompareTo(r2.runeA.gem.runeType));
+		List<ElementHolder> holders = new List<ElementHolder>();
+		for (int i = 0; i < rows.Count; i++)
 		{
-			RunesElement runesElement = list2[i];
+			RunesElement runesElement = rows[i];
 			// Slots with zero count or no element are excluded and drawn blank.
-			List<RowElementHolder> list4 = new List<RowElementHolder>
+			List<RowElementHolder> rowHolders = new List<RowElementHolder>
 			{
 				new RowElementHolder(runesElement.runeA, runesElement.runeA == null || runesElement.runeA.count <= 0),
 				new RowElementHolder(runesElement.runeB, runesElement.runeB == null || runesElement.runeB.count <= 0),
 				new RowElementHolder(runesElement.runeC, runesElement.runeC == null || runesElement.runeC.count <= 0)
 			};
-			ElementHolder item4 = new ElementHolder(list2[i], false, HolderSpawnPriority.Default, list4);
-			list3.Add(item4);
+			ElementHolder holder = new ElementHolder(rows[i], false, HolderSpawnPriority.Default, rowHolders);
+			holders.Add(holder);
 		}
-		SetElementHolders(list3);
+		SetElementHolders(holders);
 		RefreshEmptyText();
 	}
 
@@ -115,15 +115,15 @@ public class GuiRunesScroller : AScroller
 	/// </summary>
 	private Gem.GemType[] GetRuneTypesInCategory(Gem.GemCategory category)
 	{
-		int num = 1;
-		int num2 = 1;
-		int num3 = 3;
-		int num4 = num2 + num3 * ((int)(category - num));
+		int firstCategory = 1;
+		int firstRuneType = 1;
+		int typesPerCategory = 3;
+		int categoryFirstType = firstRuneType + typesPerCategory * ((int)(category - firstCategory));
 		return new Gem.GemType[3]
 		{
-			(Gem.GemType)num4,
-			(Gem.GemType)(num4 + 1),
-			(Gem.GemType)(num4 + 2)
+			(Gem.GemType)categoryFirstType,
+			(Gem.GemType)(categoryFirstType + 1),
+			(Gem.GemType)(categoryFirstType + 2)
 		};
 	}
 

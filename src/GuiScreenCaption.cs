@@ -416,23 +416,23 @@ public class GuiScreenCaption : MonoBehaviour
         m_displayType = en.displayType;
         SetVisible(true);
 
-        string text = en.firstLine;
-        string text2 = en.secondLine;
+        string firstLine = en.firstLine;
+        string secondLine = en.secondLine;
 
         if (en.multiCount > 1)
         {
             // The repeat count is added only to the first line, for example "Saved x3".
-            text = string.Format("{0} x{1}", text, en.multiCount);
+            firstLine = string.Format("{0} x{1}", firstLine, en.multiCount);
         }
 
-        line_1.text = text;
-        line_2.text = text2;
+        line_1.text = firstLine;
+        line_2.text = secondLine;
 
-        line_small_1.text = text;
-        line_small_2.text = text2;
+        line_small_1.text = firstLine;
+        line_small_2.text = secondLine;
 
-        line_center.text = text;
-        line_small_center.text = text;
+        line_center.text = firstLine;
+        line_small_center.text = firstLine;
 
         switch (en.animationType)
         {
@@ -467,13 +467,13 @@ public class GuiScreenCaption : MonoBehaviour
         m_displayType = en.displayType;
         SetVisibleItemMessage(line);
 
-        string text = en.firstLine;
-        string text2 = en.secondLine;
-        string text3 = en.thirdLine;
+        string firstLine = en.firstLine;
+        string secondLine = en.secondLine;
+        string thirdLine = en.thirdLine;
 
-        pickedItemMessage[line].line1.text = text;
-        pickedItemMessage[line].line2.text = text2;
-        pickedItemMessage[line].line3.text = text3;
+        pickedItemMessage[line].line1.text = firstLine;
+        pickedItemMessage[line].line2.text = secondLine;
+        pickedItemMessage[line].line3.text = thirdLine;
         pickedItemMessage[line].icon.sprite = en.ico;
         pickedItemMessage[line].iconBackground.sprite = en.ico_background;
 

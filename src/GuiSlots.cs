@@ -147,16 +147,16 @@ public class GuiSlots : MonoBehaviour
 	private void AddTriggers(GuiItem guiItem)
 	{
 		// Slots with no Selectable are logged and skipped, so they never raise slot events.
-		Selectable componentInChildren = guiItem.GetComponentInChildren<Selectable>();
-		if (!componentInChildren)
+		Selectable selectable = guiItem.GetComponentInChildren<Selectable>();
+		if (!selectable)
 		{
 			Debug.LogError("GuiSlots: " + guiItem.name + " has no selectable attached");
 			return;
 		}
-		EventTrigger eventTrigger = componentInChildren.GetComponent<EventTrigger>();
+		EventTrigger eventTrigger = selectable.GetComponent<EventTrigger>();
 		if (!eventTrigger)
 		{
-			eventTrigger = componentInChildren.gameObject.AddComponent<EventTrigger>();
+			eventTrigger = selectable.gameObject.AddComponent<EventTrigger>();
 		}
 		// Listeners are added, not replaced, so triggers already set in the editor keep working.
 		AddTriggerEntry(eventTrigger, EventTriggerType.Submit, delegate
@@ -233,12 +233,12 @@ public class GuiSlots : MonoBehaviour
 		// Because && binds tighter than ||, an item shown in the slot is enough on its own;
 		// otherwise the player must own an item of this slot type while neither shop buy nor stash
 		// take is enabled.
-		bool flag = item && (bool)Game.player && Game.player.CheckItemBySlotType(item.itemSlot) && (bool)GuiMain.Instance && !GuiMain.Instance.shopBuyEnabled && !GuiMain.Instance.stashTakeEnabled || (bool)item.GetItem();
-		bool flag2 = item && GuiMain.Instance && GuiMain.Instance.shopBuyEnabled && GuiMain.Instance.shopBuy.CheckItemExistenceBySlot(item.itemSlot);
-		bool flag3 = item && GuiMain.Instance && GuiMain.Instance.stashTakeEnabled && GuiMain.Instance.stashTake.CheckItemExistenceBySlot(item.itemSlot);
+		bool ownedOrShown = item && (bool)Game.player && Game.player.CheckItemBySlotType(item.itemSlot) && (bool)GuiMain.Instance && !GuiMain.Instance.shopBuyEnabled && !GuiMain.Instance.stashTakeEnabled || (bool)item.GetItem();
+		bool inOpenShop = item && GuiMain.Instance && GuiMain.Instance.shopBuyEnabled && GuiMain.Instance.shopBuy.CheckItemExistenceBySlot(item.itemSlot);
+		bool inOpenStash = item && GuiMain.Instance && GuiMain.Instance.stashTakeEnabled && GuiMain.Instance.stashTake.CheckItemExistenceBySlot(item.itemSlot);
 		// Submit is raised only when a usable target exists: an owned or shown item, or a matching
 		// item in the open shop or stash.
-		if (OnSubmitSlot != null && (flag || flag2 || flag3))
+		if (OnSubmitSlot != null && (ownedOrShown || inOpenShop || inOpenStash))
 		{
 			OnSubmitSlot(item);
 		}

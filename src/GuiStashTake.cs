@@ -70,8 +70,8 @@ public class GuiStashTake : MonoBehaviour
 			}
 			else
 			{
-				float[] vibrationValues2 = GuiAudio.GetVibrationValues();
-				VInput.Vibrate(0f, vibrationValues2[0], vibrationValues2[1]);
+				float[] vibrationValues = GuiAudio.GetVibrationValues();
+				VInput.Vibrate(0f, vibrationValues[0], vibrationValues[1]);
 				GuiMain.Instance.inventory.topBar.flasherRT.Flash();
 			}
 		}
@@ -242,15 +242,15 @@ public class GuiStashTake : MonoBehaviour
 		{
 			Item.Slot lastSelectedItemSlot = GuiSlots.Instance.lastSelectedItemSlot;
 			Item equippedItemBySlot = GuiSlots.GetEquippedItemBySlot(lastSelectedItemSlot);
-			string textByAction = GuiButton.GetTextByAction(GuiButton.ButtonAction.MoveFromStash);
-			string textByAction2 = GuiButton.GetTextByAction(GuiButton.ButtonAction.Compare);
-			string textByAction3 = GuiButton.GetTextByAction(GuiButton.ButtonAction.Destroy);
+			string moveText = GuiButton.GetTextByAction(GuiButton.ButtonAction.MoveFromStash);
+			string compareText = GuiButton.GetTextByAction(GuiButton.ButtonAction.Compare);
+			string destroyText = GuiButton.GetTextByAction(GuiButton.ButtonAction.Destroy);
 			// Compare is offered only when comparison isn't already on and the chosen slot has an
 			// equipped item. Otherwise the menu has only Move and Destroy, so the result indexes
 			// shift: 1 means Destroy in the short menu.
 			if ((bool)GuiMain.Instance && GuiMain.Instance.comparisonEnabled == false && (bool)equippedItemBySlot)
 			{
-				if (DropdownMenu.Show(new List<string> { textByAction, textByAction2, textByAction3 }, (Vector2)Input.mousePosition, delegate(int result)
+				if (DropdownMenu.Show(new List<string> { moveText, compareText, destroyText }, (Vector2)Input.mousePosition, delegate(int result)
 				{
 					switch (result)
 					{
@@ -274,7 +274,7 @@ public class GuiStashTake : MonoBehaviour
 				}
 				return;
 			}
-				if (DropdownMenu.Show(new List<string> { textByAction, textByAction3 }, (Vector2)Input.mousePosition, delegate(int result)
+				if (DropdownMenu.Show(new List<string> { moveText, destroyText }, (Vector2)Input.mousePosition, delegate(int result)
 				{
 					switch (result)
 					{

@@ -255,10 +255,10 @@ public class GuiTalentList : AScroller
 		{
 			return false;
 		}
-		RPGSkill rPGSkill = talent;
+		RPGSkill talentSkill = talent;
 		for (int i = 0; i < Game.player.skillsPassive.Count; i++)
 		{
-			if (Game.player.skillsPassive[i].skill == rPGSkill)
+			if (Game.player.skillsPassive[i].skill == talentSkill)
 			{
 				return false;
 			}
@@ -279,15 +279,15 @@ public class GuiTalentList : AScroller
 			if (talent.talentConditions != null)
 			{
 				RPGSkill talentConditions = talent.talentConditions;
-				bool flag = false;
+				bool hasRequiredSkill = false;
 				for (int k = 0; k < Game.player.skillsPassive.Count; k++)
 				{
 					if (Game.player.skillsPassive[k].skill == talentConditions)
 					{
-						flag = true;
+						hasRequiredSkill = true;
 					}
 				}
-				if (!flag)
+				if (!hasRequiredSkill)
 				{
 					return false;
 				}
@@ -320,17 +320,17 @@ public class GuiTalentList : AScroller
 	{
 		m_refreshEmpty = false;
 		var talents = Talents.GetTalents();
-		List<ElementHolder> list = new List<ElementHolder>();
+		List<ElementHolder> holders = new List<ElementHolder>();
 		for (int i = 0; i < talents.Count; i++)
 		{
 			// With no player or the "rat_meta" character the list stays empty.
 			if (IsValid(talents[i]) && (bool)Game.player && !(Game.player.uniqueName == "rat_meta"))
 			{
-				list.Add(new ElementHolder(talents[i]));
+				holders.Add(new ElementHolder(talents[i]));
 			}
 		}
-		SetElementHolders(list);
-		if (list.Count == 0)
+		SetElementHolders(holders);
+		if (holders.Count == 0)
 		{
 			m_refreshEmpty = true;
 		}
@@ -344,14 +344,14 @@ public class GuiTalentList : AScroller
 	{
 		m_refreshEmpty = false;
 		var talents = Talents.GetTalents();
-		List<ElementHolder> list = new List<ElementHolder>();
+		List<ElementHolder> holders = new List<ElementHolder>();
 		if ((bool)Game.player && !(Game.player.uniqueName == "rat_meta"))
 		{
 			for (int i = 0; i < talents.Count; i++)
 			{
 				if (IsValid(talents[i]))
 				{
-					list.Add(new ElementHolder(talents[i]));
+					holders.Add(new ElementHolder(talents[i]));
 				}
 			}
 			for (int j = 0; j < talents.Count; j++)
@@ -360,23 +360,23 @@ public class GuiTalentList : AScroller
 				{
 					continue;
 				}
-				bool flag = false;
-				for (int k = 0; k < list.Count; k++)
+				bool alreadyListed = false;
+				for (int k = 0; k < holders.Count; k++)
 				{
 					// Match by skill name key, not by reference.
-					if (talents[j].skillName._key == (list[k].Content as TalentRPGSkill).skillName._key)
+					if (talents[j].skillName._key == (holders[k].Content as TalentRPGSkill).skillName._key)
 					{
-						flag = true;
+						alreadyListed = true;
 					}
 				}
-				if (!flag)
+				if (!alreadyListed)
 				{
-					list.Add(new ElementHolder(talents[j]));
+					holders.Add(new ElementHolder(talents[j]));
 				}
 			}
 		}
-		SetElementHolders(list);
-		if (list.Count == 0)
+		SetElementHolders(holders);
+		if (holders.Count == 0)
 		{
 			m_refreshEmpty = true;
 		}
