@@ -130,12 +130,12 @@ public sealed class DialogueController : MonoBehaviour
             m_choiceSizeCompute = false;
         }
 
-        int num;
+        int choiceNumber;
         // Input.inputString holds this frame's typed characters. TryParse fails when more than one
         // key was typed in the same frame, so nothing is chosen then. Key 1 maps to index 0.
-        if (visible && IsPressQuickDialogueChoice && int.TryParse(Input.inputString, out num) && num >= 1 && num <= 9)
+        if (visible && IsPressQuickDialogueChoice && int.TryParse(Input.inputString, out choiceNumber) && choiceNumber >= 1 && choiceNumber <= 9)
         {
-            ChoseChoice((num - 1));
+            ChoseChoice((choiceNumber - 1));
         }
     }
 

@@ -1544,11 +1544,11 @@ public sealed class FX : UniqueMonoBehaviour, IUpdateable
 
                 _decalInfo.Add(d, info);
 
-                int num = System.Math.Min(PlatformSettings.MaxDecalFXInstances, d.fxInstances);
+                int instanceCount = System.Math.Min(PlatformSettings.MaxDecalFXInstances, d.fxInstances);
 
-                // The prefab child counts as one instance, so num - 1 extra copies are created.
-                // These copies take the original's saved local pose and not their own.
-                for (int j = 0; j < num - 1; j++) {
+                // The prefab child counts as one instance, so instanceCount - 1 extra copies are
+                // created. These copies take the original's saved local pose and not their own.
+                for (int j = 0; j < instanceCount - 1; j++) {
                     Decal instance = (Decal) Object.Instantiate(d, d.transform.position, d.transform.rotation);
                     instance.pooled = false;
                     _decals.Add(instance);

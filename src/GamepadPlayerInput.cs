@@ -24,17 +24,17 @@ public sealed class GamepadPlayerInput : PlayerInput
 
 	public void UpdateControlDirection()
 	{
-		Vector3 vector = new Vector3(VInput.Move.X, 0f, VInput.Move.Y);
-		m_player.controlDirection = vector;
+		Vector3 moveInput = new Vector3(VInput.Move.X, 0f, VInput.Move.Y);
+		m_player.controlDirection = moveInput;
 		// The roll stick steers only when the move stick is near rest (squared length at most 0.1)
 		// and rolling is unavailable. It also needs to be pushed past 0.5.
 		if (m_player.controlDirection.sqrMagnitude <= 0.1f && !m_player.canRoll)
 		{
-			Vector3 vector2 = new Vector3(VInput.Roll.X, 0f, VInput.Roll.Y);
-			float magnitude = vector2.magnitude;
+			Vector3 rollInput = new Vector3(VInput.Roll.X, 0f, VInput.Roll.Y);
+			float magnitude = rollInput.magnitude;
 			if (magnitude > 0.5f)
 			{
-				m_player.controlDirection = vector2;
+				m_player.controlDirection = rollInput;
 			}
 		}
 	}
@@ -139,20 +139,20 @@ public sealed class GamepadPlayerInput : PlayerInput
 		m_player.SetAnimatorBool("attack_action", inputWantAttack);
 		m_player.SetAnimatorBool("attack_move", m_player.isAttackMove);
 		m_player.SetAnimatorBool("attack_firing", m_player.isAttacking || m_player.isAttackMove);
-		float num = Time.realtimeSinceStartup - m_attackTime;
+		float timeSinceAttack = Time.realtimeSinceStartup - m_attackTime;
 		// Real time is used, so at least bat seconds pass between attacks whatever the time scale.
-		bool flag = num >= m_player.bat;
-		if (inputWantAttack && !m_player.isAttackSequence && m_player.canAttack && !m_player.isHit && flag)
+		bool attackReady = timeSinceAttack >= m_player.bat;
+		if (inputWantAttack && !m_player.isAttackSequence && m_player.canAttack && !m_player.isHit && attackReady)
 		{
 			m_player.ResetAnimatorTrigger("stop_attack");
 			// NPCs and objects that cannot be destroyed are interacted with instead of attacked.
 			// An open message box turns this back into an attack.
-			bool flag2 = (bool)m_player.target && (m_player.target.type == Actor.ActorType.NPC || (m_player.target is ObjectController && !(m_player.target as ObjectController).destroyable));
+			bool interactInstead = (bool)m_player.target && (m_player.target.type == Actor.ActorType.NPC || (m_player.target is ObjectController && !(m_player.target as ObjectController).destroyable));
 			if (MessageBox.visible)
 			{
-				flag2 = false;
+				interactInstead = false;
 			}
-			if (flag2)
+			if (interactInstead)
 			{
 				m_inputAttackAllowed = false;
 				m_player.SetAnimatorBool("attack_action", value: false);
@@ -216,12 +216,12 @@ public sealed class GamepadPlayerInput : PlayerInput
 
 	protected override Actor _ClickActor()
 	{
-		Vector3 vector = m_player.transform.forward;
+		Vector3 searchDirection = m_player.transform.forward;
 		if (m_player.IsControlDirection() && !m_player.isCasting)
 		{
-			vector = m_player.controlDirection;
-			vector.y = 0f;
-			vector.Normalize();
+			searchDirection = m_player.controlDirection;
+			searchDirection.y = 0f;
+			searchDirection.Normalize();
 		}
 		// An object stays the target for 0.15 seconds while attacking, so a swing does not
 		// retarget.
@@ -241,7 +241,7 @@ public sealed class GamepadPlayerInput : PlayerInput
 			{
 				return m_player.target;
 			}
-			Actor closestActor = m_player.GetClosestActor(m_player.maximumRange, InteractRangeForPrioObjectMax, 90f, vector);
+			Actor closestActor = m_player.GetClosestActor(m_player.maximumRange, InteractRangeForPrioObjectMax, 90f, searchDirection);
 			if (closestActor != null)
 			{
 				// During a sequence the target never switches to an actor that cannot be attacked.
@@ -253,16 +253,16 @@ public sealed class GamepadPlayerInput : PlayerInput
 			}
 			return closestActor;
 		}
-		Actor closestActor2 = m_player.GetClosestActor(m_player.maximumRange, InteractRangeForPrioObjectMax, 90f, vector);
-		if (closestActor2 != null)
+		Actor closestMeleeActor = m_player.GetClosestActor(m_player.maximumRange, InteractRangeForPrioObjectMax, 90f, searchDirection);
+		if (closestMeleeActor != null)
 		{
-			if (m_player.isAttackSequence && !CanAttack(closestActor2))
+			if (m_player.isAttackSequence && !CanAttack(closestMeleeActor))
 			{
 				return m_player.target;
 			}
 			_actorFoundTime = Time.time;
 		}
-		return closestActor2;
+		return closestMeleeActor;
 	}
 
 	protected override void _ClickItems(ref List<IItem> list)
