@@ -34,11 +34,11 @@ public class boss
 					// The shortfall is the target total minus the current total, so adding it
 					// lands exactly on the target. For example, a target of 300 with 120 already
 					// earned adds 180.
-					ulong num = GameStats.GetExperienceFromLevel(1);
-					num -= GameStats.experience;
+					ulong experienceGap = GameStats.GetExperienceFromLevel(1);
+					experienceGap -= GameStats.experience;
 					// Experience is added rather than set, so any level-up handling inside
 					// AddExperience still runs.
-					GameStats.AddExperience(num, true);
+					GameStats.AddExperience(experienceGap, true);
 				}
 				// The first companion slot is filled only if this companion is not already
 				// enabled. Re-running the level does not learn or place it twice. Companions in
@@ -81,9 +81,9 @@ public class boss
 				Script.quest.setQuestActive("queen_side1_1023", true);
 				if (Game.player.level < 5)
 				{
-					ulong num2 = GameStats.GetExperienceFromLevel(4);
-					num2 -= GameStats.experience;
-					GameStats.AddExperience(num2, true);
+					ulong experienceGap = GameStats.GetExperienceFromLevel(4);
+					experienceGap -= GameStats.experience;
+					GameStats.AddExperience(experienceGap, true);
 				}
 				if (!ScriptShadows.is_enabled_player("evia_meta"))
 				{
@@ -128,9 +128,9 @@ public class boss
 				Script.quest.setQuestActive("queen_side1_1023", true);
 				if (Game.player.level < 5)
 				{
-					ulong num3 = GameStats.GetExperienceFromLevel(4);
-					num3 -= GameStats.experience;
-					GameStats.AddExperience(num3, true);
+					ulong experienceGap = GameStats.GetExperienceFromLevel(4);
+					experienceGap -= GameStats.experience;
+					GameStats.AddExperience(experienceGap, true);
 				}
 				if (!ScriptShadows.is_enabled_player("evia_meta"))
 				{
@@ -164,9 +164,9 @@ public class boss
 			Script.actor.actorTeleport(Game.player, "boss_helper");
 			if (Game.player.level < 6)
 			{
-				ulong num4 = GameStats.GetExperienceFromLevel(5);
-				num4 -= GameStats.experience;
-				GameStats.AddExperience(num4, true);
+				ulong experienceGap = GameStats.GetExperienceFromLevel(5);
+				experienceGap -= GameStats.experience;
+				GameStats.AddExperience(experienceGap, true);
 			}
 			if (!ScriptShadows.is_enabled_player("evia_meta"))
 			{
@@ -201,9 +201,9 @@ public class boss
 			Script.quest.setQuestActive("scorpionking_side_2_101", true);
 			if (Game.player.level < 7)
 			{
-				ulong num5 = GameStats.GetExperienceFromLevel(6);
-				num5 -= GameStats.experience;
-				GameStats.AddExperience(num5, true);
+				ulong experienceGap = GameStats.GetExperienceFromLevel(6);
+				experienceGap -= GameStats.experience;
+				GameStats.AddExperience(experienceGap, true);
 			}
 			if (!ScriptShadows.is_enabled_player("evia_meta"))
 			{
@@ -238,9 +238,9 @@ public class boss
 			Script.actor.actorTeleport(Game.player, "ch2_sh_famulus_playerbox");
 			if (Game.player.level < 8)
 			{
-				ulong num6 = GameStats.GetExperienceFromLevel(7);
-				num6 -= GameStats.experience;
-				GameStats.AddExperience(num6, true);
+				ulong experienceGap = GameStats.GetExperienceFromLevel(7);
+				experienceGap -= GameStats.experience;
+				GameStats.AddExperience(experienceGap, true);
 			}
 			if (!ScriptShadows.is_enabled_player("evia_meta"))
 			{
@@ -276,9 +276,9 @@ public class boss
 			ScriptShadows.add_item("special_fusesilver");
 			if (Game.player.level < 8)
 			{
-				ulong num7 = GameStats.GetExperienceFromLevel(7);
-				num7 -= GameStats.experience;
-				GameStats.AddExperience(num7, true);
+				ulong experienceGap = GameStats.GetExperienceFromLevel(7);
+				experienceGap -= GameStats.experience;
+				GameStats.AddExperience(experienceGap, true);
 			}
 			if (!ScriptShadows.is_enabled_player("evia_meta"))
 			{
@@ -332,9 +332,9 @@ public class boss
 			Script.quest.setQuestHelperState("ch2_o_bossfight_ready", 2);
 			if (Game.player.level < 8)
 			{
-				ulong num8 = GameStats.GetExperienceFromLevel(7);
-				num8 -= GameStats.experience;
-				GameStats.AddExperience(num8, true);
+				ulong experienceGap = GameStats.GetExperienceFromLevel(7);
+				experienceGap -= GameStats.experience;
+				GameStats.AddExperience(experienceGap, true);
 			}
 			if (!ScriptShadows.is_enabled_player("evia_meta"))
 			{
@@ -369,9 +369,9 @@ public class boss
 			Script.actor.actorTeleport(Game.player, "bf_barrier_helper_01");
 			if (Game.player.level < 9 && GameStats.experience < GameStats.GetExperienceFromLevel(8))
 			{
-				ulong num9 = GameStats.GetExperienceFromLevel(8);
-				num9 -= GameStats.experience;
-				GameStats.AddExperience(num9, true);
+				ulong experienceGap = GameStats.GetExperienceFromLevel(8);
+				experienceGap -= GameStats.experience;
+				GameStats.AddExperience(experienceGap, true);
 			}
 			if (!ScriptShadows.is_enabled_player("evia_meta"))
 			{
@@ -406,9 +406,9 @@ public class boss
 			Script.actor.actorTeleport(Game.player, "bossfight_obstacle_1");
 			if (Game.player.level < 11)
 			{
-				ulong num10 = GameStats.GetExperienceFromLevel(10);
-				num10 -= GameStats.experience;
-				GameStats.AddExperience(num10, true);
+				ulong experienceGap = GameStats.GetExperienceFromLevel(10);
+				experienceGap -= GameStats.experience;
+				GameStats.AddExperience(experienceGap, true);
 			}
 			if (!ScriptShadows.is_enabled_player("evia_meta"))
 			{
@@ -458,9 +458,9 @@ public class boss
 			}
 			if (Game.player.level < 12)
 			{
-				ulong num11 = GameStats.GetExperienceFromLevel(11);
-				num11 -= GameStats.experience;
-				GameStats.AddExperience(num11, true);
+				ulong experienceGap = GameStats.GetExperienceFromLevel(11);
+				experienceGap -= GameStats.experience;
+				GameStats.AddExperience(experienceGap, true);
 			}
 			if (!ScriptShadows.is_enabled_player("evia_meta"))
 			{
@@ -499,9 +499,9 @@ public class boss
 			Script.quest.setQuestActive("main3_8", true);
 			if (Game.player.level < 14)
 			{
-				ulong num12 = GameStats.GetExperienceFromLevel(13);
-				num12 -= GameStats.experience;
-				GameStats.AddExperience(num12, true);
+				ulong experienceGap = GameStats.GetExperienceFromLevel(13);
+				experienceGap -= GameStats.experience;
+				GameStats.AddExperience(experienceGap, true);
 			}
 			// No evia_meta check here. Slots 3 and 2 are filled in reverse order of the usual
 			// pattern, which leaves position 1 untouched.
@@ -537,9 +537,9 @@ public class boss
 			Script.quest.setQuestActive("main3_14", true);
 			if (Game.player.level < 15)
 			{
-				ulong num13 = GameStats.GetExperienceFromLevel(14);
-				num13 -= GameStats.experience;
-				GameStats.AddExperience(num13, true);
+				ulong experienceGap = GameStats.GetExperienceFromLevel(14);
+				experienceGap -= GameStats.experience;
+				GameStats.AddExperience(experienceGap, true);
 			}
 			if (!ScriptShadows.is_enabled_player("evia_meta"))
 			{
@@ -573,9 +573,9 @@ public class boss
 			// prepared.
 			if (Game.player.level < 16)
 			{
-				ulong num14 = GameStats.GetExperienceFromLevel(15);
-				num14 -= GameStats.experience;
-				GameStats.AddExperience(num14, true);
+				ulong experienceGap = GameStats.GetExperienceFromLevel(15);
+				experienceGap -= GameStats.experience;
+				GameStats.AddExperience(experienceGap, true);
 			}
 			if (!ScriptShadows.is_enabled_player("evia_meta"))
 			{
@@ -607,9 +607,9 @@ public class boss
 		{
 			if (Game.player.level < 16)
 			{
-				ulong num15 = GameStats.GetExperienceFromLevel(15);
-				num15 -= GameStats.experience;
-				GameStats.AddExperience(num15, true);
+				ulong experienceGap = GameStats.GetExperienceFromLevel(15);
+				experienceGap -= GameStats.experience;
+				GameStats.AddExperience(experienceGap, true);
 			}
 			if (!ScriptShadows.is_enabled_player("evia_meta"))
 			{
@@ -644,9 +644,9 @@ public class boss
 			Script.quest.setQuestActive("main4_7", true);
 			if (Game.player.level < 18)
 			{
-				ulong num16 = GameStats.GetExperienceFromLevel(17);
-				num16 -= GameStats.experience;
-				GameStats.AddExperience(num16, true);
+				ulong experienceGap = GameStats.GetExperienceFromLevel(17);
+				experienceGap -= GameStats.experience;
+				GameStats.AddExperience(experienceGap, true);
 			}
 			if (!ScriptShadows.is_enabled_player("evia_meta"))
 			{
@@ -687,9 +687,9 @@ public class boss
 			Script.quest.setQuestActive("side4_101", true);
 			if (Game.player.level < 18)
 			{
-				ulong num17 = GameStats.GetExperienceFromLevel(17);
-				num17 -= GameStats.experience;
-				GameStats.AddExperience(num17, true);
+				ulong experienceGap = GameStats.GetExperienceFromLevel(17);
+				experienceGap -= GameStats.experience;
+				GameStats.AddExperience(experienceGap, true);
 			}
 			if (!ScriptShadows.is_enabled_player("evia_meta"))
 			{
@@ -730,8 +730,8 @@ public class boss
 			Script.actor.actorTeleport(Game.player, "ch4_evanger_end");
 			if (Game.player.level < 20)
 			{
-				ulong num18 = GameStats.GetExperienceFromLevel(19);
-				num18 -= GameStats.experience;
+				ulong experienceGap = GameStats.GetExperienceFromLevel(19);
+				experienceGap -= GameStats.experience;
 				// Only from this branch onward does the top-up allow for experienceModifier. A
 				// modifier of zero skips the division, so no division by zero happens.
 				if (Game.Instance.experienceModifier != 0f)
@@ -739,9 +739,9 @@ public class boss
 					// The shortfall is divided by the modifier, and one is added to make up for
 					// the float-to-integer truncation. For example, a shortfall of 1000 with
 					// modifier 4 gives 250 + 1 = 251.
-					num18 = (ulong)((float)num18 / Game.Instance.experienceModifier) + 1;
+					experienceGap = (ulong)((float)experienceGap / Game.Instance.experienceModifier) + 1;
 				}
-				GameStats.AddExperience(num18, true);
+				GameStats.AddExperience(experienceGap, true);
 			}
 			if (!ScriptShadows.is_enabled_player("evia_meta"))
 			{
@@ -790,13 +790,13 @@ public class boss
 			Script.playHelperAnimation("frozen_gate_anim_helper", "open");
 			if (Game.player.level < 24)
 			{
-				ulong num19 = GameStats.GetExperienceFromLevel(23);
-				num19 -= GameStats.experience;
+				ulong experienceGap = GameStats.GetExperienceFromLevel(23);
+				experienceGap -= GameStats.experience;
 				if (Game.Instance.experienceModifier != 0f)
 				{
-					num19 = (ulong)((float)num19 / Game.Instance.experienceModifier) + 1;
+					experienceGap = (ulong)((float)experienceGap / Game.Instance.experienceModifier) + 1;
 				}
-				GameStats.AddExperience(num19, true);
+				GameStats.AddExperience(experienceGap, true);
 			}
 			if (!ScriptShadows.is_enabled_player("evia_meta"))
 			{
@@ -840,13 +840,13 @@ public class boss
 			Script.quest.setQuestActive("main5_3X", true);
 			if (Game.player.level < 24)
 			{
-				ulong num20 = GameStats.GetExperienceFromLevel(23);
-				num20 -= GameStats.experience;
+				ulong experienceGap = GameStats.GetExperienceFromLevel(23);
+				experienceGap -= GameStats.experience;
 				if (Game.Instance.experienceModifier != 0f)
 				{
-					num20 = (ulong)((float)num20 / Game.Instance.experienceModifier) + 1;
+					experienceGap = (ulong)((float)experienceGap / Game.Instance.experienceModifier) + 1;
 				}
-				GameStats.AddExperience(num20, true);
+				GameStats.AddExperience(experienceGap, true);
 			}
 			if (!ScriptShadows.is_enabled_player("evia_meta"))
 			{
@@ -888,13 +888,13 @@ public class boss
 			Script.quest.setQuestActive("side5_104", true);
 			if (Game.player.level < 25)
 			{
-				ulong num21 = GameStats.GetExperienceFromLevel(24);
-				num21 -= GameStats.experience;
+				ulong experienceGap = GameStats.GetExperienceFromLevel(24);
+				experienceGap -= GameStats.experience;
 				if (Game.Instance.experienceModifier != 0f)
 				{
-					num21 = (ulong)((float)num21 / Game.Instance.experienceModifier) + 1;
+					experienceGap = (ulong)((float)experienceGap / Game.Instance.experienceModifier) + 1;
 				}
-				GameStats.AddExperience(num21, true);
+				GameStats.AddExperience(experienceGap, true);
 			}
 			if (!ScriptShadows.is_enabled_player("evia_meta"))
 			{
@@ -935,13 +935,13 @@ public class boss
 			// uses its own target level.
 			if (Game.player.level < 22)
 			{
-				ulong num22 = GameStats.GetExperienceFromLevel(21);
-				num22 -= GameStats.experience;
+				ulong experienceGap = GameStats.GetExperienceFromLevel(21);
+				experienceGap -= GameStats.experience;
 				if (Game.Instance.experienceModifier != 0f)
 				{
-					num22 = (ulong)((float)num22 / Game.Instance.experienceModifier) + 1;
+					experienceGap = (ulong)((float)experienceGap / Game.Instance.experienceModifier) + 1;
 				}
-				GameStats.AddExperience(num22, true);
+				GameStats.AddExperience(experienceGap, true);
 			}
 			if (!ScriptShadows.is_enabled_player("evia_meta"))
 			{
@@ -980,13 +980,13 @@ public class boss
 			Script.actor.actorTeleport(Game.player, "boss_helper");
 			if (Game.player.level < 23)
 			{
-				ulong num23 = GameStats.GetExperienceFromLevel(22);
-				num23 -= GameStats.experience;
+				ulong experienceGap = GameStats.GetExperienceFromLevel(22);
+				experienceGap -= GameStats.experience;
 				if (Game.Instance.experienceModifier != 0f)
 				{
-					num23 = (ulong)((float)num23 / Game.Instance.experienceModifier) + 1;
+					experienceGap = (ulong)((float)experienceGap / Game.Instance.experienceModifier) + 1;
 				}
-				GameStats.AddExperience(num23, true);
+				GameStats.AddExperience(experienceGap, true);
 			}
 			if (!ScriptShadows.is_enabled_player("evia_meta"))
 			{
@@ -1027,13 +1027,13 @@ public class boss
 			Script.quest.setQuestActive("side5_101", true);
 			if (Game.player.level < 24)
 			{
-				ulong num24 = GameStats.GetExperienceFromLevel(23);
-				num24 -= GameStats.experience;
+				ulong experienceGap = GameStats.GetExperienceFromLevel(23);
+				experienceGap -= GameStats.experience;
 				if (Game.Instance.experienceModifier != 0f)
 				{
-					num24 = (ulong)((float)num24 / Game.Instance.experienceModifier) + 1;
+					experienceGap = (ulong)((float)experienceGap / Game.Instance.experienceModifier) + 1;
 				}
-				GameStats.AddExperience(num24, true);
+				GameStats.AddExperience(experienceGap, true);
 			}
 			if (!ScriptShadows.is_enabled_player("evia_meta"))
 			{
@@ -1075,13 +1075,13 @@ public class boss
 			Script.quest.setQuestActive("main5_5", true);
 			if (Game.player.level < 25)
 			{
-				ulong num25 = GameStats.GetExperienceFromLevel(24);
-				num25 -= GameStats.experience;
+				ulong experienceGap = GameStats.GetExperienceFromLevel(24);
+				experienceGap -= GameStats.experience;
 				if (Game.Instance.experienceModifier != 0f)
 				{
-					num25 = (ulong)((float)num25 / Game.Instance.experienceModifier) + 1;
+					experienceGap = (ulong)((float)experienceGap / Game.Instance.experienceModifier) + 1;
 				}
-				GameStats.AddExperience(num25, true);
+				GameStats.AddExperience(experienceGap, true);
 			}
 			if (!ScriptShadows.is_enabled_player("evia_meta"))
 			{
@@ -1127,13 +1127,13 @@ public class boss
 			// the amount for level 28 even when that is two levels above the bound.
 			if (Game.player.level < 27)
 			{
-				ulong num26 = GameStats.GetExperienceFromLevel(28);
-				num26 -= GameStats.experience;
+				ulong experienceGap = GameStats.GetExperienceFromLevel(28);
+				experienceGap -= GameStats.experience;
 				if (Game.Instance.experienceModifier != 0f)
 				{
-					num26 = (ulong)((float)num26 / Game.Instance.experienceModifier) + 1;
+					experienceGap = (ulong)((float)experienceGap / Game.Instance.experienceModifier) + 1;
 				}
-				GameStats.AddExperience(num26, true);
+				GameStats.AddExperience(experienceGap, true);
 			}
 			// In this scene the first slot goes to jasker_meta instead of evia_meta. It is guarded
 			// in the same way against enabling it twice.
@@ -1293,13 +1293,13 @@ public class boss
 			Script.quest.setQuestActive("main6_3A", true);
 			if (Game.player.level < 28)
 			{
-				ulong num27 = GameStats.GetExperienceFromLevel(27);
-				num27 -= GameStats.experience;
+				ulong experienceGap = GameStats.GetExperienceFromLevel(27);
+				experienceGap -= GameStats.experience;
 				if (Game.Instance.experienceModifier != 0f)
 				{
-					num27 = (ulong)((float)num27 / Game.Instance.experienceModifier) + 1;
+					experienceGap = (ulong)((float)experienceGap / Game.Instance.experienceModifier) + 1;
 				}
-				GameStats.AddExperience(num27, true);
+				GameStats.AddExperience(experienceGap, true);
 			}
 			// In this scene the first slot goes to kalig_meta, guarded against enabling it twice.
 			if (!ScriptShadows.is_enabled_player("kalig_meta"))
@@ -1353,13 +1353,13 @@ public class boss
 		{
 			if (Game.player.level < 28)
 			{
-				ulong num28 = GameStats.GetExperienceFromLevel(27);
-				num28 -= GameStats.experience;
+				ulong experienceGap = GameStats.GetExperienceFromLevel(27);
+				experienceGap -= GameStats.experience;
 				if (Game.Instance.experienceModifier != 0f)
 				{
-					num28 = (ulong)((float)num28 / Game.Instance.experienceModifier) + 1;
+					experienceGap = (ulong)((float)experienceGap / Game.Instance.experienceModifier) + 1;
 				}
-				GameStats.AddExperience(num28, true);
+				GameStats.AddExperience(experienceGap, true);
 			}
 			if (!ScriptShadows.is_enabled_player("evia_meta"))
 			{
@@ -1405,13 +1405,13 @@ public class boss
 			}
 			if (Game.player.level < 30 && GameStats.experience <= GameStats.GetExperienceFromLevel(29))
 			{
-				ulong num29 = GameStats.GetExperienceFromLevel(29);
-				num29 -= GameStats.experience;
+				ulong experienceGap = GameStats.GetExperienceFromLevel(29);
+				experienceGap -= GameStats.experience;
 				if (Game.Instance.experienceModifier != 0f)
 				{
-					num29 = (ulong)((float)num29 / Game.Instance.experienceModifier) + 1;
+					experienceGap = (ulong)((float)experienceGap / Game.Instance.experienceModifier) + 1;
 				}
-				GameStats.AddExperience(num29, true);
+				GameStats.AddExperience(experienceGap, true);
 			}
 			if (!ScriptShadows.is_enabled_player("evia_meta"))
 			{
@@ -1459,13 +1459,13 @@ public class boss
 			Script.fx.spawnFX("fx_portal_spawner", "dlc_necro_portal_puzzle_helper", "fx_boss_portal", false);
 			if (Game.player.level < 17)
 			{
-				ulong num30 = GameStats.GetExperienceFromLevel(16);
-				num30 -= GameStats.experience;
+				ulong experienceGap = GameStats.GetExperienceFromLevel(16);
+				experienceGap -= GameStats.experience;
 				if (Game.Instance.experienceModifier != 0f)
 				{
-					num30 = (ulong)((float)num30 / Game.Instance.experienceModifier) + 1;
+					experienceGap = (ulong)((float)experienceGap / Game.Instance.experienceModifier) + 1;
 				}
-				GameStats.AddExperience(num30, true);
+				GameStats.AddExperience(experienceGap, true);
 			}
 			if (!ScriptShadows.is_enabled_player("evia_meta"))
 			{
@@ -1528,13 +1528,13 @@ public class boss
 			// target used elsewhere.
 			if (Game.player.level < 5)
 			{
-				ulong num31 = GameStats.GetExperienceFromLevel(5);
-				num31 -= GameStats.experience;
+				ulong experienceGap = GameStats.GetExperienceFromLevel(5);
+				experienceGap -= GameStats.experience;
 				if (Game.Instance.experienceModifier != 0f)
 				{
-					num31 = (ulong)((float)num31 / Game.Instance.experienceModifier) + 1;
+					experienceGap = (ulong)((float)experienceGap / Game.Instance.experienceModifier) + 1;
 				}
-				GameStats.AddExperience(num31, true);
+				GameStats.AddExperience(experienceGap, true);
 			}
 			if (!ScriptShadows.is_enabled_player("evia_meta"))
 			{
