@@ -346,9 +346,9 @@ public static class UtilsGui
 	public static EffectLines ParseMainRpgValues(List<RPGEffect> rpgEffects, List<RPGEffect> equippedRpgEffects, RPGEffectAttribute.RPGAttributeType parseType)
 	{
 		var effectLines = new EffectLines();
-		// -1 marks "no equipped value found". The comparison blocks below only run when num >= 0.
-		// If several equipped attributes match, the last one wins.
-		var num = -1f;
+		// -1 marks "no equipped value found". The comparison blocks below only run when
+		// equippedValue >= 0. If several equipped attributes match, the last one wins.
+		var equippedValue = -1f;
 		if (equippedRpgEffects != null)
 		{
 			foreach (var effectItem in equippedRpgEffects)
@@ -367,13 +367,13 @@ public static class UtilsGui
 					{
 						case RPGEffectAttribute.RPGAttributeType.AddDamage:
 							// Damage is compared by its midpoint between value and value2.
-							num = Utils.MiddleTo(attribute.value, attribute.value2);
+							equippedValue = Utils.MiddleTo(attribute.value, attribute.value2);
 							break;
 						case RPGEffectAttribute.RPGAttributeType.SetCriticalChance:
 						case RPGEffectAttribute.RPGAttributeType.SetCriticalMultiplier:
 						case RPGEffectAttribute.RPGAttributeType.AddArmor:
 						case RPGEffectAttribute.RPGAttributeType.AddBlockStrength:
-							num = attribute.value;
+							equippedValue = attribute.value;
 							break;
 					}
 				}
@@ -395,54 +395,54 @@ public static class UtilsGui
 				{
 					case RPGEffectAttribute.RPGAttributeType.AddDamage:
 						var elementTypeText = RPGUtils.GetElementTypeText(attribute.elementType);
-						if (num >= 0f)
+						if (equippedValue >= 0f)
 						{
 							// Both sides are rounded up before subtracting, so the difference is a
 							// whole number. Example: new 10–14 (mid 12) against equipped 9.5 gives
 							// 12 - 10 = +2.
-							var num3 = Mathf.CeilToInt(Utils.MiddleTo(attribute.value, attribute.value2)) - Mathf.CeilToInt(num);
+							var num3 = Mathf.CeilToInt(Utils.MiddleTo(attribute.value, attribute.value2)) - Mathf.CeilToInt(equippedValue);
 							elementTypeText += UtilsGui.GetDiffValueText(num3);
 						}
 						effectLines.Add(201948).Param(UtilsGui.SFormatRange(Mathf.RoundToInt(attribute.value), Mathf.RoundToInt(attribute.value2))).Param(elementTypeText);
 						break;
 					case RPGEffectAttribute.RPGAttributeType.SetCriticalChance:
 						var value = UtilsGui.SFormatPercent(attribute.value);
-						if (num >= 0f)
+						if (equippedValue >= 0f)
 						{
-							var num4 = Mathf.CeilToInt(attribute.value) - Mathf.CeilToInt(num);
+							var num4 = Mathf.CeilToInt(attribute.value) - Mathf.CeilToInt(equippedValue);
 							value += UtilsGui.GetDiffValueText(num4);
 						}
 						effectLines.Add(201949).Param(value);
 						break;
 					case RPGEffectAttribute.RPGAttributeType.SetCriticalMultiplier:
-						var value2 = UtilsGui.SFormatTimes(attribute.value);
-						if (num >= 0f)
+						var multiplierText = UtilsGui.SFormatTimes(attribute.value);
+						if (equippedValue >= 0f)
 						{
 							// The critical multiplier is compared unrounded and shown to one
 							// decimal, because differences like 0.2x would vanish as whole
 							// numbers.
-							var num5 = attribute.value - num;
-							value2 += UtilsGui.GetDiffValueText(num5, "F1");
+							var num5 = attribute.value - equippedValue;
+							multiplierText += UtilsGui.GetDiffValueText(num5, "F1");
 						}
-						effectLines.Add(201956).Param(value2).Param(RPGUtils.GetElementTypeText(attribute.elementType));
+						effectLines.Add(201956).Param(multiplierText).Param(RPGUtils.GetElementTypeText(attribute.elementType));
 						break;
 					case RPGEffectAttribute.RPGAttributeType.AddArmor:
 						var formattedValue = UtilsGui.SFormat(attribute.value);
-						if (num >= 0f)
+						if (equippedValue >= 0f)
 						{
-							var num6 = Mathf.CeilToInt(attribute.value) - Mathf.CeilToInt(num);
+							var num6 = Mathf.CeilToInt(attribute.value) - Mathf.CeilToInt(equippedValue);
 							formattedValue += UtilsGui.GetDiffValueText(num6);
 						}
 						effectLines.Add(201951).Param(formattedValue);
 						break;
 					case RPGEffectAttribute.RPGAttributeType.AddBlockStrength:
-						var elementTypeText2 = RPGUtils.GetElementTypeText(attribute.elementType);
-						if (num >= 0f)
+						var blockElementText = RPGUtils.GetElementTypeText(attribute.elementType);
+						if (equippedValue >= 0f)
 						{
-							var num7 = Mathf.CeilToInt(attribute.value) - Mathf.CeilToInt(num);
-							elementTypeText2 += UtilsGui.GetDiffValueText(num7);
+							var num7 = Mathf.CeilToInt(attribute.value) - Mathf.CeilToInt(equippedValue);
+							blockElementText += UtilsGui.GetDiffValueText(num7);
 						}
-						effectLines.Add(201919).Param(UtilsGui.SFormatPercent(attribute.value)).Param(elementTypeText2);
+						effectLines.Add(201919).Param(UtilsGui.SFormatPercent(attribute.value)).Param(blockElementText);
 						break;
 				}
 			}
@@ -454,8 +454,8 @@ public static class UtilsGui
 	{
 		var list = new List<string>();
 		// The defaults apply only when the caller passes null.
-		var color = _textColor ?? ColorsConfig.GuiColors.PRIMARY;
-		var color2 = _numberColor ?? ColorsConfig.GuiColors.PRIMARY_ACCENT;
+		var textColor = _textColor ?? ColorsConfig.GuiColors.PRIMARY;
+		var numberColor = _numberColor ?? ColorsConfig.GuiColors.PRIMARY_ACCENT;
 		foreach (var effectItem in rpgEffects)
 		{
 			if (effectItem == null)
@@ -473,23 +473,23 @@ public static class UtilsGui
 				// compares against the same parseType.
 				if (parseType == RPGEffectAttribute.RPGAttributeType.AddDamage)
 				{
-					list.Add(string.Format(Utils.Color(GFLanguageManager.GetText(201948), color), Utils.Color(string.Format(GFLanguageManager.GetText(201724), rpgEffectAttribute.value, rpgEffectAttribute.value2), color2), Utils.Color(RPGUtils.GetElementTypeText(rpgEffectAttribute.elementType), color2)));
+					list.Add(string.Format(Utils.Color(GFLanguageManager.GetText(201948), textColor), Utils.Color(string.Format(GFLanguageManager.GetText(201724), rpgEffectAttribute.value, rpgEffectAttribute.value2), numberColor), Utils.Color(RPGUtils.GetElementTypeText(rpgEffectAttribute.elementType), numberColor)));
 				}
 				if (parseType == RPGEffectAttribute.RPGAttributeType.SetCriticalChance)
 				{
-					list.Add(string.Format(Utils.Color(GFLanguageManager.GetText(201949), color), Utils.Color(string.Format(GFLanguageManager.GetText(201725), rpgEffectAttribute.value), color2)));
+					list.Add(string.Format(Utils.Color(GFLanguageManager.GetText(201949), textColor), Utils.Color(string.Format(GFLanguageManager.GetText(201725), rpgEffectAttribute.value), numberColor)));
 				}
 				if (parseType == RPGEffectAttribute.RPGAttributeType.SetCriticalMultiplier)
 				{
-					list.Add(string.Format(Utils.Color(GFLanguageManager.GetText(201956), color), Utils.Color(string.Format(GFLanguageManager.GetText(201726), rpgEffectAttribute.value), color2), Utils.Color(RPGUtils.GetElementTypeText(rpgEffectAttribute.elementType), color2)));
+					list.Add(string.Format(Utils.Color(GFLanguageManager.GetText(201956), textColor), Utils.Color(string.Format(GFLanguageManager.GetText(201726), rpgEffectAttribute.value), numberColor), Utils.Color(RPGUtils.GetElementTypeText(rpgEffectAttribute.elementType), numberColor)));
 				}
 				if (parseType == RPGEffectAttribute.RPGAttributeType.AddArmor)
 				{
-					list.Add(string.Format(Utils.Color(GFLanguageManager.GetText(201951), color), Utils.Color(rpgEffectAttribute.value.ToString(), color2)));
+					list.Add(string.Format(Utils.Color(GFLanguageManager.GetText(201951), textColor), Utils.Color(rpgEffectAttribute.value.ToString(), numberColor)));
 				}
 				if (parseType == RPGEffectAttribute.RPGAttributeType.AddBlockStrength)
 				{
-					list.Add(string.Format(Utils.Color(GFLanguageManager.GetText(201919), color), Utils.Color(string.Format(GFLanguageManager.GetText(201725), rpgEffectAttribute.value), color2), Utils.Color(RPGUtils.GetElementTypeText(rpgEffectAttribute.elementType), color2)));
+					list.Add(string.Format(Utils.Color(GFLanguageManager.GetText(201919), textColor), Utils.Color(string.Format(GFLanguageManager.GetText(201725), rpgEffectAttribute.value), numberColor), Utils.Color(RPGUtils.GetElementTypeText(rpgEffectAttribute.elementType), numberColor)));
 				}
 			}
 		}
@@ -1692,7 +1692,7 @@ public static class UtilsGui
 
 	public static float ParseItemDealDamage(List<RPGEffect> thisEffects)
 	{
-		float num = 0f;
+		float totalDamage = 0f;
 		foreach (var effectItem in thisEffects)
 		{
 		    if (effectItem == null)
@@ -1708,10 +1708,10 @@ public static class UtilsGui
 					continue;
 				}
 				// Sums the midpoint of each damage range. Example: 10–20 and 4–6 give 15 + 5 = 20.
-				num += (rpgEffectAttribute.value + rpgEffectAttribute.value2) / 2f;
+				totalDamage += (rpgEffectAttribute.value + rpgEffectAttribute.value2) / 2f;
 			}
 		}
-		return num;
+		return totalDamage;
 	}
 
 	#endregion
@@ -1829,35 +1829,35 @@ public static class UtilsGui
 		    case PlayerAttribute.Type.Class:
 				name = UtilsGui.TText(201705);
 				PlayerController.CharacterClass characterClass = Game.player.characterClass;
-				int num = -1;
+				int mainAttributeKey = -1;
 				switch (characterClass)
 				{
 				    case PlayerController.CharacterClass.Warrior:
 						param = UtilsGui.TText(201706);
 						desc = UtilsGui.TText(201781);
-						num = 201701;
+						mainAttributeKey = 201701;
 						break;
 				    case PlayerController.CharacterClass.Hunter:
 						param = UtilsGui.TText(201707);
 						desc = UtilsGui.TText(201787);
-						num = 201702;
+						mainAttributeKey = 201702;
 						break;
 				    case PlayerController.CharacterClass.Mage:
 						param = UtilsGui.TText(201708);
 						desc = UtilsGui.TText(201789);
-						num = 201704;
+						mainAttributeKey = 201704;
 						break;
 				    case PlayerController.CharacterClass.Devourer:
 						param = UtilsGui.TText(201709);
 						desc = UtilsGui.TText(201788);
-						num = 201703;
+						mainAttributeKey = 201703;
 						break;
 				}
-				if (num != -1)
+				if (mainAttributeKey != -1)
 				{
 					// The parameter is a text key passed as a number. It names the class's main
 					// attribute using the same keys as the attribute names above.
-					effectLines.Add(201782).Param(num);
+					effectLines.Add(201782).Param(mainAttributeKey);
 				}
                 effectLines.Add(201783).Param(UtilsGui.SFormat(Mathf.CeilToInt(Game.player._initialHealth)));
 				effectLines.Add(201784).Param(UtilsGui.SFormat(Mathf.CeilToInt(Game.player.hitpointsPerLevel)));
@@ -1916,29 +1916,29 @@ public static class UtilsGui
 				effectLines.Add(201805).Param(UtilsGui.SFormat(Mathf.RoundToInt(Game.player.damageFromClass)));
             	// The remainder not explained by the weapon or class, computed from midpoints.
             	// Example: total 20–30 (25), weapon 10–14 (12), class 5 gives 8.
-            	var num2 = (min + max) / 2f - (mainhandItemMin + mainhandItemMax) / 2f - Mathf.RoundToInt(Game.player.damageFromClass);
-				effectLines.Add(201760).Param(UtilsGui.SFormat(Mathf.CeilToInt(num2)));
-				var list7 = new EffectLines();
+            	var otherDamage = (min + max) / 2f - (mainhandItemMin + mainhandItemMax) / 2f - Mathf.RoundToInt(Game.player.damageFromClass);
+				effectLines.Add(201760).Param(UtilsGui.SFormat(Mathf.CeilToInt(otherDamage)));
+				var mainhandDamageLines = new EffectLines();
 				if (Game.player.mainhand)
 				{
-					list7.AddRange(UtilsGui.ParseItemDealDamageForStatsScreen(Game.player.mainhand));
+					mainhandDamageLines.AddRange(UtilsGui.ParseItemDealDamageForStatsScreen(Game.player.mainhand));
 				}
-				list7.AddRange(UtilsGui.ParseItemAddDamageCreatureForStatsScreen(Game.player));
+				mainhandDamageLines.AddRange(UtilsGui.ParseItemAddDamageCreatureForStatsScreen(Game.player));
 				// The creature-damage header is added only when there is at least one line under
 				// it.
-				if (list7.Count > 0)
+				if (mainhandDamageLines.Count > 0)
 				{
 					effectLines.AddEmpty();
 					effectLines.Add(201864);
-					effectLines.AddRange(list7);
+					effectLines.AddRange(mainhandDamageLines);
 				}
 				break;
             case PlayerAttribute.Type.Offhand:
 				name = UtilsGui.TText(201715);
-				float min2;
-				float max2;
-				Game.player.GetDamageMinMax(out min2, out max2, RPGActor.DamageSlot.Offhand);
-				param = UtilsGui.SFormatRange(Mathf.CeilToInt(min2), Mathf.CeilToInt(max2));
+				float offhandMin;
+				float offhandMax;
+				Game.player.GetDamageMinMax(out offhandMin, out offhandMax, RPGActor.DamageSlot.Offhand);
+				param = UtilsGui.SFormatRange(Mathf.CeilToInt(offhandMin), Mathf.CeilToInt(offhandMax));
 				desc = UtilsGui.TText(201798);
 				// Without dual wield, only the total range is shown and there is no breakdown.
 				if (Game.player.isDualWield)
@@ -1948,19 +1948,19 @@ public static class UtilsGui
 					Game.player.GetWeaponDamageMinMax(out offhandItemMin, out offhandItemMax, RPGActor.DamageSlot.Offhand);
 					effectLines.Add(201796).Param(UtilsGui.SFormatRange(Mathf.CeilToInt(offhandItemMin), Mathf.CeilToInt(offhandItemMax)) + " " + RPGUtils.GetElementTypeText(Game.player.elementTypeOffhand));
 					effectLines.Add(201805).Param(UtilsGui.SFormat(Mathf.RoundToInt(Game.player.damageFromClass)));
-                    var num3 = (min2 + max2) / 2f - (offhandItemMin + offhandItemMax) / 2f - Mathf.RoundToInt(Game.player.damageFromClass);
-					effectLines.Add(201760).Param(UtilsGui.SFormat(Mathf.CeilToInt(num3)));
-					var list8 = new EffectLines();
+                    var offhandOtherDamage = (offhandMin + offhandMax) / 2f - (offhandItemMin + offhandItemMax) / 2f - Mathf.RoundToInt(Game.player.damageFromClass);
+					effectLines.Add(201760).Param(UtilsGui.SFormat(Mathf.CeilToInt(offhandOtherDamage)));
+					var offhandDamageLines = new EffectLines();
 					if (Game.player.offhand)
 					{
-						list8.AddRange(UtilsGui.ParseItemDealDamageForStatsScreen(Game.player.offhand));
+						offhandDamageLines.AddRange(UtilsGui.ParseItemDealDamageForStatsScreen(Game.player.offhand));
 					}
-					list8.AddRange(UtilsGui.ParseItemAddDamageCreatureForStatsScreen(Game.player));
-					if (list8.Count > 0)
+					offhandDamageLines.AddRange(UtilsGui.ParseItemAddDamageCreatureForStatsScreen(Game.player));
+					if (offhandDamageLines.Count > 0)
 					{
 						effectLines.AddEmpty();
 						effectLines.Add(201864);
-						effectLines.AddRange(list8);
+						effectLines.AddRange(offhandDamageLines);
 					}
 				}
 				break;
@@ -1995,20 +1995,20 @@ public static class UtilsGui
 
             case PlayerAttribute.Type.DPS:
 				name = UtilsGui.TText(201719);
-				float num14;
-				float num13;
-                float num16 = 0;
-				Game.player.GetDamageMinMax(out num14, out num16, RPGActor.DamageSlot.Mainhand);
+				float mainhandDamageMin;
+				float offhandDamageMin;
+                float mainhandDamageMax = 0;
+				Game.player.GetDamageMinMax(out mainhandDamageMin, out mainhandDamageMax, RPGActor.DamageSlot.Mainhand);
 				// Without an offhand, the mainhand range is used twice, so the average equals the
 				// mainhand midpoint.
-				float num15 = num16;
-				num13 = num14;
+				float offhandDamageMax = mainhandDamageMax;
+				offhandDamageMin = mainhandDamageMin;
 				if (Game.player.offhand)
 				{
-                    Game.player.GetDamageMinMax(out num13, out num15, RPGActor.DamageSlot.Offhand);
+                    Game.player.GetDamageMinMax(out offhandDamageMin, out offhandDamageMax, RPGActor.DamageSlot.Offhand);
 				}
 
-                var baseDps = ((num14 + num16) / 2f + (num13 + num15) / 2f) / 2f;
+                var baseDps = ((mainhandDamageMin + mainhandDamageMax) / 2f + (offhandDamageMin + offhandDamageMax) / 2f) / 2f;
                 // Expected damage per hit is base × (1 + (multiplier - 1) × chance), scaled by
                 // attack speed / bat. Example: base 20, ×2, 25%, speed 1, bat 1 gives 25.
                 var critDps = (baseDps + (baseDps * Game.player.criticalMultiplier - baseDps) * (Game.player.criticalChance / 100f)) * Game.player.attackSpeed * (1f / Game.player.bat);
@@ -2056,13 +2056,13 @@ public static class UtilsGui
 				name = UtilsGui.TText(201731);
 				param = UtilsGui.SFormat(Mathf.CeilToInt(Game.player.armor));
 				desc = UtilsGui.TText(201821) + "\n" + UtilsGui.TText(201822);
-				var list9 = new EffectLines();
-				list9.AddRange(UtilsGui.ParseItemAddArmorCreatureForStatsScreen(Game.player));
-				if (list9.Count > 0)
+				var armorLines = new EffectLines();
+				armorLines.AddRange(UtilsGui.ParseItemAddArmorCreatureForStatsScreen(Game.player));
+				if (armorLines.Count > 0)
 				{
 					effectLines.AddEmpty();
 					effectLines.Add(201864);
-					effectLines.AddRange(list9);
+					effectLines.AddRange(armorLines);
 				}
 				break;
             case PlayerAttribute.Type.SlashResistance:
