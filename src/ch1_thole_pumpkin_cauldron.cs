@@ -43,10 +43,10 @@ public class ch1_thole_pumpkin_cauldron : ObjectScript
 			InfobarController.Instance.AddInfobarText(m_object, string.Format("-{0} {1}", candy, GFLanguageManager.GetText(204455)), GuiInfoBarText.TextType.Info, false, RPGActor.ElementType.Blunt);
 			// Integer division gives whole rewards earned, e.g. 520 thrown gives 2 helmets and
 			// leaves 20 toward the next.
-			int num = Mathf.FloorToInt((float)(_candiesThrown / 250U));
-			if (num > 0)
+			int rewardsEarned = Mathf.FloorToInt((float)(_candiesThrown / 250U));
+			if (rewardsEarned > 0)
 			{
-				for (int i = 0; i < num; i++)
+				for (int i = 0; i < rewardsEarned; i++)
 				{
 					if (_candiesThrown >= 250U)
 					{
@@ -57,7 +57,7 @@ public class ch1_thole_pumpkin_cauldron : ObjectScript
 			}
 			// The "more" effect only plays on throws that gave no reward. The next one is pushed
 			// 15 to 29 candies further on.
-			if (_candiesThrown >= _nextBarkCandies && num == 0)
+			if (_candiesThrown >= _nextBarkCandies && rewardsEarned == 0)
 			{
 				_nextBarkCandies = _candiesThrown + (uint)Random.Range(15, 30);
 				if ((bool)moreFx)

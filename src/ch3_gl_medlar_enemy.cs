@@ -9,16 +9,16 @@ public class ch3_gl_medlar_enemy : ActorScript
     /// </summary>
     public override void OnDeath()
     {
-        bool flag = true;
+        bool allArchonsDead = true;
         foreach (AIController aicontroller in this.archons)
         {
             if (!aicontroller.isDead)
             {
-                flag = false;
+                allArchonsDead = false;
                 break;
             }
         }
-        if (flag)
+        if (allArchonsDead)
         {
             Script.fx.spawnFXOnActor("fx_archon_fight_end_spawner", Game.player, false);
             Script.showBark(Game.player, 22125, 2f, false, false, VoiceoverManager.Priority.High, null, true, true);

@@ -54,14 +54,14 @@ public class ch3_tw2_puzzle_totem : ObjectScript
     this.correct = this.m_currentState == this.correctState;
     if (this.correct)
     {
-      bool flag = true;
+      bool allOthersCorrect = true;
       // Relies on every other totem's correct flag; a totem not listed in others is not checked.
       for (int index = 0; index < this.others.Length; ++index)
       {
         if (!this.others[index].correct)
-          flag = false;
+          allOthersCorrect = false;
       }
-      if (flag)
+      if (allOthersCorrect)
       {
         // Only the others are made non-interactable; this totem itself stays interactable.
         for (int index = 0; index < this.others.Length; ++index)
