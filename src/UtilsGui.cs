@@ -400,8 +400,7 @@ public static class UtilsGui
 							// Both sides are rounded up before subtracting, so the difference is a
 							// whole number. Example: new 10–14 (mid 12) against equipped 9.5 gives
 							// 12 - 10 = +2.
-							var num3 = Mathf.CeilToInt(Utils.MiddleTo(attribute.value, attribute.value2)) - Mathf.CeilToInt(equippedValue);
-							elementTypeText += UtilsGui.GetDiffValueText(num3);
+							elementTypeText += UtilsGui.GetDiffValueText(Mathf.CeilToInt(Utils.MiddleTo(attribute.value, attribute.value2)) - Mathf.CeilToInt(equippedValue));
 						}
 						effectLines.Add(201948).Param(UtilsGui.SFormatRange(Mathf.RoundToInt(attribute.value), Mathf.RoundToInt(attribute.value2))).Param(elementTypeText);
 						break;
@@ -409,8 +408,7 @@ public static class UtilsGui
 						var value = UtilsGui.SFormatPercent(attribute.value);
 						if (equippedValue >= 0f)
 						{
-							var num4 = Mathf.CeilToInt(attribute.value) - Mathf.CeilToInt(equippedValue);
-							value += UtilsGui.GetDiffValueText(num4);
+							value += UtilsGui.GetDiffValueText(Mathf.CeilToInt(attribute.value) - Mathf.CeilToInt(equippedValue));
 						}
 						effectLines.Add(201949).Param(value);
 						break;
@@ -421,8 +419,7 @@ public static class UtilsGui
 							// The critical multiplier is compared unrounded and shown to one
 							// decimal, because differences like 0.2x would vanish as whole
 							// numbers.
-							var num5 = attribute.value - equippedValue;
-							multiplierText += UtilsGui.GetDiffValueText(num5, "F1");
+							multiplierText += UtilsGui.GetDiffValueText(attribute.value - equippedValue, "F1");
 						}
 						effectLines.Add(201956).Param(multiplierText).Param(RPGUtils.GetElementTypeText(attribute.elementType));
 						break;
@@ -430,8 +427,7 @@ public static class UtilsGui
 						var formattedValue = UtilsGui.SFormat(attribute.value);
 						if (equippedValue >= 0f)
 						{
-							var num6 = Mathf.CeilToInt(attribute.value) - Mathf.CeilToInt(equippedValue);
-							formattedValue += UtilsGui.GetDiffValueText(num6);
+							formattedValue += UtilsGui.GetDiffValueText(Mathf.CeilToInt(attribute.value) - Mathf.CeilToInt(equippedValue));
 						}
 						effectLines.Add(201951).Param(formattedValue);
 						break;
@@ -439,8 +435,7 @@ public static class UtilsGui
 						var blockElementText = RPGUtils.GetElementTypeText(attribute.elementType);
 						if (equippedValue >= 0f)
 						{
-							var num7 = Mathf.CeilToInt(attribute.value) - Mathf.CeilToInt(equippedValue);
-							blockElementText += UtilsGui.GetDiffValueText(num7);
+							blockElementText += UtilsGui.GetDiffValueText(Mathf.CeilToInt(attribute.value) - Mathf.CeilToInt(equippedValue));
 						}
 						effectLines.Add(201919).Param(UtilsGui.SFormatPercent(attribute.value)).Param(blockElementText);
 						break;
@@ -2014,8 +2009,7 @@ public static class UtilsGui
                 var critDps = (baseDps + (baseDps * Game.player.criticalMultiplier - baseDps) * (Game.player.criticalChance / 100f)) * Game.player.attackSpeed * (1f / Game.player.bat);
 
 				// AwayFromZero makes x.x5 round up rather than to even.
-				var num17 = Math.Round(critDps, 1, MidpointRounding.AwayFromZero);
-				param = UtilsGui.SFormat(num17);
+				param = UtilsGui.SFormat(Math.Round(critDps, 1, MidpointRounding.AwayFromZero));
 				desc = UtilsGui.TText(201811) + "\n" + UtilsGui.TText(201812);
 				break;
             case PlayerAttribute.Type.SlayChance:
