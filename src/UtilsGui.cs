@@ -2351,8 +2351,7 @@ public static class UtilsGui
 		imgRectTransform.sizeDelta = new Vector2(pointAB.magnitude, 2f);
 		imgRectTransform.pivot = new Vector2(0f, 0.5f);
 		imgRectTransform.anchoredPosition = pointA;
-        // 57.29578 converts radians to degrees for Euler.
-        float angle = Mathf.Atan2(pointAB.y, pointAB.x) * 57.29578f;
+        float angle = Mathf.Atan2(pointAB.y, pointAB.x) * Mathf.Rad2Deg;
         imgRectTransform.rotation = Quaternion.Euler(0f, 0f, angle);
 	}
 
