@@ -31,7 +31,7 @@ public class ch2_bsp_drainage : ObjectScript
 			if (Script.quest.getQuestHelperState("drainage_counter") == 1)
 			{
 				Script.quest.setQuestHelperState("drainage_counter",2);
-				((ObjectAnimator)gameObject.GetComponent<ObjectAnimator>()).PlayAnimation("hit_1",true);
+				gameObject.GetComponent<ObjectAnimator>().PlayAnimation("hit_1",true);
 				m_object.minimumLifePercent = 0.6f;
 				m_object.life = 2f;
 			}
@@ -40,7 +40,7 @@ public class ch2_bsp_drainage : ObjectScript
 				if (Script.quest.getQuestHelperState("drainage_counter") == 2)
 				{
 					Script.quest.setQuestHelperState("drainage_counter",3);
-					((ObjectAnimator)gameObject.GetComponent<ObjectAnimator>()).PlayAnimation("hit_2",true);
+					gameObject.GetComponent<ObjectAnimator>().PlayAnimation("hit_2",true);
 					m_object.minimumLifePercent = 0.3f;
 					m_object.life = 1f;
 				}
@@ -49,14 +49,14 @@ public class ch2_bsp_drainage : ObjectScript
 					if (Script.quest.getQuestHelperState("drainage_counter") == 3)
 					{
 						Script.quest.setQuestHelperState("drainage_counter",4);
-						((ObjectAnimator)gameObject.GetComponent<ObjectAnimator>()).PlayAnimation("hit_3",true);
+						gameObject.GetComponent<ObjectAnimator>().PlayAnimation("hit_3",true);
 						// Final stage: the grate becomes inert and the collider goes off so it no
 						// longer blocks, then the secret travel point opens.
 						Script.obj.makeAttackable("ch2_bsp_drainage",false);
 						Script.obj.makeInteractable("ch2_bsp_drainage",false);
 						Script.input.resetInput();
 						ScriptShadows.disable_interaction("ch2_bsp_drainage");
-						((BoxCollider)gameObject.GetComponent<BoxCollider>()).enabled = false;
+						gameObject.GetComponent<BoxCollider>().enabled = false;
 						ScriptShadows.enable_interaction("ch2_bsp_drainage_travel");
 						Script.quest.setQuestHelperState("ch2sebekansecret",2);
 					}

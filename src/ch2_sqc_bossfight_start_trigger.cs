@@ -69,7 +69,7 @@ public class ch2_sqc_bossfight_start_trigger :  ObjectScript
 
         // The camera pulls far out (40) for the pillar collapse; the second cameraFollowRaw call
         // restores the close distance of 4.
-        Script.camera.cameraFollowRaw(Game.player.gameObject as GameObject, 40, 20, 1, -45);
+        Script.camera.cameraFollowRaw(Game.player.gameObject, 40, 20, 1, -45);
         Script.camera.forceAnimatorZone("boss_arena", true);
         yield return new WaitForSeconds(0.5f);
         Script.fx.spawnFXOnActor("fx_spawner_sun_queen_explo_3", Script.actor.getActor("sun_queen"), false);
@@ -110,7 +110,7 @@ public class ch2_sqc_bossfight_start_trigger :  ObjectScript
         // this phase.
         Script.actor.setActorMinimumHealthPercentage(queen, 0.5f);
 
-        Script.camera.cameraFollowRaw(Game.player.gameObject as GameObject, 4, 20, 1, -45);
+        Script.camera.cameraFollowRaw(Game.player.gameObject, 4, 20, 1, -45);
         // Undoes the input lock and menu block set in OnInteract; without these lines the player
         // stays frozen after the cutscene.
         Game.player.SetIgnoreInput(false);

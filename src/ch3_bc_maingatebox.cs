@@ -50,15 +50,15 @@ public class ch3_bc_maingatebox : Trigger
 						{
 							if (ScriptShadows.is_learned_player ("kalig_meta"))
 							{
-								Script.showBark((Actor)Game.player,5240,3,false,false,VoiceoverManager.Priority.High, null, true, true);
+								Script.showBark(Game.player,5240,3,false,false,VoiceoverManager.Priority.High, null, true, true);
 							} 
 							else if (ScriptShadows.is_learned_player ("evia_meta")) 
 							{
-								Script.showBark((Actor)Game.player,5071,3,false,false,VoiceoverManager.Priority.High, null, true, true);
+								Script.showBark(Game.player,5071,3,false,false,VoiceoverManager.Priority.High, null, true, true);
 							} 
 							else 
 							{
-								Script.showBark((Actor)Game.player,5072,3,false,false,VoiceoverManager.Priority.High, null, true, true);
+								Script.showBark(Game.player,5072,3,false,false,VoiceoverManager.Priority.High, null, true, true);
 							}
 						}
 

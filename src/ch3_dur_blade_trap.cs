@@ -112,7 +112,7 @@ public class ch3_dur_blade_trap : Trigger, brireto.ISwitchable {
     {
         if (Game.Instance)
         {
-            Game.Instance._AddSwitchableObject(this as brireto.ISwitchable);
+            Game.Instance._AddSwitchableObject(this);
         }
     }
 
@@ -120,7 +120,7 @@ public class ch3_dur_blade_trap : Trigger, brireto.ISwitchable {
     {
         if (Game.Instance)
         {
-            Game.Instance._RemoveSwitchableObject(this as brireto.ISwitchable);
+            Game.Instance._RemoveSwitchableObject(this);
         }
     }
 

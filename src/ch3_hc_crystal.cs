@@ -61,24 +61,24 @@ public class ch3_hc_crystal : ObjectScript
         {
             if (ScriptShadows.is_learned_player("evia_meta"))
             {
-                Script.showBark((Actor)Game.player, 20120, 2f, false, false, VoiceoverManager.Priority.High, null, true, true);
-                Script.showBark((Actor)Game.player, 20121, 2f, false, false, VoiceoverManager.Priority.High, null, true, true);
+                Script.showBark(Game.player, 20120, 2f, false, false, VoiceoverManager.Priority.High, null, true, true);
+                Script.showBark(Game.player, 20121, 2f, false, false, VoiceoverManager.Priority.High, null, true, true);
             }
             else if (ScriptShadows.is_learned_player("zaar_meta"))
             {
-                Script.showBark((Actor)Game.player, 20324, 2f, false, false, VoiceoverManager.Priority.High, null, true, true);
-                Script.showBark((Actor)Game.player, 20325, 2f, false, false, VoiceoverManager.Priority.High, null, true, true);
+                Script.showBark(Game.player, 20324, 2f, false, false, VoiceoverManager.Priority.High, null, true, true);
+                Script.showBark(Game.player, 20325, 2f, false, false, VoiceoverManager.Priority.High, null, true, true);
             }
         }
         else if (ScriptShadows.is_learned_player("jasker_meta"))
         {
-            Script.showBark((Actor)Game.player, 20226, 2f, false, false, VoiceoverManager.Priority.High, null, true, true);
-            Script.showBark((Actor)Game.player, 20227, 2f, false, false, VoiceoverManager.Priority.High, null, true, true);
+            Script.showBark(Game.player, 20226, 2f, false, false, VoiceoverManager.Priority.High, null, true, true);
+            Script.showBark(Game.player, 20227, 2f, false, false, VoiceoverManager.Priority.High, null, true, true);
         }
         else if (ScriptShadows.is_learned_player("zaar_meta"))
         {
-            Script.showBark((Actor)Game.player, 20322, 2f, false, false, VoiceoverManager.Priority.High, null, true, true);
-            Script.showBark((Actor)Game.player, 20323, 2f, false, false, VoiceoverManager.Priority.High, null, true, true);
+            Script.showBark(Game.player, 20322, 2f, false, false, VoiceoverManager.Priority.High, null, true, true);
+            Script.showBark(Game.player, 20323, 2f, false, false, VoiceoverManager.Priority.High, null, true, true);
         }
     }
 

@@ -25,7 +25,7 @@ public class ch3_sqc_mapstart : MapScript
 		if(Script.quest.getQuestState("kogog_side2_105") < 17){
 			Script.quest.setQuestState("kogog_side2_105", 17);
 			if(ScriptShadows.is_learned_player("zaar_meta"))
-				Script.showBark((Actor)Game.player, 10825, 2f, false, false, VoiceoverManager.Priority.High, null, true, true);
+				Script.showBark(Game.player, 10825, 2f, false, false, VoiceoverManager.Priority.High, null, true, true);
 		}
 
     }

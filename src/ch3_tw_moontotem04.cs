@@ -9,7 +9,7 @@ bool _interacted = false;
 public override void OnEnable() {
 	base.OnEnable();
 	if (Script.quest.getQuestHelperState("ch3_tw_puzzle_finished") != 2) {
-		Script.actor.fadeOut((Actor)m_object, 0.1f);
+		Script.actor.fadeOut(m_object, 0.1f);
 	}
 }
 public override void OnInteract() {

@@ -22,7 +22,7 @@ public class ch4_it4_imperial_staff_craft : ObjectScript
 			ScriptShadows.add_item ("special_imperialstaff");
             show_original_line = false;
             
-			Script.showBark ((Actor)Game.player, 10823, 2.0f, false, false, VoiceoverManager.Priority.High, null, true, true);
+			Script.showBark (Game.player, 10823, 2.0f, false, false, VoiceoverManager.Priority.High, null, true, true);
             // The follow-up quest is activated only when the staff quest is the active one and
             // main2_13B is at state 2.
             if (QuestManager.activeQuest != null)

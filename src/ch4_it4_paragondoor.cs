@@ -32,7 +32,7 @@ public class ch4_it4_paragondoor : ObjectScript
             }
             else
             {
-                Script.showBark((Actor)Game.player, 4091, 2.0f, false, false, VoiceoverManager.Priority.High, null, false, true);
+                Script.showBark(Game.player, 4091, 2.0f, false, false, VoiceoverManager.Priority.High, null, false, true);
             }
         }
 
@@ -40,7 +40,7 @@ public class ch4_it4_paragondoor : ObjectScript
 
     private IEnumerator OpenDoor()
     {
-        Script.showBark((Actor)Game.player, 13744, 2.0f, false, false,VoiceoverManager.Priority.High, null, true, true);
+        Script.showBark(Game.player, 13744, 2.0f, false, false,VoiceoverManager.Priority.High, null, true, true);
         yield return new WaitForSeconds(2f);
         Script.camera.cameraTransition("ch4_it4_paragondoor", 1f, 4f, 0.5f, 0.1f, false, false, false, IsometricCamera.TransitionMode.Default, IsometricCamera.TransitionFlags.HandyCamEffect);
         yield return new WaitForSeconds(0.5f);

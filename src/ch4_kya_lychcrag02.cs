@@ -18,21 +18,21 @@ public class ch4_kya_lychcrag02 : Trigger
 						// Three lines per character share the middle line 12664. If none of the
 						// three characters is active, no line plays although the stage still
 						// advances.
-						Script.showBark((Actor)Game.player, 12665, 2.0f, false, false, VoiceoverManager.Priority.High, null, true, true);
-						Script.showBark((Actor)Game.player, 12664, 2.0f, false, false, VoiceoverManager.Priority.High, null, true, true);
-						Script.showBark((Actor)Game.player, 12668, 2.0f, false, false, VoiceoverManager.Priority.High, null, true, true);
+						Script.showBark(Game.player, 12665, 2.0f, false, false, VoiceoverManager.Priority.High, null, true, true);
+						Script.showBark(Game.player, 12664, 2.0f, false, false, VoiceoverManager.Priority.High, null, true, true);
+						Script.showBark(Game.player, 12668, 2.0f, false, false, VoiceoverManager.Priority.High, null, true, true);
 					}
 					else if (ScriptShadows.is_enabled_player("eria"))
 					{
-						Script.showBark((Actor)Game.player, 12666, 2.0f, false, false, VoiceoverManager.Priority.High, null, true, true);
-						Script.showBark((Actor)Game.player, 12664, 2.0f, false, false, VoiceoverManager.Priority.High, null, true, true);
-						Script.showBark((Actor)Game.player, 12669, 2.0f, false, false, VoiceoverManager.Priority.High, null, true, true);
+						Script.showBark(Game.player, 12666, 2.0f, false, false, VoiceoverManager.Priority.High, null, true, true);
+						Script.showBark(Game.player, 12664, 2.0f, false, false, VoiceoverManager.Priority.High, null, true, true);
+						Script.showBark(Game.player, 12669, 2.0f, false, false, VoiceoverManager.Priority.High, null, true, true);
 					}
 					else if (ScriptShadows.is_enabled_player("archer"))
 					{
-						Script.showBark((Actor)Game.player, 12667, 2.0f, false, false, VoiceoverManager.Priority.High, null, true, true);
-						Script.showBark((Actor)Game.player, 12664, 2.0f, false, false, VoiceoverManager.Priority.High, null, true, true);
-						Script.showBark((Actor)Game.player, 12670, 2.0f, false, false, VoiceoverManager.Priority.High, null, true, true);
+						Script.showBark(Game.player, 12667, 2.0f, false, false, VoiceoverManager.Priority.High, null, true, true);
+						Script.showBark(Game.player, 12664, 2.0f, false, false, VoiceoverManager.Priority.High, null, true, true);
+						Script.showBark(Game.player, 12670, 2.0f, false, false, VoiceoverManager.Priority.High, null, true, true);
 					}
 				}
 			}

@@ -76,8 +76,8 @@ public class ch5_it7_draconite_body : ObjectScript
 
         ScriptShadows.enable_controls();
 
-        Script.showBark((Actor)Game.player, 13232, 2f, false);
-        Script.showBark((Actor)Game.player, 13218, 2f, false);
+        Script.showBark(Game.player, 13232, 2f, false);
+        Script.showBark(Game.player, 13218, 2f, false);
 
 		ShadowNetwork.SendEvent(ShadowNetwork.EventType.DRACONITER, NetworkManager.EventValueOp.Add);
 	}

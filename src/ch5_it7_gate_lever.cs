@@ -22,28 +22,28 @@ public class ch5_it7_gate_lever : ObjectScript
             // Which bark plays depends on progress in quest kogog_side2_105.
             if (Script.quest.getQuestState("kogog_side2_105") > 16)
             {
-                Script.showBark((Actor)Game.player, 13209, 2f, false);
+                Script.showBark(Game.player, 13209, 2f, false);
             }
             else
             {
-                Script.showBark((Actor)Game.player, 13210, 2f, false);
+                Script.showBark(Game.player, 13210, 2f, false);
             }
 
             // Kalig takes priority over Evia when both have been learned.
             if (ScriptShadows.is_learned_player("kalig_meta"))
             {
-                Script.showBark((Actor)Game.player, 13211, 2f, false);
-                Script.showBark((Actor)Game.player, 13212, 2f, false);
+                Script.showBark(Game.player, 13211, 2f, false);
+                Script.showBark(Game.player, 13212, 2f, false);
             }
             else if (ScriptShadows.is_learned_player("evia_meta"))
             {
-                Script.showBark((Actor)Game.player, 13213, 2f, false);
-                Script.showBark((Actor)Game.player, 13214, 2f, false);
+                Script.showBark(Game.player, 13213, 2f, false);
+                Script.showBark(Game.player, 13214, 2f, false);
             }
             else
             {
-                Script.showBark((Actor)Game.player, 13215, 2f, false);
-                Script.showBark((Actor)Game.player, 13216, 2f, false);
+                Script.showBark(Game.player, 13215, 2f, false);
+                Script.showBark(Game.player, 13216, 2f, false);
             }
         }
         else if (Script.quest.getQuestHelperState("ch5_it7_dragon_gate") == 3)

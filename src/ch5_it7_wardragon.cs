@@ -150,24 +150,24 @@ public class ch5_it7_wardragon : ActorScript
 
         if (ScriptShadows.is_learned_player("falon_meta"))
         {
-            Script.showBark((Actor)Game.player, 13226, 2f, false);
+            Script.showBark(Game.player, 13226, 2f, false);
         }
         else
         {
-            Script.showBark((Actor)Game.player, 13227, 2f, false);
+            Script.showBark(Game.player, 13227, 2f, false);
         }
 
         if (ScriptShadows.is_learned_player("kalig_meta"))
         {
-            Script.showBark((Actor)Game.player, 13228, 2f, false);
+            Script.showBark(Game.player, 13228, 2f, false);
         }
         else if (ScriptShadows.is_learned_player("evia_meta"))
         {
-            Script.showBark((Actor)Game.player, 13229, 2f, false);
+            Script.showBark(Game.player, 13229, 2f, false);
         }
         else
         {
-            Script.showBark((Actor)Game.player, 13230, 2f, false);
+            Script.showBark(Game.player, 13230, 2f, false);
         }
 
         Script.actor.setNavMeshObstacleEnabled("it7_bf_area_entrance_obstacle", false);

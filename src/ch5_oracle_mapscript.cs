@@ -150,7 +150,7 @@ public class ch5_oracle_mapscript : MapScript
     IEnumerator Dialogue()
     {
 		Script.actor.actorTeleport("ch6_krenze", "ch6_krenze_point");
-		Script.actor.actorTeleport((Actor)Game.player, "ch6_player_start_point");
+		Script.actor.actorTeleport(Game.player, "ch6_player_start_point");
 
 		yield return new WaitForSeconds(1f);
         ScriptShadows.enable_controls();

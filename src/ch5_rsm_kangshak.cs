@@ -45,8 +45,8 @@ public class ch5_rsm_kangshak : ActorScript
 				// Extra barks need falon_meta as the killer and kalig_meta learned.
 				if(killerAc && killerAc.uniqueName == "falon_meta" && ScriptShadows.is_learned_player("kalig_meta"))
 				{
-					Script.showBark((Actor)Game.player, 12274, 2f);
-					Script.showBark((Actor)Game.player, 12275, 2f);
+					Script.showBark(Game.player, 12274, 2f);
+					Script.showBark(Game.player, 12275, 2f);
 				}
 				// The bow helper state depends only on the killer, not on kalig_meta.
 				if(killerAc && killerAc.uniqueName == "falon_meta")
@@ -54,10 +54,10 @@ public class ch5_rsm_kangshak : ActorScript
 					Script.quest.setQuestHelperState("ch5kangshakbow", 2);
 				}
 			}
-			Script.showBark((Actor)Game.player, 12276, 2f);
+			Script.showBark(Game.player, 12276, 2f);
 			if(ScriptShadows.is_learned_player("kalig_meta"))
 			{
-				Script.showBark((Actor)Game.player, 12277, 2f);
+				Script.showBark(Game.player, 12277, 2f);
 			}
 			Script.karma.increaseCruelty();
 			Script.quest.setQuestHelperState("ch5kangshak", 2);

@@ -38,7 +38,7 @@ public class ch5_rsm_one_eye : ActorScript
 		if(ScriptShadows.is_learned_player("falon_meta"))
 		{
 			// This bark plays for any killer, before the killer check.
-			Script.showBark((Actor)Game.player, 12286, 2f);
+			Script.showBark(Game.player, 12286, 2f);
 			if(killer)
 			{
 				RPGActor killerAc = killer.GetComponent<RPGActor>();
@@ -46,8 +46,8 @@ public class ch5_rsm_one_eye : ActorScript
 				// Extra barks need falon_meta as the killer and kalig_meta learned.
 				if(killerAc && killerAc.uniqueName == "falon_meta" && ScriptShadows.is_learned_player("kalig_meta"))
 				{
-					Script.showBark((Actor)Game.player, 12287, 2f);
-					Script.showBark((Actor)Game.player, 12288, 2f);
+					Script.showBark(Game.player, 12287, 2f);
+					Script.showBark(Game.player, 12288, 2f);
 				}
 			}
 			Script.quest.setQuestHelperState("ch5oldoneeye", 2);

@@ -25,7 +25,7 @@ public class dd_budhaA : ObjectScript
 		if(Script.quest.getQuestHelperState("budhaA") == 1)
 		{
 			m_object.GetComponent<ObjectAnimator>().PlayAnimation("turn1", true);
-			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", (Actor) m_object, false);
+			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", m_object, false);
 			// The state is changed before the solution check so the check sees the new position.
 			Script.quest.setQuestHelperState("budhaA", 2);
 			ScriptShadows.disable_interaction("dd_budhaA");
@@ -43,7 +43,7 @@ public class dd_budhaA : ObjectScript
 		else if(Script.quest.getQuestHelperState("budhaA") == 2)
 		{
 			m_object.GetComponent<ObjectAnimator>().PlayAnimation("turn2", true);
-			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", (Actor) m_object, false);
+			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", m_object, false);
 			Script.quest.setQuestHelperState("budhaA", 3);
 			ScriptShadows.disable_interaction("dd_budhaA");
 			ScriptShadows.wait(2, "dd_budhaA", "budhaAdisable");
@@ -58,7 +58,7 @@ public class dd_budhaA : ObjectScript
 		else if(Script.quest.getQuestHelperState("budhaA") == 3)
 		{
 			m_object.GetComponent<ObjectAnimator>().PlayAnimation("turn3", true);
-			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", (Actor) m_object, false);
+			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", m_object, false);
 			Script.quest.setQuestHelperState("budhaA", 4);
 			ScriptShadows.disable_interaction("dd_budhaA");
 			ScriptShadows.wait(2, "dd_budhaA", "budhaAdisable");
@@ -70,7 +70,7 @@ public class dd_budhaA : ObjectScript
 		else if(Script.quest.getQuestHelperState("budhaA") == 4)
 		{
 			m_object.GetComponent<ObjectAnimator>().PlayAnimation("turn4", true);
-			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", (Actor) m_object, false);
+			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", m_object, false);
 			Script.quest.setQuestHelperState("budhaA", 1);
 			ScriptShadows.disable_interaction("dd_budhaA");
 			ScriptShadows.wait(2, "dd_budhaA", "budhaAdisable");

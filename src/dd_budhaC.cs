@@ -26,7 +26,7 @@ public class dd_budhaC : ObjectScript
 		if(Script.quest.getQuestHelperState("budhaC") == 1)
 		{
 			m_object.GetComponent<ObjectAnimator>().PlayAnimation("turn1", true);
-			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", (Actor) m_object, false);
+			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", m_object, false);
 			// The state is changed before the solution check so the check sees the new position.
 			Script.quest.setQuestHelperState("budhaC", 2);
 			ScriptShadows.disable_interaction("dd_budhaC");
@@ -42,7 +42,7 @@ public class dd_budhaC : ObjectScript
 		else if(Script.quest.getQuestHelperState("budhaC") == 2)
 		{
 			m_object.GetComponent<ObjectAnimator>().PlayAnimation("turn2", true);
-			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", (Actor) m_object, false);
+			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", m_object, false);
 			Script.quest.setQuestHelperState("budhaC", 3);
 			ScriptShadows.disable_interaction("dd_budhaC");
 			ScriptShadows.wait(2, "dd_budhaC", "budhaCdisable");
@@ -55,7 +55,7 @@ public class dd_budhaC : ObjectScript
 		else if(Script.quest.getQuestHelperState("budhaC") == 3)
 		{
 			m_object.GetComponent<ObjectAnimator>().PlayAnimation("turn3", true);
-			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", (Actor) m_object, false);
+			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", m_object, false);
 			Script.quest.setQuestHelperState("budhaC", 4);
 			ScriptShadows.disable_interaction("dd_budhaC");
 			ScriptShadows.wait(2, "dd_budhaC", "budhaCdisable");
@@ -70,7 +70,7 @@ public class dd_budhaC : ObjectScript
 		else if(Script.quest.getQuestHelperState("budhaC") == 4)
 		{
 			m_object.GetComponent<ObjectAnimator>().PlayAnimation("turn4", true);
-			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", (Actor) m_object, false);
+			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", m_object, false);
 			Script.quest.setQuestHelperState("budhaC", 1);
 			ScriptShadows.disable_interaction("dd_budhaC");
 			ScriptShadows.wait(2, "dd_budhaC", "budhaCdisable");

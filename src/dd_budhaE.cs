@@ -26,7 +26,7 @@ public class dd_budhaE : ObjectScript
 		if(Script.quest.getQuestHelperState("budhaE") == 1)
 		{
 			m_object.GetComponent<ObjectAnimator>().PlayAnimation("turn1", true);
-			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", (Actor) m_object, false);
+			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", m_object, false);
 			// The state is changed before the solution check so the check sees the new position.
 			Script.quest.setQuestHelperState("budhaE", 2);
 			ScriptShadows.disable_interaction("dd_budhaE");
@@ -44,7 +44,7 @@ public class dd_budhaE : ObjectScript
 		else if(Script.quest.getQuestHelperState("budhaE") == 2)
 		{
 			m_object.GetComponent<ObjectAnimator>().PlayAnimation("turn2", true);
-			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", (Actor) m_object, false);
+			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", m_object, false);
 			Script.quest.setQuestHelperState("budhaE", 3);
 			ScriptShadows.disable_interaction("dd_budhaE");
 			ScriptShadows.wait(2, "dd_budhaE", "budhaEdisable");
@@ -59,7 +59,7 @@ public class dd_budhaE : ObjectScript
 		else if(Script.quest.getQuestHelperState("budhaE") == 3)
 		{
 			m_object.GetComponent<ObjectAnimator>().PlayAnimation("turn3", true);
-			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", (Actor) m_object, false);
+			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", m_object, false);
 			Script.quest.setQuestHelperState("budhaE", 4);
 			ScriptShadows.disable_interaction("dd_budhaE");
 			ScriptShadows.wait(2, "dd_budhaE", "budhaEdisable");
@@ -72,7 +72,7 @@ public class dd_budhaE : ObjectScript
 		else if(Script.quest.getQuestHelperState("budhaE") == 4)
 		{
 			m_object.GetComponent<ObjectAnimator>().PlayAnimation("turn4", true);
-			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", (Actor) m_object, false);
+			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", m_object, false);
 			Script.quest.setQuestHelperState("budhaE", 1);
 			ScriptShadows.disable_interaction("dd_budhaE");
 			ScriptShadows.wait(2, "dd_budhaE", "budhaEdisable");

@@ -26,7 +26,7 @@ public class dd_budhaF : ObjectScript
 		if(Script.quest.getQuestHelperState("budhaF") == 1)
 		{
 			m_object.GetComponent<ObjectAnimator>().PlayAnimation("turn1", true);
-			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", (Actor) m_object, false);
+			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", m_object, false);
 			// The state is changed before the solution check so the check sees the new position.
 			Script.quest.setQuestHelperState("budhaF", 2);
 			ScriptShadows.disable_interaction("dd_budhaF");
@@ -42,7 +42,7 @@ public class dd_budhaF : ObjectScript
 		else if(Script.quest.getQuestHelperState("budhaF") == 2)
 		{
 			m_object.GetComponent<ObjectAnimator>().PlayAnimation("turn2", true);
-			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", (Actor) m_object, false);
+			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", m_object, false);
 			Script.quest.setQuestHelperState("budhaF", 3);
 			ScriptShadows.disable_interaction("dd_budhaF");
 			ScriptShadows.wait(2, "dd_budhaF", "budhaFdisable");
@@ -57,7 +57,7 @@ public class dd_budhaF : ObjectScript
 		else if(Script.quest.getQuestHelperState("budhaF") == 3)
 		{
 			m_object.GetComponent<ObjectAnimator>().PlayAnimation("turn3", true);
-			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", (Actor) m_object, false);
+			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", m_object, false);
 			Script.quest.setQuestHelperState("budhaF", 4);
 			ScriptShadows.disable_interaction("dd_budhaF");
 			ScriptShadows.wait(2, "dd_budhaF", "budhaFdisable");
@@ -72,7 +72,7 @@ public class dd_budhaF : ObjectScript
 		else if(Script.quest.getQuestHelperState("budhaF") == 4)
 		{
 			m_object.GetComponent<ObjectAnimator>().PlayAnimation("turn4", true);
-			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", (Actor) m_object, false);
+			Script.fx.spawnFXOnActor("sfx_stone_object_moving_2s_spawner", m_object, false);
 			Script.quest.setQuestHelperState("budhaF", 1);
 			ScriptShadows.disable_interaction("dd_budhaF");
 			ScriptShadows.wait(2, "dd_budhaF", "budhaFdisable");

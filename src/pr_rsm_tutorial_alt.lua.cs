@@ -12,7 +12,7 @@ public class pr_rsm_tutorial_alt : Trigger {
 				Script.quest.setQuestHelperState("tutorial_highlight", 2);
                 string text = GFLanguageManager.GetTextValue(120053) +
                               GFLanguageManager.GetTextValue(120032);
-                MessageBox.Show(GFLanguageManager.GetTextValue(120059), text, MessageBox.Style.YesNo, (System.Action<MessageBox.DialogResult>) null, (MessageBox.DialogConfig) null);
+                MessageBox.Show(GFLanguageManager.GetTextValue(120059), text, MessageBox.Style.YesNo, null, null);
             }
 		}
 		

@@ -21,7 +21,7 @@ public class pr_rsm_tutorial_save : Trigger {
                         ScriptShadows.add_player_popup("#62014", 3f, VoiceoverManager.Priority.High, null, true);
                     }
                     return;
-                }, (MessageBox.DialogConfig) null);
+                }, null);
             }
 		}
 		
