@@ -302,8 +302,8 @@ public abstract class Projectile : MonoBehaviour
 		if (audioSettings.Length > 0)
 		{
 			m_audioSettings = new Dictionary<AudioManager.AudioType, FX>();
-			AudioData[] array = audioSettings;
-			foreach (AudioData audioData in array)
+			AudioData[] audioEntries = audioSettings;
+			foreach (AudioData audioData in audioEntries)
 			{
 				if (audioData.fx != null)
 				{
@@ -323,15 +323,15 @@ public abstract class Projectile : MonoBehaviour
 
 	public virtual void Start()
 	{
-		TrailRenderer[] componentsInChildren = GetComponentsInChildren<TrailRenderer>();
+		TrailRenderer[] childTrails = GetComponentsInChildren<TrailRenderer>();
 		// Only trails enabled at start are managed. Their configured times are recorded so
 		// shrinking during removal can be undone on the next spawn.
-		if (componentsInChildren != null)
+		if (childTrails != null)
 		{
 			m_trails = new List<TrailRenderer>();
 			m_trailInfo = new Dictionary<TrailRenderer, TrailInfo>();
-			TrailRenderer[] array = componentsInChildren;
-			foreach (TrailRenderer trailRenderer in array)
+			TrailRenderer[] trails = childTrails;
+			foreach (TrailRenderer trailRenderer in trails)
 			{
 				if (!trailRenderer.enabled)
 				{
@@ -342,9 +342,9 @@ public abstract class Projectile : MonoBehaviour
 				// themselves.
 				trailRenderer.autodestruct = false;
 				trailRenderer.motionVectors = false;
-				TrailInfo value;
-				value.time = trailRenderer.time;
-				m_trailInfo.Add(trailRenderer, value);
+				TrailInfo info;
+				info.time = trailRenderer.time;
+				m_trailInfo.Add(trailRenderer, info);
 			}
 		}
 		Preload();
@@ -358,16 +358,16 @@ public abstract class Projectile : MonoBehaviour
 		m_lastHitTransform = null;
 		m_previousPosition = base.transform.position;
 		m_hitFx = null;
-		Rigidbody component = GetComponent<Rigidbody>();
+		Rigidbody body = GetComponent<Rigidbody>();
 		MeshRenderer[] meshes = m_meshes;
 		foreach (MeshRenderer meshRenderer in meshes)
 		{
 			meshRenderer.enabled = true;
 		}
-		if ((bool)component)
+		if ((bool)body)
 		{
-			component.isKinematic = false;
-			component.velocity = Vector3.zero;
+			body.isKinematic = false;
+			body.velocity = Vector3.zero;
 		}
 		if ((bool)m_sphere)
 		{
@@ -375,11 +375,11 @@ public abstract class Projectile : MonoBehaviour
 		}
 		if (m_trailInfo != null)
 		{
-			foreach (KeyValuePair<TrailRenderer, TrailInfo> item in m_trailInfo)
+			foreach (KeyValuePair<TrailRenderer, TrailInfo> trailEntry in m_trailInfo)
 			{
-				if ((UnityEngine.Object)item.Key != (UnityEngine.Object)null)
+				if ((UnityEngine.Object)trailEntry.Key != (UnityEngine.Object)null)
 				{
-					item.Key.time = item.Value.time;
+					trailEntry.Key.time = trailEntry.Value.time;
 				}
 			}
 		}
@@ -526,8 +526,8 @@ public abstract class Projectile : MonoBehaviour
 		// the angle can be checked while the projectile overlaps.
 		if (angleBetween == 0f)
 		{
-			Actor componentInParent = collision.GetComponentInParent<Actor>();
-			if ((bool)componentInParent)
+			Actor hitActor = collision.GetComponentInParent<Actor>();
+			if ((bool)hitActor)
 			{
 				if (m_invisible)
 				{
@@ -535,17 +535,17 @@ public abstract class Projectile : MonoBehaviour
 				}
 				// Among AI actors, only summoned ones react to a trigger. Other AI actors are
 				// reached through the spherical checks.
-				AIController aIController = componentInParent as AIController;
+				AIController aIController = hitActor as AIController;
 				if ((bool)aIController)
 				{
 					if (aIController.isSummoned)
 					{
-						_CollisionStarted(componentInParent.gameObject, componentInParent.transform.position);
+						_CollisionStarted(hitActor.gameObject, hitActor.transform.position);
 					}
 				}
 				else
 				{
-					_CollisionStarted(componentInParent.gameObject, componentInParent.transform.position);
+					_CollisionStarted(hitActor.gameObject, hitActor.transform.position);
 				}
 			}
 			else
@@ -561,27 +561,27 @@ public abstract class Projectile : MonoBehaviour
 		{
 			return;
 		}
-		GameObject gameObject = collision.gameObject;
-		Actor componentInParent = collision.GetComponentInParent<Actor>();
-		if ((bool)componentInParent)
+		GameObject hitObject = collision.gameObject;
+		Actor hitActor = collision.GetComponentInParent<Actor>();
+		if ((bool)hitActor)
 		{
-			gameObject = componentInParent.gameObject;
+			hitObject = hitActor.gameObject;
 			if (m_invisible)
 			{
 				return;
 			}
 		}
-		if (hitOnlyOnce && ignoreObjects != null && ignoreObjects.Contains(gameObject))
+		if (hitOnlyOnce && ignoreObjects != null && ignoreObjects.Contains(hitObject))
 		{
 			return;
 		}
 		// The target must be on the target mask, and when hitOnlyTarget is set it must also be the
 		// assigned target.
-		if (UnityUtils.IsInLayer(gameObject.layer, targetMask) && (!hitOnlyTarget || !(gameObject.transform != target)))
+		if (UnityUtils.IsInLayer(hitObject.layer, targetMask) && (!hitOnlyTarget || !(hitObject.transform != target)))
 		{
-			if (CheckAngle(gameObject.transform.position))
+			if (CheckAngle(hitObject.transform.position))
 			{
-				Hit(gameObject, gameObject.transform.position);
+				Hit(hitObject, hitObject.transform.position);
 			}
 		}
 	}
@@ -721,14 +721,14 @@ public abstract class Projectile : MonoBehaviour
 		{
 			End(base.transform.position);
 		}
-		Vector3 a = base.transform.forward;
+		Vector3 reflectNormal = base.transform.forward;
 		// Random tilt of 35 to 70 degrees around x, plus a yaw of 20 to 40 degrees to a random
 		// side. This is used to build a reflection plane for the bounce direction.
 		Quaternion rotation = Quaternion.AngleAxis(UnityEngine.Random.Range(35f, 70f), Vector3.right) * Quaternion.AngleAxis(UnityEngine.Random.Range(20f, 40f) * Mathf.Sign(UnityEngine.Random.value - 0.5f), Vector3.up);
-		a = rotation * a;
-		a = Vector3.Cross(a, Vector3.up);
-		Vector3 vector = Vector3.Reflect(base.transform.forward, a.normalized);
-		Projectile projectile = LeanPool.Spawn(prefab, base.transform.position, Quaternion.LookRotation(vector));
+		reflectNormal = rotation * reflectNormal;
+		reflectNormal = Vector3.Cross(reflectNormal, Vector3.up);
+		Vector3 bounceDirection = Vector3.Reflect(base.transform.forward, reflectNormal.normalized);
+		Projectile projectile = LeanPool.Spawn(prefab, base.transform.position, Quaternion.LookRotation(bounceDirection));
 		// The bounced copy is cosmetic: it passes through everything, hits nothing and spawns no
 		// effects. OnDisable restores these fields when the copy is pooled.
 		projectile.passthrough = true;
@@ -736,7 +736,7 @@ public abstract class Projectile : MonoBehaviour
 		projectile.targetMask = (LayerMask)0;
 		projectile.onHit = null;
 		projectile.onStart = null;
-		projectile.targetPosition = base.transform.position + vector * 100f;
+		projectile.targetPosition = base.transform.position + bounceDirection * 100f;
 		projectile.launchDirection = base.transform.forward;
 		projectile.Launch(m_origin);
 	}
@@ -786,9 +786,9 @@ public abstract class Projectile : MonoBehaviour
 		}
 		m_prevPosition = base.transform.position;
 		Transform bodyMarker = m_origin.GetBodyMarker(returnToCasterMarker);
-		Vector3 vector = bodyMarker.position - base.transform.position;
+		Vector3 toCaster = bodyMarker.position - base.transform.position;
 		// Arrival threshold is 0.5 units, because 0.25 is the squared distance.
-		if (vector.sqrMagnitude < 0.25f)
+		if (toCaster.sqrMagnitude < 0.25f)
 		{
 			End(base.transform.position);
 			return;
@@ -803,8 +803,8 @@ public abstract class Projectile : MonoBehaviour
 		{
 			base.transform.position = base.transform.position + base.transform.forward * Time.deltaTime * speed;
 		}
-		vector.Normalize();
-		base.transform.forward = vector;
+		toCaster.Normalize();
+		base.transform.forward = toCaster;
 		if (!hitOnlyOnEnd && m_sphere == (UnityEngine.Object)null && hitWhileReturning)
 		{
 			ProcessSphericalCollisions();
@@ -825,8 +825,8 @@ public abstract class Projectile : MonoBehaviour
 		// the cone.
 		from.y = 0f;
 		forward.y = 0f;
-		float num = Vector3.Angle(from, forward);
-		if (num % 360f < angleBetween)
+		float angle = Vector3.Angle(from, forward);
+		if (angle % 360f < angleBetween)
 		{
 			return true;
 		}
@@ -877,9 +877,9 @@ public abstract class Projectile : MonoBehaviour
                 return;
             }
 
-            Vector3 vector = go.transform.position - base.transform.position;
+            Vector3 toTarget = go.transform.position - base.transform.position;
 			Vector3 forward = base.transform.forward;
-			vector.y = 0f;
+			toTarget.y = 0f;
 			forward.y = 0f;
 			Hit(go, position);
 		}
@@ -933,17 +933,17 @@ public abstract class Projectile : MonoBehaviour
 			return;
 		}
 		End(position);
-		OnHitScript componentInParent = go.GetComponentInParent<OnHitScript>();
-		if (componentInParent != null)
+		OnHitScript onHitScript = go.GetComponentInParent<OnHitScript>();
+		if (onHitScript != null)
 		{
-			componentInParent.OnHit(base.transform);
+			onHitScript.OnHit(base.transform);
 		}
 		else if (m_audioSettings != null)
 		{
-			AudioController componentInParent2 = go.GetComponentInParent<AudioController>();
-			if ((bool)componentInParent2 && m_audioSettings.ContainsKey(componentInParent2.type))
+			AudioController audioController = go.GetComponentInParent<AudioController>();
+			if ((bool)audioController && m_audioSettings.ContainsKey(audioController.type))
 			{
-				FX.Spawn(m_audioSettings[componentInParent2.type], base.transform, attach: false);
+				FX.Spawn(m_audioSettings[audioController.type], base.transform, attach: false);
 			}
 		}
 	}
@@ -975,42 +975,42 @@ public abstract class Projectile : MonoBehaviour
 		int numTargets = 0;
 		int targetableArrayBasedOnAttackMask = RPGActor.GetTargetableArrayBasedOnAttackMask(targetMask, ref m_sphericalTargets, out numTargets);
 		Actor actor = null;
-		float num = float.MaxValue;
+		float nearestDistanceSq = float.MaxValue;
 		for (int i = 0; i < targetableArrayBasedOnAttackMask; i++)
 		{
-			Actor actor2 = m_sphericalTargets[i];
-			Vector3 hitPoint = actor2.GetHitPoint(base.transform);
-			bool flag = false;
+			Actor candidate = m_sphericalTargets[i];
+			Vector3 hitPoint = candidate.GetHitPoint(base.transform);
+			bool collided = false;
 			float distanceSq;
-			if (_CheckCollision(hitPoint, actor2.GetInnerSphere(), out distanceSq))
+			if (_CheckCollision(hitPoint, candidate.GetInnerSphere(), out distanceSq))
 			{
-				flag = true;
+				collided = true;
 			}
 			else
 			{
-				List<CullingSphere> extraTargettables = actor2.GetExtraTargettables();
+				List<CullingSphere> extraTargettables = candidate.GetExtraTargettables();
 				for (int j = 0; j < extraTargettables.Count; j++)
 				{
 					CullingSphere cullingSphere = extraTargettables[j];
 					if ((bool)cullingSphere && _CheckCollision(cullingSphere.transform.position, cullingSphere.radius, out distanceSq))
 					{
-						flag = true;
+						collided = true;
 						break;
 					}
 				}
 			}
-			if (flag)
+			if (collided)
 			{
 				// Passthrough hits every overlapping living actor. Otherwise only the nearest one,
 				// by squared distance, is hit below.
-				if (passthrough && !actor2.isDead)
+				if (passthrough && !candidate.isDead)
 				{
-					_CollisionStarted(actor2.gameObject, hitPoint);
+					_CollisionStarted(candidate.gameObject, hitPoint);
 				}
-				else if (distanceSq < num && !actor2.isDead)
+				else if (distanceSq < nearestDistanceSq && !candidate.isDead)
 				{
-					actor = actor2;
-					num = distanceSq;
+					actor = candidate;
+					nearestDistanceSq = distanceSq;
 				}
 			}
 		}
@@ -1043,13 +1043,13 @@ public abstract class Projectile : MonoBehaviour
 
 	protected bool _CheckCollision(Vector3 root, float radius, out float distanceSq)
 	{
-		Vector3 vector = root - base.transform.position;
-		distanceSq = vector.sqrMagnitude;
+		Vector3 offset = root - base.transform.position;
+		distanceSq = offset.sqrMagnitude;
 		// Compared as squared distances, so no square root is needed. With a hit radius of 1 and a
 		// target radius of 0.5, anything within 1.5 units (2.25 squared) passes this test.
-		float num = m_currentHitRadius + radius;
-		num *= num;
-		if (distanceSq > num)
+		float maxDistanceSq = m_currentHitRadius + radius;
+		maxDistanceSq *= maxDistanceSq;
+		if (distanceSq > maxDistanceSq)
 		{
 			return false;
 		}
@@ -1058,9 +1058,9 @@ public abstract class Projectile : MonoBehaviour
 			// The inner radius carves a hollow out of the hit sphere, so targets too close to the
 			// center are excluded and only a ring hits. For example, a hit radius of 3, an inner
 			// radius of 1 and a target radius of 0.5 reject distances under 2.5.
-			float num2 = Mathf.Max(m_currentHitRadius - innerRadius + radius, 0f);
-			num2 *= num2;
-			if (distanceSq < num2)
+			float minDistanceSq = Mathf.Max(m_currentHitRadius - innerRadius + radius, 0f);
+			minDistanceSq *= minDistanceSq;
+			if (distanceSq < minDistanceSq)
 			{
 				return false;
 			}
@@ -1080,10 +1080,10 @@ public abstract class Projectile : MonoBehaviour
 		if (UnityUtils.IsInLayer(go.layer, Game.Instance.explosionMask))
 		{
 			PushBody(go.GetComponent<Rigidbody>());
-			WreckSpawner component = go.GetComponent<WreckSpawner>();
-			if ((bool)component)
+			WreckSpawner wreckSpawner = go.GetComponent<WreckSpawner>();
+			if ((bool)wreckSpawner)
 			{
-				foreach (Wreck wreck in component.wrecks)
+				foreach (Wreck wreck in wreckSpawner.wrecks)
 				{
 					PushBody(wreck.gameObject.GetComponent<Rigidbody>());
 				}
@@ -1095,11 +1095,11 @@ public abstract class Projectile : MonoBehaviour
 	{
 		if (!(rb == null))
 		{
-			float num = (!(m_sphere != (UnityEngine.Object)null)) ? 0f : GetComponent<SphereCollider>().radius;
+			float sphereRadius = (!(m_sphere != (UnityEngine.Object)null)) ? 0f : GetComponent<SphereCollider>().radius;
 			// The push radius is at least the full radius the sphere can grow to over its
 			// lifetime. For example, radius 1 plus 2 per second over 3 seconds gives 7, unless
 			// explosionRadius is larger.
-			float radius = Mathf.Max(explosionRadius, num + increaseRadius * lifeTime);
+			float radius = Mathf.Max(explosionRadius, sphereRadius + increaseRadius * lifeTime);
 			rb.AddExplosionForce(explosionForce, base.transform.position, radius, upwardsModifier, ForceMode.Impulse);
 		}
 	}
@@ -1126,11 +1126,11 @@ public abstract class Projectile : MonoBehaviour
 			waitTime -= Time.deltaTime;
 			if (m_trailInfo != null)
 			{
-				foreach (KeyValuePair<TrailRenderer, TrailInfo> item in m_trailInfo)
+				foreach (KeyValuePair<TrailRenderer, TrailInfo> trailEntry in m_trailInfo)
 				{
-					if ((UnityEngine.Object)item.Key != (UnityEngine.Object)null)
+					if ((UnityEngine.Object)trailEntry.Key != (UnityEngine.Object)null)
 					{
-						item.Key.time = item.Value.time * waitFactor;
+						trailEntry.Key.time = trailEntry.Value.time * waitFactor;
 					}
 				}
 			}
@@ -1142,10 +1142,10 @@ public abstract class Projectile : MonoBehaviour
 	private void MakeStuckIn()
 	{
 		m_isStuckIn = true;
-		Rigidbody component = GetComponent<Rigidbody>();
-		if ((bool)component)
+		Rigidbody body = GetComponent<Rigidbody>();
+		if ((bool)body)
 		{
-			component.isKinematic = true;
+			body.isKinematic = true;
 		}
 	}
 
