@@ -52,7 +52,7 @@ public class HolidaySwitcher : MonoBehaviour
 	public void Switch()
 	{
 		HolidayType holidayType = Game.CurrentHolidayType();
-		Actor component = GetComponent<Actor>();
+		Actor originalActor = GetComponent<Actor>();
 		if (holidayType == holiday)
 		{
 			return;
@@ -66,20 +66,20 @@ public class HolidaySwitcher : MonoBehaviour
 					continue;
 				}
 				// Dead actors are left as they are; the matching entry still ends the search.
-				if (component != null && !component.isDead)
+				if (originalActor != null && !originalActor.isDead)
 				{
 					Actor actor = Game.Spawn(prefabEntries[i].prefabForSwitch, base.transform.position, base.transform.forward);
 					// The new actor takes over the old guid, so both are unregistered before the
 					// guid is copied and the new one registered, keeping saves tied to the same
 					// identity.
 					VikingSerialization.UnregisterSerializable(actor);
-					VikingSerialization.UnregisterSerializable(component);
-					actor.guid = component.guid;
+					VikingSerialization.UnregisterSerializable(originalActor);
+					actor.guid = originalActor.guid;
 					actor.prototype = string.Empty;
-					actor.uniqueName = component.uniqueName;
-					actor.name = component.name;
-					actor.specificItems = component.specificItems;
-					actor.ignoreOccluderBoxes = component.ignoreOccluderBoxes;
+					actor.uniqueName = originalActor.uniqueName;
+					actor.name = originalActor.name;
+					actor.specificItems = originalActor.specificItems;
+					actor.ignoreOccluderBoxes = originalActor.ignoreOccluderBoxes;
 					VikingSerialization.RegisterSerializable(actor);
 					if (Game.initialGuids != null && Game.initialGuids.ContainsKey(actor.guid))
 					{
@@ -104,14 +104,14 @@ public class HolidaySwitcher : MonoBehaviour
 				{
 					continue;
 				}
-				MeshRenderer component2 = GetComponent<MeshRenderer>();
-				MeshFilter component3 = GetComponent<MeshFilter>();
-				if (component2 != null && component3 != null)
+				MeshRenderer meshRenderer = GetComponent<MeshRenderer>();
+				MeshFilter meshFilter = GetComponent<MeshFilter>();
+				if (meshRenderer != null && meshFilter != null)
 				{
-					component2.material = meshEntries[j].materialForSwitch;
-					component3.mesh = meshEntries[j].meshForSwitch;
+					meshRenderer.material = meshEntries[j].materialForSwitch;
+					meshFilter.mesh = meshEntries[j].meshForSwitch;
 					// Reading .material yields an instance, which is handed to Game to be tracked.
-					Game.RegisterInstantiatedMaterial(component2.material);
+					Game.RegisterInstantiatedMaterial(meshRenderer.material);
 				}
 				break;
 			}

@@ -49,8 +49,8 @@ public class InventoryCamera : MonoBehaviour
 		m_startingPosition = base.transform.localPosition;
 		m_referencePosition = base.transform.position;
 		m_inventoryLights.Clear();
-		Light[] array = inventoryLights;
-		foreach (Light light in array)
+		Light[] lights = inventoryLights;
+		foreach (Light light in lights)
 		{
 			light.enabled = false;
 		}
@@ -117,23 +117,23 @@ public class InventoryCamera : MonoBehaviour
 				}
 				Vector3 position = Game.player.transform.position;
 				position.y = Game.player.GetBodyMarker(Actor.BodyMarker.BodyCenter).transform.position.y;
-				float num = VInput.InventoryRotation.Value;
+				float stickRotation = VInput.InventoryRotation.Value;
 				// Dead zone: stick values below 0.25 are ignored to stop drift.
-				if (Mathf.Abs(num) < 0.25f)
+				if (Mathf.Abs(stickRotation) < 0.25f)
 				{
-					num = 0f;
+					stickRotation = 0f;
 				}
 				// Gamepad rotation is scaled to 60 fps using unscaled time, so it still turns
 				// while the game is paused.
-				float angle = ((!Script.IsActiveGamepad()) ? (m_cursorMovementValue * rotationSpeed) : (num * rotationSpeed * Time.unscaledDeltaTime * 60f));
+				float angle = ((!Script.IsActiveGamepad()) ? (m_cursorMovementValue * rotationSpeed) : (stickRotation * rotationSpeed * Time.unscaledDeltaTime * 60f));
 				base.transform.RotateAround(position, Vector3.up, angle);
 				m_referencePosition = base.transform.position;
 				m_currentZoom += VInput.InventoryZoom.Value * zoomSpeed;
 				m_currentZoom = Mathf.Clamp(m_currentZoom, 0f, maxZoom);
 				// Zoom is applied along the view direction from the orbit position, clamped
 				// between 0 and maxZoom.
-				Vector3 vector = base.transform.forward * m_currentZoom;
-				base.transform.position = m_referencePosition + vector;
+				Vector3 zoomOffset = base.transform.forward * m_currentZoom;
+				base.transform.position = m_referencePosition + zoomOffset;
 			}
 			else
 			{
@@ -158,10 +158,10 @@ public class InventoryCamera : MonoBehaviour
 		}
 		for (int j = 0; j < m_inventoryLights.Count; j++)
 		{
-			Light light2 = m_inventoryLights[j];
-			if (light2 != null)
+			Light inventoryLight = m_inventoryLights[j];
+			if (inventoryLight != null)
 			{
-				light2.enabled = true;
+				inventoryLight.enabled = true;
 			}
 		}
 		if (reflectionInventory != null)
@@ -193,10 +193,10 @@ public class InventoryCamera : MonoBehaviour
 		}
 		for (int j = 0; j < m_sceneLights.Count; j++)
 		{
-			Light light2 = m_sceneLights[j];
-			if (light2 != null)
+			Light sceneLight = m_sceneLights[j];
+			if (sceneLight != null)
 			{
-				light2.enabled = true;
+				sceneLight.enabled = true;
 			}
 		}
 		if (reflectionInventory != null)
@@ -230,20 +230,20 @@ public class InventoryCamera : MonoBehaviour
 	{
 		m_sceneLights.Clear();
 		m_inventoryLights.Clear();
-		Light[] array = inventoryLights;
-		foreach (Light light in array)
+		Light[] lights = inventoryLights;
+		foreach (Light light in lights)
 		{
 			light.enabled = false;
 			m_inventoryLights.Add(light);
 		}
-		Light[] array2 = Object.FindObjectsOfType<Light>();
-		foreach (Light light2 in array2)
+		Light[] allLights = Object.FindObjectsOfType<Light>();
+		foreach (Light sceneLight in allLights)
 		{
 			// Baked lights, lights under actors and the inventory lights are left untouched by the
 			// swap.
-			if (light2.enabled && !light2.isBaked && !(light2.GetComponentInParent<Actor>() != null) && !m_inventoryLights.Contains(light2))
+			if (sceneLight.enabled && !sceneLight.isBaked && !(sceneLight.GetComponentInParent<Actor>() != null) && !m_inventoryLights.Contains(sceneLight))
 			{
-				m_sceneLights.Add(light2);
+				m_sceneLights.Add(sceneLight);
 			}
 		}
 		if ((bool)m_camera)

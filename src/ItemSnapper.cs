@@ -47,7 +47,7 @@ public sealed class ItemSnapper : MonoBehaviour {
 		//Get position of the monster death and check if targeted snapping position is occupied
 		//You can also do this with a simple raycast from top and checking for any collider
 		//Raycast is faster but without any math it would cause lot of items to appear on top of each other
-		Vector3 vector3;
+		Vector3 dropPos;
 
 		Vector3 finalHeightPos = new Vector3 ();
 		Vector3 v3EmptyPos = new Vector3 ();
@@ -181,30 +181,30 @@ public sealed class ItemSnapper : MonoBehaviour {
 
 		if (m_canSnap) {
 			//If position is free, move directly there
-			vector3 = m_snapPosition;
+			dropPos = m_snapPosition;
 			// Only snapped positions are recorded. A fallback drop at finalHeightPos is not added
 			// to the list.
 			AddDroppedItem (m_snapPosition);
 		} else {
 			//If not, just leave it in death position
 			m_snapPosition = finalHeightPos;
-			vector3 = finalHeightPos;
+			dropPos = finalHeightPos;
 		}
 
-		return vector3;
+		return dropPos;
 	}
 
 	private List<Vector3> m_droppingItems = new List<Vector3>();
 
 	public void AddDroppedItem (Vector3 dropPos) {
-		Vector3 vector3 = dropPos;
+		Vector3 roundedPos = dropPos;
 		// Stores every axis rounded, including y. RemoveDroppedItem must round in the same way to
 		// find the entry.
-		vector3.x = (float)Math.Round (dropPos.x, MidpointRounding.AwayFromZero);
-		vector3.y = (float)Math.Round (dropPos.y, MidpointRounding.AwayFromZero);
-		vector3.z = (float)Math.Round (dropPos.z, MidpointRounding.AwayFromZero);
+		roundedPos.x = (float)Math.Round (dropPos.x, MidpointRounding.AwayFromZero);
+		roundedPos.y = (float)Math.Round (dropPos.y, MidpointRounding.AwayFromZero);
+		roundedPos.z = (float)Math.Round (dropPos.z, MidpointRounding.AwayFromZero);
 
-		m_droppingItems.Add (vector3);
+		m_droppingItems.Add (roundedPos);
 	}
 
 	/// <summary>

@@ -201,15 +201,15 @@ public class SelectionDecal : MonoBehaviour
     {
         float angle = 0.0f;
 
-        Vector3 vector1 = from.position;
-        vector1.y = 0.0f;
-        Vector3 vector2 = to.position;
-        vector2.y = 0.0f;
+        Vector3 fromFlat = from.position;
+        fromFlat.y = 0.0f;
+        Vector3 toFlat = to.position;
+        toFlat.y = 0.0f;
         
-        Vector3 vector3 = (vector1 - vector2);
-        vector3.Normalize();
+        Vector3 direction = (fromFlat - toFlat);
+        direction.Normalize();
 
-        angle = Mathf.Atan2(vector3.z, vector3.x) * Mathf.Rad2Deg + fixAngle;
+        angle = Mathf.Atan2(direction.z, direction.x) * Mathf.Rad2Deg + fixAngle;
         return angle;
     }
 

@@ -121,8 +121,8 @@ public class VisualLevel : MonoBehaviour
 		}
 		else if (moveIn && (double)m_timerToFadeIn > 1.0)
 		{
-			float maxDistanceDelta2 = 2f * Time.deltaTime;
-			base.transform.localPosition = Vector3.MoveTowards(base.transform.localPosition, m_startPosition, maxDistanceDelta2);
+			float maxDistanceDelta = 2f * Time.deltaTime;
+			base.transform.localPosition = Vector3.MoveTowards(base.transform.localPosition, m_startPosition, maxDistanceDelta);
 			if (UnityUtils.FastApproximately(base.transform.localPosition.y, m_startPosition.y, 0.2f))
 			{
 				base.transform.localPosition = new Vector3(m_startPosition.x, m_startPosition.y, m_startPosition.z);
@@ -168,14 +168,14 @@ public class VisualLevel : MonoBehaviour
 		// Must run while the object sits at its shown position, because that position becomes the
 		// move-in target.
 		m_startPosition = base.transform.localPosition;
-		float num = 5f;
+		float dropDistance = 5f;
 		// Longship and Skald drop 15 units instead of 5, e.g. a start y of 2 gives an offset y of
 		// -13.
 		if (buildingCategory == BuildingCategory.Longship || buildingCategory == BuildingCategory.Skald)
 		{
-			num = 15f;
+			dropDistance = 15f;
 		}
-		m_offsetPosition = new Vector3(m_startPosition.x, m_startPosition.y - num, m_startPosition.z);
+		m_offsetPosition = new Vector3(m_startPosition.x, m_startPosition.y - dropDistance, m_startPosition.z);
 		m_rectTransform = base.gameObject.GetComponent<RectTransform>();
 		moveIn = false;
 		moveOut = false;
