@@ -217,10 +217,10 @@ public abstract class NetworkManager : MonoBehaviour
 		{
 			return;
 		}
-		GameObject gameObject = new GameObject("AchievementsManager");
-		s_instance = gameObject.AddComponent<T>();
+		GameObject managerObject = new GameObject("AchievementsManager");
+		s_instance = managerObject.AddComponent<T>();
 
-		DontDestroyOnLoad(gameObject);
+		DontDestroyOnLoad(managerObject);
 	}
 
 	/// <summary>
@@ -299,15 +299,15 @@ public abstract class NetworkManager : MonoBehaviour
 
 	public static string[] GetStatNames()
 	{
-		List<string> list = new List<string>();
+		List<string> statNames = new List<string>();
 		foreach (KeyValuePair<int, GameEvent> @event in s_instance.m_events)
 		{
 			if (!string.IsNullOrEmpty(@event.Value.key))
 			{
-				list.Add(@event.Value.key);
+				statNames.Add(@event.Value.key);
 			}
 		}
-		return list.ToArray();
+		return statNames.ToArray();
 	}
 
 	public static string GetEventKey(string statRuleXbox)
@@ -324,15 +324,15 @@ public abstract class NetworkManager : MonoBehaviour
 
 	public static string[] GetStatRuleNamesXbox()
 	{
-		List<string> list = new List<string>();
+		List<string> statRuleNames = new List<string>();
 		foreach (KeyValuePair<int, GameEvent> @event in s_instance.m_events)
 		{
 			if (!string.IsNullOrEmpty(@event.Value.statRule_xbox))
 			{
-				list.Add(@event.Value.statRule_xbox);
+				statRuleNames.Add(@event.Value.statRule_xbox);
 			}
 		}
-		return list.ToArray();
+		return statRuleNames.ToArray();
 	}
 
 	public bool _TryGetStat(string apiName, ref int data)
@@ -438,10 +438,10 @@ public abstract class NetworkManager : MonoBehaviour
 		}
 		foreach (GameEvent.Rule rule in gameEvent.rules)
 		{
-			bool flag = true;
+			bool awardAllowed = true;
 			// Rules are checked on every event, so an achievement already met is awarded again on
 			// each later event.
-			if (flag && rule.ShouldTrigger(gameEvent.value))
+			if (awardAllowed && rule.ShouldTrigger(gameEvent.value))
 			{
 				rule.triggered = true;
 				_Award(rule.triggerAchievementIdx);
@@ -481,23 +481,23 @@ public abstract class NetworkManager : MonoBehaviour
 		// stored count afterwards.
 		stor.eventIndices = new int[m_events.Count];
 		stor.eventValues = new int[m_events.Count];
-		int num = 0;
+		int storedCount = 0;
 		foreach (int key in m_events.Keys)
 		{
 			GameEvent gameEvent = m_events[key];
 			if (gameEvent.type != GameEvent.GameEventType.PerRun)
 			{
-				stor.eventIndices[num] = key;
-				stor.eventValues[num] = gameEvent.value;
-				num++;
+				stor.eventIndices[storedCount] = key;
+				stor.eventValues[storedCount] = gameEvent.value;
+				storedCount++;
 				if (!string.IsNullOrEmpty(gameEvent.key) && _statsLoaded)
 				{
 					_SetStat(gameEvent.key, gameEvent.value);
 				}
 			}
 		}
-		System.Array.Resize(ref stor.eventIndices, num);
-		System.Array.Resize(ref stor.eventValues, num);
+		System.Array.Resize(ref stor.eventIndices, storedCount);
+		System.Array.Resize(ref stor.eventValues, storedCount);
 		// Uploads immediately even if stats have not loaded yet.
 		platform.UploadStats(true);
 	}

@@ -3587,7 +3587,7 @@ public abstract class PawnController : RPGActor
 	{
 		if (m_tempTrail.Count > 0)
 		{
-			List<TempTrail> list = new List<TempTrail>();
+			List<TempTrail> restoredTrails = new List<TempTrail>();
 			foreach (WeaponTrailData wtd in m_weaponTrailDatum.Values)
 			{
 				foreach (XWeaponTrail trail in wtd.trails)
@@ -3604,7 +3604,7 @@ public abstract class PawnController : RPGActor
 								trail.MaxFrame = trailTemp.trailSkillMaxFrame;
 								trail.Granularity = trailTemp.trailSkillGranularity;
 								trail.Fps = trailTemp.trailSkillFps;
-								list.Add(trailTemp);
+								restoredTrails.Add(trailTemp);
 								break;
 							}
 						}
@@ -3616,12 +3616,12 @@ public abstract class PawnController : RPGActor
 				}
 			}
 
-			foreach (TempTrail tempT in list)
+			foreach (TempTrail tempT in restoredTrails)
 			{
 				m_tempTrail.Remove(tempT);
 			}
 
-			list.Clear();
+			restoredTrails.Clear();
 		}
 
 		m_tempTrail.Clear();

@@ -1059,9 +1059,9 @@ public static class Script
         public static bool isPlayerEnabled(string name)
         {
             string playerObj = getPlayerObjectName(name);
-            foreach (string name2 in Game.usableActors)
+            foreach (string usableActor in Game.usableActors)
             {
-                if (name2 == playerObj)
+                if (usableActor == playerObj)
                 {
                     return true;
                 }

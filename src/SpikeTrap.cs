@@ -64,11 +64,11 @@ public sealed class SpikeTrap : TrapBase
 
 	private void OnTriggerEnter(Collider col)
 	{
-		RPGActor component = col.gameObject.GetComponent<RPGActor>();
-		if ((bool)component && UnityUtils.IsInLayer(component.gameObject.layer, attackMask))
+		RPGActor actor = col.gameObject.GetComponent<RPGActor>();
+		if ((bool)actor && UnityUtils.IsInLayer(actor.gameObject.layer, attackMask))
 		{
 			// Actors are tracked on entry, so with onlyOnEnter only those who entered are hit.
-			m_actorsToHit.Add(component);
+			m_actorsToHit.Add(actor);
 			LaunchIfPossible();
 		}
 	}
@@ -83,10 +83,10 @@ public sealed class SpikeTrap : TrapBase
 
 	public void OnTriggerExit(Collider col)
 	{
-		RPGActor component = col.gameObject.GetComponent<RPGActor>();
-		if ((bool)component && UnityUtils.IsInLayer(component.gameObject.layer, attackMask))
+		RPGActor actor = col.gameObject.GetComponent<RPGActor>();
+		if ((bool)actor && UnityUtils.IsInLayer(actor.gameObject.layer, attackMask))
 		{
-			m_actorsToHit.Remove(component);
+			m_actorsToHit.Remove(actor);
 		}
 	}
 
@@ -95,11 +95,11 @@ public sealed class SpikeTrap : TrapBase
 		// Prepare only does anything with an animator; without one the trap stays active.
 		if (m_isActive)
 		{
-			Animator componentInChildren = GetComponentInChildren<Animator>();
-			if ((bool)componentInChildren)
+			Animator animator = GetComponentInChildren<Animator>();
+			if ((bool)animator)
 			{
 				m_isActive = false;
-				componentInChildren.SetTrigger("prepare");
+				animator.SetTrigger("prepare");
 			}
 		}
 	}
@@ -110,14 +110,14 @@ public sealed class SpikeTrap : TrapBase
 		{
 			return;
 		}
-		Animator componentInChildren = GetComponentInChildren<Animator>();
-		if ((bool)componentInChildren)
+		Animator animator = GetComponentInChildren<Animator>();
+		if ((bool)animator)
 		{
 			m_isActive = true;
-			componentInChildren.SetTrigger("activate");
+			animator.SetTrigger("activate");
 		}
 		// Without an animator, or with ignoreAnimator, every phase runs at once in this frame.
-		if (!componentInChildren || ignoreAnimator)
+		if (!animator || ignoreAnimator)
 		{
 			_OnPreparingStarted();
 			_OnPreparingFinished();
@@ -166,13 +166,13 @@ public sealed class SpikeTrap : TrapBase
 	{
 		// Dead actors are collected and removed after the loop, because the set cannot change
 		// while being enumerated.
-		List<Actor> list = new List<Actor>();
-		foreach (Actor item in m_actorsToHit)
+		List<Actor> deadActors = new List<Actor>();
+		foreach (Actor actor in m_actorsToHit)
 		{
 			if (instaKill)
 			{
-				item.Kill(null);
-				list.Add(item);
+				actor.Kill(null);
+				deadActors.Add(actor);
 				continue;
 			}
 			DamageConfig damageConfig = new DamageConfig();
@@ -184,15 +184,15 @@ public sealed class SpikeTrap : TrapBase
 			damageConfig.canBeBlocked = false;
 			damageConfig.canBeReturned = false;
 			// Damage cannot miss, be blocked or be returned.
-			item.DealDamage(GetDamage(false), base.gameObject, damageConfig);
-			if (item.isDead)
+			actor.DealDamage(GetDamage(false), base.gameObject, damageConfig);
+			if (actor.isDead)
 			{
-				list.Add(item);
+				deadActors.Add(actor);
 			}
 		}
-		foreach (Actor item2 in list)
+		foreach (Actor deadActor in deadActors)
 		{
-			m_actorsToHit.Remove(item2);
+			m_actorsToHit.Remove(deadActor);
 		}
 		if ((bool)m_obstacle)
 		{
@@ -202,8 +202,8 @@ public sealed class SpikeTrap : TrapBase
 
 	private void ProcessTrigger(Collider col)
 	{
-		RPGActor component = col.gameObject.GetComponent<RPGActor>();
-		if ((bool)component && UnityUtils.IsInLayer(component.gameObject.layer, attackMask))
+		RPGActor actor = col.gameObject.GetComponent<RPGActor>();
+		if ((bool)actor && UnityUtils.IsInLayer(actor.gameObject.layer, attackMask))
 		{
 			LaunchIfPossible();
 		}

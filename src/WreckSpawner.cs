@@ -528,9 +528,9 @@ public class WreckSpawner : MonoBehaviour, brireto.ISerializable
             avg.Normalize();
         }
 
-        int num = attachToBones.Count;
+        int boneCount = attachToBones.Count;
 
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < boneCount; i++)
         {
             var boneInfo = attachToBones[i];
 
@@ -562,13 +562,13 @@ public class WreckSpawner : MonoBehaviour, brireto.ISerializable
             }
 
             // Search for bone to align destroyed to and position and rotation
-            Transform bone2 = UnityUtils.Search(pawn.transform, boneInfo.bone.name, true);
+            Transform pawnBone = UnityUtils.Search(pawn.transform, boneInfo.bone.name, true);
             // Reached when the slot is not found or its item is hidden. The bone copy then takes
             // the pawn bone's world pose.
-            if (bone2 != null)
+            if (pawnBone != null)
             {
-                boneInfo.bone.transform.position = bone2.position;
-                boneInfo.bone.transform.rotation = bone2.rotation;
+                boneInfo.bone.transform.position = pawnBone.position;
+                boneInfo.bone.transform.rotation = pawnBone.rotation;
 
                 if (boneInfo.childWreck != null)
                 {
@@ -584,8 +584,8 @@ public class WreckSpawner : MonoBehaviour, brireto.ISerializable
                     {
                         if (pawn.ragDoll && pawn.ragDoll.isEnabled)
                         {
-                            int num2 = wreck.rigidBodies.Length;
-                            for (int j = 0; j < num2; j++)
+                            int bodyCount = wreck.rigidBodies.Length;
+                            for (int j = 0; j < bodyCount; j++)
                             {
                                 var rb = wreck.rigidBodies[j];
                                 if (rb == null)
@@ -598,8 +598,8 @@ public class WreckSpawner : MonoBehaviour, brireto.ISerializable
                         }
                         else if (damager != null)
                         {
-                            int num2 = wreck.rigidBodies.Length;
-                            for (int j = 0; j < num2; j++)
+                            int bodyCount = wreck.rigidBodies.Length;
+                            for (int j = 0; j < bodyCount; j++)
                             {
                                 var rb = wreck.rigidBodies[j];
                                 if (rb == null)
@@ -619,8 +619,8 @@ public class WreckSpawner : MonoBehaviour, brireto.ISerializable
     void OnSkeletonWreckRemovedFromScene(Wreck wreck)
     {
         // Only the first entry holding this wreck is handled.
-        int num = attachToBones.Count;
-        for (int i = 0; i < num; i++)
+        int boneCount = attachToBones.Count;
+        for (int i = 0; i < boneCount; i++)
         {
             AttachBone boneInfo = attachToBones[i];
             if (boneInfo != null && boneInfo.childWreck == wreck)

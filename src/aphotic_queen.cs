@@ -55,14 +55,14 @@ public class aphotic_queen : ActorScript  {
 
 		ObjectAnimator[] anims = ((Component)Script.getHelper("web_cs")).GetComponentsInChildren<ObjectAnimator>();
 
-		int num = 0;
+		int animIndex = 0;
 
 		// An empty child list plays no animation and raises no error.
-		while (num < anims.Length)
+		while (animIndex < anims.Length)
 		{
-			anims[num].PlayAnimation("open");
+			anims[animIndex].PlayAnimation("open");
 
-			num++;
+			animIndex++;
 		}
 
 		MusicPlayer.Play("common");

@@ -119,21 +119,21 @@ public class ironclad_bone_armor_skill : SkillScript {
 
   private Vector3 GetStepPointInCircleHorizontal(Vector3 center, float radius, int projectilesCount, int projectileIndex)
   {
-    const int i2 = 1;
+    const int firstSlotDegrees = 1;
 
     // Spacing uses integer degrees; with 3 charges it is 360/3 + 1 = 121, so the slots sit at 1,
     // 122 and 243 degrees.
-    int num = 360 / projectilesCount + 1;
-    int num2 = num * projectileIndex + i2;
+    int slotSpacing = 360 / projectilesCount + 1;
+    int angleDegrees = slotSpacing * projectileIndex + firstSlotDegrees;
 
     // The timer is cut to whole degrees before it is added, so the orbit advances in one-degree
     // steps.
-    num2 += (int)_timer;
+    angleDegrees += (int)_timer;
 
     Vector3 result = default(Vector3);
-    result.x = center.x + radius * Mathf.Cos((float)num2 * 0.017453292f);
+    result.x = center.x + radius * Mathf.Cos((float)angleDegrees * 0.017453292f);
     result.y = center.y;
-    result.z = center.z + radius * Mathf.Sin((float)num2 * 0.017453292f);
+    result.z = center.z + radius * Mathf.Sin((float)angleDegrees * 0.017453292f);
     return result;
   }
 
