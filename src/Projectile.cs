@@ -377,7 +377,7 @@ public abstract class Projectile : MonoBehaviour
 		{
 			foreach (KeyValuePair<TrailRenderer, TrailInfo> trailEntry in m_trailInfo)
 			{
-				if ((UnityEngine.Object)trailEntry.Key != (UnityEngine.Object)null)
+				if (trailEntry.Key != null)
 				{
 					trailEntry.Key.time = trailEntry.Value.time;
 				}
@@ -458,7 +458,7 @@ public abstract class Projectile : MonoBehaviour
 					}
 					// Keeps dealing hits while hovering, but only in sphere-distance mode without
 					// a collider.
-					if (!hitOnlyOnEnd && m_sphere == (UnityEngine.Object)null)
+					if (!hitOnlyOnEnd && m_sphere == null)
 					{
 						ProcessSphericalCollisions();
 					}
@@ -805,7 +805,7 @@ public abstract class Projectile : MonoBehaviour
 		}
 		toCaster.Normalize();
 		base.transform.forward = toCaster;
-		if (!hitOnlyOnEnd && m_sphere == (UnityEngine.Object)null && hitWhileReturning)
+		if (!hitOnlyOnEnd && m_sphere == null && hitWhileReturning)
 		{
 			ProcessSphericalCollisions();
 		}
@@ -873,7 +873,7 @@ public abstract class Projectile : MonoBehaviour
 		{
             // When restricted to the assigned target, other objects on the target mask are ignored
             // completely. They are not passed on to physics either.
-            if (hitOnlyTarget && (UnityEngine.Object)go.transform != (UnityEngine.Object)target) {
+            if (hitOnlyTarget && go.transform != target) {
                 return;
             }
 
@@ -1095,7 +1095,7 @@ public abstract class Projectile : MonoBehaviour
 	{
 		if (!(rb == null))
 		{
-			float sphereRadius = (!(m_sphere != (UnityEngine.Object)null)) ? 0f : GetComponent<SphereCollider>().radius;
+			float sphereRadius = (!(m_sphere != null)) ? 0f : GetComponent<SphereCollider>().radius;
 			// The push radius is at least the full radius the sphere can grow to over its
 			// lifetime. For example, radius 1 plus 2 per second over 3 seconds gives 7, unless
 			// explosionRadius is larger.
@@ -1109,7 +1109,7 @@ public abstract class Projectile : MonoBehaviour
 		float waitTime = 0f;
 		foreach (TrailRenderer trail in m_trails)
 		{
-			if ((bool)(UnityEngine.Object)trail && trail.enabled)
+			if ((bool)trail && trail.enabled)
 			{
 				waitTime = Mathf.Max(trail.time, waitTime);
 			}
@@ -1128,7 +1128,7 @@ public abstract class Projectile : MonoBehaviour
 			{
 				foreach (KeyValuePair<TrailRenderer, TrailInfo> trailEntry in m_trailInfo)
 				{
-					if ((UnityEngine.Object)trailEntry.Key != (UnityEngine.Object)null)
+					if (trailEntry.Key != null)
 					{
 						trailEntry.Key.time = trailEntry.Value.time * waitFactor;
 					}
