@@ -302,8 +302,8 @@ public abstract class IItem : UniqueMonoBehaviour, brireto.IPickable
     private Component CopyComponent(Component original, GameObject destination)
     {
         System.Type type = original.GetType();
-        var dst = (RPGEffect)destination.AddComponent<RPGEffect>() as RPGEffect;
-        RPGEffect currentRpgEffect = original.GetComponent<RPGEffect>() as RPGEffect;
+        var dst = destination.AddComponent<RPGEffect>();
+        RPGEffect currentRpgEffect = original.GetComponent<RPGEffect>();
 
         for (int i = 0; i < currentRpgEffect.attributes.Count; i++)
         {
@@ -320,7 +320,7 @@ public abstract class IItem : UniqueMonoBehaviour, brireto.IPickable
                 field.SetValue(dst, field.GetValue(original));
             }
         }
-        return dst as Component;
+        return dst;
     }
 
     protected uint m_count = 1;

@@ -1214,7 +1214,7 @@ public class InfobarController : MonoBehaviour
             // 1 get all cache
             foreach (KeyValuePair<IItem, CachedItem> pair in m_cachedItems)
             {
-                if ((Object)pair.Key != null)
+                if (pair.Key != null)
                     m_cachedToRemoveItems.Add(pair.Value);
             }
 
@@ -1230,7 +1230,7 @@ public class InfobarController : MonoBehaviour
                 
                 strCount = string.Empty;
 
-                itemRecource = ((Component)item).GetComponent<ItemResource>();
+                itemRecource = item.GetComponent<ItemResource>();
                 // A count is shown only for stacks larger than one, for example "3 Arrow".
                 if (itemRecource && itemRecource.count > 1)
                     strCount = "" + itemRecource.count + " ";
@@ -1247,7 +1247,7 @@ public class InfobarController : MonoBehaviour
             // 2 get non-cecked and hide
             for (int i = 0; i < m_cachedToRemoveItems.Count; i++)
             {
-                HideName(((Component)m_cachedToRemoveItems[i].item).gameObject);
+                HideName(m_cachedToRemoveItems[i].item.gameObject);
                 m_cachedItems.Remove(m_cachedToRemoveItems[i].item);
             }
             m_cachedToRemoveItems.Clear();
@@ -1256,8 +1256,8 @@ public class InfobarController : MonoBehaviour
         {
             foreach (KeyValuePair<IItem, CachedItem> pair in m_cachedItems)
             {
-                if ((Object)pair.Key != null)
-                    HideName(((Component)pair.Key).gameObject);
+                if (pair.Key != null)
+                    HideName(pair.Key.gameObject);
             }
             m_cachedItems.Clear();
             HideAllActiveNames();

@@ -115,7 +115,7 @@ public abstract class ObjectScript : MonoBehaviour, brireto.ISerializable
 
     public virtual bool Deserialize(ref SaveList data)
     {
-        SerializationStorage ss = (SerializationStorage)Serialization.Deserialize<SerializationStorage>(ref data);
+        SerializationStorage ss = Serialization.Deserialize<SerializationStorage>(ref data);
         // A null result leaves the fields unchanged and reports failure.
         if (ss != null)
         {

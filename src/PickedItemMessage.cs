@@ -156,7 +156,7 @@ public class PickedItemMessage : MonoBehaviour
 				case Item.ItemType.NOTE:
 					GuiMain.Instance.SetBooksEnable(true);
 					if(GuiMain.Instance.books)
-						GuiMain.Instance.books.FindAndSelectBookByNameId(((Object)item).name, true);
+						GuiMain.Instance.books.FindAndSelectBookByNameId(item.name, true);
 					break;
 
 				default:

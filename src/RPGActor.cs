@@ -5339,7 +5339,7 @@ public abstract class RPGActor : Actor
             {
                 if (sz >= array.Length)
                     break;
-                var player = Game.players[i] as PawnController;
+                var player = Game.players[i];
                 array[sz++] = player;
             }
         }

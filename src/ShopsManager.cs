@@ -60,10 +60,10 @@ public class ShopsManager : MonoBehaviour, brireto.ISerializable {
 	public void AddItemToBuyback(Shop shop, IItem item, int count) {
 		if (shop.buybackItems.ContainsKey (item)) {
 			shop.buybackItems[item] += count;
-			shop.savedBuybackItems[((Component)item).gameObject.name] += count;
+			shop.savedBuybackItems[item.gameObject.name] += count;
 		} else if (!shop.buybackItems.ContainsKey (item)) {
 			shop.buybackItems.Add (item, count);
-			shop.savedBuybackItems.Add (((Component)item).gameObject.name, count);
+			shop.savedBuybackItems.Add (item.gameObject.name, count);
 		}
 	}
 
@@ -87,21 +87,21 @@ public class ShopsManager : MonoBehaviour, brireto.ISerializable {
 		if (GuiMain.Instance.shopBuy.buyback) { // buy item from buyback
 			if (shop.buybackItems.ContainsKey (item)) {
 				shop.buybackItems[item] -= count;
-				shop.savedBuybackItems[((Component)item).gameObject.name] -= count;
+				shop.savedBuybackItems[item.gameObject.name] -= count;
 				// Entries reaching zero or below are removed from both the live and saved
 				// dictionaries together.
 				if (shop.buybackItems[item] <= 0) {
 					shop.buybackItems.Remove(item);
-					shop.savedBuybackItems.Remove(((Component)item).gameObject.name);
+					shop.savedBuybackItems.Remove(item.gameObject.name);
 				}
 			}
 		} else {
 			if (shop.items.ContainsKey (item)) { // buy item from shop
 				shop.items[item] -= count;
-				shop.savedItems[((Component)item).gameObject.name] -= count;
+				shop.savedItems[item.gameObject.name] -= count;
 				if (shop.items[item] <= 0) {
 					shop.items.Remove(item);
-					shop.savedItems.Remove(((Component)item).gameObject.name);
+					shop.savedItems.Remove(item.gameObject.name);
 				}
 			}
 		}
@@ -245,7 +245,7 @@ public class ShopsManager : MonoBehaviour, brireto.ISerializable {
 		// Unknown names are skipped, so stale saves drop missing items.
 		IItem item = Items.Instance.GetIItem(itemName);
 
-		if ((Object)item == null) {
+		if (item == null) {
 			return;
 		}
 
@@ -272,7 +272,7 @@ public class ShopsManager : MonoBehaviour, brireto.ISerializable {
 	/// </summary>
 	void AddItemToBuyback(Shop shop, string itemName, int count) {
 		IItem item = Items.Instance.GetIItem(itemName);
-		if ((Object)item == null) {
+		if (item == null) {
 			return;
 		}
 		item.count = (uint)count;
