@@ -108,9 +108,9 @@ public class PlayRDQSounds : MonoBehaviour
 		// Angles 0 to 360 inclusive in whole degrees.
 		int angle = Random.Range (0, 361);
 		Vector3 pointInCircle = new Vector3 ();
-		pointInCircle.x = (float)(center.x + radius * Mathf.Cos (angle * Mathf.Deg2Rad));
+		pointInCircle.x = center.x + radius * Mathf.Cos (angle * Mathf.Deg2Rad);
 		pointInCircle.y = center.y;
-		pointInCircle.z = (float)(center.z + radius * Mathf.Sin (angle * Mathf.Deg2Rad));
+		pointInCircle.z = center.z + radius * Mathf.Sin (angle * Mathf.Deg2Rad);
 		return (pointInCircle);
 	}
 }

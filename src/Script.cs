@@ -707,7 +707,7 @@ public static class Script
                 // Forced destroyable first, so Kill also works on objects that were set
                 // indestructible.
                 o.destroyable = true;
-                o.Kill((DamageConfig)null);
+                o.Kill(null);
             }
         }
 
@@ -1753,7 +1753,7 @@ public static class Script
 
             Projectile spawned = LeanPool.Spawn(prefab,
                                 from.transform.position,
-                                Quaternion.identity) as Projectile;
+                                Quaternion.identity);
             spawned.name = string.Format("Projectile (script) - ({0} -> {1})", fromHelper, toHelper);
 
             spawned.target = to.transform;
@@ -1783,7 +1783,7 @@ public static class Script
 
             Projectile spawned = LeanPool.Spawn(prefab,
                               from.GetBodyMarker(Actor.BodyMarker.BodyCenter).position,
-                              Quaternion.identity) as Projectile;
+                              Quaternion.identity);
             spawned.name = string.Format("Projectile (script) - ({0} -> {1})", fromActor, toHelper);
             spawned.target = to.transform;
             spawned.targetPosition = to.transform.position;
@@ -1809,7 +1809,7 @@ public static class Script
 
             Projectile spawned = LeanPool.Spawn(prefab,
                               from.GetBodyMarker(Actor.BodyMarker.BodyCenter).position,
-                              Quaternion.identity) as Projectile;
+                              Quaternion.identity);
             spawned.name = string.Format("Projectile (script) - ({0} -> {1})", fromActor, toHelper);
             spawned.target = toHelper.transform;
             spawned.targetPosition = toHelper.transform.position;
@@ -1838,7 +1838,7 @@ public static class Script
 
             Projectile spawned = LeanPool.Spawn(prefab,
                               from.GetBodyMarker(throwSource).position,
-                              Quaternion.identity) as Projectile;
+                              Quaternion.identity);
             spawned.name = string.Format("Projectile (script) - ({0} -> {1})", fromActor, toHelper);
             spawned.target = to.transform;
             spawned.targetPosition = to.transform.position;
@@ -1865,7 +1865,7 @@ public static class Script
 
             Projectile spawned = LeanPool.Spawn(prefab,
                               from.GetBodyMarker(Actor.BodyMarker.BodyCenter).position,
-                              Quaternion.identity) as Projectile;
+                              Quaternion.identity);
             spawned.name = string.Format("Projectile (script) - ({0} -> {1})", fromActor, toActor);
             // The target is the body-centre marker, so the projectile aims at the torso rather
             // than the feet.
@@ -2155,7 +2155,7 @@ public static class Script
 
         public static void kill(Actor pawn)
         {
-            pawn.Kill((DamageConfig)null);
+            pawn.Kill(null);
         }
 
         public static void playCustomIdleAnimation(string actor, int idleAnimIdx)

@@ -119,7 +119,7 @@ public class VisualLevel : MonoBehaviour
 				}
 			}
 		}
-		else if (moveIn && (double)m_timerToFadeIn > 1.0)
+		else if (moveIn && m_timerToFadeIn > 1.0)
 		{
 			float maxDistanceDelta = 2f * Time.deltaTime;
 			base.transform.localPosition = Vector3.MoveTowards(base.transform.localPosition, m_startPosition, maxDistanceDelta);

@@ -53,7 +53,7 @@ public class aphotic_queen : ActorScript  {
 		
 		ShadowNetwork.SendEvent(ShadowNetwork.EventType.ARACHNOPHOBIA, NetworkManager.EventValueOp.Add);
 
-		ObjectAnimator[] anims = ((Component)Script.getHelper("web_cs")).GetComponentsInChildren<ObjectAnimator>();
+		ObjectAnimator[] anims = Script.getHelper("web_cs").GetComponentsInChildren<ObjectAnimator>();
 
 		int animIndex = 0;
 

@@ -79,7 +79,7 @@ public class barrier_generator : ObjectScript
         // Player hits only trigger a bark; the player cannot destroy the generator.
         if (damager.GetComponent<PlayerController>() != null)
         {
-            Script.showBark((Actor)Game.player, 12720, 2f, false, false, VoiceoverManager.Priority.High, null, true, true);
+            Script.showBark(Game.player, 12720, 2f, false, false, VoiceoverManager.Priority.High, null, true, true);
         }
         base.OnDamageAttempt(source, damage, damager, cfg);
     }

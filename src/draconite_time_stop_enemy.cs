@@ -64,11 +64,11 @@ public class draconite_time_stop_enemy : SkillScript
             {
                 // Fade out over the last 0.25 s: with duration 5, timer 4.9 gives 1 - (0.15 /
                 // 0.25) = 0.4.
-                LorvoZa.ImageEffects.PostFX.timeStopStrength = (float)1 - ((m_timer - (duration - 0.25f)) / 0.25f);
+                LorvoZa.ImageEffects.PostFX.timeStopStrength = 1f - ((m_timer - (duration - 0.25f)) / 0.25f);
             }
             else
             {
-                LorvoZa.ImageEffects.PostFX.timeStopStrength = (float)1;
+                LorvoZa.ImageEffects.PostFX.timeStopStrength = 1f;
             }
 
             if (m_timer < 1.25f)
@@ -78,7 +78,7 @@ public class draconite_time_stop_enemy : SkillScript
             }
             else
             {
-                LorvoZa.ImageEffects.PostFX.timeStopTransitionFactor = (float)1;
+                LorvoZa.ImageEffects.PostFX.timeStopTransitionFactor = 1f;
             }
         }
     }

@@ -58,7 +58,7 @@ public class hc_well : ObjectScript
                 // Integer Random.Range leaves out its upper bound, so the next bark comes 15 to 29
                 // coins later. At 20 coins, it comes between 35 and 49.
                 m_nextBarkCoins = m_coins + (uint)Random.Range(15, 30);
-                Script.showBark(m_object as Actor, 15408, 2.0f, false, false, VoiceoverManager.Priority.Low);
+                Script.showBark(m_object, 15408, 2.0f, false, false, VoiceoverManager.Priority.Low);
             }
 
             // A drop sound that is still playing is not restarted.

@@ -93,7 +93,7 @@ public class object_summoner : ObjectScript
 
         // Disabling happens after the loop so every entry still uses this object's position.
         if (disableObjectOnSpawn)
-            Script.actor.enableActor(false, (Actor)m_object);
+            Script.actor.enableActor(false, m_object);
     }
 
     /// <summary>

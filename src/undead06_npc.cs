@@ -10,7 +10,7 @@ public class undead06_npc : ActorScript
     {
         if( !ScriptShadows.is_dreamworld() )
         {
-            ScriptShadows.add_popup(2424,2f,(Actor)m_actor,VoiceoverManager.Priority.High);
+            ScriptShadows.add_popup(2424,2f,m_actor,VoiceoverManager.Priority.High);
         }
         else
         {

@@ -196,7 +196,7 @@ public class wasp_parazite_skill : SkillScript
 
     private void _SpawnProjectile(GameObject pgo, float distance, Vector3 dir, Vector3 pos, Quaternion rotation, Actor caster, Transform target, int projectileIndex = -1, int projectilesCount = -1, bool registerOnHit = false)
 	{
-        GameObject goProj = (GameObject)Lean.LeanPool.Spawn(pgo, pos, rotation);
+        GameObject goProj = Lean.LeanPool.Spawn(pgo, pos, rotation);
 
         goProj.name = string.Format("BoltProjectile ({0}) [by: {1}] [to: {2}]", pgo.name, caster ? caster.name : "<no caster>", target ? target.name : "<no target>");
 
