@@ -307,7 +307,7 @@ namespace FullSerializer
             }
             if (type.IsPrimitive)
             {
-                object number = data.Type == fsDataType.Double ? (object)Math.Round(data.AsDouble) : Scalar(data);
+                object number = data.Type == fsDataType.Double ? Math.Round(data.AsDouble) : Scalar(data);
                 return Convert.ChangeType(number, type, CultureInfo.InvariantCulture);
             }
             if (type == typeof(DateTime))

@@ -154,7 +154,7 @@ namespace UnityEngine
         {
             Object asset;
             if (s_Loaded.TryGetValue(rel, out asset) && !asset.m_Destroyed) return asset;
-            GameObject template = new GameObject(Path.GetFileName(rel), typeof(Transform), (SceneData)null);
+            GameObject template = new GameObject(Path.GetFileName(rel), typeof(Transform), null);
             template.m_Builder = builder;
             s_Loaded[rel] = template;
             return template;

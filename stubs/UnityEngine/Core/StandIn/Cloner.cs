@@ -105,7 +105,7 @@ namespace UnityEngine.StandIn
             }
             foreach (Transform child in st.m_Children)
             {
-                GameObject cc = CreateShell(child.m_GameObject, (SceneData)null, map, pairs);
+                GameObject cc = CreateShell(child.m_GameObject, null, map, pairs);
                 cc.m_Transform.m_Parent = t;
                 t.m_Children.Add(cc.m_Transform);
             }

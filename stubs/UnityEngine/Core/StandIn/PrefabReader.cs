@@ -36,7 +36,7 @@ namespace UnityEngine.StandIn
         {
             JsonElement v;
             string name = e.TryGetProperty("name", out v) ? v.GetString() : defaultName;
-            GameObject go = new GameObject(name, typeof(Transform), (SceneData)null);
+            GameObject go = new GameObject(name, typeof(Transform), null);
             if (e.TryGetProperty("tag", out v)) go.tag = v.GetString();
             if (e.TryGetProperty("layer", out v)) go.layer = v.GetInt32();
             if (e.TryGetProperty("active", out v)) go.m_ActiveSelf = v.GetBoolean();
