@@ -155,7 +155,7 @@ public class PushableObstacle : UniqueMonoBehaviour {
                     // The roll angle is sin(distance × rotationSpeed × 2π) converted to degrees,
                     // so it stays within ±57.3° per frame. For example, a distance of 0.1 with a
                     // speed of 0.15 gives about 5.4°.
-                    rotationRoot.RotateAround(rotationRoot.position, axis, -Mathf.Sin(positionDiff.magnitude * rotationSpeed * 2 * 3.1415926535897931f) * 57.29578f);
+                    rotationRoot.RotateAround(rotationRoot.position, axis, -Mathf.Sin(positionDiff.magnitude * rotationSpeed * 2 * Mathf.PI) * Mathf.Rad2Deg);
                 }
                 break;
 

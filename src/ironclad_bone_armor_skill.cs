@@ -131,9 +131,9 @@ public class ironclad_bone_armor_skill : SkillScript {
     angleDegrees += (int)_timer;
 
     Vector3 result = default(Vector3);
-    result.x = center.x + radius * Mathf.Cos((float)angleDegrees * 0.017453292f);
+    result.x = center.x + radius * Mathf.Cos((float)angleDegrees * Mathf.Deg2Rad);
     result.y = center.y;
-    result.z = center.z + radius * Mathf.Sin((float)angleDegrees * 0.017453292f);
+    result.z = center.z + radius * Mathf.Sin((float)angleDegrees * Mathf.Deg2Rad);
     return result;
   }
 
