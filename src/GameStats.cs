@@ -733,7 +733,7 @@ public class GameStats : MonoBehaviour {
 		float tmpValue = (float)safeValue;
 		tmpValue *= Game.Instance.experienceModifier;
 
-		if ((bool)Game.dreamPlayer)
+		if (Game.dreamPlayer)
 		{
 			tmpValue *= Game.dreamPlayer.experienceMultiplier;
 		}
@@ -865,7 +865,7 @@ public class GameStats : MonoBehaviour {
 	
 	public static void SpendSkillPoint(int value)
 	{
-		if((bool)Game.player)
+		if(Game.player)
 		{
 			Game.player.skillPoints -= value;
 			
@@ -980,7 +980,7 @@ public class GameStats : MonoBehaviour {
 	{
 		get
 		{
-			if ((bool) Game.dreamPlayer)
+			if (Game.dreamPlayer)
 			{
 				m_tempItems = Game.dreamPlayer.GetInventoryBySlot(Item.Slot.Soulstone, false);
 				if (m_tempItems != null && (m_tempItems.Length > 0) && (m_tempItems[0] != null))

@@ -41,7 +41,7 @@ public sealed class GamepadPlayerInput : PlayerInput
 
 	public override bool PreCast(ActiveRPGSkill skill, GameObject target)
 	{
-		if ((bool)skill)
+		if (skill)
 		{
 			m_player.EnqueueCast(target, skill, null);
 			return true;
@@ -147,7 +147,7 @@ public sealed class GamepadPlayerInput : PlayerInput
 			m_player.ResetAnimatorTrigger("stop_attack");
 			// NPCs and objects that cannot be destroyed are interacted with instead of attacked.
 			// An open message box turns this back into an attack.
-			bool interactInstead = (bool)m_player.target && (m_player.target.type == Actor.ActorType.NPC || (m_player.target is ObjectController && !(m_player.target as ObjectController).destroyable));
+			bool interactInstead = m_player.target && (m_player.target.type == Actor.ActorType.NPC || (m_player.target is ObjectController && !(m_player.target as ObjectController).destroyable));
 			if (MessageBox.visible)
 			{
 				interactInstead = false;
@@ -207,7 +207,7 @@ public sealed class GamepadPlayerInput : PlayerInput
 
 	private float InteractRangeForPrioObjectMax(Actor a)
 	{
-		if ((bool)a.objController)
+		if (a.objController)
 		{
 			return (a.objController.destroyable ? m_player.attackRange : m_player.interactRange) + a.objController.interactRangeBonus;
 		}

@@ -90,7 +90,7 @@ public class GameplayOptions : MonoBehaviour
 		VikingSerialization.currentProfile.settings.hpBarEnabled = hpBarEnabled;
 		// Turning bars off also hides the ones already shown; turning them on leaves them to
 		// appear on their own.
-		if (!hpBarEnabled && (bool)InfobarController.Instance)
+		if (!hpBarEnabled && InfobarController.Instance)
 		{
 			InfobarController.Instance.HideAllOverHeadBars();
 		}
@@ -107,11 +107,11 @@ public class GameplayOptions : MonoBehaviour
 		helmDisplayEnabled = !helmDisplayEnabled;
 		VikingSerialization.currentProfile.settings.helmDisplayEnabled = helmDisplayEnabled;
 		PlayerController playerController = null;
-		if ((bool)Game.Instance)
+		if (Game.Instance)
 		{
 			playerController = Game.player;
 		}
-		if ((bool)playerController)
+		if (playerController)
 		{
 			if (helmDisplayEnabled)
 			{
@@ -135,7 +135,7 @@ public class GameplayOptions : MonoBehaviour
 		swapMouseButtonsEnabled = !swapMouseButtonsEnabled;
 		// Only mouse input has a button swap; with another input type only the stored setting
 		// changes.
-		if ((bool)Game.Instance && (bool)Game.player && Game.player.input is MousePlayerInput)
+		if (Game.Instance && Game.player && Game.player.input is MousePlayerInput)
 		{
 			(Game.player.input as MousePlayerInput).swapMouseButtons = swapMouseButtonsEnabled;
 		}

@@ -62,7 +62,7 @@ public class GuiBossBar : MonoBehaviour
 	{
 		// Nothing updates until bossLifeBar has an actor. A bar that has never been targeted keeps
 		// the text from its last state.
-		if ((bool)guiLifeText && (bool)bossLifeBar.actor)
+		if (guiLifeText && bossLifeBar.actor)
 		{
 			// The HP text shows when the console flag is on, or when the loaded profile enables HP
 			// bars. If no save data is loaded, only the console flag counts.
@@ -74,7 +74,7 @@ public class GuiBossBar : MonoBehaviour
 			{
 				guiLifeText.gameObject.SetActive(false);
 			}
-			if ((bool)bossShieldBar && (bool)bossShieldBar.actor && bossShieldBar.actor.isShieldActive)
+			if (bossShieldBar && bossShieldBar.actor && bossShieldBar.actor.isShieldActive)
 			{
 				if (!shieldIcon.enabled)
 				{
@@ -92,7 +92,7 @@ public class GuiBossBar : MonoBehaviour
 				}
 				// Shield numbers take priority over the hit counter, which in turn takes priority
 				// over life numbers.
-				if ((bool)m_actorHitCounter)
+				if (m_actorHitCounter)
 				{
 					guiLifeText.text = $"{m_actorHitCounter.CurrentLimit()}/{m_actorHitCounter.limits.Length}";
 				}
@@ -240,7 +240,7 @@ public class GuiBossBar : MonoBehaviour
 		// The selection is cleared even when the GameObject check fails, so a later SetActor with
 		// the same actor is not skipped.
 		m_lastSelectActor = null;
-		if ((bool)gameObject)
+		if (gameObject)
 		{
 			gameObject.SetActive(false);
 		}

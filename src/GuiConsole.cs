@@ -1627,7 +1627,7 @@ public partial class GuiConsole : MonoBehaviour
                 
                 // Cleans up the minimap debug markers only when turning off, and only if the
                 // minimap exists.
-                if ((!debugEnemies) && ((bool)MiniMapConroller.Instance))
+                if ((!debugEnemies) && (MiniMapConroller.Instance))
                 {
                     MiniMapConroller.Instance.ClearDebugActor();
                 }

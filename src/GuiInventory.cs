@@ -414,7 +414,7 @@ public class GuiInventory : MonoBehaviour {
 		
 		if (Game.player.HasJunkItems ()) {
 			MessageBox.Show (string.Format (GFLanguageManager.GetTextValue(textKey)), MessageBox.Style.YesNo, delegate (MessageBox.DialogResult result) {
-				if ((bool)result){
+				if (result){
 					GuiMain.Instance.shopSell.SellJunkItemsAndRefresh();
 				}
 			});
@@ -1388,7 +1388,7 @@ public class GuiInventory : MonoBehaviour {
 					// Everything inside this callback runs only after the player confirms, so the
 					// price and rune captured here are the values at the moment the dialog opened.
 					MessageBox.Show(textPurchase, MessageBox.Style.YesNo, delegate(MessageBox.DialogResult result) {
-						if((bool)result){
+						if(result){
 							
 							GuiAudio.PlaySFX(GuiAudio.SFX.SFX_ENCHANTMENT_PROCESS);
 

@@ -83,7 +83,7 @@ public class GuiLife : MonoBehaviour
 	{
 		m_progress = GetComponent<Image>();
 		m_compareTrashHold = 1f;
-		if ((bool)actor && (bool)actor.GetComponent<HitCountLimiter>())
+		if (actor && actor.GetComponent<HitCountLimiter>())
 		{
 			m_compareTrashHold = 0f;
 			Reset();
@@ -103,7 +103,7 @@ public class GuiLife : MonoBehaviour
 			Utils.Assert(actor, "No player found in the scene needed for GuiLife script. Define it manually!");
 			Game.playerChanged += _PlayerSwitchListener;
 		}
-		if ((bool)m_backgroundProgress)
+		if (m_backgroundProgress)
 		{
 			m_backgroundProgress.gameObject.SetActive(true);
 		}
@@ -212,7 +212,7 @@ public class GuiLife : MonoBehaviour
 						m_progress.fillAmount = actor.life / actor.maximumLife;
 					}
 					m_oldValueMax = actor.maximumLife;
-					if ((bool)m_backgroundProgress && m_progress.fillAmount < m_backgroundProgress.fillAmount)
+					if (m_backgroundProgress && m_progress.fillAmount < m_backgroundProgress.fillAmount)
 					{
 						// On death the lag is skipped and the background empties at once.
 						if (actor.life == 0f)
@@ -222,7 +222,7 @@ public class GuiLife : MonoBehaviour
 						}
 						m_backgroundProgress.fillAmount -= m_speedFactor * speedDecrease * Time.deltaTime;
 					}
-					else if ((bool)m_backgroundProgress)
+					else if (m_backgroundProgress)
 					{
 						// The animation ends when the front bar has caught up, reached in either
 						// direction.
@@ -239,11 +239,11 @@ public class GuiLife : MonoBehaviour
 					}
 					m_backgroundProgress.fillAmount = actor.life / actor.maximumLife;
 					m_oldValueMax = actor.maximumLife;
-					if ((bool)m_backgroundProgress && m_backgroundProgress.fillAmount > m_progress.fillAmount)
+					if (m_backgroundProgress && m_backgroundProgress.fillAmount > m_progress.fillAmount)
 					{
 						m_progress.fillAmount += m_speedFactor * speedDecrease * Time.deltaTime;
 					}
-					else if ((bool)m_backgroundProgress)
+					else if (m_backgroundProgress)
 					{
 						m_bProgressActive = false;
 					}
@@ -266,7 +266,7 @@ public class GuiLife : MonoBehaviour
 			// threshold.
 			if (!Utils.CompareFloat(m_oldValue, rpgActor.mana, m_compareTrashHold) || (rpgActor.mana == 0f && m_oldValue != 0f))
 			{
-				if ((bool)rpgActor)
+				if (rpgActor)
 				{
 					m_progress.fillAmount = rpgActor.mana / rpgActor.maximumMana;
 				}
@@ -313,7 +313,7 @@ public class GuiLife : MonoBehaviour
 		case ProgressType.Experience:
 		{
 			RPGActor rpgActor = actor.GetComponent<RPGActor>();
-			if ((bool)rpgActor)
+			if (rpgActor)
 			{
 				int level = rpgActor.level;
 				ulong experience = rpgActor.experience;
@@ -326,7 +326,7 @@ public class GuiLife : MonoBehaviour
 					experience -= actorLevelExperience;
 					nextThreshold -= actorLevelExperience;
 				}
-				if ((bool)rpgActor)
+				if (rpgActor)
 				{
 					m_progress.fillAmount = (float)experience / (float)nextThreshold;
 				}
@@ -362,11 +362,11 @@ public class GuiLife : MonoBehaviour
 			// starts again from the full current value.
 			if (!actor.isShieldActive)
 			{
-				if ((bool)m_progress)
+				if (m_progress)
 				{
 					m_progress.fillAmount = 0f;
 				}
-				if ((bool)m_backgroundProgress)
+				if (m_backgroundProgress)
 				{
 					m_backgroundProgress.fillAmount = 0f;
 				}
@@ -377,11 +377,11 @@ public class GuiLife : MonoBehaviour
 			// On activation both bars snap to the shield value so no animation plays from zero.
 			if (!m_wasShieldActive)
 			{
-				if ((bool)m_progress)
+				if (m_progress)
 				{
 					m_progress.fillAmount = actor.shield / actor.maximumShield;
 				}
-				if ((bool)m_backgroundProgress)
+				if (m_backgroundProgress)
 				{
 					m_backgroundProgress.fillAmount = actor.shield / actor.maximumShield;
 				}
@@ -448,7 +448,7 @@ public class GuiLife : MonoBehaviour
 						m_progress.fillAmount = actor.shield / actor.maximumShield;
 					}
 					m_oldValueMax = actor.maximumShield;
-					if ((bool)m_backgroundProgress && m_progress.fillAmount < m_backgroundProgress.fillAmount)
+					if (m_backgroundProgress && m_progress.fillAmount < m_backgroundProgress.fillAmount)
 					{
 						if (actor.shield == 0f)
 						{
@@ -457,7 +457,7 @@ public class GuiLife : MonoBehaviour
 						}
 						m_backgroundProgress.fillAmount -= m_speedFactor * speedDecrease * Time.deltaTime;
 					}
-					else if ((bool)m_backgroundProgress)
+					else if (m_backgroundProgress)
 					{
 						m_bProgressActive = false;
 					}
@@ -471,11 +471,11 @@ public class GuiLife : MonoBehaviour
 					}
 					m_backgroundProgress.fillAmount = actor.shield / actor.maximumShield;
 					m_oldValueMax = actor.maximumShield;
-					if ((bool)m_backgroundProgress && m_backgroundProgress.fillAmount > m_progress.fillAmount)
+					if (m_backgroundProgress && m_backgroundProgress.fillAmount > m_progress.fillAmount)
 					{
 						m_progress.fillAmount += m_speedFactor * speedDecrease * Time.deltaTime;
 					}
-					else if ((bool)m_backgroundProgress)
+					else if (m_backgroundProgress)
 					{
 						m_bProgressActive = false;
 					}
@@ -499,7 +499,7 @@ public class GuiLife : MonoBehaviour
 	/// </summary>
 	private void OnEnable()
 	{
-		if ((bool)m_backgroundProgress)
+		if (m_backgroundProgress)
 		{
 			m_backgroundProgress.gameObject.SetActive(true);
 		}
@@ -507,7 +507,7 @@ public class GuiLife : MonoBehaviour
 
 	private void OnDisable()
 	{
-		if ((bool)m_backgroundProgress)
+		if (m_backgroundProgress)
 		{
 			m_backgroundProgress.gameObject.SetActive(false);
 		}
@@ -549,7 +549,7 @@ public class GuiLife : MonoBehaviour
 	/// </summary>
 	public void SetProgress(Sprite img)
 	{
-		if ((bool)m_progress)
+		if (m_progress)
 		{
 			m_progress.sprite = img;
 			m_defaultImage = m_progress.sprite;
@@ -558,7 +558,7 @@ public class GuiLife : MonoBehaviour
 
 	public void SetBackgroundProgress(Sprite img)
 	{
-		if ((bool)m_backgroundProgress)
+		if (m_backgroundProgress)
 		{
 			m_backgroundProgress.sprite = img;
 		}
@@ -570,12 +570,12 @@ public class GuiLife : MonoBehaviour
 	/// </summary>
 	public void Reset(float defaultNoActorProgress = 1f, float defaultNoActorLifeValue = 1f)
 	{
-		if ((bool)m_progress)
+		if (m_progress)
 		{
 			if (actor == null)
 			{
 				m_progress.fillAmount = defaultNoActorProgress;
-				if ((bool)m_backgroundProgress)
+				if (m_backgroundProgress)
 				{
 					m_backgroundProgress.fillAmount = 1f;
 				}
@@ -583,7 +583,7 @@ public class GuiLife : MonoBehaviour
 			else
 			{
 				m_progress.fillAmount = actor.life / actor.maximumLife;
-				if ((bool)m_backgroundProgress)
+				if (m_backgroundProgress)
 				{
 					m_backgroundProgress.fillAmount = m_progress.fillAmount;
 				}
@@ -624,7 +624,7 @@ public class GuiLife : MonoBehaviour
 		{
 			m_imagePool.Parent.gameObject.SetActive(false);
 		}
-		if ((bool)m_progress && (bool)m_backgroundProgress)
+		if (m_progress && m_backgroundProgress)
 		{
 			m_progress.fillAmount = GameStats.soulsCharges / (float)GameStats.maxSoulCharges;
 			m_backgroundProgress.fillAmount = m_progress.fillAmount + 1f / (float)GameStats.maxSoulCharges * GameStats.soulsProgress;
@@ -646,7 +646,7 @@ public class GuiLife : MonoBehaviour
 		{
 			this.actor = actor;
 			m_compareTrashHold = 1f;
-			if ((bool)actor && (bool)actor.GetComponent<HitCountLimiter>())
+			if (actor && actor.GetComponent<HitCountLimiter>())
 			{
 				m_compareTrashHold = 0f;
 			}

@@ -14,7 +14,7 @@ public class GuiRunesScroller : AScroller
 
 	private void Start()
 	{
-		if ((bool)emptyText)
+		if (emptyText)
 		{
 			emptyText.text = GFLanguageManager.GetText(202833);
 		}
@@ -23,7 +23,7 @@ public class GuiRunesScroller : AScroller
 	protected override void OnEnable()
 	{
 		base.OnEnable();
-		if ((bool)emptyText)
+		if (emptyText)
 		{
 			// Turned on here, then RefreshEmptyText hides it again if there are elements.
 			emptyText.gameObject.SetActive(true);
@@ -34,7 +34,7 @@ public class GuiRunesScroller : AScroller
 	protected override void OnDisable()
 	{
 		base.OnDisable();
-		if ((bool)emptyText)
+		if (emptyText)
 		{
 			emptyText.gameObject.SetActive(false);
 		}
@@ -60,7 +60,7 @@ public class GuiRunesScroller : AScroller
 			{
 				listedCategories.Add(runeCategory);
 				// A null item marks no category as locked.
-				bool itemContainsThisCategory = (bool)item && item.ContainsRuneCategory(runeCategory);
+				bool itemContainsThisCategory = item && item.ContainsRuneCategory(runeCategory);
 				Gem.GemType[] runeTypesInCategory = GetRuneTypesInCategory(runeCategory);
 				Gem.AsElement runeA = new Gem.AsElement(RuneManager.Instance.GetRune(runeTypesInCategory[0]), 0, itemContainsThisCategory);
 				Gem.AsElement runeB = new Gem.AsElement(RuneManager.Instance.GetRune(runeTypesInCategory[1]), 0, itemContainsThisCategory);
@@ -129,7 +129,7 @@ public class GuiRunesScroller : AScroller
 
 	private void RefreshEmptyText()
 	{
-		if ((bool)emptyText)
+		if (emptyText)
 		{
 			emptyText.gameObject.SetActive(ElementsCount == 0);
 		}

@@ -222,7 +222,7 @@ public class GuiSlots : MonoBehaviour
 		}
 		// Each reference in the chain is checked because the inventory UI may not exist when focus
 		// leaves a slot.
-		if ((bool)GuiMain.Instance && (bool)GuiMain.Instance.inventory && (bool)GuiMain.Instance.inventory.categories)
+		if (GuiMain.Instance && GuiMain.Instance.inventory && GuiMain.Instance.inventory.categories)
 		{
 			GuiMain.Instance.inventory.categories.Reset();
 		}
@@ -233,7 +233,7 @@ public class GuiSlots : MonoBehaviour
 		// Because && binds tighter than ||, an item shown in the slot is enough on its own;
 		// otherwise the player must own an item of this slot type while neither shop buy nor stash
 		// take is enabled.
-		bool ownedOrShown = item && (bool)Game.player && Game.player.CheckItemBySlotType(item.itemSlot) && (bool)GuiMain.Instance && !GuiMain.Instance.shopBuyEnabled && !GuiMain.Instance.stashTakeEnabled || (bool)item.GetItem();
+		bool ownedOrShown = item && Game.player && Game.player.CheckItemBySlotType(item.itemSlot) && GuiMain.Instance && !GuiMain.Instance.shopBuyEnabled && !GuiMain.Instance.stashTakeEnabled || item.GetItem();
 		bool inOpenShop = item && GuiMain.Instance && GuiMain.Instance.shopBuyEnabled && GuiMain.Instance.shopBuy.CheckItemExistenceBySlot(item.itemSlot);
 		bool inOpenStash = item && GuiMain.Instance && GuiMain.Instance.stashTakeEnabled && GuiMain.Instance.stashTake.CheckItemExistenceBySlot(item.itemSlot);
 		// Submit is raised only when a usable target exists: an owned or shown item, or a matching
@@ -260,7 +260,7 @@ public class GuiSlots : MonoBehaviour
 		{
 			UnityEngine.Cursor.visible = false;
 			// Clears the mouse-driven highlight before gamepad focus moves to the first slot.
-			if ((bool)lastSelectedItem)
+			if (lastSelectedItem)
 			{
 				Deselect(lastSelectedItem);
 			}
@@ -274,7 +274,7 @@ public class GuiSlots : MonoBehaviour
 
 	public void SelectFirst()
 	{
-		if (VInput.lastActiveDevice == VInput.InputDevice.Gamepad && (bool)EventSystem.current && (bool)firstSlot.gameObject && !ignoreSelectItemSlot)
+		if (VInput.lastActiveDevice == VInput.InputDevice.Gamepad && EventSystem.current && firstSlot.gameObject && !ignoreSelectItemSlot)
 		{
 			// Clearing first makes the EventSystem send Select again even when firstSlot already
 			// has focus.
@@ -291,7 +291,7 @@ public class GuiSlots : MonoBehaviour
 
 	public void RememberSelected()
 	{
-		if ((bool)EventSystem.current && (bool)EventSystem.current.currentSelectedGameObject)
+		if (EventSystem.current && EventSystem.current.currentSelectedGameObject)
 		{
 			m_rememberedSelection = EventSystem.current.currentSelectedGameObject;
 		}
@@ -303,9 +303,9 @@ public class GuiSlots : MonoBehaviour
 		{
 			return;
 		}
-		if ((bool)EventSystem.current)
+		if (EventSystem.current)
 		{
-			if ((bool)m_rememberedSelection)
+			if (m_rememberedSelection)
 			{
 				EventSystem.current.SetSelectedGameObject(null);
 				EventSystem.current.SetSelectedGameObject(m_rememberedSelection);
@@ -316,7 +316,7 @@ public class GuiSlots : MonoBehaviour
 					EventSystem.current.SetSelectedGameObject(null);
 				}
 			}
-			else if ((bool)firstSlot.gameObject)
+			else if (firstSlot.gameObject)
 			{
 				EventSystem.current.SetSelectedGameObject(null);
 				EventSystem.current.SetSelectedGameObject(firstSlot.gameObject);
@@ -356,7 +356,7 @@ public class GuiSlots : MonoBehaviour
 		Item item = SetEquippedItemBySlot(mainhand, Item.Slot.Mainhand);
 		// A two-handed weapon fills the offhand slot too, unless the player can wield heavy
 		// weapons with a shield.
-		if ((bool)item && item.isTwoHandedWeapon && !Game.player.isHeavyAndShieldWield)
+		if (item && item.isTwoHandedWeapon && !Game.player.isHeavyAndShieldWield)
 		{
 			offhand.Set(item, 0);
 		}
@@ -388,7 +388,7 @@ public class GuiSlots : MonoBehaviour
 		Item[] inventoryBySlot = Game.player.GetInventoryBySlot(slot, false);
 		for (int i = 0; i < inventoryBySlot.Length; i++)
 		{
-			if ((bool)inventoryBySlot[i] && inventoryBySlot[i].equipped)
+			if (inventoryBySlot[i] && inventoryBySlot[i].equipped)
 			{
 				return inventoryBySlot[i];
 			}
@@ -400,7 +400,7 @@ public class GuiSlots : MonoBehaviour
 	{
 		Item equippedItemBySlot = GuiSlots.GetEquippedItemBySlot(slot);
 		// Slots with no equipped item are left as ResetEquipped cleared them.
-		if ((bool)equippedItemBySlot)
+		if (equippedItemBySlot)
 		{
 			item.Set(equippedItemBySlot, 0);
 		}

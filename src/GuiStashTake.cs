@@ -91,11 +91,11 @@ public class GuiStashTake : MonoBehaviour
 			{
 				GuiMain.Instance.comparison.attributes.SetActive(false);
 			}
-			if ((bool)GuiMain.Instance.inventory)
+			if (GuiMain.Instance.inventory)
 			{
 				GuiMain.Instance.inventory.stashCapacity.gameObject.SetActive(true);
 			}
-			if ((bool)GuiSlots.Instance)
+			if (GuiSlots.Instance)
 			{
 				GuiSlots.Instance.gameObject.SetActive(true);
 				GuiSlots.Instance.SetEquippedVisible(false);
@@ -108,7 +108,7 @@ public class GuiStashTake : MonoBehaviour
 			backgroundBack.SetActive(true);
 			topBar.gameObject.SetActive(true);
 			attributes.SetActive(true);
-			if ((bool)GuiBackpack.Instance)
+			if (GuiBackpack.Instance)
 			{
 				GuiBackpack.Instance.gameObject.SetActive(false);
 			}
@@ -120,7 +120,7 @@ public class GuiStashTake : MonoBehaviour
 			InventoryHintsController.RegisterHint(InventoryHintsController.Hint.MouseLeftClick, GuiButton.ButtonAction.SelectSlot);
 			InventoryHintsController.RegisterHint(InventoryHintsController.Hint.Esc, GuiButton.ButtonAction.Close);
 			FindCameraTalk("stash");
-			if ((bool)GuiMain.Instance && (bool)GuiMain.Instance.inventory)
+			if (GuiMain.Instance && GuiMain.Instance.inventory)
 			{
 				GuiMain.Instance.inventory.topBar.FakeHideInventoryNotificators(true);
 			}
@@ -133,11 +133,11 @@ public class GuiStashTake : MonoBehaviour
 			}
 			Game.Instance.ChangeCursor(Game.CursorType.CursorNormal);
 			m_inSlot = false;
-			if ((bool)GuiBackpack.Instance && (bool)GuiMain.Instance && (bool)GuiMain.Instance.inventory)
+			if (GuiBackpack.Instance && GuiMain.Instance && GuiMain.Instance.inventory)
 			{
 				GuiMain.Instance.inventory.showUsableValue.isOn = !GuiBackpack.Instance.visibleAll;
 			}
-			if ((bool)Game.player)
+			if (Game.player)
 			{
 				Game.player.environmentLightActive = false;
 			}
@@ -152,11 +152,11 @@ public class GuiStashTake : MonoBehaviour
 			Game.playerChangedNoParam -= PlayerChanged;
 			Game.inventoryChange -= GuiBackpack.Instance.Refresh;
 			VInput.onInputDeviceChanged -= ChangeDevice;
-			if ((bool)GuiMain.Instance.inventory)
+			if (GuiMain.Instance.inventory)
 			{
 				GuiMain.Instance.inventory.stashCapacity.gameObject.SetActive(false);
 			}
-			if ((bool)GuiSlots.Instance)
+			if (GuiSlots.Instance)
 			{
 				GuiSlots.Instance.gameObject.SetActive(false);
 				GuiSlots.Instance.OnSubmitSlot = null;
@@ -168,25 +168,25 @@ public class GuiStashTake : MonoBehaviour
 			// The list is emptied so a reopened screen never shows items from the last slot before
 			// SetBackpackItems runs again.
 			m_actualShopList.Clear();
-			if ((bool)GuiBackpack.Instance)
+			if (GuiBackpack.Instance)
 			{
 				GuiBackpack.Instance.gameObject.SetActive(false);
 				GuiBackpack.Instance.OnElementClickedDelegate -= ItemClicked;
 			}
 			GuiPopUpManager.HidePopUp(0);
 			DropdownMenu.Close();
-			if ((bool)renderCameraShop)
+			if (renderCameraShop)
 			{
 				renderCameraShop.enabled = false;
 				renderCameraShop = null;
 			}
 			InventoryButtonsController.UnregisterAllButon();
 			InventoryHintsController.UnregisterAllHints();
-			if ((bool)GuiMain.Instance && (bool)GuiMain.Instance.inventory)
+			if (GuiMain.Instance && GuiMain.Instance.inventory)
 			{
 				GuiMain.Instance.inventory.topBar.FakeHideInventoryNotificators(false);
 			}
-			if ((bool)Game.player)
+			if (Game.player)
 			{
 				Game.player.environmentLightActive = true;
 			}
@@ -208,7 +208,7 @@ public class GuiStashTake : MonoBehaviour
 			}
 		}
 		GuiBackpack.Instance.RefreshThisContainer(m_actualShopList);
-		if ((bool)GuiInventory.Instance)
+		if (GuiInventory.Instance)
 		{
 			FilterOptions filterOptions = new FilterOptions();
 			// The last filter is stored so later inventory refreshes keep showing this slot in
@@ -248,7 +248,7 @@ public class GuiStashTake : MonoBehaviour
 			// Compare is offered only when comparison isn't already on and the chosen slot has an
 			// equipped item. Otherwise the menu has only Move and Destroy, so the result indexes
 			// shift: 1 means Destroy in the short menu.
-			if ((bool)GuiMain.Instance && GuiMain.Instance.comparisonEnabled == false && (bool)equippedItemBySlot)
+			if (GuiMain.Instance && GuiMain.Instance.comparisonEnabled == false && equippedItemBySlot)
 			{
 				if (DropdownMenu.Show(new List<string> { moveText, compareText, destroyText }, (Vector2)Input.mousePosition, delegate(int result)
 				{
@@ -295,7 +295,7 @@ public class GuiStashTake : MonoBehaviour
 
 	public void ChangeDevice(VInput.InputDevice newDevice)
 	{
-		if (newDevice == VInput.InputDevice.KeyboardMouse && (bool)GuiBackpack.Instance && (bool)GuiMain.Instance.inventory)
+		if (newDevice == VInput.InputDevice.KeyboardMouse && GuiBackpack.Instance && GuiMain.Instance.inventory)
 		{
 			GuiMain.Instance.inventory.showUsableValue.isOn = !GuiBackpack.Instance.visibleAll;
 		}
@@ -310,18 +310,18 @@ public class GuiStashTake : MonoBehaviour
 		// Clears pending input so the press that triggered Back isn't picked up again by the slot
 		// view.
 		VInput.ResetInput();
-		if ((bool)GuiMain.Instance && (bool)GuiMain.Instance.comparison && GuiMain.Instance.comparisonEnabled)
+		if (GuiMain.Instance && GuiMain.Instance.comparison && GuiMain.Instance.comparisonEnabled)
 		{
 			GuiMain.Instance.comparison.open = false;
 		}
 		GuiPopUpManager.ShowPopUpEmpty();
 		DropdownMenu.Close();
-		if ((bool)GuiBackpack.Instance)
+		if (GuiBackpack.Instance)
 		{
 			GuiBackpack.Instance.gameObject.SetActive(false);
 			GuiBackpack.Instance.OnElementClickedDelegate -= ItemClicked;
 		}
-		if ((bool)GuiSlots.Instance)
+		if (GuiSlots.Instance)
 		{
 			GuiSlots.Instance.gameObject.SetActive(true);
 			GuiSlots.Instance.SelectRememberedOnUpdate();
@@ -337,7 +337,7 @@ public class GuiStashTake : MonoBehaviour
 
 	private void SelectSlot(GuiItem item)
 	{
-		if ((bool)GuiSlots.Instance)
+		if (GuiSlots.Instance)
 		{
 			GuiPopUpManager.ShowPopUpSlotDefault(item.itemSlot, GuiSlots.Instance.lastSelectedItem.foregroundImage.sprite);
 		}
@@ -348,11 +348,11 @@ public class GuiStashTake : MonoBehaviour
 		VInput.ResetInput();
 		// The dropdown item wins over the current backpack selection. Null is a no-op.
 		Item item = m_itemForDropDown;
-		if (!item && (bool)GuiBackpack.Instance)
+		if (!item && GuiBackpack.Instance)
 		{
 			item = GuiBackpack.Instance.GetSelectedItem();
 		}
-		if (item != null && (bool)GuiSlots.Instance && item.itemRarity != IItem.ItemRarity.QUEST)
+		if (item != null && GuiSlots.Instance && item.itemRarity != IItem.ItemRarity.QUEST)
 		{
 			GameStats.DestroyStashItem(item);
 			SetBackpackItems();
@@ -362,7 +362,7 @@ public class GuiStashTake : MonoBehaviour
 			}
 			// A negative selected index means nothing is left to select after the removal, so the
 			// view falls back to slot selection.
-			if ((bool)GuiBackpack.Instance && GuiBackpack.Instance.SelectedElementIndex < 0)
+			if (GuiBackpack.Instance && GuiBackpack.Instance.SelectedElementIndex < 0)
 			{
 				BackToSlots();
 			}
@@ -380,13 +380,13 @@ public class GuiStashTake : MonoBehaviour
 			return;
 		}
 		Item item = m_itemForDropDown;
-		if (!item && (bool)GuiBackpack.Instance)
+		if (!item && GuiBackpack.Instance)
 		{
 			item = GuiBackpack.Instance.GetSelectedItem();
 		}
 		// The item leaves the stash first and then goes to the player. The list is rebuilt after
 		// both steps so the removed item is gone from the view.
-		if (item != null && (bool)GuiSlots.Instance && item.itemRarity != IItem.ItemRarity.QUEST)
+		if (item != null && GuiSlots.Instance && item.itemRarity != IItem.ItemRarity.QUEST)
 		{
 			GuiAudio.PlaySFX(GuiAudio.SFX.SFX_INVENTORY_DESTROY_ITEM);
 			GameStats.RemoveStashItem(item);
@@ -397,7 +397,7 @@ public class GuiStashTake : MonoBehaviour
 				GameStats.playerAttributeChanged();
 			}
 			// With the last item of this slot moved out, the screen returns to slot selection.
-			if ((bool)GuiBackpack.Instance && GuiBackpack.Instance.ElementsCount == 0)
+			if (GuiBackpack.Instance && GuiBackpack.Instance.ElementsCount == 0)
 			{
 				BackToSlots();
 			}
@@ -418,7 +418,7 @@ public class GuiStashTake : MonoBehaviour
 		{
 			return;
 		}
-		if ((bool)GuiSlots.Instance)
+		if (GuiSlots.Instance)
 		{
 			GuiSlots.Instance.RememberSelected();
 			GuiSlots.Instance.gameObject.SetActive(false);
@@ -431,7 +431,7 @@ public class GuiStashTake : MonoBehaviour
 		SetBackpackItems();
 		RegisterStashTakeButtons();
 		m_inSlot = true;
-		if ((bool)GuiMain.Instance && (bool)GuiMain.Instance.inventory && (bool)GuiMain.Instance.inventory.slotName)
+		if (GuiMain.Instance && GuiMain.Instance.inventory && GuiMain.Instance.inventory.slotName)
 		{
 			string slotName = GuiMain.Instance.inventory.GetSlotName();
 			if (slotName != string.Empty)
@@ -444,7 +444,7 @@ public class GuiStashTake : MonoBehaviour
 				GuiMain.Instance.inventory.slotName.gameObject.SetActive(false);
 			}
 		}
-		if ((bool)GuiMain.Instance && GuiMain.Instance.comparisonEnabled)
+		if (GuiMain.Instance && GuiMain.Instance.comparisonEnabled)
 		{
 			GuiMain.Instance.comparison.equipped.text = GFLanguageManager.GetTextValue(202843).ToUpper();
 			GuiMain.Instance.comparison.open = false;
@@ -454,7 +454,7 @@ public class GuiStashTake : MonoBehaviour
 		// gives them only Back.
 		if (m_slot == Item.Slot.Inventory || m_slot == Item.Slot.Gem)
 		{
-			if ((bool)GuiInventory.Instance)
+			if (GuiInventory.Instance)
 			{
 				GuiInventory.Instance.SetShowUsableActive(false);
 			}
@@ -463,7 +463,7 @@ public class GuiStashTake : MonoBehaviour
 
 	private void CompareItems()
 	{
-		if ((bool)GuiMain.Instance && (bool)GuiMain.Instance.inventory)
+		if (GuiMain.Instance && GuiMain.Instance.inventory)
 		{
 			GuiMain.Instance.inventory.CompareItems();
 		}
@@ -474,7 +474,7 @@ public class GuiStashTake : MonoBehaviour
 		VInput.ResetInput();
 		GuiMain.Instance.SetStashTakeEnable(false);
 		GuiAudio.PlaySFX(GuiAudio.SFX.SFX_INVENTORY_CLOSE);
-		if ((bool)GuiMain.Instance)
+		if (GuiMain.Instance)
 		{
 			GuiMain.Instance.SetVisibleMainPanel(true);
 			GuiMain.Instance.NotifyFullscreenMenu(false);
@@ -484,10 +484,10 @@ public class GuiStashTake : MonoBehaviour
 	private void FindCameraTalk(string name)
 	{
 		Actor actor = Game.Instance.GetActor(name);
-		if ((bool)actor)
+		if (actor)
 		{
 			renderCameraShop = actor.gameObject.GetComponentInChildren<Camera>(true);
-			if ((bool)renderCameraShop)
+			if (renderCameraShop)
 			{
 				renderCameraShop.enabled = true;
 				renderCameraShop.targetTexture = GuiMain.Instance.characterCameraControl.renderTexture;
@@ -503,7 +503,7 @@ public class GuiStashTake : MonoBehaviour
 		{
 			BackToSlots();
 		}
-		if ((bool)GuiSlots.Instance)
+		if (GuiSlots.Instance)
 		{
 			if (m_inSlot)
 			{
@@ -522,7 +522,7 @@ public class GuiStashTake : MonoBehaviour
 			InventoryButtonsController.RegisterButton(GuiButton.ButtonAction.SetVisibility, ChangeItemVisibility);
 			// Item actions are registered only while the slot has elements. Back is always
 			// registered last so Esc works in every case.
-			if ((bool)GuiBackpack.Instance && GuiBackpack.Instance.ElementsCount > 0)
+			if (GuiBackpack.Instance && GuiBackpack.Instance.ElementsCount > 0)
 			{
 				InventoryButtonsController.RegisterButton(GuiButton.ButtonAction.Destroy, delegate
 				{
@@ -533,7 +533,7 @@ public class GuiStashTake : MonoBehaviour
 				InventoryHintsController.RegisterHint(InventoryHintsController.Hint.MouseLeftClick, GuiButton.ButtonAction.MoveFromStash);
 				Item.Slot lastSelectedItemSlot = GuiSlots.Instance.lastSelectedItemSlot;
 				Item equippedItemBySlot = GuiSlots.GetEquippedItemBySlot(lastSelectedItemSlot);
-				if ((bool)equippedItemBySlot)
+				if (equippedItemBySlot)
 				{
 					InventoryButtonsController.RegisterButton(GuiButton.ButtonAction.Compare, CompareItems);
 				}

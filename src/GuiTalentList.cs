@@ -46,7 +46,7 @@ public class GuiTalentList : AScroller
 		GoToTop(true);
 		VInput.onInputDeviceChanged += ChangeDevice;
 		full = false;
-		if ((bool)showUsable)
+		if (showUsable)
 		{
 			showUsable.gameObject.SetActive(value: true);
 			showUsable.isOn = !full;
@@ -60,7 +60,7 @@ public class GuiTalentList : AScroller
 	{
 		base.OnDisable();
 		VInput.onInputDeviceChanged -= ChangeDevice;
-		if ((bool)showUsable)
+		if (showUsable)
 		{
 			showUsable.gameObject.SetActive(value: false);
 		}
@@ -106,7 +106,7 @@ public class GuiTalentList : AScroller
 		{
 			GuiTalentSlot freeSlot = talents.GetFreeSlot();
 			// Without a free slot there is nowhere to learn into, so the request is dropped.
-			if ((bool)freeSlot)
+			if (freeSlot)
 			{
 				if (!(SelectedElementContent is RPGSkill))
 				{
@@ -162,7 +162,7 @@ public class GuiTalentList : AScroller
 			GuiAudio.PlaySFX(GuiAudio.SFX.SFX_ADD_SKILL_ATTRIBUTE_TALENT_DIALOGUE);
 			MessageBox.Show(string.Format(GFLanguageManager.GetTextValue(200866), GFLanguageManager.GetTextValue(rPGSkill.skillName._key)), MessageBox.Style.YesNo, delegate(MessageBox.DialogResult result)
 			{
-				if ((bool)result)
+				if (result)
 				{
 					Game.player.AddSkill(rPGSkill, RPGSkillHelper.SlotPosition.SlotPassive);
 					talents.talentSlots[talents.currentlySelected].StoreTalentToSlot(rPGSkill as TalentRPGSkill, talents.currentlySelected);
@@ -205,7 +205,7 @@ public class GuiTalentList : AScroller
 	public void ChangeDevice(VInput.InputDevice newDevice)
 	{
 		// Resync the toggle when switching back to keyboard and mouse, unless a dialog is open.
-		if (!MessageBox.visible && newDevice == VInput.InputDevice.KeyboardMouse && (bool)showUsable)
+		if (!MessageBox.visible && newDevice == VInput.InputDevice.KeyboardMouse && showUsable)
 		{
 			showUsable.isOn = !full;
 		}
@@ -227,7 +227,7 @@ public class GuiTalentList : AScroller
 			}
 			showUsable.isOn = !full;
 			InventoryButtonsController.ChangeButton(GuiButton.ButtonAction.SetTalentVisibility, GuiButton.ButtonAction.SetTalentVisibility, null);
-			if ((bool)talents)
+			if (talents)
 			{
 				talents.EnableSlotInteraction(false);
 			}
@@ -324,7 +324,7 @@ public class GuiTalentList : AScroller
 		for (int i = 0; i < talents.Count; i++)
 		{
 			// With no player or the "rat_meta" character the list stays empty.
-			if (IsValid(talents[i]) && (bool)Game.player && !(Game.player.uniqueName == "rat_meta"))
+			if (IsValid(talents[i]) && Game.player && !(Game.player.uniqueName == "rat_meta"))
 			{
 				holders.Add(new ElementHolder(talents[i]));
 			}
@@ -345,7 +345,7 @@ public class GuiTalentList : AScroller
 		m_refreshEmpty = false;
 		var talents = Talents.GetTalents();
 		List<ElementHolder> holders = new List<ElementHolder>();
-		if ((bool)Game.player && !(Game.player.uniqueName == "rat_meta"))
+		if (Game.player && !(Game.player.uniqueName == "rat_meta"))
 		{
 			for (int i = 0; i < talents.Count; i++)
 			{

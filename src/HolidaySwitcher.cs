@@ -120,7 +120,7 @@ public class HolidaySwitcher : MonoBehaviour
 
 	public void Register()
 	{
-		if ((bool)Game.Instance)
+		if (Game.Instance)
 		{
 			Game.Instance._AddHolidayObject(this);
 		}

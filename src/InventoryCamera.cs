@@ -84,9 +84,9 @@ public class InventoryCamera : MonoBehaviour
 		{
 			m_sceneLights.Clear();
 		}
-		if ((bool)m_camera && (bool)Game.Instance && !(Game.player == null))
+		if (m_camera && Game.Instance && !(Game.player == null))
 		{
-			if (m_camera.isActiveAndEnabled && (bool)GuiMain.Instance && (GuiMain.Instance.inventory.open || GuiMain.Instance.statsEnabled || GuiMain.Instance.talentsEnabled || GuiMain.Instance.skillTreeEnabled))
+			if (m_camera.isActiveAndEnabled && GuiMain.Instance && (GuiMain.Instance.inventory.open || GuiMain.Instance.statsEnabled || GuiMain.Instance.talentsEnabled || GuiMain.Instance.skillTreeEnabled))
 			{
 				if (VInput.MouseLeftPress() && GuiMain.Instance.inventory.cursorOverControl)
 				{
@@ -171,11 +171,11 @@ public class InventoryCamera : MonoBehaviour
 		// The overlay intensity is saved here so OnPostRender and Reset can restore it.
 		m_prevOverlayIntensity = Game.player.overlayIntensity;
 		Game.player.SetOverlay(null);
-		if ((bool)Game.player.environmentLight)
+		if (Game.player.environmentLight)
 		{
 			Game.player.environmentLight.SetActive(false);
 		}
-		if ((bool)Game.player.playerLight)
+		if (Game.player.playerLight)
 		{
 			Game.player.playerLight.SetActive(false);
 		}
@@ -203,14 +203,14 @@ public class InventoryCamera : MonoBehaviour
 		{
 			reflectionInventory.enabled = false;
 		}
-		if ((bool)Game.player)
+		if (Game.player)
 		{
 			Game.player.SetOverlay(null, m_prevOverlayIntensity);
-			if ((bool)Game.player.environmentLight)
+			if (Game.player.environmentLight)
 			{
 				Game.player.environmentLight.SetActive(true);
 			}
-			if ((bool)Game.player.playerLight)
+			if (Game.player.playerLight)
 			{
 				Game.player.playerLight.SetActive(true);
 			}
@@ -220,7 +220,7 @@ public class InventoryCamera : MonoBehaviour
 	private void OnDisable()
 	{
 		Reset();
-		if ((bool)m_camera)
+		if (m_camera)
 		{
 			m_camera.enabled = false;
 		}
@@ -246,7 +246,7 @@ public class InventoryCamera : MonoBehaviour
 				m_sceneLights.Add(sceneLight);
 			}
 		}
-		if ((bool)m_camera)
+		if (m_camera)
 		{
 			m_camera.enabled = true;
 		}

@@ -287,7 +287,7 @@ public abstract class Projectile : MonoBehaviour
 		m_meshes = GetComponentsInChildren<MeshRenderer>();
 		m_sphere = GetComponent<SphereCollider>();
 		// A sphere collider's radius takes priority over the inspector hitRadius.
-		if ((bool)m_sphere)
+		if (m_sphere)
 		{
 			m_originalRadius = m_sphere.radius;
 			hitRadius = m_sphere.radius;
@@ -364,12 +364,12 @@ public abstract class Projectile : MonoBehaviour
 		{
 			meshRenderer.enabled = true;
 		}
-		if ((bool)body)
+		if (body)
 		{
 			body.isKinematic = false;
 			body.velocity = Vector3.zero;
 		}
-		if ((bool)m_sphere)
+		if (m_sphere)
 		{
 			m_sphere.radius = m_originalRadius;
 		}
@@ -409,7 +409,7 @@ public abstract class Projectile : MonoBehaviour
 		{
 			foreach (TrailRenderer trail in m_trails)
 			{
-				if ((bool)trail)
+				if (trail)
 				{
 					trail.enabled = false;
 				}
@@ -425,7 +425,7 @@ public abstract class Projectile : MonoBehaviour
 		}
 		// With a collider the radius grows on the collider. Otherwise it grows on the
 		// distance-based hit radius used by the spherical checks.
-		if ((bool)m_sphere)
+		if (m_sphere)
 		{
 			m_sphere.radius += increaseRadius * Time.deltaTime;
 		}
@@ -489,7 +489,7 @@ public abstract class Projectile : MonoBehaviour
 				for (int i = 0; i < m_trails.Count; i++)
 				{
 					TrailRenderer trail = m_trails[i];
-					if ((bool)trail)
+					if (trail)
 					{
 						switch (switcherType)
 						{
@@ -527,7 +527,7 @@ public abstract class Projectile : MonoBehaviour
 		if (angleBetween == 0f)
 		{
 			Actor hitActor = collision.GetComponentInParent<Actor>();
-			if ((bool)hitActor)
+			if (hitActor)
 			{
 				if (m_invisible)
 				{
@@ -536,7 +536,7 @@ public abstract class Projectile : MonoBehaviour
 				// Among AI actors, only summoned ones react to a trigger. Other AI actors are
 				// reached through the spherical checks.
 				AIController aIController = hitActor as AIController;
-				if ((bool)aIController)
+				if (aIController)
 				{
 					if (aIController.isSummoned)
 					{
@@ -563,7 +563,7 @@ public abstract class Projectile : MonoBehaviour
 		}
 		GameObject hitObject = collision.gameObject;
 		Actor hitActor = collision.GetComponentInParent<Actor>();
-		if ((bool)hitActor)
+		if (hitActor)
 		{
 			hitObject = hitActor.gameObject;
 			if (m_invisible)
@@ -628,7 +628,7 @@ public abstract class Projectile : MonoBehaviour
 		m_hitFx = null;
 		m_isStuckIn = false;
 		// A reflected relaunch keeps its existing start effect instead of spawning a second one.
-		if ((bool)onStart && !m_reflected)
+		if (onStart && !m_reflected)
 		{
 			// Spawned attached so that the effect follows the projectile; it is unparented when it
 			// is faded out.
@@ -636,7 +636,7 @@ public abstract class Projectile : MonoBehaviour
 		}
 		m_launchPosition = base.transform.position;
 		// Overrides the shooter's mask. OnDisable restores the original mask on despawn.
-		if (hitOnlyTerrain && (bool)Game.Instance)
+		if (hitOnlyTerrain && Game.Instance)
 		{
 			targetMask = Game.Instance.terrainMask;
 		}
@@ -658,18 +658,18 @@ public abstract class Projectile : MonoBehaviour
 		{
 			ProcessSphericalCollisions();
 		}
-		if ((bool)onHit && !m_hitFx)
+		if (onHit && !m_hitFx)
 		{
 			m_hitFx = FX.Spawn(onHit, position, base.transform.rotation).GetComponent<FX>();
 		}
-		if ((bool)m_startFx)
+		if (m_startFx)
 		{
 			m_startFx.type = FX.FXType.DestroyAfterFinished;
 			m_startFx.FadeOut();
 			m_startFx.transform.parent = null;
 			m_startFx = null;
 		}
-		if (stuckIn && (bool)m_lastHitTransform && UnityUtils.IsInLayer(m_lastHitTransform.gameObject.layer, stuckInLayers))
+		if (stuckIn && m_lastHitTransform && UnityUtils.IsInLayer(m_lastHitTransform.gameObject.layer, stuckInLayers))
 		{
 			base.transform.SetParent(m_lastHitTransform, worldPositionStays: true);
 			MakeStuckIn();
@@ -689,7 +689,7 @@ public abstract class Projectile : MonoBehaviour
 		{
 			foreach (TrailRenderer trail in m_trails)
 			{
-				if ((bool)trail)
+				if (trail)
 				{
 					trail.enabled = value;
 				}
@@ -703,13 +703,13 @@ public abstract class Projectile : MonoBehaviour
 				meshRenderer.enabled = value;
 			}
 		}
-		if ((bool)m_startFx)
+		if (m_startFx)
 		{
 			m_startFx.type = FX.FXType.DestroyAfterFinished;
 			m_startFx.FadeOut();
 			m_startFx.transform.parent = null;
 		}
-		if (value && (bool)onStart)
+		if (value && onStart)
 		{
 			m_startFx = FX.Spawn(onStart, base.transform, attach: true).GetComponent<FX>();
 		}
@@ -774,7 +774,7 @@ public abstract class Projectile : MonoBehaviour
 			{
 				ignoreObjects.Clear();
 			}
-			if ((bool)m_sphere)
+			if (m_sphere)
 			{
 				m_sphere.radius = m_originalRadius;
 				hitRadius = m_sphere.radius;
@@ -922,7 +922,7 @@ public abstract class Projectile : MonoBehaviour
 		{
 			hitDelegate(this, go);
 		}
-		if ((bool)onHit && !m_hitFx)
+		if (onHit && !m_hitFx)
 		{
 			m_hitFx = FX.Spawn(onHit, base.transform, attach: false).GetComponent<FX>();
 		}
@@ -941,7 +941,7 @@ public abstract class Projectile : MonoBehaviour
 		else if (m_audioSettings != null)
 		{
 			AudioController audioController = go.GetComponentInParent<AudioController>();
-			if ((bool)audioController && m_audioSettings.ContainsKey(audioController.type))
+			if (audioController && m_audioSettings.ContainsKey(audioController.type))
 			{
 				FX.Spawn(m_audioSettings[audioController.type], base.transform, attach: false);
 			}
@@ -956,7 +956,7 @@ public abstract class Projectile : MonoBehaviour
 		}
 		for (int i = 0; i < bonusFXs.Count; i++)
 		{
-			if ((bool)bonusFXs[i])
+			if (bonusFXs[i])
 			{
 				UnityEngine.Object.Destroy(bonusFXs[i].gameObject);
 			}
@@ -992,7 +992,7 @@ public abstract class Projectile : MonoBehaviour
 				for (int j = 0; j < extraTargettables.Count; j++)
 				{
 					CullingSphere cullingSphere = extraTargettables[j];
-					if ((bool)cullingSphere && _CheckCollision(cullingSphere.transform.position, cullingSphere.radius, out distanceSq))
+					if (cullingSphere && _CheckCollision(cullingSphere.transform.position, cullingSphere.radius, out distanceSq))
 					{
 						collided = true;
 						break;
@@ -1014,7 +1014,7 @@ public abstract class Projectile : MonoBehaviour
 				}
 			}
 		}
-		if (!passthrough && (bool)actor)
+		if (!passthrough && actor)
 		{
 			_CollisionStarted(actor.gameObject, actor.transform.position);
 		}
@@ -1081,7 +1081,7 @@ public abstract class Projectile : MonoBehaviour
 		{
 			PushBody(go.GetComponent<Rigidbody>());
 			WreckSpawner wreckSpawner = go.GetComponent<WreckSpawner>();
-			if ((bool)wreckSpawner)
+			if (wreckSpawner)
 			{
 				foreach (Wreck wreck in wreckSpawner.wrecks)
 				{
@@ -1109,7 +1109,7 @@ public abstract class Projectile : MonoBehaviour
 		float waitTime = 0f;
 		foreach (TrailRenderer trail in m_trails)
 		{
-			if ((bool)trail && trail.enabled)
+			if (trail && trail.enabled)
 			{
 				waitTime = Mathf.Max(trail.time, waitTime);
 			}
@@ -1143,7 +1143,7 @@ public abstract class Projectile : MonoBehaviour
 	{
 		m_isStuckIn = true;
 		Rigidbody body = GetComponent<Rigidbody>();
-		if ((bool)body)
+		if (body)
 		{
 			body.isKinematic = true;
 		}

@@ -39,7 +39,7 @@ public sealed class SpikeTrap : TrapBase
 		m_obstacle = GetComponent<NavMeshObstacle>();
 		LeanPool.Preload(onPrepareFX, 8);
 		LeanPool.Preload(onActiveFX, 8);
-		if ((bool)m_obstacle)
+		if (m_obstacle)
 		{
 			// The obstacle stays off until spikes are up, so agents can path across the trap while
 			// it is lowered.
@@ -65,7 +65,7 @@ public sealed class SpikeTrap : TrapBase
 	private void OnTriggerEnter(Collider col)
 	{
 		RPGActor actor = col.gameObject.GetComponent<RPGActor>();
-		if ((bool)actor && UnityUtils.IsInLayer(actor.gameObject.layer, attackMask))
+		if (actor && UnityUtils.IsInLayer(actor.gameObject.layer, attackMask))
 		{
 			// Actors are tracked on entry, so with onlyOnEnter only those who entered are hit.
 			m_actorsToHit.Add(actor);
@@ -84,7 +84,7 @@ public sealed class SpikeTrap : TrapBase
 	public void OnTriggerExit(Collider col)
 	{
 		RPGActor actor = col.gameObject.GetComponent<RPGActor>();
-		if ((bool)actor && UnityUtils.IsInLayer(actor.gameObject.layer, attackMask))
+		if (actor && UnityUtils.IsInLayer(actor.gameObject.layer, attackMask))
 		{
 			m_actorsToHit.Remove(actor);
 		}
@@ -96,7 +96,7 @@ public sealed class SpikeTrap : TrapBase
 		if (m_isActive)
 		{
 			Animator animator = GetComponentInChildren<Animator>();
-			if ((bool)animator)
+			if (animator)
 			{
 				m_isActive = false;
 				animator.SetTrigger("prepare");
@@ -111,7 +111,7 @@ public sealed class SpikeTrap : TrapBase
 			return;
 		}
 		Animator animator = GetComponentInChildren<Animator>();
-		if ((bool)animator)
+		if (animator)
 		{
 			m_isActive = true;
 			animator.SetTrigger("activate");
@@ -130,7 +130,7 @@ public sealed class SpikeTrap : TrapBase
 	{
 		if (onPrepareFX != null && m_prepareFX == null)
 		{
-			if ((bool)m_activeFX)
+			if (m_activeFX)
 			{
 				m_activeFX.FadeOut(FX.ComponentMask.All, 3f);
 				m_activeFX = null;
@@ -143,7 +143,7 @@ public sealed class SpikeTrap : TrapBase
 
 	private void _OnPreparingFinished()
 	{
-		if ((bool)m_obstacle)
+		if (m_obstacle)
 		{
 			m_obstacle.enabled = false;
 		}
@@ -153,7 +153,7 @@ public sealed class SpikeTrap : TrapBase
 	{
 		if (onActiveFX != null && m_activeFX == null)
 		{
-			if ((bool)m_prepareFX)
+			if (m_prepareFX)
 			{
 				m_prepareFX.FadeOut(FX.ComponentMask.All, 3f);
 				m_prepareFX = null;
@@ -194,7 +194,7 @@ public sealed class SpikeTrap : TrapBase
 		{
 			m_actorsToHit.Remove(deadActor);
 		}
-		if ((bool)m_obstacle)
+		if (m_obstacle)
 		{
 			m_obstacle.enabled = true;
 		}
@@ -203,7 +203,7 @@ public sealed class SpikeTrap : TrapBase
 	private void ProcessTrigger(Collider col)
 	{
 		RPGActor actor = col.gameObject.GetComponent<RPGActor>();
-		if ((bool)actor && UnityUtils.IsInLayer(actor.gameObject.layer, attackMask))
+		if (actor && UnityUtils.IsInLayer(actor.gameObject.layer, attackMask))
 		{
 			LaunchIfPossible();
 		}

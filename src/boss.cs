@@ -18,7 +18,7 @@ public class boss
 		{
 			// The helper lookup is cast to bool. If that helper is not in the scene, nothing in
 			// this branch happens.
-			if ((bool)Script.getHelper("final_rift_obstacle_back"))
+			if (Script.getHelper("final_rift_obstacle_back"))
 			{
 				// The quest state is set before it is made active, so the quest shows up already
 				// at the boss step.
@@ -73,7 +73,7 @@ public class boss
 		{
 			// This branch only runs when the boss_helper object exists in the scene. That object
 			// is also the teleport target.
-			if ((bool)Script.getHelper("boss_helper"))
+			if (Script.getHelper("boss_helper"))
 			{
 				Script.actor.actorTeleport(Game.player, "boss_helper");
 				// The quest is set to step 4, the step this shortcut skips to.
@@ -117,7 +117,7 @@ public class boss
 		else if (Scenes.GetCurrentSceneName() == "ch1_lower_crypts")
 		{
 			// This helper object is both the gate for the branch and the teleport point.
-			if ((bool)Script.getHelper("lc_cheat_boss_helper"))
+			if (Script.getHelper("lc_cheat_boss_helper"))
 			{
 				Script.actor.actorTeleport(Game.player, "lc_cheat_boss_helper");
 				// Gives the key item the normal route would have handed out before the boss.

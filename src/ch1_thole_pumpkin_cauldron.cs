@@ -60,7 +60,7 @@ public class ch1_thole_pumpkin_cauldron : ObjectScript
 			if (_candiesThrown >= _nextBarkCandies && rewardsEarned == 0)
 			{
 				_nextBarkCandies = _candiesThrown + (uint)Random.Range(15, 30);
-				if ((bool)moreFx)
+				if (moreFx)
 				{
 					FX.Spawn(moreFx, m_object.GetBodyMarker(Actor.BodyMarker.BodyCenter).position, Quaternion.identity);
 				}
@@ -74,7 +74,7 @@ public class ch1_thole_pumpkin_cauldron : ObjectScript
 			{
 				FX.Spawn(eatFx, m_object.GetBodyMarker(Actor.BodyMarker.BodyCenter).position, Quaternion.identity);
 			}
-			if ((bool)animator)
+			if (animator)
 			{
 				animator.SetTrigger("eat");
 				// The trigger is cleared after half a second so it cannot linger and replay the

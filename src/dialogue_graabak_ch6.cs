@@ -25,7 +25,7 @@ public static class dialogue_graabak_ch6
 		Script.actor.playerLookatActor("graabak_npc");
 		AIController graabakController = Script.actor.getActor("graabak_npc") as AIController;
 		bool needsWakeup = false;
-		if ((bool)graabakController)
+		if (graabakController)
 		{
 			Animator animator = graabakController.animator;
 			// A creature still in the "initial" animator state has not woken up yet, so the first
@@ -82,7 +82,7 @@ public static class dialogue_graabak_ch6
 	public static void PlayGraabakTalkAnim()
 	{
 		AIController graabakController = Script.actor.getActor("graabak_npc") as AIController;
-		if ((bool)graabakController)
+		if (graabakController)
 		{
 			Animator animator = graabakController.animator;
 			if (!(animator.GetCurrentAnimatorStateInfo(0).shortNameHash.Equals(Animator.StringToHash("talk"))))
@@ -916,7 +916,7 @@ public static class dialogue_graabak_ch6
 		// Video setup runs only when the GUI has a video instance with a SubtitleVideoPlayer;
 		// otherwise the else branch jumps straight to VideoFinish, so the credits and the exit to
 		// the main menu still happen with no video.
-		if ((bool) GuiResources.Instance.videoInstance) 
+		if (GuiResources.Instance.videoInstance) 
 			m_videoPlayer = GuiResources.Instance.videoInstance.GetComponent<SubtitleVideoPlayer>();
 
 		if (m_videoPlayer != null)

@@ -111,7 +111,7 @@ public class dialogue_langdak
             // The bool cast uses Unity's object check, so a destroyed player object is treated the
             // same as a missing one. The option shows the current sell value of the junk next to a
             // localized label.
-            if ((bool)(Game.player) && Game.player.HasJunkItems())
+            if (Game.player && Game.player.HasJunkItems())
                 Script.dialogue.addDialogueQuestion(204447, "Junk", string.Format(" ({0}: {1})", GFLanguageManager.GetText(2129), Script.shop.getJunkItemsSellValue("langdak").ToString()));
             ScriptShadows.dialogue_add_question(@"#824", "LangdakFarewell_01");
         } 
