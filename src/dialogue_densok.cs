@@ -33,16 +33,16 @@ public class dialogue_densok
                 ScriptShadows.follow_actor("ch3_hc_hermit");
                 // The same random opening as MainChoiceStart. Keep the two line sets matching if
                 // either one changes.
-                int num = ScriptShadows.random(1, 3);
-                if (num == 1)
+                int greetingIndex = ScriptShadows.random(1, 3);
+                if (greetingIndex == 1)
                 {
                     ScriptShadows.dialogue_init("#100056", "#6350");
                 }
-                if (num == 2)
+                if (greetingIndex == 2)
                 {
                     ScriptShadows.dialogue_init("#100056", "#6351");
                 }
-                if (num == 3)
+                if (greetingIndex == 3)
                 {
                     ScriptShadows.dialogue_init("#100056", "#6357");
                 }
@@ -64,16 +64,16 @@ public class dialogue_densok
     public static void MainChoiceStart()
     {
         ScriptShadows.follow_actor("ch3_hc_hermit");
-        int num = ScriptShadows.random(1, 3);
-        if (num == 1)
+        int greetingIndex = ScriptShadows.random(1, 3);
+        if (greetingIndex == 1)
         {
             ScriptShadows.dialogue_init("#100056", "#6350");
         }
-        if (num == 2)
+        if (greetingIndex == 2)
         {
             ScriptShadows.dialogue_init("#100056", "#6351");
         }
-        if (num == 3)
+        if (greetingIndex == 3)
         {
             ScriptShadows.dialogue_init("#100056", "#6357");
         }
@@ -89,24 +89,24 @@ public class dialogue_densok
     {
         ScriptShadows.follow_actor("ch3_hc_hermit");
         // One of five idle lines is shown before the topics.
-        int num = ScriptShadows.random(1, 5);
-        if (num == 1)
+        int idleLineIndex = ScriptShadows.random(1, 5);
+        if (idleLineIndex == 1)
         {
             ScriptShadows.dialogue_init("#100056", "#6358");
         }
-        if (num == 2)
+        if (idleLineIndex == 2)
         {
             ScriptShadows.dialogue_init("#100056", "#6359");
         }
-        if (num == 3)
+        if (idleLineIndex == 3)
         {
             ScriptShadows.dialogue_init("#100056", "#6360");
         }
-        if (num == 4)
+        if (idleLineIndex == 4)
         {
             ScriptShadows.dialogue_init("#100056", "#6361");
         }
-        if (num == 5)
+        if (idleLineIndex == 5)
         {
             ScriptShadows.dialogue_init("#100056", "#6362");
         }
@@ -608,16 +608,16 @@ public class dialogue_densok
     {
         ScriptShadows.follow_actor("ch3_hc_hermit");
         // One of three random replies is shared by both totem openers.
-        int num = ScriptShadows.random(1, 3);
-        if (num == 1)
+        int replyIndex = ScriptShadows.random(1, 3);
+        if (replyIndex == 1)
         {
             ScriptShadows.dialogue_init("#100056", "#6419");
         }
-        if (num == 2)
+        if (replyIndex == 2)
         {
             ScriptShadows.dialogue_init("#100056", "#6420");
         }
-        if (num == 3)
+        if (replyIndex == 3)
         {
             ScriptShadows.dialogue_init("#100056", "#6421");
         }
@@ -645,16 +645,16 @@ public class dialogue_densok
     {
         ScriptShadows.follow_actor("ch3_hc_hermit");
         // One of three random replies is shared by Totem03 and Totem04.
-        int num = ScriptShadows.random(1, 3);
-        if (num == 1)
+        int replyIndex = ScriptShadows.random(1, 3);
+        if (replyIndex == 1)
         {
             ScriptShadows.dialogue_init("#100056", "#6423");
         }
-        if (num == 2)
+        if (replyIndex == 2)
         {
             ScriptShadows.dialogue_init("#100056", "#6424");
         }
-        if (num == 3)
+        if (replyIndex == 3)
         {
             ScriptShadows.dialogue_init("#100056", "#6425");
         }

@@ -37,14 +37,14 @@ public class dialogue_fayruz
 			ScriptShadows.follow_actor("merch_fayruz");
 			// The three checks below assume random(1, 3) returns 1, 2 or 3; any other value would
 			// leave dialogue_init uncalled before answers are added.
-			int num = ScriptShadows.random(1, 3);
-			if (num == 1) {
+			int greetingIndex = ScriptShadows.random(1, 3);
+			if (greetingIndex == 1) {
 				ScriptShadows.dialogue_init("#100063", "#6759");
 			}
-			if (num == 2) {
+			if (greetingIndex == 2) {
 				ScriptShadows.dialogue_init("#100063", "#6760");
 			}
-			if (num == 3) {
+			if (greetingIndex == 3) {
 				ScriptShadows.dialogue_init("#100063", "#6761");
 			}
 			// These topic checks repeat the intro branch and must be changed together with it.
@@ -264,14 +264,14 @@ public class dialogue_fayruz
 	public static void fayruz_close02()
 	{
 		// Same 1 to 3 pick as the greeting; each value maps to one farewell popup shown for 2s.
-		int num = ScriptShadows.random(1, 3);
-		if (num == 1) {
+		int farewellIndex = ScriptShadows.random(1, 3);
+		if (farewellIndex == 1) {
 			ScriptShadows.add_actor_popup("merch_fayruz", "#6762", 2f);
 		}
-		if (num == 2) {
+		if (farewellIndex == 2) {
 			ScriptShadows.add_actor_popup("merch_fayruz", "#6763", 2f);
 		}
-		if (num == 3) {
+		if (farewellIndex == 3) {
 			ScriptShadows.add_actor_popup("merch_fayruz", "#6764", 2f);
 		}
 	}

@@ -43,24 +43,24 @@ public class dialogue_krek_conclave_start
         {
             ScriptShadows.follow_actor("ch3_dur_krek");
             // Only the values 1 through 5 each select one greeting line.
-            int num = ScriptShadows.random(1, 5);
-            if (num == 1)
+            int greetingIndex = ScriptShadows.random(1, 5);
+            if (greetingIndex == 1)
             {
                 ScriptShadows.dialogue_init("#100087", "#1335");
             }
-            if (num == 2)
+            if (greetingIndex == 2)
             {
                 ScriptShadows.dialogue_init("#100087", "#1336");
             }
-            if (num == 3)
+            if (greetingIndex == 3)
             {
                 ScriptShadows.dialogue_init("#100087", "#1337");
             }
-            if (num == 4)
+            if (greetingIndex == 4)
             {
                 ScriptShadows.dialogue_init("#100087", "#1338");
             }
-            if (num == 5)
+            if (greetingIndex == 5)
             {
                 ScriptShadows.dialogue_init("#100087", "#1339");
             }
@@ -366,16 +366,16 @@ public class dialogue_krek_conclave_start
     {
         ScriptShadows.follow_actor("ch3_dur_krek");
         // Only the values 1 through 3 each select one parting line.
-        int num = ScriptShadows.random(1, 3);
-        if (num == 1)
+        int partingLineIndex = ScriptShadows.random(1, 3);
+        if (partingLineIndex == 1)
         {
             ScriptShadows.dialogue_init("#100087", "#1357");
         }
-        if (num == 2)
+        if (partingLineIndex == 2)
         {
             ScriptShadows.dialogue_init("#100087", "#1358");
         }
-        if (num == 3)
+        if (partingLineIndex == 3)
         {
             ScriptShadows.dialogue_init("#100087", "#1359");
         }

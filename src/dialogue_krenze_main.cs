@@ -386,24 +386,24 @@ public class dialogue_krenze_main
 	public static void MainChoice()
 	{
 		ScriptShadows.follow_actor("ch1_h_krenze_real");
-		int num = ScriptShadows.random(1, 5);
-		if (num == 1)
+		int greetingIndex = ScriptShadows.random(1, 5);
+		if (greetingIndex == 1)
 		{
 			ScriptShadows.dialogue_init("#100042", "#5299");
 		}
-		if (num == 2)
+		if (greetingIndex == 2)
 		{
 			ScriptShadows.dialogue_init("#100042", "#5300");
 		}
-		if (num == 3)
+		if (greetingIndex == 3)
 		{
 			ScriptShadows.dialogue_init("#100042", "#5301");
 		}
-		if (num == 4)
+		if (greetingIndex == 4)
 		{
 			ScriptShadows.dialogue_init("#100042", "#5302");
 		}
-		if (num == 5)
+		if (greetingIndex == 5)
 		{
 			ScriptShadows.dialogue_init("#100042", "#5303");
 		}

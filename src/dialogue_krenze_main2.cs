@@ -239,15 +239,15 @@ public class dialogue_krenze_main2 {
     } else {
       // Picks one of three greeting lines; the branches below assume random returns a value from 1
       // to 3 inclusive, and any other value would leave the dialogue without an init line.
-      int num = ScriptShadows.random(1, 3);
+      int greetingIndex = ScriptShadows.random(1, 3);
 	  //valasz a krenze-nek
-      if (num == 1) {
+      if (greetingIndex == 1) {
         ScriptShadows.dialogue_init("#100042", "#3897");
       }
-      if (num == 2) {
+      if (greetingIndex == 2) {
         ScriptShadows.dialogue_init("#100042", "#3895");
       }
-      if (num == 3) {
+      if (greetingIndex == 3) {
         ScriptShadows.dialogue_init("#100042", "#3896");
       }
     }

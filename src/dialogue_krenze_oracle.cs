@@ -255,16 +255,16 @@ public class dialogue_krenze_oracle
 	{
 		ScriptShadows.follow_actor("ch6_krenze");
 		// Same exclusive upper bound as the greeting: 1 to 3.
-		int num = Random.Range(1, 4);
-		if (num == 1)
+		int farewellIndex = Random.Range(1, 4);
+		if (farewellIndex == 1)
 		{
 			ScriptShadows.dialogue_init("#100042", "#61016");
 		}
-		else if (num == 2)
+		else if (farewellIndex == 2)
 		{
 			ScriptShadows.dialogue_init("#100042", "#61017");
 		}
-		else if (num == 3)
+		else if (farewellIndex == 3)
 		{
 			ScriptShadows.dialogue_init("#100042", "#61018");
 		}

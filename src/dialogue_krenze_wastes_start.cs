@@ -224,18 +224,18 @@ public class dialogue_krenze_wastes_start
 	public static void MainChoice()
 	{
 		ScriptShadows.follow_actor("ch1_h_krenze");
-		// The int overload excludes the upper bound, so num is 1, 2 or 3 and exactly one opening
+		// The int overload excludes the upper bound, so the index is 1, 2 or 3 and exactly one opening
 		// line is picked. With 1..3, each visit to the hub can show a different line.
-		int num = UnityEngine.Random.Range(1, 4);
-		if (num == 1)
+		int openingLineIndex = UnityEngine.Random.Range(1, 4);
+		if (openingLineIndex == 1)
 		{
 			ScriptShadows.dialogue_init("#100042", "#6923");
 		}
-		if (num == 2)
+		if (openingLineIndex == 2)
 		{
 			ScriptShadows.dialogue_init("#100042", "#6924");
 		}
-		if (num == 3)
+		if (openingLineIndex == 3)
 		{
 			ScriptShadows.dialogue_init("#100042", "#6925");
 		}

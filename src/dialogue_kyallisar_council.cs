@@ -605,18 +605,18 @@ public static class dialogue_kyallisar_council
     {
         ScriptShadows.follow_actor("ch4_mara");
 
-        // UnityEngine.Random.Range with int arguments excludes the upper bound, so num is 1, 2 or
+        // UnityEngine.Random.Range with int arguments excludes the upper bound, so the index is 1, 2 or
         // 3 and exactly one of the three opening lines is always chosen.
-        int num = UnityEngine.Random.Range(1, 4);
-        if (num == 1)
+        int openingLineIndex = UnityEngine.Random.Range(1, 4);
+        if (openingLineIndex == 1)
         {
             ScriptShadows.dialogue_init("#100092", "#14462");
         }
-        else if (num == 2)
+        else if (openingLineIndex == 2)
         {
             ScriptShadows.dialogue_init("#100092", "#14463");
         }
-        else if (num == 3)
+        else if (openingLineIndex == 3)
         {
             ScriptShadows.dialogue_init("#100092", "#14464");
         }

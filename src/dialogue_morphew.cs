@@ -34,16 +34,16 @@ public static class dialogue_morphew
         {
             // The if-chain covers only 1, 2 and 3. Each branch opens the dialogue, so if random
             // returned anything else no dialogue_init would run before the questions are added.
-            int num = ScriptShadows.random(1, 3);
-            if (num == 1)
+            int greetingIndex = ScriptShadows.random(1, 3);
+            if (greetingIndex == 1)
             {
                 ScriptShadows.dialogue_init("#100044", "#3910");
             }
-            if (num == 2)
+            if (greetingIndex == 2)
             {
                 ScriptShadows.dialogue_init("#100044", "#3911");
             }
-            if (num == 3)
+            if (greetingIndex == 3)
             {
                 ScriptShadows.dialogue_init("#100044", "#3912");
             }
@@ -591,16 +591,16 @@ public static class dialogue_morphew
     public static void morphew_close02()
     {
         // Picks one of three farewell popups, each shown for 2 seconds.
-        int num = ScriptShadows.random(1, 3);
-        if (num == 1)
+        int farewellIndex = ScriptShadows.random(1, 3);
+        if (farewellIndex == 1)
         {
             ScriptShadows.add_actor_popup("ch1_ht_morphew", "#3913", 2f);
         }
-        if (num == 2)
+        if (farewellIndex == 2)
         {
             ScriptShadows.add_actor_popup("ch1_ht_morphew", "#3914", 2f);
         }
-        if (num == 3)
+        if (farewellIndex == 3)
         {
             ScriptShadows.add_actor_popup("ch1_ht_morphew", "#3915", 2f);
         }

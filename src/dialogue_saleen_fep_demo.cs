@@ -58,16 +58,16 @@ public class dialogue_saleen_fep_demo
 			ScriptShadows.follow_actor("ch2_o_saleen");
 			// The range is taken as 1 to 3 inclusive because each of the three values has its own
 			// line; a value outside it would leave no greeting line set.
-			int num = ScriptShadows.random(1, 3);
-			if (num == 1)
+			int greetingIndex = ScriptShadows.random(1, 3);
+			if (greetingIndex == 1)
 			{
 				ScriptShadows.dialogue_init("#100051", "#5445");
 			}
-			if (num == 2)
+			if (greetingIndex == 2)
 			{
 				ScriptShadows.dialogue_init("#100051", "#5446");
 			}
-			if (num == 3)
+			if (greetingIndex == 3)
 			{
 				ScriptShadows.dialogue_init("#100051", "#5447");
 			}
@@ -246,24 +246,24 @@ public class dialogue_saleen_fep_demo
 	{
 		ScriptShadows.follow_actor("ch2_o_saleen");
 		// Five greeting lines match the values 1 to 5.
-		int num = ScriptShadows.random(1, 5);
-		if (num == 1)
+		int greetingIndex = ScriptShadows.random(1, 5);
+		if (greetingIndex == 1)
 		{
 			ScriptShadows.dialogue_init("#100051", "#5453");
 		}
-		if (num == 2)
+		if (greetingIndex == 2)
 		{
 			ScriptShadows.dialogue_init("#100051", "#5454");
 		}
-		if (num == 3)
+		if (greetingIndex == 3)
 		{
 			ScriptShadows.dialogue_init("#100051", "#5455");
 		}
-		if (num == 4)
+		if (greetingIndex == 4)
 		{
 			ScriptShadows.dialogue_init("#100051", "#5456");
 		}
-		if (num == 5)
+		if (greetingIndex == 5)
 		{
 			ScriptShadows.dialogue_init("#100051", "#5457");
 		}
