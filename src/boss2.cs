@@ -15,27 +15,27 @@ public class boss2
 			Script.quest.setQuestHelperState("ch6graabakwaiting", 2);
 			// The actor may be absent or not an AIController; the cast then yields null and the
 			// buff and heal are skipped.
-			AIController aicontroller = Script.actor.getActor("graabak") as AIController;
-			if (aicontroller)
+			AIController graabakController = Script.actor.getActor("graabak") as AIController;
+			if (graabakController)
 			{
-				aicontroller.bonusLevel = 15;
-				aicontroller.FullHeal();
+				graabakController.bonusLevel = 15;
+				graabakController.FullHeal();
 			}
 			// Tops the player up to the experience needed for level 29, plus one point.
 			if (Game.player.level < 30 && GameStats.experience <= GameStats.GetExperienceFromLevel(29))
 			{
-				// Example: if level 29 needs 50000 and the player has 42000, num is 8000 before
+				// Example: if level 29 needs 50000 and the player has 42000, experienceGap is 8000 before
 				// the modifier.
-				ulong num = GameStats.GetExperienceFromLevel(29);
-				num -= GameStats.experience;
+				ulong experienceGap = GameStats.GetExperienceFromLevel(29);
+				experienceGap -= GameStats.experience;
 				// AddExperience is assumed to scale by the modifier, so the gap is divided first;
 				// a modifier of 2 turns 8000 into 4001, and the +1 covers truncation. Zero is
 				// skipped to avoid division by zero.
 				if (Game.Instance.experienceModifier != 0f)
 				{
-					num = (ulong)(num / Game.Instance.experienceModifier) + 1UL;
+					experienceGap = (ulong)(experienceGap / Game.Instance.experienceModifier) + 1UL;
 				}
-				GameStats.AddExperience(num, true);
+				GameStats.AddExperience(experienceGap, true);
 			}
 			// Learning and placing this member runs only when she is not enabled already; the
 			// other two members are always relearned and placed.

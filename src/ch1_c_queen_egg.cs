@@ -18,11 +18,11 @@ public class ch1_c_queen_egg : ActorScript  {
 	{
 		Actor spawner = null;
 		
-		// The int overload returns 0 to 99, so num <= 70 covers 71 of 100 values, about 71%
+		// The int overload returns 0 to 99, so roll <= 70 covers 71 of 100 values, about 71%
 		// minion.
-		float num = UnityEngine.Random.Range(0, 100);
+		float roll = UnityEngine.Random.Range(0, 100);
 		
-		if (num <= 70f)
+		if (roll <= 70f)
 		{
 			spawner = Script.actor.spawner.spawn("queen_minion_bf", "queens_minion", transform.position, transform.forward);
 		}

@@ -52,17 +52,17 @@ public class ch2_ka_sunstone_03 : ObjectScript
 	/// </summary>
 	private bool checkHelperStates()
 	{
-		int num = 0;
-		string[] array = this.helpers;
-		for (int i = 0; i < array.Length; i++)
+		int placedCount = 0;
+		string[] helperNames = this.helpers;
+		for (int i = 0; i < helperNames.Length; i++)
 		{
-			string questBit = array[i];
+			string questBit = helperNames[i];
 			if (Script.quest.getQuestHelperState(questBit) == 2)
 			{
-				num++;
+				placedCount++;
 			}
 		}
-		return num == 3;
+		return placedCount == 3;
 	}
 
 	public void Awake()
@@ -80,9 +80,9 @@ public class ch2_ka_sunstone_03 : ObjectScript
 		List<string> stoneFragments = ch2_ka_sunstone.getStoneFragments();
 		if (stoneFragments.Count > 0)
 		{
-			string text = stoneFragments[0];
-			ScriptShadows.remove_item(text, 1);
-			stoneFragments.Remove(text);
+			string fragment = stoneFragments[0];
+			ScriptShadows.remove_item(fragment, 1);
+			stoneFragments.Remove(fragment);
 			// Only the first three insertions show a stone model; from the fourth on the counter
 			// still rises but nothing is shown.
 			switch (this.m_interactCounter)
@@ -100,7 +100,7 @@ public class ch2_ka_sunstone_03 : ObjectScript
 				Script.fx.spawnFX("sfx_sunstone_fragment_in", "6521 kog_sun_stone_c", false);
 				break;
 			}
-			int index = this.getIndex(this.fragments, text);
+			int index = this.getIndex(this.fragments, fragment);
 			// A fragment name not listed in fragments is still consumed but marks no helper.
 			if (index > -1)
 			{

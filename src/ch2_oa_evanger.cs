@@ -23,8 +23,8 @@ public class ch2_oa_evanger : ActorScript
 		// and the index throws.
 		if (barks != null)
 		{
-			int num = Random.Range(0, barks.Length);
-			Script.showBark(m_actor.uniqueName, barks[num], 2f, VoiceoverManager.Priority.High);
+			int barkIndex = Random.Range(0, barks.Length);
+			Script.showBark(m_actor.uniqueName, barks[barkIndex], 2f, VoiceoverManager.Priority.High);
 		}
 	}
 }

@@ -8,16 +8,16 @@ public class ch3_dur_krek7 : ActorScript
         {
             // The random range is assumed to include 3; if a value outside 1 to 3 comes back, no
             // popup shows but the cooldown still runs.
-            int num = ScriptShadows.random(1, 3);
-            if (num == 1)
+            int chantLineIndex = ScriptShadows.random(1, 3);
+            if (chantLineIndex == 1)
             {
                 ScriptShadows.add_actor_popup("ch3_dur_krek", "#1023", 2f);
             }
-            else if (num == 2)
+            else if (chantLineIndex == 2)
             {
                 ScriptShadows.add_actor_popup("ch3_dur_krek", "#1024", 2f);
             }
-            else if (num == 3)
+            else if (chantLineIndex == 3)
             {
                 ScriptShadows.add_actor_popup("ch3_dur_krek", "#1025", 2f);
             }

@@ -165,24 +165,24 @@ public class ch3_tf_leavebox : Trigger {
 		ScriptShadows.enable_cutscene_skip();
 		Script.dialogue.endDialogue(true);
 		// Picks one of five lines; if random excludes its upper bound, the last line never plays.
-		int num = ScriptShadows.random(1, 5);
-        if (num == 1)
+		int popupIndex = ScriptShadows.random(1, 5);
+        if (popupIndex == 1)
         {
             ScriptShadows.add_player_popup("#11623", 3.0f, VoiceoverManager.Priority.High);
         }
-        if (num == 2)
+        if (popupIndex == 2)
         {
             ScriptShadows.add_player_popup("#11624", 3.0f, VoiceoverManager.Priority.High);
         }
-        if (num == 3)
+        if (popupIndex == 3)
         {
             ScriptShadows.add_player_popup("#11625", 3.0f, VoiceoverManager.Priority.High);
         }
-        if (num == 4)
+        if (popupIndex == 4)
         {
             ScriptShadows.add_player_popup("#10984", 3.0f, VoiceoverManager.Priority.High);
         }
-        if (num == 5)
+        if (popupIndex == 5)
         {
             ScriptShadows.add_player_popup("#10985", 3.0f, VoiceoverManager.Priority.High);
         }

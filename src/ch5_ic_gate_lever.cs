@@ -16,16 +16,16 @@ public class ch5_ic_gate_lever : ObjectScript
 	{
 		// Each pull raises the gate state by one, up to 2. State 0 opens the gate halfway, 1 opens
 		// it fully.
-		int num = Script.quest.getQuestHelperState("ch5_ic_gate_open_state");
-		if (num < 2)
+		int gateState = Script.quest.getQuestHelperState("ch5_ic_gate_open_state");
+		if (gateState < 2)
 		{
-			Script.quest.setQuestHelperState("ch5_ic_gate_open_state", num + 1);
+			Script.quest.setQuestHelperState("ch5_ic_gate_open_state", gateState + 1);
 		}
 		Script.camera.cameraTransition("frozenGate_helper", 1.5f, 2f, 1.5f, 0.1f, false, false, false, IsometricCamera.TransitionMode.FadedJump, IsometricCamera.TransitionFlags.HandyCamEffect);
 		Script.obj.makeInteractable(m_object, false);
-		// num + 1 is handed over even when the state was not raised; a pull at 2 passes 3 and no
+		// gateState + 1 is handed over even when the state was not raised; a pull at 2 passes 3 and no
 		// branch runs.
-		Game.DoCoroutine(FrozenGateCS(num + 1));
+		Game.DoCoroutine(FrozenGateCS(gateState + 1));
 	}
 
 	private IEnumerator FrozenGateCS(int state)

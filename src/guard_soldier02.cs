@@ -10,13 +10,13 @@ public class guard_soldier02 : ActorScript
 	{
 		if (m_canBark)
 		{
-			int num = ScriptShadows.random(1, 10);
+			int barkRoll = ScriptShadows.random(1, 10);
 			// Rolls up to 3 pick the first line, rolls up to 6 the second, and the rest the third.
-			if (num <= 3)
+			if (barkRoll <= 3)
 			{
 				ScriptShadows.add_popup(2400, 4f, "guard_soldier02");
 			}
-			else if (num <= 6)
+			else if (barkRoll <= 6)
 			{
 				ScriptShadows.add_popup(2401, 4f, "guard_soldier02");
 			}

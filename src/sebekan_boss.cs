@@ -64,8 +64,8 @@ public class sebekan_boss : ActorScript
 		// Adds the possessed Sebekan as a character and bumps puppet_counter by one.
 		ScriptShadows.enable_player("sebekan", false);
 		ScriptShadows.heal_player("sebekan");
-		int num = Script.quest.getQuestHelperState("puppet_counter");
-		Script.quest.setQuestHelperState("puppet_counter", num + 1);
+		int puppetCount = Script.quest.getQuestHelperState("puppet_counter");
+		Script.quest.setQuestHelperState("puppet_counter", puppetCount + 1);
 		ScriptShadows.disable_controls();
 		Script.camera.cameraFollowPlayerInstantly();
 		// The checks run in sequence, so if several characters are enabled, the last one checked

@@ -8,16 +8,16 @@ public class soulraven_arena : ActorScript
 	/// </summary>
 	public override void OnDeath()
 	{
-		int num = ScriptShadows.random(1, 5);
-		if (num == 1)
+		int barkIndex = ScriptShadows.random(1, 5);
+		if (barkIndex == 1)
 		{
 			ScriptShadows.add_player_popup("#4630", 2f, VoiceoverManager.Priority.High, null, true);
 		}
-		if (num == 2)
+		if (barkIndex == 2)
 		{
 			ScriptShadows.add_player_popup("#4631", 2f, VoiceoverManager.Priority.High, null, true);
 		}
-		if (num == 3)
+		if (barkIndex == 3)
 		{
 			ScriptShadows.add_player_popup("#4632", 2f, VoiceoverManager.Priority.High, null, true);
 		}
