@@ -64,9 +64,9 @@ public class FireballTrapController : ObjectScript
 
 	public virtual void OnProjectileHit(Projectile proj, GameObject go)
 	{
-		Actor component = go.GetComponent<Actor>();
+		Actor hitActor = go.GetComponent<Actor>();
 		// The collider may sit on a child of the actor, so the parent chain is searched next.
-		if (component || (component = go.GetComponentInParent<Actor>()) != null)
+		if (hitActor || (hitActor = go.GetComponentInParent<Actor>()) != null)
 		{
 			// This damage config is filled in but never applied; only the RPG effect lands.
 			DamageConfig damageConfig = default(DamageConfig);
@@ -79,8 +79,8 @@ public class FireballTrapController : ObjectScript
 			damageConfig.projectile = proj;
 			damageConfig.ray.direction = proj.transform.forward;
 			damageConfig.ray.origin = proj.transform.position;
-			RPGActor rpgactor = component as RPGActor;
-			if (this.onHitEffect != null && rpgactor != null && proj != null)
+			RPGActor hitRpgActor = hitActor as RPGActor;
+			if (this.onHitEffect != null && hitRpgActor != null && proj != null)
 			{
 				RPGEffect effect = this.onHitEffect;
 				if (this.setDamagePure)
@@ -92,13 +92,13 @@ public class FireballTrapController : ObjectScript
 						this.m_pureEffect = UnityEngine.Object.Instantiate<RPGEffect>(this.onHitEffect);
 					}
 					effect = this.m_pureEffect;
-					RPGEffectAttribute rpgeffectAttribute = effect.attributes[0];
-					if (rpgeffectAttribute != null)
+					RPGEffectAttribute firstAttribute = effect.attributes[0];
+					if (firstAttribute != null)
 					{
-						rpgeffectAttribute.damageType = RPGActor.DamageType.Pure;
+						firstAttribute.damageType = RPGActor.DamageType.Pure;
 					}
 				}
-				rpgactor.AddRPGEffect(effect, proj.gameObject);
+				hitRpgActor.AddRPGEffect(effect, proj.gameObject);
 			}
 		}
 	}

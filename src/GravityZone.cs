@@ -31,25 +31,25 @@ public class GravityZone : MonoBehaviour
 		{
 			return;
 		}
-		Vector3 vector = center.transform.position - col.transform.position;
-		vector.y = 0f;
+		Vector3 pull = center.transform.position - col.transform.position;
+		pull.y = 0f;
 		// Distance scaled by the zone radius plus the collider's size. Example: radius 4, size 2,
 		// factor 1 gives a divisor of 6, so 3 units out the ratio is 0.5 and the pull 0.5 times
 		// force. Beyond the divisor the pull turns outward.
-		float num = vector.magnitude / ((m_capsule.radius + col.bounds.size.magnitude) * distanceFactor);
-		vector = vector.normalized * (1f - num);
-		vector.y = 0f;
+		float distanceRatio = pull.magnitude / ((m_capsule.radius + col.bounds.size.magnitude) * distanceFactor);
+		pull = pull.normalized * (1f - distanceRatio);
+		pull.y = 0f;
 		// Pulls with a strength under minDistance are skipped, which stops jitter where the pull
 		// is weak.
-		if (!(vector.sqrMagnitude < minDistance * minDistance))
+		if (!(pull.sqrMagnitude < minDistance * minDistance))
 		{
-			Vector3 translation = vector * force * Time.deltaTime;
-			NavMeshAgent component = col.GetComponent<NavMeshAgent>();
+			Vector3 translation = pull * force * Time.deltaTime;
+			NavMeshAgent agent = col.GetComponent<NavMeshAgent>();
 			// Agents on a navmesh move through the agent so they stay on the mesh; other objects
 			// are moved directly.
-			if (component && component.isOnNavMesh)
+			if (agent && agent.isOnNavMesh)
 			{
-				component.Move(translation);
+				agent.Move(translation);
 			}
 			else
 			{

@@ -76,8 +76,8 @@ public sealed class ShootingTrap : TrapBase
 		// comes after half an interval.
 		if (areaTriggered && initialDelay && m_currentFocus == null)
 		{
-			Actor component = col.GetComponent<Actor>();
-			if (component && UnityUtils.IsInLayer(component.gameObject.layer, attackMask))
+			Actor actor = col.GetComponent<Actor>();
+			if (actor && UnityUtils.IsInLayer(actor.gameObject.layer, attackMask))
 			{
 				m_currentInterval = Random.Range(attackInterval.x, attackInterval.y);
 				// Example: an interval of 4 gives a timer of 2, so the first shot needs 2 more
@@ -93,10 +93,10 @@ public sealed class ShootingTrap : TrapBase
 		{
 			return;
 		}
-		Actor component = col.GetComponent<Actor>();
-		if (component && UnityUtils.IsInLayer(component.gameObject.layer, attackMask))
+		Actor actor = col.GetComponent<Actor>();
+		if (actor && UnityUtils.IsInLayer(actor.gameObject.layer, attackMask))
 		{
-			m_currentFocus = component.GetBodyMarker(Actor.BodyMarker.BodyCenter);
+			m_currentFocus = actor.GetBodyMarker(Actor.BodyMarker.BodyCenter);
 			// The threshold scales with attackSpeed, so a larger attackSpeed means a longer wait
 			// between shots.
 			if (!(m_attackTimer >= m_currentInterval * attackSpeed))
@@ -109,10 +109,10 @@ public sealed class ShootingTrap : TrapBase
 			// still tracks focus.
 			if (attackRandomInArea && attackAreaName != string.Empty)
 			{
-				NavMeshExtension.NavMeshObject @object = NavMeshExtension.NavMeshManager.Instance.GetObject(attackAreaName);
-				if (@object != null)
+				NavMeshExtension.NavMeshObject area = NavMeshExtension.NavMeshManager.Instance.GetObject(attackAreaName);
+				if (area != null)
 				{
-					Vector3 position = @object.RandomPointInsidePreciseConvex2D(null);
+					Vector3 position = area.RandomPointInsidePreciseConvex2D(null);
 					Shoot(position);
 				}
 			}
@@ -125,10 +125,10 @@ public sealed class ShootingTrap : TrapBase
 
 	public void OnTriggerExit(Collider col)
 	{
-		Actor component = col.GetComponent<Actor>();
+		Actor actor = col.GetComponent<Actor>();
 		// Only the actor being focused clears the focus, so another leaving actor does not reset
 		// aim.
-		if (component && UnityUtils.IsInLayer(component.gameObject.layer, attackMask) && component.GetBodyMarker(Actor.BodyMarker.BodyCenter) == m_currentFocus)
+		if (actor && UnityUtils.IsInLayer(actor.gameObject.layer, attackMask) && actor.GetBodyMarker(Actor.BodyMarker.BodyCenter) == m_currentFocus)
 		{
 			m_targetForward = m_startingForward;
 			m_currentFocus = null;
@@ -149,8 +149,8 @@ public sealed class ShootingTrap : TrapBase
 		base.Update();
 		if (focusIdle && m_currentFocus)
 		{
-			Actor component = m_currentFocus.GetComponent<Actor>();
-			if (component && component.isDead)
+			Actor actor = m_currentFocus.GetComponent<Actor>();
+			if (actor && actor.isDead)
 			{
 				m_targetForward = m_startingForward;
 				m_currentFocus = null;
@@ -180,10 +180,10 @@ public sealed class ShootingTrap : TrapBase
 		// projectiles from its events.
 		if (launchers.Count > 0)
 		{
-			Animator componentInChildren = GetComponentInChildren<Animator>();
-			if (componentInChildren)
+			Animator animator = GetComponentInChildren<Animator>();
+			if (animator)
 			{
-				componentInChildren.SetTrigger("shoot");
+				animator.SetTrigger("shoot");
 			}
 		}
 		else
@@ -245,10 +245,10 @@ public sealed class ShootingTrap : TrapBase
 
 	public void RearmLauncher(GameObject launcher)
 	{
-		Projectile componentInChildren = launcher.GetComponentInChildren<Projectile>();
+		Projectile heldProjectile = launcher.GetComponentInChildren<Projectile>();
 		// A launcher that still holds a projectile child is left as it is, so repeated rearming
 		// does not stack projectiles.
-		if (componentInChildren == null)
+		if (heldProjectile == null)
 		{
 			Projectile projectile = LeanPool.Spawn(this.projectile);
 			projectile.flying = false;

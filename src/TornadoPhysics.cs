@@ -147,19 +147,19 @@ public class TornadoPhysics : MonoBehaviour
             Vector3 velocityPush = -direction * (1f - _strengthPercent);
             
             // combine
-            Vector3 vector = toCenter + tangential + velocityPush;
+            Vector3 targetVelocity = toCenter + tangential + velocityPush;
 
             // set direction and strength
-            vector = vector.normalized * strength * info.strengthAdjust;
+            targetVelocity = targetVelocity.normalized * strength * info.strengthAdjust;
 
             // adjust vertical
-            vector.y = Mathf.Lerp(info.baseVerticalVelocity, 0.1f, volumePercentage);
+            targetVelocity.y = Mathf.Lerp(info.baseVerticalVelocity, 0.1f, volumePercentage);
 
             // lerp into new velocity
             Vector3 prevVelocity = info.rigidBody.velocity;
             // Blend factor is velocityLerp squared, rising over one second: after 0.5 s it is
             // 0.25, so objects ease in.
-            prevVelocity = Vector3.Lerp(prevVelocity, vector, info.velocityLerp * info.velocityLerp);
+            prevVelocity = Vector3.Lerp(prevVelocity, targetVelocity, info.velocityLerp * info.velocityLerp);
             info.velocityLerp = Mathf.Min(info.velocityLerp + Time.deltaTime, 1f);
 
             info.rigidBody.velocity = prevVelocity;

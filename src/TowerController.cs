@@ -137,8 +137,8 @@ public class TowerController : RPGActor
         if (Script.cutscene.isCutscene)
             return;
 
-        var num = Physics.OverlapSphereNonAlloc(proj.transform.position, explosionRadius, m_targets, explosionMask);
-		if (num > 0)
+        var colliderCount = Physics.OverlapSphereNonAlloc(proj.transform.position, explosionRadius, m_targets, explosionMask);
+		if (colliderCount > 0)
 		{
 			DamageConfig cfg = new DamageConfig();
 			
@@ -158,7 +158,7 @@ public class TowerController : RPGActor
 			
 			int nHits = 0;
 			
-			for (var i = 0; i < num; ++i)
+			for (var i = 0; i < colliderCount; ++i)
 			{
 				var actor = m_targets[i].GetComponent<Actor>();
 				// A collider with no Actor on itself or any parent is skipped and adds nothing to

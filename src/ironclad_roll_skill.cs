@@ -66,19 +66,19 @@ public class ironclad_roll_skill : SkillScript
                 m_caster.Face(m_caster.transform.forward);
             }
 
-            int num;
+            int pickedCount;
 
             List<Actor> actors = Game.Instance.actors;
 
-            IPickable[] array = m_caster.PickCollidersFromArray<Actor>(radius, 360f, m_caster.transform.forward, ref actors, Actor.PickSortType.Closest, out num, m_caster.GetBodyMarker(Actor.BodyMarker.BodyCenter));
+            IPickable[] pickedTargets = m_caster.PickCollidersFromArray<Actor>(radius, 360f, m_caster.transform.forward, ref actors, Actor.PickSortType.Closest, out pickedCount, m_caster.GetBodyMarker(Actor.BodyMarker.BodyCenter));
 
             var ai = (AIController)null;
             Actor actor = null;
 
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < pickedTargets.Length; i++)
             {
-                actor = array[i] as Actor;
-                ai = array[i] as AIController;
+                actor = pickedTargets[i] as Actor;
+                ai = pickedTargets[i] as AIController;
 
                 if (actor == null)
                 {
@@ -110,7 +110,7 @@ public class ironclad_roll_skill : SkillScript
 
             // Actors that left the radius this frame lose the effect, so it lasts only while they
             // are within range.
-            var difference = m_hitActors.Except(array).ToList();
+            var difference = m_hitActors.Except(pickedTargets).ToList();
 
             foreach (var t in difference)
             {

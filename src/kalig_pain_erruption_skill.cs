@@ -37,8 +37,8 @@ public class kalig_pain_erruption_skill : SkillScript
                 m_colliderHits = new Collider[30];
                 // Uses AttackMask so a layer mask set on the parent skill takes priority over the
                 // caster's own.
-                int num = Physics.OverlapSphereNonAlloc(m_caster.transform.position, explosionRadius, m_colliderHits, AttackMask(m_caster));
-                for (int i = 0; i < num; i++)
+                int hitCount = Physics.OverlapSphereNonAlloc(m_caster.transform.position, explosionRadius, m_colliderHits, AttackMask(m_caster));
+                for (int i = 0; i < hitCount; i++)
                 {
                     Collider collider = this.m_colliderHits[i];
                     if (collider.gameObject)

@@ -71,8 +71,8 @@ public class necromancer_contagion_skill : SkillScript
             m_results = new Collider[64];
         }
 
-        int num = Physics.OverlapSphereNonAlloc(_targetPos, contagionRadius, m_results, parent.AttackMask(_caster));
-        for (int i = 0; i < num; i++)
+        int hitCount = Physics.OverlapSphereNonAlloc(_targetPos, contagionRadius, m_results, parent.AttackMask(_caster));
+        for (int i = 0; i < hitCount; i++)
         {
             if (m_results[i] != null)
             {

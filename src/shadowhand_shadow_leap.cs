@@ -93,17 +93,17 @@ public class shadowhand_shadow_leap : SkillScript
 
                         float dist = m_radius + m_agentOrObstacleRadius;
 
-                        Vector3 vector = m_caster.transform.position - ai.transform.position;
-                        vector.y = 0;
-                        vector.Normalize();
+                        Vector3 fromTarget = m_caster.transform.position - ai.transform.position;
+                        fromTarget.y = 0;
+                        fromTarget.Normalize();
 
                         // If warping to the near side fails, the other three sides are tried at
                         // 90-degree steps.
-                        if (!m_caster.agent.Warp(ai.transform.position + vector * dist))
+                        if (!m_caster.agent.Warp(ai.transform.position + fromTarget * dist))
                         {
                             for (int i = 1; i < 4; i++)
                             {
-                                if (m_caster.agent.Warp(ai.transform.position + (Quaternion.AngleAxis(90 * i, Vector3.up) * vector * dist)))
+                                if (m_caster.agent.Warp(ai.transform.position + (Quaternion.AngleAxis(90 * i, Vector3.up) * fromTarget * dist)))
                                 {
                                     break;
                                 }

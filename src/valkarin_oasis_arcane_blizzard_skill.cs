@@ -209,25 +209,25 @@ public class valkarin_oasis_arcane_blizzard_skill : SkillScript
             this._hitActorsConstantEffectFound.Clear();
             for (int j = 0; j < castPositions.Count; j++)
             {
-                int num = Physics.OverlapSphereNonAlloc(castPositions[j], damageRadius, this._hitCols);
-                for (int i = 0; i < num; i++)
+                int hitCount = Physics.OverlapSphereNonAlloc(castPositions[j], damageRadius, this._hitCols);
+                for (int i = 0; i < hitCount; i++)
                 {
-                    Actor component = this._hitCols[i].GetComponent<Actor>();
+                    Actor actor = this._hitCols[i].GetComponent<Actor>();
                     // Skips missing actors, ObjectControllers and dead actors. Summon-capable AIs
                     // count only once summoned.
-                    if (!(component == null) && !(component as ObjectController) && !component.isDead)
+                    if (!(actor == null) && !(actor as ObjectController) && !actor.isDead)
                     {
-                        AIController aicontroller = component as AIController;
-                        if (!(aicontroller && aicontroller.summons) || aicontroller.summonState == AIController.SummonState.Summoned)
+                        AIController ai = actor as AIController;
+                        if (!(ai && ai.summons) || ai.summonState == AIController.SummonState.Summoned)
                         {
-                            if (!this._hitActorsConstantEffect.Contains(component))
+                            if (!this._hitActorsConstantEffect.Contains(actor))
                             {
-                                this._hitActorsConstantEffect.Add(component);
-                                component.AddRPGEffect(this.constantEffect, _caster.gameObject);
+                                this._hitActorsConstantEffect.Add(actor);
+                                actor.AddRPGEffect(this.constantEffect, _caster.gameObject);
                             }
-                            if (!this._hitActorsConstantEffectFound.Contains(component))
+                            if (!this._hitActorsConstantEffectFound.Contains(actor))
                             {
-                                this._hitActorsConstantEffectFound.Add(component);
+                                this._hitActorsConstantEffectFound.Add(actor);
                             }
                         }
                     }
