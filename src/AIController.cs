@@ -579,9 +579,9 @@ public class AIController : PawnController {
 		}
 		SetAnimatorBool("summons", summons);
 
-		var component = gameObject.GetComponent<Outline>();
-		if (component != null) {
-			component.color = hostile ? Outline.OutlineColor.Enemy : Outline.OutlineColor.NPC;
+		var outline = gameObject.GetComponent<Outline>();
+		if (outline != null) {
+			outline.color = hostile ? Outline.OutlineColor.Enemy : Outline.OutlineColor.NPC;
 		}
 
 		// Move and patrol speed are jittered by ±5% per instance, and only when a nav agent

@@ -1158,12 +1158,12 @@ public sealed class FX : UniqueMonoBehaviour, IUpdateable
 		// fails.
 		T pfx_go = LeanPool.Spawn(efx, parent.position, parent.rotation) as T;
 		pfx_go.name = string.Format("FX ({0}) [spawned by: {1}]", efx.name, parent.gameObject.name);
-		Component component = pfx_go as Component;
+		Component spawnedComponent = pfx_go as Component;
 
-		if (component != null) {
-			component.transform.localScale = efx.transform.localScale;
+		if (spawnedComponent != null) {
+			spawnedComponent.transform.localScale = efx.transform.localScale;
 			if (attach) {
-                component.transform.parent = parent;
+                spawnedComponent.transform.parent = parent;
             }
 		} else if (pfx_go is GameObject) {
 			GameObject goGO = pfx_go as GameObject;

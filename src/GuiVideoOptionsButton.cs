@@ -296,30 +296,30 @@ public class GuiVideoOptionsButton : GuiRowButton
 	
 	private void ChangeFrameRate(int dir)
 	{
-		int num = 0;
-		// If the current target is not in the table, num stays 0, so the first step goes to index
+		int currentIndex = 0;
+		// If the current target is not in the table, currentIndex stays 0, so the first step goes to index
 		// 1 or stays put when decreasing.
 		for (int i = 0; i < VideoOptions.framerateTable.Length; i++)
 		{
 			if (Application.targetFrameRate == VideoOptions.framerateTable[i])
 			{
-				num = i;
+				currentIndex = i;
 				break;
 			}
 		}
 		if (dir == 0)
 		{
-			if (num != 0)
+			if (currentIndex != 0)
 			{
-				Application.targetFrameRate = VideoOptions.framerateTable[num - 1];
+				Application.targetFrameRate = VideoOptions.framerateTable[currentIndex - 1];
 				// The stored index is the index of the new target.
-				VikingSerialization.currentProfile.settings.framerateIndex = num - 1;
+				VikingSerialization.currentProfile.settings.framerateIndex = currentIndex - 1;
 			}
 		}
-		else if (num < VideoOptions.framerateTable.Length - 1)
+		else if (currentIndex < VideoOptions.framerateTable.Length - 1)
 		{
-			Application.targetFrameRate = VideoOptions.framerateTable[num + 1];
-			VikingSerialization.currentProfile.settings.framerateIndex = num + 1;
+			Application.targetFrameRate = VideoOptions.framerateTable[currentIndex + 1];
+			VikingSerialization.currentProfile.settings.framerateIndex = currentIndex + 1;
 		}
 	}
 	

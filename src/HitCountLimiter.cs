@@ -135,13 +135,13 @@ public class HitCountLimiter : MonoBehaviour
 	{
 		if (stor.contains("hasHitCountLimiter"))
 		{
-			int num = stor.get<int>("hcl.curLimit");
-			if (num < limits.Length)
+			int savedLimitIndex = stor.get<int>("hcl.curLimit");
+			if (savedLimitIndex < limits.Length)
 			{
 				// Reset first so the handler is registered again before the saved index replaces
 				// the initial one.
 				_OnSpawn();
-				m_currentLimitIndex = num;
+				m_currentLimitIndex = savedLimitIndex;
 				m_actor.minimumLifePercent = limits[m_currentLimitIndex];
 			}
 			if (stor.contains("hcl.curHit"))

@@ -136,73 +136,73 @@ public class InventoryButtonsController : MonoBehaviour
 	/// </summary>
 	private void RenderButton()
 	{
-		Dictionary<GuiButton.ButtonAction, ButtonValue> dictionary = new Dictionary<GuiButton.ButtonAction, ButtonValue>();
+		Dictionary<GuiButton.ButtonAction, ButtonValue> sortedButtons = new Dictionary<GuiButton.ButtonAction, ButtonValue>();
 		// Actions whose button type is outside these ten are left out of the sorted set and never
 		// drawn.
 		for (int i = 0; i < 10; i++)
 		{
-			foreach (KeyValuePair<GuiButton.ButtonAction, ButtonValue> m_activeButton in m_activeButtons)
+			foreach (KeyValuePair<GuiButton.ButtonAction, ButtonValue> activeButton in m_activeButtons)
 			{
 				switch (i)
 				{
 				case 0:
-					if (GuiButton.GetButtonType(m_activeButton.Key) == GamepadButton.ButtonType.A)
+					if (GuiButton.GetButtonType(activeButton.Key) == GamepadButton.ButtonType.A)
 					{
-						dictionary.Add(m_activeButton.Key, m_activeButton.Value);
+						sortedButtons.Add(activeButton.Key, activeButton.Value);
 					}
 					break;
 				case 1:
-					if (GuiButton.GetButtonType(m_activeButton.Key) == GamepadButton.ButtonType.X)
+					if (GuiButton.GetButtonType(activeButton.Key) == GamepadButton.ButtonType.X)
 					{
-						dictionary.Add(m_activeButton.Key, m_activeButton.Value);
+						sortedButtons.Add(activeButton.Key, activeButton.Value);
 					}
 					break;
 				case 2:
-					if (GuiButton.GetButtonType(m_activeButton.Key) == GamepadButton.ButtonType.Y)
+					if (GuiButton.GetButtonType(activeButton.Key) == GamepadButton.ButtonType.Y)
 					{
-						dictionary.Add(m_activeButton.Key, m_activeButton.Value);
+						sortedButtons.Add(activeButton.Key, activeButton.Value);
 					}
 					break;
 				case 3:
-					if (GuiButton.GetButtonType(m_activeButton.Key) == GamepadButton.ButtonType.LSp)
+					if (GuiButton.GetButtonType(activeButton.Key) == GamepadButton.ButtonType.LSp)
 					{
-						dictionary.Add(m_activeButton.Key, m_activeButton.Value);
+						sortedButtons.Add(activeButton.Key, activeButton.Value);
 					}
 					break;
 				case 4:
-					if (GuiButton.GetButtonType(m_activeButton.Key) == GamepadButton.ButtonType.RSp)
+					if (GuiButton.GetButtonType(activeButton.Key) == GamepadButton.ButtonType.RSp)
 					{
-						dictionary.Add(m_activeButton.Key, m_activeButton.Value);
+						sortedButtons.Add(activeButton.Key, activeButton.Value);
 					}
 					break;
 				case 5:
-					if (GuiButton.GetButtonType(m_activeButton.Key) == GamepadButton.ButtonType.LSr)
+					if (GuiButton.GetButtonType(activeButton.Key) == GamepadButton.ButtonType.LSr)
 					{
-						dictionary.Add(m_activeButton.Key, m_activeButton.Value);
+						sortedButtons.Add(activeButton.Key, activeButton.Value);
 					}
 					break;
 				case 6:
-					if (GuiButton.GetButtonType(m_activeButton.Key) == GamepadButton.ButtonType.RSr)
+					if (GuiButton.GetButtonType(activeButton.Key) == GamepadButton.ButtonType.RSr)
 					{
-						dictionary.Add(m_activeButton.Key, m_activeButton.Value);
+						sortedButtons.Add(activeButton.Key, activeButton.Value);
 					}
 					break;
 				case 7:
-					if (GuiButton.GetButtonType(m_activeButton.Key) == GamepadButton.ButtonType.LEFT)
+					if (GuiButton.GetButtonType(activeButton.Key) == GamepadButton.ButtonType.LEFT)
 					{
-						dictionary.Add(m_activeButton.Key, m_activeButton.Value);
+						sortedButtons.Add(activeButton.Key, activeButton.Value);
 					}
 					break;
 				case 8:
-					if (GuiButton.GetButtonType(m_activeButton.Key) == GamepadButton.ButtonType.RIGHT)
+					if (GuiButton.GetButtonType(activeButton.Key) == GamepadButton.ButtonType.RIGHT)
 					{
-						dictionary.Add(m_activeButton.Key, m_activeButton.Value);
+						sortedButtons.Add(activeButton.Key, activeButton.Value);
 					}
 					break;
 				case 9:
-					if (GuiButton.GetButtonType(m_activeButton.Key) == GamepadButton.ButtonType.B)
+					if (GuiButton.GetButtonType(activeButton.Key) == GamepadButton.ButtonType.B)
 					{
-						dictionary.Add(m_activeButton.Key, m_activeButton.Value);
+						sortedButtons.Add(activeButton.Key, activeButton.Value);
 					}
 					break;
 				}
@@ -215,18 +215,18 @@ public class InventoryButtonsController : MonoBehaviour
 			buttons.ChangeAction(GuiButton.ButtonAction.None);
 			buttons.gamepadButton.button.onClick.RemoveAllListeners();
 		}
-		int num = 0;
+		int slot = 0;
 		// Relies on Dictionary keeping insertion order when nothing has been removed, which holds
 		// for this fresh dictionary in Mono.
-		foreach (KeyValuePair<GuiButton.ButtonAction, ButtonValue> item in dictionary)
+		foreach (KeyValuePair<GuiButton.ButtonAction, ButtonValue> sortedButton in sortedButtons)
 		{
-			buttonsHeap[num].ChangeAction(item.Key, item.Value.locked);
-			buttonsHeap[num].gamepadButton.button.onClick.RemoveAllListeners();
-			if (item.Value.action != null)
+			buttonsHeap[slot].ChangeAction(sortedButton.Key, sortedButton.Value.locked);
+			buttonsHeap[slot].gamepadButton.button.onClick.RemoveAllListeners();
+			if (sortedButton.Value.action != null)
 			{
-				buttonsHeap[num].gamepadButton.button.onClick.AddListener(item.Value.action);
+				buttonsHeap[slot].gamepadButton.button.onClick.AddListener(sortedButton.Value.action);
 			}
-			num++;
+			slot++;
 		}
 		RefreshLayouts();
 		// A second rebuild on the next Update picks up sizes that settle only after this frame.
@@ -262,11 +262,11 @@ public class InventoryButtonsController : MonoBehaviour
 			// unless a new one is given.
 			if (unityAction == null)
 			{
-				foreach (KeyValuePair<GuiButton.ButtonAction, ButtonValue> m_activeButton in m_activeButtons)
+				foreach (KeyValuePair<GuiButton.ButtonAction, ButtonValue> activeButton in m_activeButtons)
 				{
-					if (m_activeButton.Key == actionsThis)
+					if (activeButton.Key == actionsThis)
 					{
-						unityAction = m_activeButton.Value.action;
+						unityAction = activeButton.Value.action;
 					}
 				}
 			}

@@ -61,10 +61,10 @@ public sealed partial class PlayerController : PawnController, ISerializationCal
                         {
                             foreach (string itemRef in item.itemReferencesObjectPart.itemReferences)
                             {
-                                Item current = Items.Instance.GetItem(itemRef, true);
-                                if (current)
+                                Item referencedItem = Items.Instance.GetItem(itemRef, true);
+                                if (referencedItem)
                                 {
-                                    m_icon = current.icon;
+                                    m_icon = referencedItem.icon;
                                 }
                             }
                         }
@@ -199,12 +199,12 @@ public sealed partial class PlayerController : PawnController, ISerializationCal
             }
             // Minions are always hexed. Other actors roll an integer in 0..100, and only 0..4
             // pass, which is 5 chances in 101 (about 4.95%).
-            bool flag = ai.rpgCategory == RPGActor.RPGCategory.Minion;
-            if (!flag)
+            bool shouldHex = ai.rpgCategory == RPGActor.RPGCategory.Minion;
+            if (!shouldHex)
             {
-                flag = UnityEngine.Random.Range(0, 101) < 5f;
+                shouldHex = UnityEngine.Random.Range(0, 101) < 5f;
             }
-            if (flag)
+            if (shouldHex)
             {
                 ai.Hex(this.pumpkinHexDuration, true);
                 this._pumpkinHexActorsProcessed.Add(ai);
@@ -256,11 +256,11 @@ public sealed partial class PlayerController : PawnController, ISerializationCal
         // Particle speed is rescaled to the inverse of the pause factor, clamped to avoid dividing
         // by zero. For example, a factor of 0.25 gives 4x. The 0.0001 floor caps the result at
         // 10000x.
-        float num = 1f / Mathf.Max(Game.Instance.pauseFactor, 0.0001f);
-        FX[] componentsInChildren2 = gameObject.GetComponentsInChildren<FX>(true);
-        foreach (FX fx in componentsInChildren2)
+        float particleSpeed = 1f / Mathf.Max(Game.Instance.pauseFactor, 0.0001f);
+        FX[] childEffects = gameObject.GetComponentsInChildren<FX>(true);
+        foreach (FX fx in childEffects)
         {
-            fx.SetParticleSpeed(num);
+            fx.SetParticleSpeed(particleSpeed);
         }
         UpdateRpgActor();
         // The snapshot is taken after UpdateRpgActor, so it holds the stats with the new item
@@ -636,14 +636,14 @@ public sealed partial class PlayerController : PawnController, ISerializationCal
         // unpause can restore it.
         if (!paused && Game.Instance.paused)
         {
-            float num = 1f / Mathf.Max(Game.Instance.pauseFactor, 0.0001f);
+            float speedScale = 1f / Mathf.Max(Game.Instance.pauseFactor, 0.0001f);
             this._animatorPausedSpeed = bwu.speed;
-            bwu.speed *= num;
+            bwu.speed *= speedScale;
 
-            FX[] componentsInChildren2 = gameObject.GetComponentsInChildren<FX>(true);
-            foreach (FX myFx in componentsInChildren2)
+            FX[] childEffects = gameObject.GetComponentsInChildren<FX>(true);
+            foreach (FX myFx in childEffects)
             {
-                myFx.SetParticleSpeed(num);
+                myFx.SetParticleSpeed(speedScale);
             }
             // Casting, attacking and movement state are dropped so no action carries over into the
             // scaled playback.
@@ -658,8 +658,8 @@ public sealed partial class PlayerController : PawnController, ISerializationCal
             // This restores the speed stored on the earlier scaled unpause. If none was stored, it
             // takes whatever the field already holds.
             bwu.speed = this._animatorPausedSpeed;
-            FX[] componentsInChildren21 = gameObject.GetComponentsInChildren<FX>(true);
-            foreach (FX myFx in componentsInChildren21)
+            FX[] childEffects = gameObject.GetComponentsInChildren<FX>(true);
+            foreach (FX myFx in childEffects)
             {
                 myFx.SetParticleSpeed(1f);
             }
