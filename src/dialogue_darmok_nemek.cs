@@ -254,12 +254,12 @@ public class dialogue_darmok_nemek
 	{
 		// Saving is turned on before the autosave so the save is not blocked.
 		ScriptShadows.enable_save();
-		ScriptShadows.autosave(false);
 		ScriptShadows.enable_controls();
 		Script.dialogue.endDialogue(true);
-		// Quest updates come after the autosave, so they are written only by a later save.
+		// Quest updates come before the autosave, so the save holds them.
 		Script.quest.setQuestHelperState("main1", 5);
 		Script.quest.setQuestState("main1_5A", 2);
 		Script.quest.setQuestState("main1_3", 6);
+		ScriptShadows.autosave(false);
 	}
 }
