@@ -60,6 +60,7 @@ public static class dialogue_glade_archon
         ScriptShadows.show_dialogue();
         ScriptShadows.player_look_at("medlar_enemy");
         ScriptShadows.look_at_player("medlar_enemy");
+        ScriptShadows.enable_save();
         ScriptShadows.enable_controls();
         ScriptShadows.enable_cutscene_skip();
         ScriptShadows.follow_actor("medlar_enemy");
