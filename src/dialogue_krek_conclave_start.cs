@@ -654,29 +654,13 @@ public class dialogue_krek_conclave_start
         ScriptShadows.dialogue_add_question("#111", "Ziggurat57_10");
     }
     /// <summary>
-    /// This advances "krek_conclave_counter" by one step: 1 becomes 2, 2 becomes 3, 3 becomes 4.
-    /// The early returns keep a single call from moving it more than one step. Any other value is
-    /// left as it is. The reply added above leads to End, which runs the same stepping again.
+    /// The reply added here leads to End, which advances "krek_conclave_counter" by its one step.
     /// </summary>
     public static void Ziggurat57_10()
     {
         ScriptShadows.follow_player();
         ScriptShadows.dialogue_init("#100049", "#1397");
         ScriptShadows.dialogue_add_question("#111", "End");
-        if (Script.quest.getQuestHelperState("krek_conclave_counter") == 1)
-        {
-            Script.quest.setQuestHelperState("krek_conclave_counter", 2);
-            return;
-        }
-        if (Script.quest.getQuestHelperState("krek_conclave_counter") == 2)
-        {
-            Script.quest.setQuestHelperState("krek_conclave_counter", 3);
-            return;
-        }
-        if (Script.quest.getQuestHelperState("krek_conclave_counter") == 3)
-        {
-            Script.quest.setQuestHelperState("krek_conclave_counter", 4);
-        }
     }
     public static void Demon58_01()
     {
