@@ -47,8 +47,8 @@ public static class dialogue_piker_final {
   }
 
   /// <summary>
-  /// DropLoot is called here and again in Bark02, 1.5 seconds later, so loot drops twice. The
-  /// soldier is made untargettable before the fade starts.
+  /// The soldier's loot drops here, once. The soldier is made untargettable before the fade
+  /// starts.
   /// </summary>
   public static void End() {
     Script.dialogue.endDialogue(true);
@@ -75,7 +75,6 @@ public static class dialogue_piker_final {
   }
 
   public static void Bark02() {
-    Script.actor.getActor("brigand_soldier").DropLoot();
     // The value returned by the popup call is used as the wait length, so Bark03 starts right
     // after the first popup.
     ScriptShadows.wait(ScriptShadows.add_player_popup("#3977", 2, VoiceoverManager.Priority.High), "dialogue_piker_final", "Bark03");
