@@ -16,7 +16,7 @@ public class ch2_bsp_dragoneggbox_mother : Trigger
 			}
 			if ((ScriptShadows.is_enabled_player("eria")))
 			{
-				ScriptShadows.add_player_popup("#5623",2f,VoiceoverManager.Priority.High,null,true);
+				ScriptShadows.add_player_popup("#5620",2f,VoiceoverManager.Priority.High,null,true);
 			}
 			if ((ScriptShadows.is_enabled_player("archer")))
 			{
