@@ -19,7 +19,10 @@ public class ch2_it3_startbox : Trigger
     public static void Bark01()
     {
         ScriptShadows.add_player_popup("#10803", 3f);
-        Script.quest.setQuestState("main1_5B", 8);
+        if (Script.quest.getQuestState("main1_5B") < 8)
+        {
+            Script.quest.setQuestState("main1_5B", 8);
+        }
         Script.CallWithDelay(3f, Bark02);
     }
 
