@@ -8,9 +8,9 @@ public class ch2_nc_arenaboxthole : Trigger
 {
     public void OnTriggerEnter(Collider col)
     {
-        // Runs only while the arena cutscene is pending (state 1) and both other quest states
-        // hold; any collider can fire it, since no player tag check is made.
-        if (Script.quest.getQuestHelperState("ch2emptythole")==2 && Script.quest.getQuestHelperState("ht_cutscenearenathole")==1 && Script.quest.getQuestHelperState("ht_zaardead")==1)
+        // Runs only for the player, while the arena cutscene is pending (state 1) and both other
+        // quest states hold.
+        if (IsPlayerTag(col) && Script.quest.getQuestHelperState("ch2emptythole")==2 && Script.quest.getQuestHelperState("ht_cutscenearenathole")==1 && Script.quest.getQuestHelperState("ht_zaardead")==1)
         {
             // Advanced before anything else so a second overlap during the cutscene cannot restart
             // it.
