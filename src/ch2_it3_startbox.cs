@@ -3,11 +3,11 @@ using UnityEngine;
 public class ch2_it3_startbox : Trigger
 {
     /// <summary>
-    /// No player tag check here, so any collider entering fires it while eria is enabled.
+    /// Fires when the player enters while eria is enabled.
     /// </summary>
-    public void OnTriggerEnter()
+    public void OnTriggerEnter(Collider col)
     {
-        if (ScriptShadows.is_enabled_player("eria"))
+        if (IsPlayerTag(col) && ScriptShadows.is_enabled_player("eria"))
         {
             Script.CallWithDelay(3f, Bark01);
         }

@@ -2,9 +2,9 @@ using UnityEngine;
 
 public class ch2_nc_startboxthole : Trigger {
 	public void OnTriggerEnter(Collider col) {
-		// Fires each time either condition still holds; setting "ch2emptytholecheck" to 2 below is
-		// what stops it repeating.
-		if(Script.quest.getQuestHelperState("ch2emptythole") == 2 && Script.quest.getQuestHelperState("ch2emptytholecheck") == 1) {
+		// Fires for the player each time both conditions still hold; setting "ch2emptytholecheck"
+		// to 2 below is what stops it repeating.
+		if(IsPlayerTag(col) && Script.quest.getQuestHelperState("ch2emptythole") == 2 && Script.quest.getQuestHelperState("ch2emptytholecheck") == 1) {
 			Script.quest.setQuestState("main2_6", 2);
 			
 			// "main2_15" moves to 4 only if it was already past state 1.
