@@ -6,7 +6,7 @@ public class ch2_bsp_espawn_04 : Trigger
 {
 	public void OnTriggerEnter(Collider col)
 	{
-		if (!ScriptShadows.is_dreamworld())
+		if (IsPlayerTag(col) && !ScriptShadows.is_dreamworld())
 		{
 			if (Script.quest.getQuestHelperState("bsp_enemyspawn_04") == 3)
 			{

@@ -11,7 +11,7 @@ public class ch2_ru_espawn_01 : Trigger
     
     public void OnTriggerEnter(Collider col)
     {
-        if (!ScriptShadows.is_dreamworld())
+        if (IsPlayerTag(col) && !ScriptShadows.is_dreamworld())
         {
             // State 3 is consumed as 2 without spawning, so the ambush is skipped for good.
             if (Script.quest.getQuestHelperState("ruins_enemyspawn_01") == 3)

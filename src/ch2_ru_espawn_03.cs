@@ -11,7 +11,7 @@ public class ch2_ru_espawn_03 : Trigger
     
     public void OnTriggerEnter(Collider col)
     {
-        if (!ScriptShadows.is_dreamworld())
+        if (IsPlayerTag(col) && !ScriptShadows.is_dreamworld())
         {
             // State 3 becomes 2 with no spawn, cancelling the ambush.
             if (Script.quest.getQuestHelperState("ruins_enemyspawn_03") == 3)

@@ -11,7 +11,7 @@ public class ch2_ru_espawn_05 : Trigger
     
     public void OnTriggerEnter(Collider col)
     {
-        if (!ScriptShadows.is_dreamworld())
+        if (IsPlayerTag(col) && !ScriptShadows.is_dreamworld())
         {
             // State 3 becomes 2 with no spawn, cancelling the ambush.
             if (Script.quest.getQuestHelperState("ruins_enemyspawn_05") == 3)
