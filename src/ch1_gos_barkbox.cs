@@ -4,8 +4,10 @@ public class ch1_gos_barkbox : Trigger
 {
     public void OnTriggerEnter(Collider col)
     {
-		// Disabled first, so the remark plays once and any collider entering fires it, not only a
-		// player.
+		if (!IsPlayerTag(col))
+			return;
+
+		// Disabled first, so the remark plays once, when the player enters.
 		gameObject.SetActive(false);
         
         // Each check is separate, so only the popup for the active character shows.

@@ -13,7 +13,7 @@ public class ch1_th_gosdead : Trigger {
      //----------------------------------------------------------------------
     public void OnTriggerEnter(Collider col) {
 
-        if (Script.quest.getQuestHelperState("currentchapter") >= 3 && Script.quest.getQuestHelperState("currentchapter") < 6 && ScriptShadows.is_enabled_player("Kalig")) {
+        if (IsPlayerTag(col) && Script.quest.getQuestHelperState("currentchapter") >= 3 && Script.quest.getQuestHelperState("currentchapter") < 6 && ScriptShadows.is_enabled_player("Kalig")) {
             // State is set to 3 before the chain starts, so re-entering the area while remarks
             // play does not restart it.
             if (Script.quest.getQuestState("main3_11A") == 1 || Script.quest.getQuestState("main3_11A") == 2) {

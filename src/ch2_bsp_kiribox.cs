@@ -3,9 +3,8 @@ public class ch2_bsp_kiribox : Trigger
 {
 	public void OnTriggerEnter(Collider col)
 	{
-		// Setting 3 before anything else makes this one-shot; any collider can trigger it, not
-		// only the player.
-		if (Script.quest.getQuestHelperState("ch2kiriteleport") == 2)
+		// Setting 3 before anything else makes this one-shot; only the player triggers it.
+		if (IsPlayerTag(col) && Script.quest.getQuestHelperState("ch2kiriteleport") == 2)
 		{
 			Script.quest.setQuestHelperState("ch2kiriteleport",3);
 			ScriptShadows.player_look_at("ch2_un_kiri");

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Autosaves once: the box deactivates itself on the first collider of any kind.
+/// Autosaves once: the box deactivates itself when the player first enters.
 /// </summary>
 public class ch2_ka_sunstone01_autosave : Trigger
 {
@@ -13,6 +13,9 @@ public class ch2_ka_sunstone01_autosave : Trigger
 		
 	public void OnTriggerEnter(Collider col)
 	{
+		if (!IsPlayerTag(col))
+			return;
+
 		gameObject.SetActive(false);
 		ScriptShadows.autosave(false);
 	}

@@ -9,12 +9,12 @@ public class ch2_r_labbox : Trigger
     }
     
     /// <summary>
-    /// Fires once per instance for any collider, since no player tag is checked.
+    /// Fires once per instance, when the player enters.
     /// </summary>
     public void OnTriggerEnter(Collider col)
     {
       
-            if (!m_entered)
+            if (IsPlayerTag(col) && !m_entered)
             {
                 m_entered = true;
                 OnEnterOnce();

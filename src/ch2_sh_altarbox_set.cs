@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Hides skeleton_f the first time anything enters; there is no player tag check.
+/// Hides skeleton_f the first time the player enters.
 /// </summary>
 public class ch2_sh_altarbox_set : Trigger
 {
@@ -14,7 +14,7 @@ public class ch2_sh_altarbox_set : Trigger
 
     public void OnTriggerEnter(Collider col)
     {
-        if (!visited)
+        if (IsPlayerTag(col) && !visited)
         {
             visited = true;
             ScriptShadows.hide_object("skeleton_f");

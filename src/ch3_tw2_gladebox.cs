@@ -9,21 +9,22 @@ public class ch3_tw2_gladebox : Trigger
   }
 
   /// <summary>
-  /// No player-tag check here, so any collider carrying in while the charm is held enables the
-  /// glade travel point.
+  /// The player entering while the charm is held enables the glade travel point.
   /// </summary>
   public void OnTriggerEnter(UnityEngine.Collider col)
   {
-    if (!ScriptShadows.has_item("special_greyclawcharm"))
+    if (!IsPlayerTag(col) || !ScriptShadows.has_item("special_greyclawcharm"))
       return;
     ScriptShadows.enable_interaction("ch3_tw_travelpoint_glade");
   }
 
   /// <summary>
-  /// Exit always disables the travel point, with or without the charm.
+  /// The player's exit always disables the travel point, with or without the charm.
   /// </summary>
   public void OnTriggerExit(UnityEngine.Collider col)
   {
+    if (!IsPlayerTag(col))
+      return;
     ScriptShadows.disable_interaction("ch3_tw_travelpoint_glade");
   }
 }

@@ -8,12 +8,11 @@ using UnityEngine;
 public class ch4_sew2_evanger_startbox : Trigger
 {
 	/// <summary>
-	/// There is no collider argument, so any object entering the box can fire it, not just the
-	/// player.
+	/// Only the player entering the box fires it.
 	/// </summary>
-	public void OnTriggerEnter()
+	public void OnTriggerEnter(Collider col)
 	{
-		if (Script.quest.getQuestHelperState("ch4_sew2_evanger_start") == 1)
+		if (IsPlayerTag(col) && Script.quest.getQuestHelperState("ch4_sew2_evanger_start") == 1)
 		{
 			Script.quest.setQuestHelperState("ch4_sew2_evanger_start", 2);
 			Game.DoCoroutine(startDialogue());

@@ -5,9 +5,9 @@ using UnityEngine;
 /// </summary>
 public class ch4_sew2_startbox : Trigger
 {
-	public void OnTriggerEnter()
+	public void OnTriggerEnter(Collider col)
 	{
-		if (Script.quest.getQuestHelperState("ch4_sew2_start") == 1)
+		if (IsPlayerTag(col) && Script.quest.getQuestHelperState("ch4_sew2_start") == 1)
 		{
 			Script.quest.setQuestHelperState("ch4_sew2_start", 2);
 
