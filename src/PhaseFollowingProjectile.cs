@@ -275,9 +275,9 @@ public sealed class PhaseFollowingProjectile : FollowingProjectile {
                         break;
                 }
 
-                // The weight is about displaceSpeed each frame, since cos(pi * deltaTime) is near
-                // 1 for short frames; it depends on frame rate.
-                transform.position = Vector3.Lerp(transform.position, m_displacedPosition, displaceSpeed * Mathf.Cos(Mathf.PI * Time.deltaTime));
+                // The weight is displaceSpeed per second, so the projectile eases toward the
+                // displaced point over the displace time instead of jumping to it.
+                transform.position = Vector3.Lerp(transform.position, m_displacedPosition, displaceSpeed * Time.deltaTime);
             }
         }
     }
