@@ -31,8 +31,8 @@ public sealed partial class PlayerController : PawnController, ISerializationCal
 					// stays within 0.2..1.
 					float destSpeed = (rd-2f) / 5f;
 					moveSpeedAnimTarget = Mathf.SmoothStep(0.2f, 1f, destSpeed);
-					// This multiplies the agent speed each frame it runs, so the speed keeps
-					// shrinking while inside the ramp instead of being set to a fixed value.
+					// Update sets the agent speed afresh before PlayerMove each frame, so this
+					// scales only that frame's speed and does not compound.
 					if(m_agent!=null) m_agent.speed *= moveSpeedAnimTarget;
 				}
 			}
