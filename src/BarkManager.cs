@@ -1264,67 +1264,65 @@ public class BarkManager : MonoBehaviour {
 					//spirit
 					if (ScriptShadows.is_player("spirit") && this.endFightLowHpPopups.Count == 0)
 					{
-						endFightLowHpPopups.Add("#15706");
-						endFightLowHpPopups.Add("#15707");
-						endFightLowHpPopups.Add("#15708");
-						endFightLowHpPopups.Add("#15709");
-						endFightLowHpPopups.Add("#15710");
+						endFightLowHpPopups.Add("#16406");
+						endFightLowHpPopups.Add("#16407");
+						endFightLowHpPopups.Add("#16408");
 					}
 
 					//Kalig
 					if (ScriptShadows.is_player("Kalig") && this.endFightLowHpPopups.Count == 0)
 					{
-						endFightLowHpPopups.Add("#15711");
-						endFightLowHpPopups.Add("#15712");
-						endFightLowHpPopups.Add("#15713");
+						endFightLowHpPopups.Add("#16409");
+						endFightLowHpPopups.Add("#16410");
+						endFightLowHpPopups.Add("#16411");
 					}
 
 					//Eria
 					if (ScriptShadows.is_player("eria") && this.endFightLowHpPopups.Count == 0)
 					{
-						endFightLowHpPopups.Add("#15714");
-						endFightLowHpPopups.Add("#15715");
-						endFightLowHpPopups.Add("#15716");
+						endFightLowHpPopups.Add("#16412");
+						endFightLowHpPopups.Add("#16413");
+						endFightLowHpPopups.Add("#16414");
 					}
 
 					//Jasker
 					if (ScriptShadows.is_player("archer") && this.endFightLowHpPopups.Count == 0)
 					{
-						endFightLowHpPopups.Add("#15717");
-						endFightLowHpPopups.Add("#15718");
-						endFightLowHpPopups.Add("#15719");
+						endFightLowHpPopups.Add("#16415");
+						endFightLowHpPopups.Add("#16416");
+						endFightLowHpPopups.Add("#16417");
 					}
 
 					//Zaar
 					if (ScriptShadows.is_player("Zaar") && this.endFightLowHpPopups.Count == 0)
 					{
-						endFightLowHpPopups.Add("#15700");
-						endFightLowHpPopups.Add("#15701");
-						endFightLowHpPopups.Add("#15702");
+						endFightLowHpPopups.Add("#16400");
+						endFightLowHpPopups.Add("#16401");
+						endFightLowHpPopups.Add("#16402");
 					}
 
 					//carissa
 					if (ScriptShadows.is_player("carissa") && this.endFightLowHpPopups.Count == 0)
 					{
-						endFightLowHpPopups.Add("#15703");
-						endFightLowHpPopups.Add("#15704");
-						endFightLowHpPopups.Add("#15705");
+						endFightLowHpPopups.Add("#16403");
+						endFightLowHpPopups.Add("#16404");
+						endFightLowHpPopups.Add("#16405");
 					}
 
 					//darius
 					if (ScriptShadows.is_player("darius") && this.endFightLowHpPopups.Count == 0)
 					{
-						endFightLowHpPopups.Add("#15720");
-						endFightLowHpPopups.Add("#15721");
-						endFightLowHpPopups.Add("#15722");
+						endFightLowHpPopups.Add("#16418");
+						endFightLowHpPopups.Add("#16419");
+						endFightLowHpPopups.Add("#16420");
 					}
 
 					//falon
 					if (ScriptShadows.is_player("falon") && this.endFightLowHpPopups.Count == 0)
 					{
-						endFightLowHpPopups.Add("#15723");
-						endFightLowHpPopups.Add("#15724");
-						endFightLowHpPopups.Add("#15725");
+						endFightLowHpPopups.Add("#16421");
+						endFightLowHpPopups.Add("#16422");
+						endFightLowHpPopups.Add("#16423");
 					}
 
 					if (endFightLowHpPopups.Count != 0)
@@ -1341,67 +1339,65 @@ public class BarkManager : MonoBehaviour {
 				//spirit
 				if (ScriptShadows.is_player("spirit") && this.endFightLowHpPopups.Count == 0)
 				{
-					endFightLowHpPopups.Add("#15706");
-					endFightLowHpPopups.Add("#15707");
-					endFightLowHpPopups.Add("#15708");
-					endFightLowHpPopups.Add("#15709");
-					endFightLowHpPopups.Add("#15710");
+					endFightLowHpPopups.Add("#16406");
+					endFightLowHpPopups.Add("#16407");
+					endFightLowHpPopups.Add("#16408");
 				}
 
 				//Kalig
 				if (ScriptShadows.is_player("Kalig") && this.endFightLowHpPopups.Count == 0)
 				{
-					endFightLowHpPopups.Add("#15711");
-					endFightLowHpPopups.Add("#15712");
-					endFightLowHpPopups.Add("#15713");
+					endFightLowHpPopups.Add("#16409");
+					endFightLowHpPopups.Add("#16410");
+					endFightLowHpPopups.Add("#16411");
 				}
 
 				//Eria
 				if (ScriptShadows.is_player("eria") && this.endFightLowHpPopups.Count == 0)
 				{
-					endFightLowHpPopups.Add("#15714");
-					endFightLowHpPopups.Add("#15715");
-					endFightLowHpPopups.Add("#15716");
+					endFightLowHpPopups.Add("#16412");
+					endFightLowHpPopups.Add("#16413");
+					endFightLowHpPopups.Add("#16414");
 				}
 
 				//Jasker
 				if (ScriptShadows.is_player("archer") && this.endFightLowHpPopups.Count == 0)
 				{
-					endFightLowHpPopups.Add("#15717");
-					endFightLowHpPopups.Add("#15718");
-					endFightLowHpPopups.Add("#15719");
+					endFightLowHpPopups.Add("#16415");
+					endFightLowHpPopups.Add("#16416");
+					endFightLowHpPopups.Add("#16417");
 				}
 
 				//Zaar
 				if (ScriptShadows.is_player("Zaar") && this.endFightLowHpPopups.Count == 0)
 				{
-					endFightLowHpPopups.Add("#15700");
-					endFightLowHpPopups.Add("#15701");
-					endFightLowHpPopups.Add("#15702");
+					endFightLowHpPopups.Add("#16400");
+					endFightLowHpPopups.Add("#16401");
+					endFightLowHpPopups.Add("#16402");
 				}
 
 				//carissa
 				if (ScriptShadows.is_player("carissa") && this.endFightLowHpPopups.Count == 0)
 				{
-					endFightLowHpPopups.Add("#15703");
-					endFightLowHpPopups.Add("#15704");
-					endFightLowHpPopups.Add("#15705");
+					endFightLowHpPopups.Add("#16403");
+					endFightLowHpPopups.Add("#16404");
+					endFightLowHpPopups.Add("#16405");
 				}
 
 				//darius
 				if (ScriptShadows.is_player("darius") && this.endFightLowHpPopups.Count == 0)
 				{
-					endFightLowHpPopups.Add("#15720");
-					endFightLowHpPopups.Add("#15721");
-					endFightLowHpPopups.Add("#15722");
+					endFightLowHpPopups.Add("#16418");
+					endFightLowHpPopups.Add("#16419");
+					endFightLowHpPopups.Add("#16420");
 				}
 
 				//falon
 				if (ScriptShadows.is_player("falon") && this.endFightLowHpPopups.Count == 0)
 				{
-					endFightLowHpPopups.Add("#15723");
-					endFightLowHpPopups.Add("#15724");
-					endFightLowHpPopups.Add("#15725");
+					endFightLowHpPopups.Add("#16421");
+					endFightLowHpPopups.Add("#16422");
+					endFightLowHpPopups.Add("#16423");
 				}
 
 				if (endFightLowHpPopups.Count != 0)
