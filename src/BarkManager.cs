@@ -2519,9 +2519,9 @@ public class BarkManager : MonoBehaviour {
 		{
 			if (locationAgainPopups.Count == 0)
 			{
-				locationAgainPopups.Add("#16418");
-				locationAgainPopups.Add("#16419");
-				locationAgainPopups.Add("#16420");
+				locationAgainPopups.Add("#17418");
+				locationAgainPopups.Add("#17419");
+				locationAgainPopups.Add("#17420");
 			}
 		}
 		else if (ScriptShadows.is_player("falon") && locationAgainPopups.Count == 0)
