@@ -44,9 +44,9 @@ public class jasker_exploding_arrow : SkillScript
         }
 
         StartCoroutine(DoFireWork());
+        _active = true;
         // Runs on Game rather than this object, so _active must drop to false for the loop to end.
         Game.DoCoroutine(ManageCastFx());
-        _active = true;
 
         return false;
     }
