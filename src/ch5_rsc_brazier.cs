@@ -84,10 +84,7 @@ public class ch5_rsc_brazier : ObjectScript
         Script.obj.makeInteractable(m_object, false);
         Script.quest.setQuestHelperState(m_object.name, 2);
 
-        if (animator)
-        {
-            Game.DoCoroutine(flipBrazier());
-        }
+        Game.DoCoroutine(flipBrazier());
 
         // The counter is shared across all five brazier objects; a value above 4 means all five
         // are lit.
@@ -150,7 +147,10 @@ public class ch5_rsc_brazier : ObjectScript
     {
         yield return new WaitForSeconds(delay);
 
-        animator.PlayAnimation("activate");
+        if (animator)
+        {
+            animator.PlayAnimation("activate");
+        }
         Script.fx.spawnFX("sfx_camp_flip_brezier", this.gameObject.transform.position, Quaternion.identity);
         yield return new WaitForSeconds(1);
 
