@@ -176,9 +176,9 @@ public sealed class StampedeRPGSkill : ActiveRPGSkill
 
                 enemy.AddRPGEffect(effect, m_caster.gameObject, hitPoint, null);
 
-                // With an empty mask every enemy hit lets the stampede go on; otherwise only hits
-                // on layers outside the mask end it.
-                if (dontStopOnLayers.value == 0 || UnityUtils.IsInLayer(go.layer, dontStopOnLayers))
+                // Only hits on layers outside the mask end the stampede; with an empty mask every
+                // enemy hit ends it.
+                if (UnityUtils.IsInLayer(go.layer, dontStopOnLayers))
                     return;
 
                 m_projectile.End(transform.position);
