@@ -179,6 +179,37 @@ public class ContentTests
 
     // ---- other maps ----
 
+    // The map reached by the console's `map`, once the hero takes input there.
+    static void Travel(string scene)
+    {
+        Enter("map " + scene);
+        Play.StepUntil(() => SceneManager.GetActiveScene().name != scene);
+        Play.StepUntil(() => SceneManager.GetActiveScene().name == scene && Game.player != null && !Game.player.IsIgnoreInput(false));
+    }
+
+    // A map's script has the hero say a line for a place visited again, 2 s on, if the roll of its
+    // chance passes (the engine's random stream seeded 0 here). Darius (in the party's second slot,
+    // as the story's fights bring a hero, and taken over with S) comes to the first imperial tomb,
+    // goes back to the first map and comes again: his line is one of his own for a place seen again.
+    [Fact]
+    public void DariusComingBackToTheFirstImperialTombSaysHisLineForAPlaceSeenAgain()
+    {
+        Opening();
+        Game.Instance.EnablePlayerAtPosition("darius_meta", 1);
+        Engine.Step();
+        Play.Tap(KeyCode.S);
+        Travel("ch1_imperial_tomb_I");
+        Travel(FirstScene.MapName);
+        UnityEngine.Random.seed = 0;
+        Enter("map ch1_imperial_tomb_I");
+        GuiBark said = null;
+        Play.StepUntil(() => (said = Array.Find(UnityEngine.Object.FindObjectsOfType<GuiBark>(), b => b.barkActor == Game.player && b.gameObject.activeInHierarchy)) != null, 10f);
+
+        Assert.Equal("ch1_imperial_tomb_I", SceneManager.GetActiveScene().name);
+        Assert.Equal("darius_meta", Game.player.uniqueName);
+        Assert.Matches(@"\[174(18|19|20)\]", said.GetComponentInChildren<UnityEngine.UI.Text>().text);
+    }
+
     // Each map that the start registers, reached by the console's `map` (the game's travel through
     // the loading screen), starts its map script without an exception. The add-ons' maps are owned
     // (the test's own call); the demo's map, which switches the game into its demo mode (where no
