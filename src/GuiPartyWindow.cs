@@ -157,9 +157,10 @@ public class GuiPartyWindow : MonoBehaviour
 
         if (VInput.lastActiveDevice == VInput.InputDevice.KeyboardMouse)
         {
-            // Submit applies only when the party differs from the one captured on open.
+            // Submit applies only when the party differs from the one captured on open and no
+            // message box (such as the one ConfirmAsync shows while it works) is up.
             // IsPartyChanged ignores the first two slots.
-            if (VInput.Submit.WasPressed && IsPartyChanged())
+            if (VInput.Submit.WasPressed && IsPartyChanged() && !MessageBox.visible)
             {
                 ApplyButton();
             }

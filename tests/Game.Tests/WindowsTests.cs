@@ -123,6 +123,29 @@ public class WindowsTests
     }
 
     [Fact]
+    public void EnterPressedAgainWhileThePartyIsAppliedDoesNotApplyItTwice()
+    {
+        Play.Opening();
+        Command("add_kalig");
+        Command("add_evia");
+        Command("party");
+        Play.RunSeconds(0.2f);
+
+        GuiPartyActor[] portraits = GuiMain.Instance.party.actorsArea.GetComponentsInChildren<GuiPartyActor>();
+        Press(portraits[2].selectable.gameObject);
+        Play.Tap(KeyCode.Return);
+        // The waiting box shows while the party is applied; Enter again changes nothing.
+        Assert.True(MessageBox.visible);
+        Play.Tap(KeyCode.Return);
+        Assert.True(GuiMain.Instance.party.open);
+        Assert.True(Game.Instance.paused);
+        Play.StepUntil(() => !GuiMain.Instance.party.open, 5f);
+        Assert.False(MessageBox.visible);
+        Assert.False(Game.Instance.paused);
+        Assert.Equal(new[] { "devourer_meta", "kalig_meta" }, PlayerManager.GetUsablePlayers());
+    }
+
+    [Fact]
     public void AClickOnTheSecondPortraitOfThePartyBarSwitchesToItsHero()
     {
         Play.Opening();
