@@ -31,8 +31,9 @@ public class GuiLocationList : Gui.Scroll.AScroller
         {
             List<Gui.Scroll.AScroller.ElementHolder> holders = new List<Gui.Scroll.AScroller.ElementHolder>();
             GuiRaidMenu.Location location = null;
-            // Adds the region headers to the caller's list, so the list it passed keeps them after
-            // the call.
+            // The region headers are added to a copy, so the list the caller passed is left as it
+            // was.
+            locationsList = new List<GuiRaidMenu.Location>(locationsList);
             locationsList.Add(this.CreateMainLocation(2502, GuiRaidMenu.MapIdentification.Thole));
             locationsList.Add(this.CreateMainLocation(2511, GuiRaidMenu.MapIdentification.Outlands));
             locationsList.Add(this.CreateMainLocation(2531, GuiRaidMenu.MapIdentification.Taymuria));
