@@ -190,6 +190,8 @@ public class MessageBox : MonoBehaviour
 
 	private float m_timeShown = 0;
 
+	private bool m_isShown = false;
+
 	private AudioSource m_infoSound = null;
 
 	private AudioSource m_warningSound = null;
@@ -640,6 +642,7 @@ public class MessageBox : MonoBehaviour
 
 		// Hide
 		background.SetActive(false);
+		m_isShown = false;
 
 		// Re-enable event system
 		bool anyButtonActive = okButton.gameObject.activeSelf || yesButton.gameObject.activeSelf || noButton.gameObject.activeSelf
@@ -706,6 +709,7 @@ public class MessageBox : MonoBehaviour
 			background.SetActive(false);
 		else
 			background.SetActive(true);
+		m_isShown = true;
 
 		// Pause
 		if (!IsStyle(buttons, Style.NoPause))
@@ -989,11 +993,12 @@ public class MessageBox : MonoBehaviour
 		RefreshLayouts();
 	}
 
-	// Determines whether the object is visible or invisible
+	// Determines whether the object is visible or invisible; a box shown with the Invisible style
+	// counts as visible until it is closed, though its background stays hidden
 	protected bool IsVisible()
 	{
 		if (background)
-			return background.activeSelf;
+			return m_isShown;
 		return false;
 	}
 
