@@ -142,6 +142,7 @@ public class WindowsTests
         Play.StepUntil(() => !GuiMain.Instance.party.open, 5f);
         Assert.False(MessageBox.visible);
         Assert.False(Game.Instance.paused);
+        Assert.Equal(1f, Time.timeScale);
         Assert.Equal(new[] { "devourer_meta", "kalig_meta" }, PlayerManager.GetUsablePlayers());
     }
 
