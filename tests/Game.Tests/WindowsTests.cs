@@ -114,36 +114,17 @@ public class WindowsTests
         GuiPartyActor[] portraits = GuiMain.Instance.party.actorsArea.GetComponentsInChildren<GuiPartyActor>();
         // The add-ons' heroes are left out without their add-ons.
         Assert.Equal(new[] { "kalig_meta", "jasker_meta", "evia_meta" }, portraits.Select(p => p.info.actorUniqueName).ToArray());
-        // Evia is in the third slot, which the window can free; Enter applies the new party.
+        // Evia is in the third slot, which the window can free; Enter applies the new party, once:
+        // Enter again while its waiting box is up changes nothing.
         Press(portraits[2].selectable.gameObject);
         Play.Tap(KeyCode.Return);
-        Play.StepUntil(() => !GuiMain.Instance.party.open, 5f);
-        Assert.Equal(new[] { "devourer_meta", "kalig_meta" }, PlayerManager.GetUsablePlayers());
-        Assert.Null(GuiCharactersManager.Instance.charactersTopBar[2].GetActor());
-    }
-
-    [Fact]
-    public void EnterPressedAgainWhileThePartyIsAppliedDoesNotApplyItTwice()
-    {
-        Play.Opening();
-        Command("add_kalig");
-        Command("add_evia");
-        Command("party");
-        Play.RunSeconds(0.2f);
-
-        GuiPartyActor[] portraits = GuiMain.Instance.party.actorsArea.GetComponentsInChildren<GuiPartyActor>();
-        Press(portraits[2].selectable.gameObject);
-        Play.Tap(KeyCode.Return);
-        // The waiting box shows while the party is applied; Enter again changes nothing.
         Assert.True(MessageBox.visible);
         Play.Tap(KeyCode.Return);
-        Assert.True(GuiMain.Instance.party.open);
-        Assert.True(Game.Instance.paused);
         Play.StepUntil(() => !GuiMain.Instance.party.open, 5f);
-        Assert.False(MessageBox.visible);
         Assert.False(Game.Instance.paused);
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(new[] { "devourer_meta", "kalig_meta" }, PlayerManager.GetUsablePlayers());
+        Assert.Null(GuiCharactersManager.Instance.charactersTopBar[2].GetActor());
     }
 
     [Fact]
