@@ -190,7 +190,7 @@ public class Serialization : MonoBehaviour {
 
     /// <summary>
     /// Shared by the main thread and worker threads; Serialize, Deserialize, SerializeAndCompress,
-    /// _StoreThread and _ParseThread take lockObj around it.
+    /// DecompressAndDeserialize, _StoreThread and _ParseThread take lockObj around it.
     /// </summary>
     static readonly fsSerializer _serializer = new fsSerializer();
     private static Serialization m_instance = null;
@@ -571,12 +571,15 @@ public class Serialization : MonoBehaviour {
     /// </summary>
     public static T DecompressAndDeserialize<T>(byte[] compressedGraph)
     {
-        string str = DeflateStream.UncompressString(compressedGraph);
-        fsData deserialized = fsJsonParser.Parse(str);
-        T result = default(T);
+        lock (lockObj)
+        {
+            string str = DeflateStream.UncompressString(compressedGraph);
+            fsData deserialized = fsJsonParser.Parse(str);
+            T result = default(T);
 
-        _serializer.TryDeserialize<T>(deserialized, ref result);
-        return result;
+            _serializer.TryDeserialize<T>(deserialized, ref result);
+            return result;
+        }
     }
 
     #region Serialized Data Callbacks
