@@ -112,15 +112,15 @@ public class SummonRPGSkill:ActiveRPGSkill
 	public override void Update()
 	{
 		base.Update();
-		// Caster death ends the skill every frame it is detected; spawns are killed first only
-		// when killSpawnsOnCasterDeath is set.
+		// Caster death kills the spawns and ends the skill only when killSpawnsOnCasterDeath is
+		// set; otherwise the spawns live out their duration.
 		if(m_caster && m_caster.isDead)
 		{
 			if(killSpawnsOnCasterDeath)
 			{
 				_KillSpawns(explodeOnEnd);
+				RemoveFromScene();
 			}
-			RemoveFromScene();
 		}
 	}
 
