@@ -426,11 +426,9 @@ public static class dialogue_kyallisar_torture
         ScriptShadows.dialogue_init("#100061", "#14851");
         ScriptShadows.dialogue_add_question("#111", "EviaCrucible_10");
 
-		// Finishing main4_10 and granting 50000 exp happen here, inside the Crucible answer path,
-		// before the soul-tear sequence starts.
+		// main4_10 is finished and the 50000 exp granted once, in FadeOut, after the soul-tear
+		// sequence.
 		Script.quest.setQuestHelperState("ch4eviahelpful", 2);
-		Script.quest.setQuestFinished("main4_10", 4);
-		ScriptShadows.add_exp(50000);
 	}
 
 	public static void EviaCrucible_10()
@@ -1298,8 +1296,7 @@ public static class dialogue_kyallisar_torture
 		// The autosave comes last so it records main4_11 as active.
 		Script.dialogue.endDialogue(true);
 		ScriptShadows.enable_controls();
-		// This finishes main4_10 and grants 50000 exp on every ending. The Evia Crucible path has
-		// already done the same in EviaCrucible_09.
+		// This finishes main4_10 and grants 50000 exp on every ending.
 		Script.quest.setQuestFinished("main4_10", 4);
 		ScriptShadows.add_exp(50000);
 
