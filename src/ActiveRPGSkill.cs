@@ -581,9 +581,10 @@ public abstract class ActiveRPGSkill : RPGSkill {
 	
 	/// <summary>
 	/// Applies the effect once per actor in the sphere, even when the actor has several colliders;
-	/// returns how many actors got it.
+	/// returns how many actors got it. Actors in ignoreObjects are passed over, and each one that
+	/// gets the effect is added to hitObjects.
 	/// </summary>
-	public int ApplyEffects(RPGEffect effect, Vector3 position, float radius) {
+	public int ApplyEffects(RPGEffect effect, Vector3 position, float radius, HashSet<GameObject> ignoreObjects = null, HashSet<GameObject> hitObjects = null) {
 		int result = 0;
 		if (effect) {
 			List<Actor> checkedActors = new List<Actor>();
@@ -598,8 +599,14 @@ public abstract class ActiveRPGSkill : RPGSkill {
 						} else {
 							continue;
 						}
+						if (ignoreObjects != null && ignoreObjects.Contains(a.gameObject)) {
+							continue;
+						}
 						// A missing caster passes null as the source.
 						a.AddRPGEffect(effect, m_caster ? m_caster.gameObject : null);
+						if (hitObjects != null) {
+							hitObjects.Add(a.gameObject);
+						}
 						result++;
 						// Equality is enough because the count rises by one at a time from 0.
 						if (maxTargetsHit != -1 && result == maxTargetsHit) {                

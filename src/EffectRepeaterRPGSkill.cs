@@ -384,13 +384,16 @@ public sealed class EffectRepeaterRPGSkill : CastOnTargetRPGSkill
             }
         }
 
-        int affected = ApplyEffects(effect, pos, radius + m_increasedRadius);
+        // With hitOnlyOnce, every effect of this blast passes over the objects that an earlier
+        // blast hit.
+        HashSet<GameObject> hitBefore = m_ignoreObjects != null ? new HashSet<GameObject>(m_ignoreObjects) : null;
+        int affected = ApplyEffects(effect, pos, radius + m_increasedRadius, hitBefore, m_ignoreObjects);
 
         if(effectBonus != null && effectBonus.Count > 0)
         {
             for(int c = 0; c < effectBonus.Count; c++)
             {
-                ApplyEffects(effectBonus[c], pos, radius + m_increasedRadius);
+                ApplyEffects(effectBonus[c], pos, radius + m_increasedRadius, hitBefore);
             }
         }
 
