@@ -25,9 +25,8 @@ public class GuiConfineMouseCursorButton : GuiVideoOptionsButton
         {
             m_oldValue = VikingSerialization.currentProfile.settings.confineMouseCursorEnabled;
             m_currentValue = m_oldValue;
+            RefreshButton();
         }
-
-        RefreshButton();
     }
 
     // Called on destroy or deactivate
