@@ -191,7 +191,6 @@ public abstract class GuiActivePanelRecord : MonoBehaviour
 
     /// <summary>
     /// Only skill slots can be silenced. A slot without a skill is never shown as silenced.
-    /// silencedImg is read without a null check, so a skill slot needs one.
     /// </summary>
     public void SetSilencedEnabled(bool value)
     {
@@ -210,11 +209,11 @@ public abstract class GuiActivePanelRecord : MonoBehaviour
         }
         if (icon)
         {
-            icon.material = silencedImg.enabled ? activeSkill.grayScaleMaterial : null;
+            icon.material = value ? activeSkill.grayScaleMaterial : null;
         }
         if (activeSkill.gamepadButton)
         {
-            activeSkill.gamepadButton.locked = silencedImg.enabled;
+            activeSkill.gamepadButton.locked = value;
         }
         activeSkill.RefreshManaTextColor();
         activeSkill.RefreshGamePadIcon();
