@@ -310,6 +310,7 @@ public sealed class FX : UniqueMonoBehaviour, IUpdateable
     private float _duration;
     private bool _destroyScheduled;
     private Transform _parent;
+    private RPGActor _parentActor;
 	private Dictionary<Decal, DecalInfo> _decalInfo;
 	private FXType _originalType;
     private FxExtension _extension;
@@ -816,23 +817,21 @@ public sealed class FX : UniqueMonoBehaviour, IUpdateable
     public void UpdateParentDeath()
     {
         if (fadeOnParentDeath) {
-            RPGActor actor = null;
             if (transform.parent != _parent) {
                 _parent = transform.parent;
                 if (_parent != null) {
-                    actor = _parent.GetComponent<RPGActor>();
-                    if (actor == null) {
-                        actor = _parent.GetComponentInParent<RPGActor>();
+                    _parentActor = _parent.GetComponent<RPGActor>();
+                    if (_parentActor == null) {
+                        _parentActor = _parent.GetComponentInParent<RPGActor>();
                     }
                 } else {
-                    actor = null;
+                    _parentActor = null;
                 }
             }
 
-            // The actor is looked up only on the tick where the parent changes, so a death is
-            // noticed only if the parent is already dead when it is first seen. On later ticks
-            // actor is null again.
-            if (_parent != null && actor != null && actor.isDead && _state != FadeState.FadingOut) {
+            // The actor is looked up only on the tick where the parent changes and kept, so a
+            // later death is noticed on the next tick.
+            if (_parent != null && _parentActor != null && _parentActor.isDead && _state != FadeState.FadingOut) {
                 FadeOut(ComponentMask.All, 3.0f);
             }
         }
